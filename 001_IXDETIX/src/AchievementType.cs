@@ -1,0 +1,10 @@
+/// <summary>
+/// Undefined is first and so is the default value.
+/// </summary>
+public enum AchievementType
+{
+    Undefined,
+    Combo,
+    KillStrike,
+    OneKill
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Static catalogue of in-app purchase products loaded from the server.
+/// </summary>
+public class InAppPurchaseShopData : StaticData<InAppPurchaseShopData, IXDETIX.Network.InAppPurchaseShopDataResponse>
+{
+    private List<InAppPurchaseProduct> inAppPurchaseProducts = new List<InAppPurchaseProduct>();
+
+    public override EParsingDataErrorCodes ParsingDataErrorCode
+    {
+        get { return EParsingDataErrorCodes.ErrInAppPurchaseShopData; }
+    }
+
+    public List<InAppPurchaseProduct> InAppPurchaseProducts
+    {
+        get { return this.inAppPurchaseProducts; }
+    }
+
+    protected override EParsingDataErrorCodes InitWithDataResponse(IXDETIX.Network.InAppPurchaseShopDataResponse idr)
+    {
+        // A null response or product list is reported as a parsing error and the previous list is
+        // kept.
+        if (idr != null && idr.inAppPurchaseProducts != null)
+        {
+            // Copies the list so later changes to the response do not affect this catalogue.
+            this.inAppPurchaseProducts = new List<InAppPurchaseProduct>(idr.inAppPurchaseProducts);
+        }
+        else
+        {
+            return this.ParsingDataErrorCode;
+        }
+
+        // The base initialisation runs only after the products were stored.
+        return base.InitWithDataResponse(idr);
+    }
+
+    public override void GetStaticData(object target, Action<IXDETIX.Network.StaticDataResponse, IXDETIX.Network.ErrorResponse> callback)
+    {
+        IXDETIX.Network.RestAPICore.GetStaticData<IXDETIX.Network.InAppPurchaseShopDataResponse>(target,
+            IXDETIX.Network.ERestMethodType.GetInAppPurchaseData,
+            (responce, error) =>
+            {
+                if (callback != null)
+                {
+                    callback(responce, error);
+                }
+            }, IXDETIX.Network.EHttpMethod.POST);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to PlayerController.
+/// </summary>
+public class MinionController : PlayerController
+{
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using BPUtils;
+using BPMobile.Common;
+
+/// <summary>
+/// Sent on each shot, carrying the shooter's uid.
+/// </summary>
+public struct OnShootMessage
+{
+    public int shooterUid;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// UITasksWidget handles this by unlocking the group that follows taskGroupId.
+/// </summary>
+public struct OnTasksGroupCompletedMessage
+{
+    public int taskGroupId;
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Linq;
+
+/// <summary>
+/// For calculating bounding rects for UGUI system.
+/// </summary>
+public static class RectTransformExt
+{
+    /// <summary>
+    /// Returns an axis-aligned box around the four corners, expressed in the space of parent, or of
+    /// the rect's own parent when none is given. A rect with no parent and no parent argument
+    /// cannot be converted.
+    /// </summary>
+    public static Bounds GetBounds( this RectTransform rectTransform, RectTransform parent = null )
+    {
+        Vector3[] vectors = new Vector3[4];
+        rectTransform.GetWorldCorners(vectors );
+
+        for( int i = 0, l = vectors.Length; i < l; i++ )
+        {
+            // Corners are converted one by one, so a rotated rect yields the box enclosing all
+            // four converted corners, not its own size.
+            vectors[i] = parent ? parent.InverseTransformPoint(vectors[i]) : rectTransform.parent.InverseTransformPoint(vectors[i]);
+        }
+
+        Vector3 min = new Vector3( Mathf.Min( vectors.Select( gc => gc.x ).ToArray() ),
+                                   Mathf.Min( vectors.Select( gc => gc.y ).ToArray() ),
+                                   Mathf.Min( vectors.Select( gc => gc.z ).ToArray() ) );
+			
+        Vector3 max = new Vector3( Mathf.Max( vectors.Select( gc => gc.x ).ToArray() ),
+                                   Mathf.Max( vectors.Select( gc => gc.y ).ToArray() ),
+                                   Mathf.Max( vectors.Select( gc => gc.z ).ToArray() ) );
+
+        // Example: corners spanning x from -50 to 150 give center 50 and size 200.
+        Vector3 center = (min + max) * 0.5f;
+        Vector3 size = max - min;
+
+        Bounds bounds = new Bounds( center, size );
+
+        return bounds;
+    }
+
+    /// <summary>
+    /// Same box but kept in world space; the parent argument is never read.
+    /// </summary>
+    public static Bounds GetGlobalBounds( this RectTransform rectTransform, RectTransform parent = null )
+    {
+        Vector3[] vectors = new Vector3[4];
+        rectTransform.GetWorldCorners(vectors);
+
+        Vector3 min = new Vector3(Mathf.Min(vectors.Select(gc => gc.x).ToArray()),
+                                    Mathf.Min(vectors.Select(gc => gc.y).ToArray()),
+                                    Mathf.Min(vectors.Select(gc => gc.z).ToArray()));
+		
+        Vector3 max = new Vector3(Mathf.Max(vectors.Select(gc => gc.x).ToArray()),
+                                    Mathf.Max(vectors.Select(gc => gc.y).ToArray()),
+                                    Mathf.Max(vectors.Select(gc => gc.z).ToArray()));
+
+        Vector3 center = (min + max) * 0.5f;
+        Vector3 size = max - min;
+
+        Bounds bounds = new Bounds( center, size );
+
+        return bounds;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base tutorial behaviour without any changes.
+/// </summary>
+public class TouchTouchTutorialUIManager : GameControllsTutorialUIManager {
+}

@@ -1,0 +1,71 @@
+using System;
+using Extensions;
+using UnityEngine;
+
+/// <summary>
+/// End-of-round offer that multiplies the reward. It shows current and potential profit, each
+/// hidden when it is zero or below.
+/// </summary>
+public class UGUIAlertRoundResultIncrease : UGUIAlertBase
+{
+	[Header("Current profit")]
+	[SerializeField]
+	protected UnityEngine.UI.Text currentProfitTitleText;
+	[SerializeField]
+	protected UnityUICounter currentMoneyProfitUICounter;
+	[SerializeField]
+	protected UnityUICounter currentExpProfitUICounter;
+	[Header("Potencial profit")]
+	[SerializeField]
+	protected UnityEngine.UI.Text potencialProfitTitleText;
+	[SerializeField]
+	protected UnityUICounter potencialMoneyProfitUICounter;
+	[SerializeField]
+	protected UnityUICounter potencialExpProfitUICounter;
+
+	public void SetupResultIncreaseAlert(Camera targetCamera, int moneyProfit, int expProfit, int increaseCoeff, Action confirmAction, Action discardAction)
+	{
+		base.SetupAlert(targetCamera, null, GameStrings.EndGame_IncreaseRewardsAlert_Title, null, GameStrings.EndGame_IncreaseRewardsAlert_BtnTitle, true);
+		UnityEngine.UI.Text confirmButtonLabel = this.confirmButtonLabel;
+		// Appends the multiplier to the localized button text, for example "Get x" followed by "
+		// 3".
+		confirmButtonLabel.text = confirmButtonLabel.text + " " + increaseCoeff.ToString();
+		this.ConfirmAction = confirmAction;
+		this.DiscardAction = discardAction;
+		// The base overload hid the icon and made the layout text-only; this turns the icon back
+		// on, but the layout stays text-only.
+		this.confirmButtonImage.gameObject.SetActive(true);
+		this.currentProfitTitleText.InitializeLabelWithTextSafely(GameStrings.EndGame_IncreaseRewardsAlert_CurrentProfit_Title);
+		bool flag = moneyProfit > 0;
+		this.currentMoneyProfitUICounter.gameObject.SetActive(flag);
+		if (flag)
+		{
+			this.currentMoneyProfitUICounter.SetCount(0, 0f, 0f, null);
+			this.currentMoneyProfitUICounter.SetCount(moneyProfit, 0.75f, 0f, null);
+		}
+		flag = (expProfit > 0);
+		this.currentExpProfitUICounter.gameObject.SetActive(flag);
+		if (flag)
+		{
+			this.currentExpProfitUICounter.SetCount(0, 0f, 0f, null);
+			this.currentExpProfitUICounter.SetCount(expProfit, 0.75f, 0f, null);
+		}
+		this.potencialProfitTitleText.InitializeLabelWithTextSafely(GameStrings.EndGame_IncreaseRewardsAlert_PotencialProfit_Title);
+		flag = (moneyProfit > 0);
+		this.potencialMoneyProfitUICounter.gameObject.SetActive(flag);
+		if (flag)
+		{
+			this.potencialMoneyProfitUICounter.SetCount(0, 0f, 0f, null);
+			// The potential profit is always three times the current one, whatever increaseCoeff
+			// says. With 40 money, 120 is shown.
+			this.potencialMoneyProfitUICounter.SetCount(moneyProfit * 3, 0.75f, 0f, null);
+		}
+		flag = (expProfit > 0);
+		this.potencialExpProfitUICounter.gameObject.SetActive(flag);
+		if (flag)
+		{
+			this.potencialExpProfitUICounter.SetCount(0, 0f, 0f, null);
+			this.potencialExpProfitUICounter.SetCount(expProfit * 3, 0.75f, 0f, null);
+		}
+	}
+}

@@ -1,0 +1,78 @@
+using UnityEngine;
+using SyvaNix.Common;
+using Extensions;
+
+public class UIWeaponProductCell : UIShopProductCell
+{
+	public UISprite notificationSprite;
+
+	private WeaponItem weaponItem;
+
+    public WeaponItem WeaponItem
+    {
+        get
+        {
+            return weaponItem;
+        }
+    }
+
+    public void Setup(WeaponItem weaponItem)
+	{
+		// The base setup runs first, before this cell's own fields are filled.
+		Setup();
+		
+		EWeaponType weaponType = weaponItem.WeaponType;
+		this.weaponItem = weaponItem;
+        requredLevel = (int)weaponItem.RequiredLevel;
+        IsPremium = weaponItem.IsPremium;
+
+        productIconSprite.spriteName = ResourcesStrings.GetRenderedWeaponSpriteName(weaponType);
+		productIconSprite.ScaleToFit(backgroundSprite.localSize);
+
+		UpdateLockedState();
+	}
+
+    /// <summary>
+    /// Unlocked weapons are left as they are; only locked ones get a price or a lock label.
+    /// </summary>
+    public void UpdateLockedState()
+    {
+        EWeaponType weaponType = weaponItem.WeaponType;
+
+        if (!WeaponData.Instance.IsWeaponUnlocked(weaponType))
+        {
+            if(WeaponData.Instance.IsWeaponAvailable(weaponType))
+            {
+                ShopItem shopItem = WeaponShopData.Instance.ShopItems.Find(delegate (ShopItem item)
+                {
+                    return (EWeaponType)item.Reward.rewardEntityType == weaponType;
+                });
+
+                // A weapon that is available but has no matching shop item counts as not
+                // available.
+                if (shopItem != null)
+                {
+                    SetPriceWithGameCurrency(shopItem.MoneyType, (int)shopItem.Price);
+                }
+                else
+                {
+                    ShowNotAvailable();
+                }
+            }
+            else
+            {
+                int requiredWeaponLevel = WeaponData.Instance.GetRequiredLevel(weaponType);
+
+                // The level lock shows only while the user is below the required level.
+                if (requiredWeaponLevel > UserData.Instance.Level)
+                {
+                    ShowRequiredLevel();
+                }
+                else
+                {
+                    ShowNotAvailable();
+                }
+            }
+        }
+    }
+}
