@@ -1,4 +1,3 @@
-using TELVOZO.Expression;
 
 // contains:
 //    interface IValue

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which part of the arsenal screen opens; STOCK is the default.
+/// </summary>
+public enum EArsenalType
+{
+	STOCK = 0,
+}
