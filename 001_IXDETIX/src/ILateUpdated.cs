@@ -1,0 +1,7 @@
+/// <summary>
+/// An object that MonobehaviourManager late-updates each frame once registered.
+/// </summary>
+public interface ILateUpdated
+{
+	void LateUpdateObject();
+}
