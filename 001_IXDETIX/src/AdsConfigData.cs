@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using HCN.R;
-using IXDETIX.Extensions.Files;
 using IXDETIX.Network;
 using UnityEngine.Networking;
 

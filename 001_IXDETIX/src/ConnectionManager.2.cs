@@ -1,11 +1,5 @@
 using UnityEngine;
-using SmartFoxClientAPI;
-using SmartFoxClientAPI.Data;
-using WogsDedicate;
-using TegridyDedicate;
-using Dedicate;
 
-using TankiSmartFoxClient;
 
 public struct AbilityStateSnapshot
 {

@@ -6,7 +6,6 @@ using SyvaNix.Common;
 using Extensions;
 using IXDETIX;
 using IXDETIX.Network;
-using Service;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.Utilities.Exceptions;
 using UnityEngine;
 
 /// <summary>

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Extensions;
 using IXDETIX;
-using IXDETIX.Extensions;
 using IXDETIX.Network;
-using RobustClasses;
 using UnityEngine;
 using UnityEngine.UI;
 

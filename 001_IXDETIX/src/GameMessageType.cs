@@ -1,6 +1,4 @@
 using UnityEngine;
-using BPUtils;
-using BPMobile.Common;
 
 /// <summary>
 /// Kinds of in-battle game message; 0 means no type set.

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Utilities.Comparers;
-using Core.Utilities.Exceptions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Deprecated;
 using System;
 using System.Linq;
 using UnityEngine;

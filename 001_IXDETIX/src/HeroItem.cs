@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Deprecated;
 using IXDETIX.Network;
 using UnityEngine;
 using System.Linq;

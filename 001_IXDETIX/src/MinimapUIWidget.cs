@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BPMobile.Common;
+using SyvaNix.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using BPMobile.Common;
+using SyvaNix.Common;
 using UnityEngine;
 
 public class OffersUIWidget : CachedMonoBehaviour

@@ -1,6 +1,4 @@
 using UnityEngine;
-using BPUtils;
-using BPMobile.Common;
 
 /// <summary>
 /// Sent on each shot, carrying the shooter's uid.

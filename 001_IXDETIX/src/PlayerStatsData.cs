@@ -1,4 +1,3 @@
-using Deprecated;
 using Extensions.WidgetsInitializationExtensions;
 using System.Linq;
 using UnityEngine;

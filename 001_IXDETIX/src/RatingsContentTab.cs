@@ -1,5 +1,4 @@
 using System;
-using Core.Utilities.Exceptions;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
-using Assets.Scripts.Newspapers;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Stores;
 
 [System.Serializable]
 public class ShopTabData

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using SyvaNix.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

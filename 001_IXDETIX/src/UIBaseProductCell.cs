@@ -1,5 +1,4 @@
 using System.Collections;
-using SyvaNix.Core;
 using UnityEngine;
 
 /// <summary>

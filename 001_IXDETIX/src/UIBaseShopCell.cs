@@ -1,4 +1,3 @@
-using SyvaNix.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

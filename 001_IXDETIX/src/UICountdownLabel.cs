@@ -1,5 +1,4 @@
 using Extensions;
-using ModelShared;
 using TMPro;
 using UnityEngine;
 

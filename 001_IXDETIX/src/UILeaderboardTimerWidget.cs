@@ -1,6 +1,5 @@
 using System.Collections;
-using BPUtils;
-using BPMobile.Common;
+using SyvaNix.Common;
 using Extensions;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using BPUtils;
 using Extensions;
 using UnityEngine;
 

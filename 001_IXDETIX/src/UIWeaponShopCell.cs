@@ -2,7 +2,6 @@ using UnityEngine.UI;
 
 using UnityEngine;
 using System.Linq;
-using GameDataEditor;
 using Extensions;
 
 public class UIWeaponShopCell : UIGameFestShopCell {
