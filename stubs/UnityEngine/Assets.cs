@@ -125,6 +125,8 @@ namespace UnityEngine
         public void EnableKeyword(string keyword) => properties["keyword:" + keyword] = true;
         public void DisableKeyword(string keyword) => properties.Remove("keyword:" + keyword);
         public bool IsKeywordEnabled(string keyword) => properties.ContainsKey("keyword:" + keyword);
+        public void SetShaderPassEnabled(string passName, bool enabled) => properties["pass:" + passName] = enabled;
+        public bool GetShaderPassEnabled(string passName) => Get("pass:" + passName, true);
     }
 
     public class AudioClip : Object

@@ -118,6 +118,7 @@ namespace UnityEngine
         private static object DefaultFor(Type type, string fieldName, Component owner, int depth)
         {
             if (type == typeof(string)) return string.Empty;
+            if (type == typeof(AnimationCurve)) return new AnimationCurve();
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type))
@@ -249,6 +250,7 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 foreach (MonoBehaviour b in Running()) if (b.started && b.isActiveAndEnabled) Call(b, "FixedUpdate");
+                Physics.Step(Time.fixedDeltaTime);
             }
 
             foreach (MonoBehaviour b in Running())

@@ -60,7 +60,7 @@ namespace UnityEngine
             GameObject sourceObject = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceObject == null)
             {
-                Object copy = (Object)original.MemberwiseClone();
+                Object copy = original is Material m ? new Material(m) : (Object)original.MemberwiseClone();
                 copy.RenewIdentity(original.name + "(Clone)");
                 return copy;
             }
