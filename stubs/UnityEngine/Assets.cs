@@ -94,7 +94,20 @@ namespace UnityEngine
             return s;
         }
 
-        public static int PropertyToID(string name) => name.GetHashCode();
+        private static readonly List<string> propertyNames = new List<string>();
+
+        // Each property name gets its own id for the session; materials take either.
+        public static int PropertyToID(string name)
+        {
+            lock (propertyNames)
+            {
+                int i = propertyNames.IndexOf(name);
+                if (i < 0) { propertyNames.Add(name); i = propertyNames.Count - 1; }
+                return i + 1;
+            }
+        }
+
+        internal static string PropertyName(int id) { lock (propertyNames) return id > 0 && id <= propertyNames.Count ? propertyNames[id - 1] : "#" + id; }
     }
 
     public class Material : Object
@@ -116,6 +129,8 @@ namespace UnityEngine
         public Color GetColor(string name) => Get(name, Color.white);
         public void SetFloat(string name, float value) => properties[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
+        public void SetFloat(int nameID, float value) => SetFloat(Shader.PropertyName(nameID), value);
+        public float GetFloat(int nameID) => GetFloat(Shader.PropertyName(nameID));
         public void SetInt(string name, int value) => properties[name] = value;
         public int GetInt(string name) => Get(name, 0);
         public void SetVector(string name, Vector4 value) => properties[name] = value;
