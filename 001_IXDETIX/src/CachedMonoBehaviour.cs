@@ -2,7 +2,10 @@ using UnityEngine;
 
 public class CachedMonoBehaviour : MonoBehaviour
 {
-    private Transform cachedTransform = null;
+    protected Transform cachedTransform = null;
+    private GameObject cachedGameObject = null;
+    private Collider cachedCollider = null;
+    private Animator cachedAnimator = null;
 	/// <summary>
 	/// Hides MonoBehaviour.transform; looks up the Transform once, then reuses it.
 	/// </summary>
@@ -17,4 +20,45 @@ public class CachedMonoBehaviour : MonoBehaviour
 		}
 	}
 
+	public Transform CachedTransform
+	{
+		get { return transform; }
+	}
+
+	public GameObject CachedGameObject
+	{
+		get
+		{
+			if (cachedGameObject == null)
+				cachedGameObject = gameObject;
+
+			return cachedGameObject;
+		}
+	}
+
+	public Collider CachedCollider
+	{
+		get
+		{
+			if (cachedCollider == null)
+				cachedCollider = GetComponent<Collider>();
+
+			return cachedCollider;
+		}
+	}
+
+	public Animator CachedAnimator
+	{
+		get
+		{
+			if (cachedAnimator == null)
+				cachedAnimator = GetComponent<Animator>();
+
+			return cachedAnimator;
+		}
+	}
+
+	protected virtual void Awake()
+	{
+	}
 }
