@@ -2,6 +2,8 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -48,17 +50,37 @@ namespace Host
                     if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) { output.WriteLine("wait: seconds?"); break; }
                     StandInHost.Run(seconds, Program.FrameStep);
                     return true;
+                case "tap":
+                    Tap(argument);
+                    break;
+                case "type":
+                    string[] nameText = argument.Split(' ', 2);
+                    InputField field = Screen.FindInputField(nameText[0]);
+                    if (field == null) output.WriteLine("nothing to type into: " + nameText[0]);
+                    else field.Type(nameText.Length > 1 ? nameText[1] : string.Empty);
+                    break;
                 case "key":
                     if (!Enum.TryParse(argument, true, out KeyCode key)) { output.WriteLine("key: unknown key " + argument); break; }
                     StandInHost.PressKey(key);
                     StandInHost.Run(2 * Program.FrameStep, Program.FrameStep);
                     return true;
                 default:
-                    output.WriteLine("unknown command: " + parts[0] + " (show, wait SECONDS, key NAME, quit)");
+                    output.WriteLine("unknown command: " + parts[0] + " (show, tap NAME, type NAME TEXT, wait SECONDS, key NAME, quit)");
                     break;
             }
             StandInHost.Step(Program.FrameStep);
             return true;
+        }
+
+        // Clicks as the toolkit's input would: a Unity UI button gets the pointer click, an NGUI button's object the
+        // OnClick message (its UIButton runs the onClick delegates; other scripts there get it too).
+        private void Tap(string name)
+        {
+            GameObject button = Screen.FindButton(name);
+            if (button == null) { output.WriteLine("nothing to tap: " + name); return; }
+            if (!Screen.IsButtonEnabled(button)) { output.WriteLine("disabled: " + name); return; }
+            if (button.GetComponent<Button>() is Button b && b.enabled) b.OnPointerClick(new PointerEventData(EventSystem.current));
+            else button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -1,31 +1,109 @@
-// What the host's "show" prints: the active screen and the active objects under it, indented by hierarchy.
+// What the host's "show" prints and where "tap" and "type" look: the visible texts, buttons and input fields of the
+// active screen, then of any other active object at the scene's root (pop-ups, modal windows), indented by hierarchy.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
     public static class Screen
     {
+        // The active screen first, then the other active roots of the scene (the screens' root left out).
+        private static IEnumerable<GameObject> Areas()
+        {
+            GameObject active = ScreensManager.Instance != null ? ScreensManager.Instance.ActiveScreen : null;
+            if (active != null && active.activeInHierarchy) yield return active;
+            Transform screensRoot = ScreensManager.Instance != null ? ScreensManager.Instance.transform.root : null;
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                if (t.parent == null && t != screensRoot && t.gameObject.activeInHierarchy) yield return t.gameObject;
+        }
+
         public static string Describe()
         {
             var text = new StringBuilder();
-            ScreensManager manager = ScreensManager.Instance;
-            GameObject active = manager != null ? manager.ActiveScreen : null;
-            if (active == null || !active.activeInHierarchy)
+            GameObject active = ScreensManager.Instance != null ? ScreensManager.Instance.ActiveScreen : null;
+            if (active == null || !active.activeInHierarchy) text.AppendLine("screen: (none)");
+            foreach (GameObject area in Areas())
             {
-                text.AppendLine("screen: (none)");
-                return text.ToString();
+                var lines = new StringBuilder();
+                foreach (Transform child in area.transform) Append(lines, child, 1);
+                if (area == active) text.AppendLine("screen: " + area.name).Append(lines);
+                else if (lines.Length > 0) text.AppendLine("also: " + area.name).Append(lines);
             }
-            text.AppendLine("screen: " + active.name);
-            foreach (Transform child in active.transform) Append(text, child, 1);
             return text.ToString();
         }
 
-        private static void Append(StringBuilder text, Transform t, int depth)
+        // A button is "[Name] label", a text "\"text\"", an input field "<Name> \"text\""; what lies inside a printed
+        // element is indented one step further.
+        private static void Append(StringBuilder lines, Transform t, int depth, Component skip = null)
         {
             if (!t.gameObject.activeSelf) return;
-            text.Append(' ', depth * 2).AppendLine(t.name);
-            foreach (Transform child in t) Append(text, child, depth + 1);
+            GameObject go = t.gameObject;
+            string line = null;
+            Component label = null;
+            bool inside = true;
+            if (IsButton(go))
+            {
+                label = FirstText(t);
+                line = "[" + go.name + "]" + (label != null ? " " + TextOf(label) : "") + (IsEnabled(go) ? "" : " (disabled)");
+            }
+            else if (go.GetComponent<InputField>() is InputField field && field.enabled)
+            {
+                line = "<" + go.name + "> \"" + Escape(field.text) + "\"";
+                inside = false;
+            }
+            else if (VisibleText(go) is Component text && text != skip)
+            {
+                line = "\"" + TextOf(text) + "\"";
+            }
+            if (line != null) lines.Append(' ', depth * 2).AppendLine(line);
+            if (!inside) return;
+            foreach (Transform child in t) Append(lines, child, line != null ? depth + 1 : depth, label ?? skip);
         }
+
+        private static bool IsButton(GameObject go) =>
+            go.GetComponent<Button>() is Button b && b.enabled || go.GetComponent<UIButton>() != null;
+
+        private static bool IsEnabled(GameObject go) =>
+            go.GetComponent<Button>() is Button b && b.enabled ? b.interactable : go.GetComponent<UIButton>().isEnabled;
+
+        // A shown text on the object: an enabled NGUI label, Unity UI text or TextMeshPro text that is not empty.
+        private static Component VisibleText(GameObject go)
+        {
+            foreach (Component c in go.GetComponents<Behaviour>())
+                if (((Behaviour)c).enabled && RawText(c) is string s && s.Length > 0) return c;
+            return null;
+        }
+
+        private static string RawText(Component c) =>
+            c is UILabel l ? l.text : c is Text t ? t.text : c is TMPro.TMP_Text m ? m.text : null;
+
+        private static Component FirstText(Transform t) =>
+            t.gameObject.GetComponentsInChildren<Transform>().Select(x => VisibleText(x.gameObject)).FirstOrDefault(c => c != null);
+
+        private static string TextOf(Component c) => Escape(RawText(c));
+
+        private static string Escape(string s) => s.Replace("\r", "").Replace("\n", "\\n");
+
+        private static IEnumerable<GameObject> Visible() =>
+            Areas().SelectMany(a => a.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
+
+        private static bool Matches(string name, string wanted) => string.Equals(name?.Trim(), wanted.Trim(), StringComparison.OrdinalIgnoreCase);
+
+        // The visible button named so, or else the one whose label reads so.
+        public static GameObject FindButton(string name)
+        {
+            List<GameObject> buttons = Visible().Where(IsButton).ToList();
+            return buttons.FirstOrDefault(b => Matches(b.name, name))
+                ?? buttons.FirstOrDefault(b => FirstText(b.transform) is Component l && Matches(RawText(l), name));
+        }
+
+        public static bool IsButtonEnabled(GameObject button) => IsEnabled(button);
+
+        public static InputField FindInputField(string name) =>
+            Visible().Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null && f.enabled && Matches(f.name, name));
     }
 }
