@@ -11,12 +11,16 @@ namespace Host
 {
     public static class Screen
     {
+        // ScreensManager.Instance looks for the object "Root", which a test's scene may not have.
+        private static GameObject ActiveScreen =>
+            GameObject.Find("Root") != null && ScreensManager.Instance != null ? ScreensManager.Instance.ActiveScreen : null;
+
         // The active screen first, then the other active roots of the scene (the screens' root left out).
         private static IEnumerable<GameObject> Areas()
         {
-            GameObject active = ScreensManager.Instance != null ? ScreensManager.Instance.ActiveScreen : null;
+            GameObject active = ActiveScreen;
             if (active != null && active.activeInHierarchy) yield return active;
-            Transform screensRoot = ScreensManager.Instance != null ? ScreensManager.Instance.transform.root : null;
+            Transform screensRoot = GameObject.Find("Root")?.transform;
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
                 if (t.parent == null && t != screensRoot && t.gameObject.activeInHierarchy) yield return t.gameObject;
         }
@@ -24,7 +28,7 @@ namespace Host
         public static string Describe()
         {
             var text = new StringBuilder();
-            GameObject active = ScreensManager.Instance != null ? ScreensManager.Instance.ActiveScreen : null;
+            GameObject active = ActiveScreen;
             if (active == null || !active.activeInHierarchy) text.AppendLine("screen: (none)");
             foreach (GameObject area in Areas())
             {
