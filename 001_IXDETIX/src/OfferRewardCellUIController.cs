@@ -45,7 +45,7 @@ public class OfferRewardCellUIController : MonoBehaviour
                 {
                     textUILabel.InitializeLabelWithTextSafely(string.Format("+{0}", rewardItem.RewardEntityCount));
                 }
-                iconUISprite.atlas = AtlasData.Instance.CommonAtlas;
+                iconUISprite.atlas = AtlasData.Instance.Common2Atlas;
                 iconUISprite.spriteName = ResourcesStrings.GetPerkIconSpriteName((EPerkType)rewardItem.rewardEntityType);
                 break;
             case EEntityType.NoAdsReward:
