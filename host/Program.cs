@@ -13,9 +13,10 @@ namespace Host
 
         public static int Main(string[] args)
         {
+            using GameServer.StandInServer server = StartServers();
             StandInHost.SceneBuilder = SceneBuilder.Build;
             StandInHost.LoadScene("Main");
-            StandInHost.Run(1f, FrameStep);
+            Run(1f);
 
             var commands = new Commands(Console.Out);
             string line;
@@ -24,6 +25,37 @@ namespace Host
                 if (!commands.Run(line)) break;
             }
             return 0;
+        }
+
+        // Runs frames for that long, keeping pace with the clock as the engine's player does, so that the servers'
+        // replies arrive in game time.
+        public static void Run(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            int frames = (int)Math.Round(seconds / FrameStep);
+            for (int i = 1; i <= frames; i++)
+            {
+                StandInHost.Step(FrameStep);
+                int ahead = (int)(i * FrameStep * 1000f - clock.ElapsedMilliseconds);
+                if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+            }
+        }
+
+        // Starts the stand-in game servers on a free loopback port, accepting the key pairs the settings name, and
+        // points the settings' router and balancer at them.
+        public static GameServer.StandInServer StartServers()
+        {
+            var keys = new System.Collections.Generic.Dictionary<string, string>();
+            var configs = new System.Collections.Generic.List<ConnectionConfig> { GameConstants.RouterConfig };
+            foreach (EServerInstanceType type in Enum.GetValues(typeof(EServerInstanceType))) configs.Add(GameConstants.GetConnectionConfig(type));
+            foreach (ConnectionConfig config in configs)
+                if (!string.IsNullOrEmpty(config.restApiKey)) keys[config.restApiKey] = config.restApiSecret;
+            keys[GameConstants.RestApiKey] = GameConstants.RestApiSecretKey;
+
+            GameServer.StandInServer server = GameServer.StandInServer.Start(0, keys);
+            foreach (ConnectionConfig config in configs)
+                if (config.restPort != 0) config.restPort = server.Port;
+            return server;
         }
     }
 
@@ -48,7 +80,7 @@ namespace Host
                     break;
                 case "wait":
                     if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) { output.WriteLine("wait: seconds?"); break; }
-                    StandInHost.Run(seconds, Program.FrameStep);
+                    Program.Run(seconds);
                     return true;
                 case "tap":
                     Tap(argument);
@@ -62,7 +94,7 @@ namespace Host
                 case "key":
                     if (!Enum.TryParse(argument, true, out KeyCode key)) { output.WriteLine("key: unknown key " + argument); break; }
                     StandInHost.PressKey(key);
-                    StandInHost.Run(2 * Program.FrameStep, Program.FrameStep);
+                    Program.Run(2 * Program.FrameStep);
                     return true;
                 default:
                     output.WriteLine("unknown command: " + parts[0] + " (show, tap NAME, type NAME TEXT, wait SECONDS, key NAME, quit)");

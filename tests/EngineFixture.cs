@@ -21,6 +21,18 @@ namespace Game.Tests
 
         protected static void Run(float seconds) => StandInHost.Run(seconds, Frame);
 
+        // Runs frames, letting real time pass for replies from the servers, until the condition holds.
+        protected static void RunUntil(Func<bool> done, float timeoutSeconds = 10f)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < timeoutSeconds, "timed out");
+                StandInHost.Step(Frame);
+                System.Threading.Thread.Sleep(2);
+            }
+        }
+
         public virtual void Dispose() => StandInHost.Reset();
     }
 }

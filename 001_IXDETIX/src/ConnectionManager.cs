@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using SyvaNix.Common;
 using UnityEngine;
 
-using Error = IXDETIX.Error;
+namespace IXDETIX {
 
 public static class ConnectionConfigExtension
 {
@@ -190,4 +190,5 @@ public static class ConnectionManager
     {
         _config = null;
     }
+}
 }

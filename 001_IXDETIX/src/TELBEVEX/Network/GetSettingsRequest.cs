@@ -1,4 +1,5 @@
 using System;
+using IXDETIX.Network;
 using UnityEngine;
 
 namespace TELBEVEX.Network

@@ -1,4 +1,5 @@
 using System;
+using IXDETIX.Network;
 
 namespace TELBEVEX.Network
 {

@@ -1,0 +1,112 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace IXDETIX.Network
+{
+	/// <summary>
+	/// The game's REST API: one method per call. Each call goes to "&lt;base url&gt;&lt;method&gt;" with
+	/// the access token, and its callback gets the parsed reply or an ErrorResponse. A callback whose
+	/// target is a Unity object destroyed in the meantime is not called.
+	/// </summary>
+	public static class RestAPICore
+	{
+		public const float DEFAULT_TIMEOUT = 15f;
+
+		public const string BALANCER_METHOD = "Balancer";
+
+		private static RestAPIConfig config;
+
+		public static RestAPIConfig Config
+		{
+			get { return config; }
+		}
+
+		// The token the server gave the account; empty until the account has signed in.
+		public static string AccessToken { get; set; }
+
+		public static void Init(RestAPIConfig restAPIConfig)
+		{
+			config = restAPIConfig;
+		}
+
+		/// <summary>
+		/// Hex HMAC-SHA256 of "path?params" with the API secret.
+		/// </summary>
+		public static string Sign(string path, string urlParams, string secret)
+		{
+			using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(secret ?? string.Empty)))
+			{
+				byte[] hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(path + "?" + urlParams));
+				return BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
+			}
+		}
+
+		private static string MethodUrl(string method)
+		{
+			return (config != null ? config.BaseUrl : string.Empty) + method;
+		}
+
+		private static string CurrentAccessToken()
+		{
+			return AccessToken ?? string.Empty;
+		}
+
+		private static Action<T, ErrorResponse> ForTarget<T>(object target, Action<T, ErrorResponse> callback)
+		{
+			bool hasTarget = target is UnityEngine.Object;
+			return (response, error) =>
+			{
+				if (!hasTarget || (UnityEngine.Object)target != null)
+				{
+					callback.SafeInvoke(response, error);
+				}
+			};
+		}
+
+		/// <summary>
+		/// Sends a call whose parameters, after the access token, are "name=value" pairs.
+		/// </summary>
+		public static void Call<T>(object target, string method, EHttpMethod httpMethod, Action<T, ErrorResponse> callback, params object[] parameters) where T : RestResponse
+		{
+			new ParamsRequest<T>(MethodUrl(method), httpMethod.ToString(), DEFAULT_TIMEOUT, ForTarget(target, callback), CurrentAccessToken, parameters).Execute();
+		}
+
+		public static void GetHostUrlFromRouter(object target, Action<RouterResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.Router.ToString(), EHttpMethod.GET, callback);
+		}
+
+		public static void GetConnectionDataFromBalancer(object target, int squadId, string version, Action<ServerConnectionRestResponse, ErrorResponse> callback)
+		{
+			Call(target, BALANCER_METHOD, EHttpMethod.GET, callback, "squad_id", squadId, "version", version);
+		}
+
+		public static void GetStaticData<T>(object target, ERestMethodType method, Action<T, ErrorResponse> callback, EHttpMethod httpMethod = EHttpMethod.GET) where T : StaticDataResponse
+		{
+			Call(target, method.ToString(), httpMethod, callback);
+		}
+
+		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
+		{
+			private readonly object[] parameters;
+
+			public ParamsRequest(string url, string httpMethod, float timeOut, Action<T, ErrorResponse> callback, GetAccessTokenDelegate getAccessToken, object[] parameters)
+				: base(url, httpMethod, timeOut, callback, getAccessToken)
+			{
+				this.parameters = parameters;
+			}
+
+			protected override string GetURLParams()
+			{
+				StringBuilder urlParams = new StringBuilder(base.GetURLParams());
+				for (int i = 0; i + 1 < parameters.Length; i += 2)
+				{
+					urlParams.Append('&').Append(parameters[i]).Append('=').Append(Uri.EscapeDataString(Convert.ToString(parameters[i + 1], System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty));
+				}
+
+				return urlParams.ToString();
+			}
+		}
+	}
+}
