@@ -87,6 +87,31 @@ namespace IXDETIX.Network
 			Call(target, method.ToString(), httpMethod, callback);
 		}
 
+		public static void Auth(object target, string deviceId, Action<AuthResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.Auth.ToString(), EHttpMethod.POST, callback, "device_id", deviceId);
+		}
+
+		public static void GetAccount(object target, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetAccount.ToString(), EHttpMethod.GET, callback);
+		}
+
+		public static void PurchaseItem(object target, int shopItemId, int count, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.PurchaseItem.ToString(), EHttpMethod.POST, callback, "id", shopItemId, "count", count);
+		}
+
+		public static void ClaimReward(object target, string rewardIds, string source, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.ClaimReward.ToString(), EHttpMethod.POST, callback, "ids", rewardIds, "source", source);
+		}
+
+		public static void GetAdsReward(object target, int adType, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetAdsReward.ToString(), EHttpMethod.POST, callback, "ad_type", adType);
+		}
+
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
 		{
 			private readonly object[] parameters;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Something a product cell can show and sell.
+/// </summary>
+public interface IProductItem
+{
+}
