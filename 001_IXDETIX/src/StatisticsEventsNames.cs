@@ -13,6 +13,8 @@ public enum StatisticFlags
 	GOOGlE_ANALYTICS = 2,
 	DEVTODEV = 4,
 	FB_ANALYTICS = 8,
+	APPS_FLYER = 16,
+	MIXPANEL = 32,
 	/// <summary>
 	/// -1 has every bit set, so ALL contains every service, including any flag added later.
 	/// </summary>
