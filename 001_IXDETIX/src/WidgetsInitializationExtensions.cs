@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Extensions;
 using Extensions.WidgetsInitializationExtensions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,6 +34,66 @@ public static class WidgetsInitializationExtensions
 	public static void InitializeLabelWithTextSafely(this Text label, string text, StringParam[] parameters)
 	{
 		InitializeLabelWithTextSafely(label, text, true, parameters);
+	}
+
+	/// <summary>
+	/// Shows the title on the button, without an icon.
+	/// </summary>
+	public static void InitializeWidgetWithTitleSafely(this UIButtonExt button, string title, bool isLocalizeKey = true, params StringParam[] parameters)
+	{
+		if (button != null)
+		{
+			SetTitleAndIcon(button, button.titleLabel, button.iconSprite, LabelText.Resolve(title, isLocalizeKey, parameters), null);
+		}
+	}
+
+	public static void InitializeWidgetWithTitleSafely(this UIIconTitleWidget widget, string title, bool isLocalizeKey = true, params StringParam[] parameters)
+	{
+		if (widget != null)
+		{
+			SetTitleAndIcon(null, widget.titleLabel, widget.iconSprite, LabelText.Resolve(title, isLocalizeKey, parameters), null);
+		}
+	}
+
+	/// <summary>
+	/// Shows the price as the title, with the currency icon (a sprite name) beside it.
+	/// </summary>
+	public static void InitializeWidgetWithIngameCurrencyPriceSafely(this UIButtonExt button, int price, string iconSpriteName)
+	{
+		if (button != null)
+		{
+			SetTitleAndIcon(button, button.titleLabel, button.iconSprite, price.ToString(), iconSpriteName);
+		}
+	}
+
+	public static void InitializeWidgetWithIngameCurrencyPriceSafely(this UIIconTitleWidget widget, int price, string iconSpriteName)
+	{
+		if (widget != null)
+		{
+			SetTitleAndIcon(null, widget.titleLabel, widget.iconSprite, price.ToString(), iconSpriteName);
+		}
+	}
+
+	// No icon name hides the icon; on a button the title is then fitted beside the icon.
+	private static void SetTitleAndIcon(UIButton button, UILabel label, UISprite icon, string title, string iconSpriteName)
+	{
+		label.InitializeLabelWithTextSafely(title, false);
+		if (icon == null)
+		{
+			return;
+		}
+
+		bool hasIcon = !string.IsNullOrEmpty(iconSpriteName);
+		if (hasIcon)
+		{
+			icon.spriteName = iconSpriteName;
+		}
+
+		NGUITools.SetActive(icon.gameObject, hasIcon);
+		if (button != null && label != null)
+		{
+			button.AlignLabelWithIcon(label, icon, 0f);
+		}
 	}
 
 	/// <summary>
