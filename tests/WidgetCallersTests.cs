@@ -10,14 +10,17 @@ namespace Game.Tests
 {
     public class ScrollBarPoolTests : EngineTest
     {
-        private readonly ScrollBarPool pool = new GameObject("Pool").AddComponent<ScrollBarPool>();
+        private readonly ScrollBarPool pool;
         private readonly List<ScrollableCell> cells = new List<ScrollableCell>();
-        private readonly RectTransform viewport = (RectTransform)new GameObject("Viewport", typeof(RectTransform)).transform;
-        private readonly Transform list = new GameObject("List", typeof(RectTransform)).transform;
+        private readonly RectTransform viewport;
+        private readonly Transform list;
 
         // A view from y -50 to 50 over ten cells 40 high, cell i from 10 - 40 i to 50 - 40 i: cells 0 to 2 are in view.
         public ScrollBarPoolTests()
         {
+            pool = new GameObject("Pool").AddComponent<ScrollBarPool>();
+            viewport = (RectTransform)new GameObject("Viewport", typeof(RectTransform)).transform;
+            list = new GameObject("List", typeof(RectTransform)).transform;
             viewport.sizeDelta = new Vector2(100f, 100f);
             for (int i = 0; i < 10; i++)
             {
