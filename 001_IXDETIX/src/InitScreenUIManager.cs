@@ -1,11 +1,15 @@
+using System;
+using System.Collections.Generic;
 using IXDETIX;
+using IXDETIX.Network;
 using SyvaNix.Common;
 using UnityEngine;
 
 /// <summary>
 /// The start screen (ScreensManager.INIT_SCREEN_UI_SCREEN_NAME): it finds the servers, asking the
-/// router for the cluster's host and then the balancer for the addresses, and then opens the main
-/// lobby. A failure is logged and shown, and the screen stays.
+/// router for the cluster's host and then the balancer for the addresses, signs the account in,
+/// loads the catalogues one after another and then opens the main lobby. A failure is logged and
+/// shown, and the screen stays.
 /// </summary>
 public class InitScreenUIManager : ScreenUIManager
 {
@@ -39,7 +43,54 @@ public class InitScreenUIManager : ScreenUIManager
 			return;
 		}
 
-		ScreensManager.Instance.PushScreen(ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME);
+		statusLabel.text = "Signing in...";
+		UserAccountManager.Instance.SignIn(this, code =>
+		{
+			if (code != ERestErrorCodes.None)
+			{
+				ShowFailure("Sign-in failed: " + code);
+				return;
+			}
+
+			LoadCatalogues(new Queue<Action<Action<ErrorResponse>>>(new Action<Action<ErrorResponse>>[]
+			{
+				// Rewards come first: the in-app products look their rewards up in them.
+				RewardsData.Instance.LoadStaticData,
+				MoneyShopData.Instance.LoadStaticData,
+				SkinShopData.Instance.LoadStaticData,
+				WeaponShopData.Instance.LoadStaticData,
+				StartBoostShopData.Instance.LoadStaticData,
+				PerkShopData.Instance.LoadStaticData,
+				ShopData.Instance.LoadStaticData,
+				InAppPurchaseShopData.Instance.LoadStaticData,
+				PerkData.Instance.LoadStaticData,
+				GlobalsData.Instance.LoadStaticData,
+				SlotMachinesData.Instance.LoadStaticData,
+				AdsConfigData.Instance.LoadStaticData,
+			}));
+		});
+	}
+
+	private void LoadCatalogues(Queue<Action<Action<ErrorResponse>>> loaders)
+	{
+		if (loaders.Count == 0)
+		{
+			FreeGiftData.Instance.UpdateFreeGift();
+			ScreensManager.Instance.PushScreen(ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME);
+			return;
+		}
+
+		statusLabel.text = "Loading...";
+		loaders.Dequeue()(error =>
+		{
+			if (error != null)
+			{
+				ShowFailure("Loading failed: " + error);
+				return;
+			}
+
+			LoadCatalogues(loaders);
+		});
 	}
 
 	private void ShowFailure(string message)

@@ -1,24 +1,65 @@
-// Stand-in for the game's servers: the state they keep (one account and the catalogues from data.json) and the REST
-// methods that read and change it.
+// Stand-in for the game's servers: the state they keep (one account, the catalogues and the free gift, from data.json)
+// and the REST methods that read and change it. Entities are {entityType (name), entityId, entityCount}; money is the
+// "Money" entity whose id is the money type.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
 {
     public sealed class GameState
     {
+        private const string Money = "Money";
+        private const int RealMoney = 2;
+
         private readonly object gate = new object();
         private readonly HashSet<string> tokens = new HashSet<string>();
+        private readonly Dictionary<int, int> adsClaimed = new Dictionary<int, int>();
+        private readonly Random random = new Random();
+        private DateTime nextFreeGift = DateTime.MinValue;
+        private JsonArray lastFreeGift;
 
         public JsonObject Data { get; }
 
         public GameState(JsonObject data) { Data = data; }
 
+        private JsonObject Account => Data["account"].AsObject();
+        private JsonArray Inventory => Account["inventory"].AsArray();
+        private JsonObject Catalogue(string method) => Data["static"]?[method]?.AsObject();
+
         public bool IsValidToken(string token)
         {
             lock (gate) return !string.IsNullOrEmpty(token) && tokens.Contains(token);
         }
+
+        // What the account holds of a kind and id.
+        public int Count(string type, int id) =>
+            Inventory.Where(i => (string)i["entityType"] == type && (int)i["entityId"] == id).Select(i => (int)i["entityCount"]).FirstOrDefault();
+
+        private void Add(string type, int id, int count)
+        {
+            JsonNode item = Inventory.FirstOrDefault(i => (string)i["entityType"] == type && (int)i["entityId"] == id);
+            if (item == null) Inventory.Add(new JsonObject { ["entityType"] = type, ["entityId"] = id, ["entityCount"] = count });
+            else item["entityCount"] = (int)item["entityCount"] + count;
+        }
+
+        private void AddAll(JsonArray entities, int times = 1)
+        {
+            foreach (JsonNode e in entities ?? new JsonArray()) Add((string)e["entityType"], (int)e["entityId"], (int)e["entityCount"] * times);
+        }
+
+        private bool CanPay(JsonArray price) => (price ?? new JsonArray()).All(p => Count((string)p["entityType"], (int)p["entityId"]) >= (int)p["entityCount"]);
+
+        private JsonNode Refuse(out int errorCode, out string errorMessage, int code, string message)
+        {
+            errorCode = code;
+            errorMessage = message;
+            return null;
+        }
+
+        private static int Int(Dictionary<string, string> parameters, string name) =>
+            int.TryParse(parameters.GetValueOrDefault(name), out int value) ? value : 0;
 
         // The answer to a REST method, or null with an error code and message.
         public JsonNode Handle(string method, Dictionary<string, string> parameters, out int errorCode, out string errorMessage)
@@ -32,15 +73,102 @@ namespace GameServer
                     case "Auth":
                         string token = Guid.NewGuid().ToString("N");
                         tokens.Add(token);
-                        return new JsonObject { ["access_token"] = token, ["id"] = Data["account"]?["id"]?.DeepClone() };
+                        return new JsonObject { ["access_token"] = token, ["id"] = Account["id"]?.DeepClone() };
+                    case "GetAccount":
+                        return Account.DeepClone();
+                    case "PurchaseItem":
+                        return Purchase(Int(parameters, "id"), Math.Max(1, Int(parameters, "count")), out errorCode, out errorMessage);
+                    case "ClaimReward":
+                        foreach (string id in (parameters.GetValueOrDefault("ids") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            JsonNode reward = Catalogue("GetRewardsData")?["rewards"]?.AsArray().FirstOrDefault(r => (int)r["id"] == int.Parse(id));
+                            if (reward == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown reward " + id);
+                            AddAll(new JsonArray(reward.DeepClone()));
+                        }
+                        return Account.DeepClone();
+                    case "GetAdsReward":
+                        return AdsReward(Int(parameters, "ad_type"), out errorCode, out errorMessage);
+                    case "SpinSlotMachine":
+                        return Spin(Int(parameters, "id"), parameters.GetValueOrDefault("respin") == "True", out errorCode, out errorMessage);
+                    case "FreeGift":
+                        return new JsonObject { ["cooldownSeconds"] = FreeGiftCooldown() };
+                    case "FreeGiftReward":
+                        return OpenFreeGift();
+                    case "FreeGiftDoubleReward":
+                        if (lastFreeGift == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No gift to double");
+                        AddAll(lastFreeGift);
+                        lastFreeGift = null;
+                        return Account.DeepClone();
                 }
                 // Catalogues are answered as the data file holds them.
-                if (Data["static"] is JsonObject catalogues && catalogues[method] is JsonNode catalogue)
+                if (Catalogue(method) is JsonObject catalogue)
                     return catalogue.DeepClone();
             }
-            errorCode = StandInServer.NotFoundError;
-            errorMessage = "Unknown method " + method;
-            return null;
+            return Refuse(out errorCode, out errorMessage, StandInServer.NotFoundError, "Unknown method " + method);
+        }
+
+        // A shop item from any shop: enough money of its type, and the price times count is taken and the rewards
+        // times count are added; not enough, a refusal. Real-money items are sold by the store, not here.
+        private JsonNode Purchase(int id, int count, out int errorCode, out string errorMessage)
+        {
+            JsonNode item = Data["static"].AsObject().Where(c => c.Key.EndsWith("ShopData"))
+                .SelectMany(c => c.Value["items"]?.AsArray() ?? new JsonArray()).FirstOrDefault(i => (int)i["id"] == id);
+            if (item == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown shop item " + id);
+            int moneyType = (int)item["moneyType"], price = (int)(double)item["price"] * count;
+            if (moneyType == RealMoney) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Sold by the store");
+            if (Count(Money, moneyType) < price) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Not enough money");
+            Add(Money, moneyType, -price);
+            AddAll(item["rewards"]?.AsArray(), count);
+            errorCode = 0;
+            errorMessage = null;
+            return Account.DeepClone();
+        }
+
+        // The reward of the ad's configuration, up to its limit.
+        private JsonNode AdsReward(int adType, out int errorCode, out string errorMessage)
+        {
+            JsonNode config = Catalogue("GetAdsData")?["adsConfig"]?.AsArray().FirstOrDefault(c => (int)c["id"] == adType);
+            if (config == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No reward for ad " + adType);
+            int claimed = adsClaimed.GetValueOrDefault(adType);
+            if (claimed >= (int)config["limit"]) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Ad limit reached");
+            adsClaimed[adType] = claimed + 1;
+            AddAll(config["rewards"]?.AsArray());
+            errorCode = 0;
+            errorMessage = null;
+            return Account.DeepClone();
+        }
+
+        // Takes the spin (or respin) price and gives a slot picked by weight.
+        private JsonNode Spin(int machineId, bool respin, out int errorCode, out string errorMessage)
+        {
+            JsonNode machine = Catalogue("GetSlotMachinesData")?["slotMachineConfigs"]?.AsArray().FirstOrDefault(m => (int)m["id"] == machineId);
+            if (machine == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown slot machine " + machineId);
+            JsonArray price = machine[respin ? "respinPrice" : "spinPrice"]?.AsArray();
+            if (!CanPay(price)) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Not enough to spin");
+            foreach (JsonNode p in price ?? new JsonArray()) Add((string)p["entityType"], (int)p["entityId"], -(int)p["entityCount"]);
+            JsonArray slots = machine["slots"].AsArray();
+            int roll = random.Next(Math.Max(1, slots.Sum(s => (int)s["slotWeight"])));
+            JsonNode slot = slots.First(s => (roll -= (int)s["slotWeight"]) < 0 || s == slots.Last());
+            AddAll(slot["rewards"]?.AsArray());
+            errorCode = 0;
+            errorMessage = null;
+            return new JsonObject { ["slot"] = slot.DeepClone() };
+        }
+
+        private int FreeGiftCooldown() => Math.Max(0, (int)Math.Ceiling((nextFreeGift - DateTime.UtcNow).TotalSeconds));
+
+        // A ready gift: its reward ids, and the cooldown starts; otherwise no rewards.
+        private JsonNode OpenFreeGift()
+        {
+            JsonObject gift = Data["freeGift"].AsObject();
+            var ids = new JsonArray();
+            if (FreeGiftCooldown() == 0)
+            {
+                ids = gift["rewardsIds"].DeepClone().AsArray();
+                nextFreeGift = DateTime.UtcNow.AddSeconds((int)gift["cooldownSeconds"]);
+                lastFreeGift = new JsonArray(ids.Select(id => Catalogue("GetRewardsData")["rewards"].AsArray().First(r => (int)r["id"] == (int)id).DeepClone()).ToArray());
+            }
+            return new JsonObject { ["rewardsIds"] = ids };
         }
     }
 }

@@ -15,6 +15,8 @@ namespace IXDETIX.Network
 
 		public const string BALANCER_METHOD = "Balancer";
 
+		public const string SPIN_SLOT_MACHINE_METHOD = "SpinSlotMachine";
+
 		private static RestAPIConfig config;
 
 		public static RestAPIConfig Config
@@ -110,6 +112,31 @@ namespace IXDETIX.Network
 		public static void GetAdsReward(object target, int adType, Action<MeResponse, ErrorResponse> callback)
 		{
 			Call(target, ERestMethodType.GetAdsReward.ToString(), EHttpMethod.POST, callback, "ad_type", adType);
+		}
+
+		public static void SpinSlotMachine(object target, int slotMachineId, bool respin, Action<SlotMachineSpinResponse, ErrorResponse> callback)
+		{
+			new SpinSlotMachineRequest(MethodUrl(SPIN_SLOT_MACHINE_METHOD), EHttpMethod.POST.ToString(), DEFAULT_TIMEOUT, ForTarget(target, callback), CurrentAccessToken, slotMachineId, respin).Execute();
+		}
+
+		public static void GetGameFestData(object target, Action<GameFestDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetGameEvents.ToString(), EHttpMethod.GET, callback);
+		}
+
+		public static void GetFreeGiftState(object target, Action<FreeGiftStateResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.FreeGift.ToString(), EHttpMethod.GET, callback);
+		}
+
+		public static void GetFreeGiftReward(object target, Action<FreeGiftRewardResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.FreeGiftReward.ToString(), EHttpMethod.POST, callback);
+		}
+
+		public static void ClaimFreeGiftDoubleReward(object target, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.FreeGiftDoubleReward.ToString(), EHttpMethod.POST, callback);
 		}
 
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse

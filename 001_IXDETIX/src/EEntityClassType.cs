@@ -1,0 +1,6 @@
+/// <summary>
+/// The class of an entity (a perk's class); the server names it by number.
+/// </summary>
+public enum EEntityClassType
+{
+}
