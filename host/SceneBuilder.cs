@@ -25,6 +25,7 @@ namespace Host
             var root = new GameObject("Root");
             root.SetActive(false);
 
+            new GameObject(typeof(MonobehaviourManager).Name).AddComponent<MonobehaviourManager>();
             new GameObject(typeof(MoneyModalWindowUIManager).Name).AddComponent<MoneyModalWindowUIManager>();
 
             var screensManager = root.AddComponent<ScreensManager>();
