@@ -781,6 +781,11 @@ public class ScreensManager : MonoBehaviour
 		PushScreen(FRIENDS_UI_SCREEN_NAME);
 	}
 	
+	public void PushFreeGiftScreen()
+	{
+		PushScreen(FREE_GIFT_UI_SCREEN_NAME);
+	}
+
 	public void PushDailyBonusScreen()
 	{
 		this.PushScreen(DAILY_BONUS_UI_SCREEN_NAME);

@@ -9,7 +9,9 @@ using UnityEngine;
 public class UIManager : CachedMonoBehaviour, IUpdated, IMonobehaviour
 {
 	protected UIRoot mRoot;
-	protected Camera mCamera;
+
+	[System.NonSerialized]
+	public Camera mCamera;
 
 	protected float camHeight
 	{

@@ -15,6 +15,8 @@ public abstract class UITweener : MonoBehaviour
     public float delay;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
+    // When it has keys, the eased factor is passed through it.
+    public AnimationCurve animationCurve;
 
     private bool mStarted;
     private float mStartTime;
@@ -75,7 +77,11 @@ public abstract class UITweener : MonoBehaviour
         foreach (EventDelegate d in ran) if (d != null && !d.oneShot && !onFinished.Contains(d)) onFinished.Add(d);
     }
 
-    public void Sample(float factor, bool isFinished) => OnUpdate(Ease(Mathf.Clamp01(factor)), isFinished);
+    public void Sample(float factor, bool isFinished)
+    {
+        float eased = Ease(Mathf.Clamp01(factor));
+        OnUpdate(animationCurve != null && animationCurve.length > 0 ? animationCurve.Evaluate(eased) : eased, isFinished);
+    }
 
     private float Ease(float t)
     {
