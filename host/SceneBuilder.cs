@@ -12,11 +12,26 @@ namespace Host
     public static class SceneBuilder
     {
         // The screen classes in the build, each under the name ScreensManager switches to: the class name without
-        // "Manager" (MainLobbyUIManager is "MainLobbyUI").
-        public static IEnumerable<Type> ScreenTypes() =>
-            typeof(ScreensManager).Assembly.GetTypes()
-                .Where(t => typeof(ScreenUIManager).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith("UIManager"))
+        // "Manager" (MainLobbyUIManager is "MainLobbyUI"). A screen is a ScreenUIManager, or a UIManager whose name is
+        // one of ScreensManager's screen names.
+        public static IEnumerable<Type> ScreenTypes()
+        {
+            var names = typeof(ScreensManager).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(f => f.IsLiteral && f.FieldType == typeof(string)).Select(f => (string)f.GetValue(null)).ToList();
+            return typeof(ScreensManager).Assembly.GetTypes()
+                .Where(t => typeof(UIManager).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith("UIManager")
+                            && (typeof(ScreenUIManager).IsAssignableFrom(t) || names.Contains(ScreenName(t))))
                 .OrderBy(t => t.Name, StringComparer.Ordinal);
+        }
+
+        // A scene object: a new GameObject named after the component, under the parent, active or not.
+        private static T Add<T>(Transform parent, bool active) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name.Replace("UIManager", string.Empty));
+            go.SetActive(active);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
 
         public static string ScreenName(Type screenType) => screenType.Name.Substring(0, screenType.Name.Length - "Manager".Length);
 
@@ -25,8 +40,9 @@ namespace Host
             var root = new GameObject("Root");
             root.SetActive(false);
 
-            new GameObject(typeof(MonobehaviourManager).Name).AddComponent<MonobehaviourManager>();
-            new GameObject(typeof(MoneyModalWindowUIManager).Name).AddComponent<MoneyModalWindowUIManager>();
+            Add<MonobehaviourManager>(null, true);
+            Add<MoneyModalWindowUIManager>(null, true);
+            Add<TutorialUIManager>(null, true);
 
             var screensManager = root.AddComponent<ScreensManager>();
             var fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
@@ -44,6 +60,8 @@ namespace Host
                 screens.Add(screen);
             }
             screensManager.screens = screens.ToArray();
+            Add<CardsModalWindowUIManager>(root.transform, false);
+            Add<ExperienceModalWindowUIManager>(root.transform, false);
 
             GameObject start = screens.FirstOrDefault(s => s.name == ScreensManager.INIT_SCREEN_UI_SCREEN_NAME)
                 ?? screens.FirstOrDefault(s => s.name == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME);

@@ -15,12 +15,16 @@ namespace Host
         private static GameObject ActiveScreen =>
             GameObject.Find("Root") != null && ScreensManager.Instance != null ? ScreensManager.Instance.ActiveScreen : null;
 
-        // The active screen first, then the other active roots of the scene (the screens' root left out).
+        // The active screen first, then the other active objects beside the screens under Root (modal windows), then
+        // the other active roots of the scene.
         private static IEnumerable<GameObject> Areas()
         {
             GameObject active = ActiveScreen;
             if (active != null && active.activeInHierarchy) yield return active;
             Transform screensRoot = GameObject.Find("Root")?.transform;
+            if (screensRoot != null)
+                foreach (Transform t in screensRoot)
+                    if (t.gameObject.activeInHierarchy && !ScreensManager.Instance.screens.Contains(t.gameObject)) yield return t.gameObject;
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
                 if (t.parent == null && t != screensRoot && t.gameObject.activeInHierarchy) yield return t.gameObject;
         }

@@ -59,6 +59,12 @@ public class TutorialUIManager : UIManager
 		get { return selectedElements.Count > 0; }
 	}
 
+	protected override void Awake()
+	{
+		base.Awake();
+		NGUITools.SetActive(contentGroup, false);
+	}
+
 	private static UIWidget.Pivot ToPivot(EPivot pivot)
 	{
 		return pivot == EPivot.Bottom || pivot == EPivot.BOTTOM ? UIWidget.Pivot.Bottom : UIWidget.Pivot.Center;
