@@ -99,6 +99,20 @@ namespace UnityEngine
                 if (t == null) Debug.LogError("Resources: prefab " + path + " names an unknown component " + name);
                 else go.AddComponent(t);
             }
+            // Lines "path/child/..." set out the prefab's inside: each object on the way is the prefab's own of that name
+            // (wherever the wiring put it) or a new one, moved under the one before, and gets the components listed.
+            foreach (var inner in PrefabList.Where(p => p.Key.StartsWith(path + "/")).OrderBy(p => p.Key.Length))
+            {
+                Transform parent = go.transform;
+                foreach (string part in inner.Key.Substring(path.Length + 1).Split('/'))
+                {
+                    Transform t = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(c => c != go.transform && c.name == part) ?? new GameObject(part).transform;
+                    t.SetParent(parent, false);
+                    parent = t;
+                }
+                foreach (Type t in inner.Value.Select(FindType))
+                    if (t != null && parent.GetComponent(t) == null) parent.gameObject.AddComponent(t);
+            }
             return go;
         }
 
