@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -66,14 +67,15 @@ public class UIManager : CachedMonoBehaviour, IUpdated, IMonobehaviour
 	}
 
 	/// <summary>
-	/// Leaves exactly count children under the parent: more are copies of the first child, extra
-	/// ones are destroyed. A parent without children gets none.
+	/// Leaves exactly count children under the parent and returns them in order: more are copies of
+	/// the first child, extra ones are destroyed. A parent without children gets none.
 	/// </summary>
-	public static void CloneChildrens(Transform parent, int count)
+	public static List<GameObject> CloneChildrens(Transform parent, int count)
 	{
+		List<GameObject> children = new List<GameObject>();
 		if (parent == null || parent.childCount == 0)
 		{
-			return;
+			return children;
 		}
 
 		Transform template = parent.GetChild(0);
@@ -89,5 +91,12 @@ public class UIManager : CachedMonoBehaviour, IUpdated, IMonobehaviour
 			extra.SetParent(null, false);
 			Destroy(extra.gameObject);
 		}
+
+		foreach (Transform child in parent)
+		{
+			children.Add(child.gameObject);
+		}
+
+		return children;
 	}
 }
