@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the state they keep (one account, the catalogues and the free gift, from data.json)
+// Stand-in for the game's servers: the state they keep (one account, the catalogues, the free gift and the rating tables, from data.json)
 // and the REST methods that read and change it. Entities are {entityType (name), entityId, entityCount}; money is the
 // "Money" entity whose id is the money type.
 using System;
@@ -17,6 +17,7 @@ namespace GameServer
         private readonly HashSet<string> tokens = new HashSet<string>();
         private readonly Dictionary<int, int> adsClaimed = new Dictionary<int, int>();
         private readonly Random random = new Random();
+        private readonly DateTime started = DateTime.UtcNow;
         private DateTime nextFreeGift = DateTime.MinValue;
         private JsonArray lastFreeGift;
 
@@ -48,6 +49,11 @@ namespace GameServer
         {
             foreach (JsonNode e in entities ?? new JsonArray()) Add((string)e["entityType"], (int)e["entityId"], (int)e["entityCount"] * times);
         }
+
+        private JsonNode Reward(int id) => Catalogue("GetRewardsData")?["rewards"]?.AsArray().FirstOrDefault(r => (int)r["id"] == id);
+
+        // A countdown in the data file runs from the server's start; a negative one is none.
+        private int Left(JsonNode seconds) => (int)seconds < 0 ? (int)seconds : Math.Max(0, (int)seconds - (int)(DateTime.UtcNow - started).TotalSeconds);
 
         private bool CanPay(JsonArray price) => (price ?? new JsonArray()).All(p => Count((string)p["entityType"], (int)p["entityId"]) >= (int)p["entityCount"]);
 
@@ -81,7 +87,7 @@ namespace GameServer
                     case "ClaimReward":
                         foreach (string id in (parameters.GetValueOrDefault("ids") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
                         {
-                            JsonNode reward = Catalogue("GetRewardsData")?["rewards"]?.AsArray().FirstOrDefault(r => (int)r["id"] == int.Parse(id));
+                            JsonNode reward = Reward(int.Parse(id));
                             if (reward == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown reward " + id);
                             AddAll(new JsonArray(reward.DeepClone()));
                         }
@@ -90,6 +96,11 @@ namespace GameServer
                         return AdsReward(Int(parameters, "ad_type"), out errorCode, out errorMessage);
                     case "SpinSlotMachine":
                         return Spin(Int(parameters, "id"), parameters.GetValueOrDefault("respin") == "True", out errorCode, out errorMessage);
+                    case "GetRating":
+                    case "GetMyRating":
+                        return Rating(parameters.GetValueOrDefault("type"), method == "GetMyRating", out errorCode, out errorMessage);
+                    case "FinishRating":
+                        return FinishRating(parameters.GetValueOrDefault("type"), out errorCode, out errorMessage);
                     case "FreeGift":
                         return new JsonObject { ["cooldownSeconds"] = FreeGiftCooldown() };
                     case "FreeGiftReward":
@@ -153,6 +164,36 @@ namespace GameServer
             errorCode = 0;
             errorMessage = null;
             return new JsonObject { ["slot"] = slot.DeepClone() };
+        }
+
+        // A rating table (with mineOnly, only the account's row), its countdown running.
+        private JsonNode Rating(string type, bool mineOnly, out int errorCode, out string errorMessage)
+        {
+            JsonNode rating = Data["ratings"]?[type ?? string.Empty];
+            if (rating == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown rating " + type);
+            JsonObject answer = rating.DeepClone().AsObject();
+            answer["countdownInSeconds"] = Left(rating["countdownInSeconds"]);
+            if (mineOnly) answer["ratingItems"] = new JsonArray(rating["ratingItems"].AsArray().Where(i => (bool?)i["me"] == true).Select(i => i.DeepClone()).ToArray());
+            errorCode = 0;
+            errorMessage = null;
+            return answer;
+        }
+
+        // A finished tournament: the rewards of the account's place are added and its row leaves the table.
+        private JsonNode FinishRating(string type, out int errorCode, out string errorMessage)
+        {
+            JsonNode rating = Data["ratings"]?[type ?? string.Empty];
+            if (rating == null || Left(rating["countdownInSeconds"]) != 0) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No finished rating " + type);
+            JsonArray items = rating["ratingItems"].AsArray();
+            JsonNode mine = items.FirstOrDefault(i => (bool?)i["me"] == true);
+            if (mine == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No place in rating " + type);
+            int position = (int)mine["position"];
+            JsonNode tier = rating["ratingRewardsData"].AsArray().FirstOrDefault(t => (int)t["topPosition"] <= position && position <= (int)t["bottomPosition"]);
+            foreach (JsonNode id in tier?["rewardsIds"]?.AsArray() ?? new JsonArray()) AddAll(new JsonArray(Reward((int)id).DeepClone()));
+            items.Remove(mine);
+            errorCode = 0;
+            errorMessage = null;
+            return Account.DeepClone();
         }
 
         private int FreeGiftCooldown() => Math.Max(0, (int)Math.Ceiling((nextFreeGift - DateTime.UtcNow).TotalSeconds));

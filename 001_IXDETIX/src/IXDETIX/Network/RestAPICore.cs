@@ -139,6 +139,21 @@ namespace IXDETIX.Network
 			Call(target, ERestMethodType.FreeGiftDoubleReward.ToString(), EHttpMethod.POST, callback);
 		}
 
+		public static void GetRating(object target, ERatingType ratingType, Action<RatingDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetRating.ToString(), EHttpMethod.GET, callback, "type", ratingType);
+		}
+
+		public static void GetMyRating(object target, ERatingType ratingType, Action<RatingDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetMyRating.ToString(), EHttpMethod.GET, callback, "type", ratingType);
+		}
+
+		public static void FinishRating(object target, ERatingType ratingType, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.FinishRating.ToString(), EHttpMethod.POST, callback, "type", ratingType);
+		}
+
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
 		{
 			private readonly object[] parameters;
