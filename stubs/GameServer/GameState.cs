@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the state they keep (one account, the catalogues, the free gift and the rating tables, from data.json)
+// Stand-in for the game's servers: the state they keep (one account, the catalogues, the free gift, the rating tables and the active offers, from data.json)
 // and the REST methods that read and change it. Entities are {entityType (name), entityId, entityCount}; money is the
 // "Money" entity whose id is the money type.
 using System;
@@ -101,6 +101,14 @@ namespace GameServer
                         return Rating(parameters.GetValueOrDefault("type"), method == "GetMyRating", out errorCode, out errorMessage);
                     case "FinishRating":
                         return FinishRating(parameters.GetValueOrDefault("type"), out errorCode, out errorMessage);
+                    case "GetActiveOffersData":
+                        return ActiveOffers();
+                    case "AcceptOffer":
+                        JsonArray offers = Data["activeOffers"].AsArray();
+                        JsonNode offer = offers.FirstOrDefault(o => (int)o["id"] == Int(parameters, "id") && Left(o["secondsLeft"]) > 0);
+                        if (offer == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No active offer " + Int(parameters, "id"));
+                        offers.Remove(offer);
+                        return ActiveOffers();
                     case "FreeGift":
                         return new JsonObject { ["cooldownSeconds"] = FreeGiftCooldown() };
                     case "FreeGiftReward":
@@ -195,6 +203,13 @@ namespace GameServer
             errorMessage = null;
             return Account.DeepClone();
         }
+
+        // The offers with time left, and how much.
+        private JsonNode ActiveOffers() => new JsonObject
+        {
+            ["activeOffers"] = new JsonArray(Data["activeOffers"].AsArray().Where(o => Left(o["secondsLeft"]) > 0)
+                .Select(o => { JsonNode c = o.DeepClone(); c["secondsLeft"] = Left(o["secondsLeft"]); return c; }).ToArray()),
+        };
 
         private int FreeGiftCooldown() => Math.Max(0, (int)Math.Ceiling((nextFreeGift - DateTime.UtcNow).TotalSeconds));
 

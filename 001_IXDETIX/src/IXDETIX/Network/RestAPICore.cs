@@ -154,6 +154,16 @@ namespace IXDETIX.Network
 			Call(target, ERestMethodType.FinishRating.ToString(), EHttpMethod.POST, callback, "type", ratingType);
 		}
 
+		public static void GetActiveOffersData(object target, Action<ActiveOffersDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetActiveOffersData.ToString(), EHttpMethod.GET, callback);
+		}
+
+		public static void AcceptOffer(object target, int offerId, Action<ActiveOffersDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.AcceptOffer.ToString(), EHttpMethod.POST, callback, "id", offerId);
+		}
+
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
 		{
 			private readonly object[] parameters;
