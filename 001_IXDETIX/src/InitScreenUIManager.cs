@@ -67,6 +67,14 @@ public class InitScreenUIManager : ScreenUIManager
 				GlobalsData.Instance.LoadStaticData,
 				SlotMachinesData.Instance.LoadStaticData,
 				AdsConfigData.Instance.LoadStaticData,
+				LeaguesData.Instance.LoadStaticData,
+				AchievementsData.Instance.LoadStaticData,
+				ExperienceData.Instance.LoadStaticData,
+				GameData.Instance.LoadStaticData,
+				SubscriptionsData.Instance.LoadStaticData,
+				// The offers name in-app products and shop items, loaded above.
+				PackOfferData.Instance.LoadStaticData,
+				PackOfferData.Instance.UpdateActiveOffers,
 			}));
 		});
 	}

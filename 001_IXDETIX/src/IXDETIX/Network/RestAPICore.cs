@@ -164,6 +164,11 @@ namespace IXDETIX.Network
 			Call(target, ERestMethodType.AcceptOffer.ToString(), EHttpMethod.POST, callback, "id", offerId);
 		}
 
+		public static void GetAchievmentProgress(object target, Action<AchievementsStateResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetAchievmentProgress.ToString(), EHttpMethod.GET, callback);
+		}
+
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
 		{
 			private readonly object[] parameters;
