@@ -6,27 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class CatalogueTests : EngineTest
+    public class CatalogueTests : ServerTest
     {
-        private readonly GameServer.StandInServer server = Host.Program.StartServers();
-
-        public CatalogueTests()
-        {
-            bool done = false;
-            ConnectionManager.GetHostURL(e => ConnectionManager.Setup(-1, e2 => done = true));
-            RunUntil(() => done);
-            ERestErrorCodes code = ERestErrorCodes.Undefined;
-            UserAccountManager.Instance.SignIn(null, c => code = c);
-            RunUntil(() => code != ERestErrorCodes.Undefined);
-            Assert.Equal(ERestErrorCodes.None, code);
-        }
-
-        public override void Dispose()
-        {
-            server.Dispose();
-            base.Dispose();
-        }
-
         private ErrorResponse Load<T, R>(StaticData<T, R> data) where T : UnityEngine.Component where R : StaticDataResponse
         {
             ErrorResponse result = null;

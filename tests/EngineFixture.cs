@@ -35,4 +35,27 @@ namespace Game.Tests
 
         public virtual void Dispose() => StandInHost.Reset();
     }
+
+    // A test against the stand-in servers: they are started, found through discovery, and the account is signed in.
+    public abstract class ServerTest : EngineTest
+    {
+        protected readonly GameServer.StandInServer server = Host.Program.StartServers();
+
+        protected ServerTest()
+        {
+            bool done = false;
+            IXDETIX.ConnectionManager.GetHostURL(e => IXDETIX.ConnectionManager.Setup(-1, e2 => done = true));
+            RunUntil(() => done);
+            IXDETIX.Network.ERestErrorCodes code = IXDETIX.Network.ERestErrorCodes.Undefined;
+            UserAccountManager.Instance.SignIn(null, c => code = c);
+            RunUntil(() => code != IXDETIX.Network.ERestErrorCodes.Undefined);
+            Assert.Equal(IXDETIX.Network.ERestErrorCodes.None, code);
+        }
+
+        public override void Dispose()
+        {
+            server.Dispose();
+            base.Dispose();
+        }
+    }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: the state they keep (one account, the catalogues and the free gift, from data.json)
-// and the REST methods that read and change it. Entities are {entityType (name), entityId, entityCount}; money is the
-// "Money" entity whose id is the money type.
+// and the REST methods that read and change it, including ad states and the commit of store purchases. Entities are
+// {entityType (name), entityId, entityCount}; money is the "Money" entity whose id is the money type.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,7 @@ namespace GameServer
         private readonly object gate = new object();
         private readonly HashSet<string> tokens = new HashSet<string>();
         private readonly Dictionary<int, int> adsClaimed = new Dictionary<int, int>();
+        private readonly HashSet<string> committedPurchases = new HashSet<string>();
         private readonly Random random = new Random();
         private DateTime nextFreeGift = DateTime.MinValue;
         private JsonArray lastFreeGift;
@@ -88,6 +89,10 @@ namespace GameServer
                         return Account.DeepClone();
                     case "GetAdsReward":
                         return AdsReward(Int(parameters, "ad_type"), out errorCode, out errorMessage);
+                    case "GetAdsStates":
+                        return AdsStates();
+                    case "CommitAndroidInAppPurchase":
+                        return CommitInAppPurchase(parameters.GetValueOrDefault("product_id"), parameters.GetValueOrDefault("purchase_token"), out errorCode, out errorMessage);
                     case "SpinSlotMachine":
                         return Spin(Int(parameters, "id"), parameters.GetValueOrDefault("respin") == "True", out errorCode, out errorMessage);
                     case "FreeGift":
@@ -133,6 +138,38 @@ namespace GameServer
             if (claimed >= (int)config["limit"]) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Ad limit reached");
             adsClaimed[adType] = claimed + 1;
             AddAll(config["rewards"]?.AsArray());
+            errorCode = 0;
+            errorMessage = null;
+            return Account.DeepClone();
+        }
+
+        // Each ad's state: offered (while under its limit, at its chance in percent), rewards claimed, limit, rewards.
+        private JsonNode AdsStates()
+        {
+            var states = new JsonArray();
+            foreach (JsonNode config in Catalogue("GetAdsData")?["adsConfig"]?.AsArray() ?? new JsonArray())
+            {
+                int claimed = adsClaimed.GetValueOrDefault((int)config["id"]), limit = (int)config["limit"];
+                states.Add(new JsonObject
+                {
+                    ["id"] = (int)config["id"],
+                    ["state"] = claimed < limit && random.Next(100) < (int)config["chance"],
+                    ["requests"] = claimed,
+                    ["maxRequests"] = limit,
+                    ["rewards"] = config["rewards"]?.DeepClone(),
+                });
+            }
+            return new JsonObject { ["adsStates"] = states };
+        }
+
+        // A store purchase of a product in the in-app catalogue gives the product's rewards, once a purchase token.
+        private JsonNode CommitInAppPurchase(string productId, string token, out int errorCode, out string errorMessage)
+        {
+            JsonNode product = Catalogue("GetInAppPurchaseData")?["inAppPurchaseProducts"]?.AsArray().FirstOrDefault(p => (string)p["androidStoreProductId"] == productId);
+            if (product == null || string.IsNullOrEmpty(token)) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown purchase " + productId);
+            if (committedPurchases.Add(token))
+                foreach (JsonNode id in product["rewardProfitIds"]?.AsArray() ?? new JsonArray())
+                    AddAll(new JsonArray(Catalogue("GetRewardsData")["rewards"].AsArray().First(r => (int)r["id"] == (int)id).DeepClone()));
             errorCode = 0;
             errorMessage = null;
             return Account.DeepClone();

@@ -114,6 +114,11 @@ namespace IXDETIX.Network
 			Call(target, ERestMethodType.GetAdsReward.ToString(), EHttpMethod.POST, callback, "ad_type", adType);
 		}
 
+		public static void GetAdsStates(object target, Action<AdsStatesResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.GetAdsStates.ToString(), EHttpMethod.GET, callback);
+		}
+
 		public static void SpinSlotMachine(object target, int slotMachineId, bool respin, Action<SlotMachineSpinResponse, ErrorResponse> callback)
 		{
 			new SpinSlotMachineRequest(MethodUrl(SPIN_SLOT_MACHINE_METHOD), EHttpMethod.POST.ToString(), DEFAULT_TIMEOUT, ForTarget(target, callback), CurrentAccessToken, slotMachineId, respin).Execute();
