@@ -171,7 +171,7 @@ public class InAppPurchasesManager : MonoBehaviour
     /// <summary>
     /// count is not used; one call buys exactly one product.
     /// </summary>
-    public static void PurchaseProductById(string productId, int count)
+    public static void PurchaseProductById(string productId, int count = 1)
     {
         if (mInitDone)
         {
@@ -230,6 +230,11 @@ public class InAppPurchasesManager : MonoBehaviour
         }
 
         return products.Count > 0 ? products[0] : null;
+    }
+
+    public static InAppPurchaseProduct GetSufficientProduct(ERewardType rewardType, List<int> rewardsIds, int rewardsCount = 0)
+    {
+        return GetSufficientProduct(rewardType == ERewardType.SKIN ? EEntityType.Skin : EEntityType.Weapon, rewardsIds, rewardsCount);
     }
 
     /// <summary>

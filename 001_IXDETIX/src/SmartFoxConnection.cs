@@ -9,4 +9,19 @@ public static class SmartFoxConnection
 	{
 		Config = config;
 	}
+
+	/// <summary>
+	/// Runs onConnected when the device reaches a network, else onNotConnected.
+	/// </summary>
+	public static void CheckForInternetConnection(System.Action onConnected, System.Action onNotConnected)
+	{
+		if (UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable)
+		{
+			onConnected.SafeInvoke();
+		}
+		else
+		{
+			onNotConnected.SafeInvoke();
+		}
+	}
 }

@@ -114,6 +114,15 @@ namespace IXDETIX.Network
 			Call(target, ERestMethodType.GetAdsReward.ToString(), EHttpMethod.POST, callback, "ad_type", adType);
 		}
 
+		/// <summary>
+		/// Commits a Google Play purchase: the server gives the product's rewards and answers the
+		/// account.
+		/// </summary>
+		public static void CommitAndroidInAppPurchase(string productId, string purchaseToken, string orderId, object target, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.CommitAndroidInAppPurchase.ToString(), EHttpMethod.POST, callback, "product_id", productId, "purchase_token", purchaseToken, "order_id", orderId);
+		}
+
 		public static void GetAdsStates(object target, Action<AdsStatesResponse, ErrorResponse> callback)
 		{
 			Call(target, ERestMethodType.GetAdsStates.ToString(), EHttpMethod.GET, callback);
