@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using SyvaNix.Common;
 
-using Sfs2X.Entities;
 
 using UnityEngine;
 

@@ -1,9 +1,11 @@
+using SyvaNix.Common;
 using UnityEngine;
 
 /// <summary>
 /// Base of every screen that ScreensManager switches: on enable it sets up its event listeners,
 /// on disable it removes them, DoUpdate runs each frame while it is on, and the device's back key
-/// (Escape) reaches OnAndroidBackButton.
+/// (Escape) reaches OnAndroidBackButton. A screen that offers a rewarded video hears the ad's
+/// events between SetRewardableVideoCallbacks and RemoveRewardableVideoCallbacks.
 /// </summary>
 public class ScreenUIManager : UIManager
 {
@@ -55,6 +57,76 @@ public class ScreenUIManager : UIManager
 	{
 		ScreensManager.Instance.PopScreen();
 		return true;
+	}
+
+	protected void SetRewardableVideoCallbacks()
+	{
+		RemoveRewardableVideoCallbacks();
+		AdvertiseManager advertiseManager = AdvertiseManager.Instance;
+		advertiseManager.onRewardableVideoAdLoaded += OnRewardableVideoAdLoaded;
+		advertiseManager.onRewardableVideoAdNotLoaded += OnRewardableVideoAdNotLoaded;
+		advertiseManager.onRewardableVideoAdClosed += OnRewardableVideoAdClosed;
+		advertiseManager.onRewardedVideoFinished += OnRewardedVideoFinished;
+	}
+
+	protected void RemoveRewardableVideoCallbacks()
+	{
+		AdvertiseManager advertiseManager = AdvertiseManager.Instance;
+		advertiseManager.onRewardableVideoAdLoaded -= OnRewardableVideoAdLoaded;
+		advertiseManager.onRewardableVideoAdNotLoaded -= OnRewardableVideoAdNotLoaded;
+		advertiseManager.onRewardableVideoAdClosed -= OnRewardableVideoAdClosed;
+		advertiseManager.onRewardedVideoFinished -= OnRewardedVideoFinished;
+	}
+
+	protected void RemoveInterstitialAdCallbascks()
+	{
+		AdvertiseManager.Instance.onInterstitialAdClosed -= OnInterstitialAdClosed;
+	}
+
+	protected virtual void OnRewardableVideoAdLoaded()
+	{
+	}
+
+	protected virtual void OnRewardableVideoAdNotLoaded()
+	{
+	}
+
+	protected virtual void OnRewardableVideoAdClosed()
+	{
+	}
+
+	protected virtual void OnRewardedVideoFinished(int amount, string name)
+	{
+	}
+
+	protected virtual void OnInterstitialAdClosed()
+	{
+	}
+
+	// Tells the player no video is available; the answer comes to OnRewardAdNotAvailableAlertView.
+	protected void ShowRewardAdNotAvailableAlert()
+	{
+		UIMessageAlertViewController.ShowTextButtonsAlert(GameStrings.OopsAV_Title, GameStrings.AdVideoNotAvailableAV_Message, GameStrings.Common_Ok, null, gameObject, "OnRewardAdNotAvailableAlertView");
+	}
+
+	protected virtual void OnRewardAdNotAvailableAlertView(int indexButton)
+	{
+	}
+
+	/// <summary>
+	/// A server failure the screen cannot recover from: the connection settings are dropped and the
+	/// player is told; the alert's answer reloads the scene, which connects again.
+	/// </summary>
+	protected void DestroyConnectionAndShowMaintenanceWorkAlert(Error error)
+	{
+		LogWraper.LogError("ScreenUIManager: " + (error != null ? error.message : "connection lost"));
+		IXDETIX.ConnectionManager.ResetConfig();
+		UIMessageAlertViewController.ShowTextButtonsAlert(GameStrings.OopsAV_Title, error != null ? error.message : string.Empty, GameStrings.Common_Ok, null, gameObject, "OnMaintenanceWorkAlertView");
+	}
+
+	private void OnMaintenanceWorkAlertView(int indexButton)
+	{
+		ScreensManager.Instance.ReloadScene();
 	}
 
 	/// <summary>
