@@ -17,6 +17,8 @@ namespace IXDETIX.Network
 
 		public const string SPIN_SLOT_MACHINE_METHOD = "SpinSlotMachine";
 
+		public const string UPGRADE_SKIN_METHOD = "UpgradeSkin";
+
 		private static RestAPIConfig config;
 
 		public static RestAPIConfig Config
@@ -137,6 +139,11 @@ namespace IXDETIX.Network
 		public static void ClaimFreeGiftDoubleReward(object target, Action<MeResponse, ErrorResponse> callback)
 		{
 			Call(target, ERestMethodType.FreeGiftDoubleReward.ToString(), EHttpMethod.POST, callback);
+		}
+
+		public static void UpgradeSkin(object target, int skinId, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, UPGRADE_SKIN_METHOD, EHttpMethod.POST, callback, "id", skinId);
 		}
 
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// An ability of the catalogue with its values, by the keys perks upgrade ("ABILITY.1.DAMAGE").
+/// </summary>
+[Serializable]
+public class AbilityDataItem : ISerializationCallbackReceiver
+{
+	public int id;
+	public string[] paramKeys = new string[0];
+	public float[] paramValues = new float[0];
+
+	public Dictionary<string, float> Params { get; private set; } = new Dictionary<string, float>();
+
+	public void OnBeforeSerialize()
+	{
+		paramKeys = Params.Keys.ToArray();
+		paramValues = Params.Values.ToArray();
+	}
+
+	public void OnAfterDeserialize()
+	{
+		Params = new Dictionary<string, float>();
+		for (int i = 0; i < paramKeys.Length && i < paramValues.Length; i++)
+		{
+			Params[paramKeys[i]] = paramValues[i];
+		}
+	}
+}
