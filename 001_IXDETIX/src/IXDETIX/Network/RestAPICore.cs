@@ -141,9 +141,19 @@ namespace IXDETIX.Network
 			Call(target, ERestMethodType.FreeGiftDoubleReward.ToString(), EHttpMethod.POST, callback);
 		}
 
+		public static void TutorialComplete(object target, ETutorialType tutorial, ETutorialState state, Action<TutorialDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.TutorialComplete.ToString(), EHttpMethod.POST, callback, "type", tutorial, "state", state);
+		}
+
 		public static void UpgradeSkin(object target, int skinId, Action<MeResponse, ErrorResponse> callback)
 		{
 			Call(target, UPGRADE_SKIN_METHOD, EHttpMethod.POST, callback, "id", skinId);
+		}
+
+		public static void LootboxOpen(object target, int boxId, Action<LootboxOpenResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.LootboxOpen.ToString(), EHttpMethod.POST, callback, "id", boxId);
 		}
 
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
