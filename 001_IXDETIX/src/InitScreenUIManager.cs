@@ -67,6 +67,13 @@ public class InitScreenUIManager : ScreenUIManager
 				GlobalsData.Instance.LoadStaticData,
 				SlotMachinesData.Instance.LoadStaticData,
 				AdsConfigData.Instance.LoadStaticData,
+				HeroesData.Instance.LoadStaticData,
+				WeaponData.Instance.LoadStaticData,
+				SkinData.Instance.LoadStaticData,
+				PerksData.Instance.LoadStaticData,
+				AbilitiesData.Instance.LoadStaticData,
+				LootboxesData.Instance.LoadStaticData,
+				TutorialData.Instance.LoadStaticData,
 			}));
 		});
 	}

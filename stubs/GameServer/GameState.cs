@@ -99,6 +99,14 @@ namespace GameServer
                         AddAll(lastFreeGift);
                         lastFreeGift = null;
                         return Account.DeepClone();
+                    case "GetTutorialData":
+                        return Account["tutorial"].DeepClone();
+                    case "TutorialComplete":
+                        return CompleteTutorial(parameters.GetValueOrDefault("type"), parameters.GetValueOrDefault("state"));
+                    case "UpgradeSkin":
+                        return UpgradeSkin(Int(parameters, "id"), out errorCode, out errorMessage);
+                    case "LootboxOpen":
+                        return OpenLootbox(Int(parameters, "id"), out errorCode, out errorMessage);
                 }
                 // Catalogues are answered as the data file holds them.
                 if (Catalogue(method) is JsonObject catalogue)
@@ -153,6 +161,60 @@ namespace GameServer
             errorCode = 0;
             errorMessage = null;
             return new JsonObject { ["slot"] = slot.DeepClone() };
+        }
+
+        // Sets the tutorial's state (a tutorial not listed yet is added) and answers the tutorial data.
+        private JsonNode CompleteTutorial(string type, string state)
+        {
+            JsonArray tutorials = Account["tutorial"]["tutorials"].AsArray();
+            JsonNode tutorial = tutorials.FirstOrDefault(t => (string)t["type"] == type);
+            if (tutorial == null) tutorials.Add(new JsonObject { ["type"] = type, ["state"] = state });
+            else tutorial["state"] = state;
+            return Account["tutorial"].DeepClone();
+        }
+
+        // Raises a held skin one level (one more Skin entity) when its cards (InventorySkinLevel) reach the
+        // cards of every level up to the next one in the skin catalogue.
+        private JsonNode UpgradeSkin(int id, out int errorCode, out string errorMessage)
+        {
+            int level = Count("Skin", id);
+            JsonNode[] levels = (Catalogue("GetSkinData")?["skins"]?.AsArray() ?? new JsonArray()).Where(s => (int)s["id"] == id).ToArray();
+            if (level == 0 || !levels.Any(s => (int)s["skinLevel"] == level + 1))
+                return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No level to reach for skin " + id);
+            int cards = levels.Where(s => (int)s["skinLevel"] <= level + 1).Sum(s => (int)s["levelRequiredCardsCount"]);
+            if (Count("InventorySkinLevel", id) < cards) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Not enough cards");
+            Add("Skin", id, 1);
+            errorCode = 0;
+            errorMessage = null;
+            return Account.DeepClone();
+        }
+
+        // Takes a held lootbox and gives, for each rarity whose chance comes up, its count of cards (PERK) of a
+        // perk of that rarity picked at random; answers the account with the cards given.
+        private JsonNode OpenLootbox(int id, out int errorCode, out string errorMessage)
+        {
+            JsonNode box = Catalogue("GetLootboxes")?["lootboxes"]?.AsArray().FirstOrDefault(b => (int)b["boxId"] == id);
+            if (box == null) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Unknown lootbox " + id);
+            if (Count("Lootbox", id) < 1) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No lootbox " + id + " held");
+            Add("Lootbox", id, -1);
+            JsonNode[] perks = (Catalogue("GetPerksData")?["perks"]?.AsArray() ?? new JsonArray()).ToArray();
+            var rewards = new JsonArray();
+            string[] rarities = { "common", "rare", "legend" };
+            for (int rarity = 0; rarity < rarities.Length; rarity++)
+            {
+                int[] ids = perks.Where(p => (int)p["rarity"] == rarity).Select(p => (int)p["id"]).Distinct().ToArray();
+                int count = (int)box[rarities[rarity] + "PerksCount"];
+                if (ids.Length == 0 || count <= 0 || random.Next(100) >= (int)box[rarities[rarity] + "DropPercent"]) continue;
+                var card = new JsonObject { ["entityType"] = "PERK", ["entityId"] = ids[random.Next(ids.Length)], ["entityCount"] = count };
+                AddAll(new JsonArray(card.DeepClone()));
+                rewards.Add(card);
+            }
+            JsonObject answer = Account.DeepClone().AsObject();
+            answer["rewards"] = rewards;
+            answer["showAds"] = (bool?)box["showAds"] ?? false;
+            errorCode = 0;
+            errorMessage = null;
+            return answer;
         }
 
         private int FreeGiftCooldown() => Math.Max(0, (int)Math.Ceiling((nextFreeGift - DateTime.UtcNow).TotalSeconds));
