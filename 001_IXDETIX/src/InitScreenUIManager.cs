@@ -75,6 +75,13 @@ public class InitScreenUIManager : ScreenUIManager
 				// The offers name in-app products and shop items, loaded above.
 				PackOfferData.Instance.LoadStaticData,
 				PackOfferData.Instance.UpdateActiveOffers,
+				HeroesData.Instance.LoadStaticData,
+				WeaponData.Instance.LoadStaticData,
+				SkinData.Instance.LoadStaticData,
+				PerksData.Instance.LoadStaticData,
+				AbilitiesData.Instance.LoadStaticData,
+				LootboxesData.Instance.LoadStaticData,
+				TutorialData.Instance.LoadStaticData,
 			}));
 		});
 	}

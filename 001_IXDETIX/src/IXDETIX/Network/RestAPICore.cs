@@ -17,6 +17,8 @@ namespace IXDETIX.Network
 
 		public const string SPIN_SLOT_MACHINE_METHOD = "SpinSlotMachine";
 
+		public const string UPGRADE_SKIN_METHOD = "UpgradeSkin";
+
 		private static RestAPIConfig config;
 
 		public static RestAPIConfig Config
@@ -181,6 +183,21 @@ namespace IXDETIX.Network
 		public static void GetAchievmentProgress(object target, Action<AchievementsStateResponse, ErrorResponse> callback)
 		{
 			Call(target, ERestMethodType.GetAchievmentProgress.ToString(), EHttpMethod.GET, callback);
+		}
+
+		public static void TutorialComplete(object target, ETutorialType tutorial, ETutorialState state, Action<TutorialDataResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.TutorialComplete.ToString(), EHttpMethod.POST, callback, "type", tutorial, "state", state);
+		}
+
+		public static void UpgradeSkin(object target, int skinId, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, UPGRADE_SKIN_METHOD, EHttpMethod.POST, callback, "id", skinId);
+		}
+
+		public static void LootboxOpen(object target, int boxId, Action<LootboxOpenResponse, ErrorResponse> callback)
+		{
+			Call(target, ERestMethodType.LootboxOpen.ToString(), EHttpMethod.POST, callback, "id", boxId);
 		}
 
 		private class ParamsRequest<T> : RequestWithAccessToken<T, ErrorResponse> where T : RestResponse
