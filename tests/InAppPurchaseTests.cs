@@ -49,7 +49,7 @@ namespace Game.Tests
         {
             int gems = UserData.Instance.GetMoneyCount(EMoneyType.Hard);
             Assert.Equal("pack_small", InAppPurchasesManager.GetSufficientProduct(gems + 5, EMoneyType.Hard).StoreProductId);
-            Assert.Equal("pack_big", InAppPurchasesManager.GetSufficientProduct(gems + 30, EMoneyType.Hard).StoreProductId);
+            Assert.Equal("offer_starter", InAppPurchasesManager.GetSufficientProduct(gems + 30, EMoneyType.Hard).StoreProductId);
             Assert.Null(InAppPurchasesManager.GetSufficientProduct(gems + 100, EMoneyType.Hard));
             Assert.Equal("weapon_pack", InAppPurchasesManager.GetSufficientProduct(ERewardType.Weapon, new List<int> { 4 }).StoreProductId);
             Assert.Null(InAppPurchasesManager.GetSufficientProduct(ERewardType.SKIN, new List<int> { 4 }));

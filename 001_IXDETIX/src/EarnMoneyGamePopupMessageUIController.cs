@@ -37,7 +37,7 @@ public class EarnMoneyGamePopupMessageUIController : BaseGamePopupMessageUIContr
 			amountLabel.effectColor = effectColor;
 
 			// The sprite name is taken from the same helper that yields the currency icon path.
-			currencySprite.spriteName = ResourcesStrings.GetMoneyIconPrefabPath(castedMessageData.moneyType);
+			currencySprite.spriteName = ResourcesStrings.GetMoneyIconSpriteName(castedMessageData.moneyType);
 
 			base.Show(castedMessageData, onFinished);
 		}

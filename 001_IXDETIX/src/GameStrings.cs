@@ -252,4 +252,108 @@ public static class GameStrings
 	{
 		return GetLocalizedString(TimeSeconds);
 	}
+
+	// Keys of the catalogue's items, built from their kind and id; their texts are in the table.
+	public static string GetWeaponTitleKey(int weaponId)
+	{
+		return "Weapon_" + weaponId + "_Title";
+	}
+
+	public static string GetSkinTitleKey(EHeroType heroType, int skinId)
+	{
+		return "Skin_" + (int)heroType + "_" + skinId + "_Title";
+	}
+
+	public static string GetShopItemTitleKey(int shopItemId)
+	{
+		return "ShopItem_" + shopItemId + "_Title";
+	}
+
+	public static string GetOfferDescriptionContainsKey(int shopItemId)
+	{
+		return "ShopItem_" + shopItemId + "_Contains";
+	}
+
+	public static string GetLootboxTitleKey(int lootboxId)
+	{
+		return "Lootbox_" + lootboxId + "_Title";
+	}
+
+	public static string GetPerkTitleKey(int perkId)
+	{
+		return "Perk_" + perkId + "_Title";
+	}
+
+	public static string GetPerkDescriptionKey(int perkId)
+	{
+		return "Perk_" + perkId + "_Description";
+	}
+
+	public static string GetPerkRareTitleKey(EPerkRare rarity)
+	{
+		return "PerkRare_" + rarity + "_Title";
+	}
+
+	public static string MedalTitle(EGameMedalsType medal)
+	{
+		return "Medal_" + medal + "_Title";
+	}
+
+	public static string Offers_OfferName(EOffersType offerType)
+	{
+		return "Offers_" + offerType + "_Name";
+	}
+
+	/// <summary>
+	/// The perk's description parameters: its parameters text split at ';' (one row a parameter).
+	/// </summary>
+	public static string[] GetPerkDescriptionParams(PerkDataItem perkItem)
+	{
+		return GetLocalizedString("Perk_" + perkItem.id + "_DescriptionParams").Split(';');
+	}
+
+	public static string GetLocalizedWeaponTitle(EWeaponType weaponType)
+	{
+		return GetLocalizedString(GetWeaponTitleKey((int)weaponType));
+	}
+
+	public static string GetLocalizedSkinTitle(ESkinType skinType)
+	{
+		return GetLocalizedString("Skin_" + (int)skinType + "_Title");
+	}
+
+	public static string GetLocalizedPerkTitle(EPerkType perkType)
+	{
+		return GetLocalizedString(GetPerkTitleKey((int)perkType));
+	}
+
+	public static string GetLocalizedPerkDescription(EPerkType perkType)
+	{
+		return GetLocalizedString(GetPerkDescriptionKey((int)perkType));
+	}
+
+	public static string GetLocalizedGameModeTitle(EGameModeType gameMode)
+	{
+		return GetLocalizedString("GameMode_" + gameMode + "_Title");
+	}
+
+	public static string GetLocalizedGameModeBigTitle(EGameModeType gameMode)
+	{
+		return GetLocalizedString("GameMode_" + gameMode + "_BigTitle");
+	}
+
+	public static string GetLocalizedGameModeDescription(EGameModeType gameMode)
+	{
+		return GetLocalizedString("GameMode_" + gameMode + "_Description");
+	}
+
+	public static string GetGameFestTitle(int gameFestId)
+	{
+		return GetLocalizedString("GameFest_" + gameFestId + "_Title");
+	}
+
+	public static string GetGameFestDescription(int gameFestId)
+	{
+		return GetLocalizedString("GameFest_" + gameFestId + "_Description");
+	}
 }

@@ -36,6 +36,12 @@ public class PerkItem : IUserData, ISerializationCallbackReceiver
 
     public ObscuredInt RequiredLevel { get; set; }
 
+    // The perk's type among the named perk types, or Undefined for a type they do not name.
+    public EPerkType TranslateToPerkType
+    {
+        get { return Enum.IsDefined(typeof(EPerkType), PerkType) ? PerkType : EPerkType.Undefined; }
+    }
+
     public bool IsPremium
     {
         get { return this.isPremium; }

@@ -264,6 +264,9 @@ public class ResourcesStrings
     public static string GetRenderedSkinSpriteName(EHeroType heroType, int skinId)
         => string.Format("hero_icon_{0}_{1}", (int)heroType, skinId);
 
+    public static string GetRenderedSkinSpriteName(ESkinType skinType)
+        => string.Format("skin_icon_{0}", (int)skinType);
+
     public static string GetRenderedWeaponSpriteName(int weaponId)
         => string.Format("weapon_{0}", weaponId.ToString());
 
@@ -333,8 +336,8 @@ public class ResourcesStrings
     public static string GetHeroAvatarSpriteName(EHeroType heroType, int skinId)
         => string.Format("hero_avatar_{0}_{1}", (int)heroType, skinId);
 
-    public static string GetPerkIconSpriteName(int perkId)
-        => string.Format("perk_icon_{0}", perkId.ToString());
+    public static string GetPerkIconSpriteName(EPerkType perkId)
+        => string.Format("perk_icon_{0}", ((int)perkId).ToString());
 
     /// <summary>
     /// Uses the rarity's enum name rather than its number, so renaming an EPerkRare member changes
@@ -430,6 +433,9 @@ public class ResourcesStrings
 	public static string AV_hardForVideoAd_TexturePath = "AlertViewImages/hard_video_ad";
 
 	public static string AV_moreMoneyHard_TexurePath = "AlertViewImages/more_money_hard";
+	public static string AV_softX2_TexurePath = "AlertViewImages/soft_x2";
+	public static string AV_hardX2_TexurePath = "AlertViewImages/hard_x2";
+	public static string AV_restorePurchasesSuccess_TexurePath = "AlertViewImages/restore_purchases_success";
 	public static string AV_rateus_happy = "AlertViewImages/rateus_happy";
 	public static string AV_rateus_sad = "AlertViewImages/rateus_sad";
 
@@ -453,6 +459,9 @@ public class ResourcesStrings
     #endregion
 
     #region Leagues
+
+    public static string LeagueMiniIconPrefix = "league_icon_mini_";
+    public static string LeagueBigIconPrefix = "league_icon_big_";
 
     public static string GetLeagueIconSpriteName(int leagueId)
     {

@@ -195,6 +195,9 @@ public class ScreensManager : MonoBehaviour
 	// screens manager instance
 	private static ScreensManager instance = null;
 
+	// picture of the screen as last drawn, shown blurred behind some screens (the stand-in renderer draws nothing)
+	public static Texture renderedSnapshot;
+
 	// should show loading indicator if true
 	private static bool appLoadingSceneShow = false;
 

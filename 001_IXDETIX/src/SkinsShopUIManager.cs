@@ -329,7 +329,7 @@ public class SkinsShopUIManager : ScreenUIManager
                 var skinShopItem = ShopData<SkinShopData>.Instance.GetSufficientShopItem((int)selectedCell.skin);
                 if (skinShopItem != null)
                 {
-                    purchaseButton.InitializeWidgetWithIngameCurrencyPriceSafely(skinShopItem.price, ResourcesStrings.GetMoneyIconPrefabPath(skinShopItem.moneyType));
+                    purchaseButton.InitializeWidgetWithIngameCurrencyPriceSafely(skinShopItem.price, ResourcesStrings.GetMoneyIconSpriteName(skinShopItem.moneyType));
                 }
                 else
                 {

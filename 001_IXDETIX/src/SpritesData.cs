@@ -52,4 +52,74 @@ public class SpritesData : GameObjectSingletone<SpritesData>
 
 		image.material = grayscaleMaterial;
 	}
+
+	public Sprite GetShopSprite(string spriteName)
+	{
+		return GetSpriteByName(spriteName);
+	}
+
+	public Sprite GetLootboxSprite(string spriteName)
+	{
+		return GetSpriteByName(spriteName);
+	}
+
+	public Sprite GetEndGameBgSprite(string spriteName)
+	{
+		return GetSpriteByName(spriteName);
+	}
+
+	public Sprite GetMoneyIconSprite(EMoneyType moneyType)
+	{
+		return GetSpriteByName(ResourcesStrings.GetMoneyIconSpriteName(moneyType));
+	}
+
+	public Sprite GetPerkIconSprite(int perkId)
+	{
+		return GetSpriteByName(ResourcesStrings.GetPerkIconSpriteName((EPerkType)perkId));
+	}
+
+	public Sprite GetPerkBg2Sprite(EPerkRare rarity)
+	{
+		return GetSpriteByName(ResourcesStrings.GetPerkBg2SpriteName(rarity));
+	}
+
+	public Sprite GetMedalsSprite(EGameMedalsType medalType)
+	{
+		return GetSpriteByName(medalType.ToString());
+	}
+
+	public Sprite GetWeaponIconSprite(int weaponId)
+	{
+		return GetSpriteByName(ResourcesStrings.GetRenderedWeaponSpriteName(weaponId));
+	}
+
+	public Sprite GetSkinIconSprite(EHeroType heroType, int skinId)
+	{
+		return GetSpriteByName(ResourcesStrings.GetRenderedSkinSpriteName(heroType, skinId));
+	}
+
+	public Sprite GetHeroAvatarSprite(EHeroType heroType, int skinId)
+	{
+		return GetSpriteByName(ResourcesStrings.GetHeroAvatarSpriteName(heroType, skinId));
+	}
+
+	public Sprite GetGameFestLogoBack(int gameFestId)
+	{
+		return GetSpriteByName("gamefest_logo_back_" + gameFestId);
+	}
+
+	public Sprite GetGameFestLogoFront(int gameFestId)
+	{
+		return GetSpriteByName("gamefest_logo_front_" + gameFestId);
+	}
+
+	public Sprite GetMinimapSprite(int mapId)
+	{
+		return GetSpriteByName(ResourcesStrings.GetMinimapSpriteName(mapId));
+	}
+
+	public Sprite GetMinimapContentSprite(int mapId)
+	{
+		return GetSpriteByName(ResourcesStrings.GetMinimapContentSpriteName(mapId));
+	}
 }

@@ -33,6 +33,6 @@ public class UIBonusMoney : CachedMonoBehaviour
     {
         // Shows the amount with a plus sign, such as "+25".
         bonusMoneyLabel.InitializeLabelWithTextSafely(string.Format("+{0}", amount));
-        bonusMoneySprite.spriteName = ResourcesStrings.GetMoneyIconPrefabPath(moneyType);
+        bonusMoneySprite.spriteName = ResourcesStrings.GetMoneyIconSpriteName(moneyType);
     }
 }

@@ -79,7 +79,7 @@ public class UIGiftBox : CachedMonoBehaviour
 		{
 			this.rewardLabel.InitializeLabelWithTextSafely(string.Format("+{0}", reward.RewardEntityCount));
 			// The reward entity type is cast straight to EMoneyType to pick the icon.
-			this.rewardSprite.spriteName = ResourcesStrings.GetMoneyIconPrefabPath((EMoneyType)reward.rewardEntityType);
+			this.rewardSprite.spriteName = ResourcesStrings.GetMoneyIconSpriteName((EMoneyType)reward.rewardEntityType);
 		}
 		if (showExploision)
 		{

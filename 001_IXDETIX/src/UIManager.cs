@@ -46,7 +46,7 @@ public class UIManager : CachedMonoBehaviour, IUpdated, IMonobehaviour
 		DoOnDisable();
 	}
 
-	private void Update()
+	protected void Update()
 	{
 		if (!MonobehaviourManager.Instance)
 		{

@@ -31,7 +31,7 @@ public class UIPerkBuyAlertView : UIAlertViewControllerBase
 		perkCountUILabel.InitializeLabelWithTextSafely(perkPack.Reward.RewardEntityCount.ToString());
 			
 		// The button shows the price and the icon of the pack's currency.
-		KeyValuePair<string, string> confirmationBtnTitleIconPair = new KeyValuePair<string, string>(perkPack.Price.ToString(), ResourcesStrings.GetMoneyIconPrefabPath(perkPack.MoneyType));
+		KeyValuePair<string, string> confirmationBtnTitleIconPair = new KeyValuePair<string, string>(perkPack.Price.ToString(), ResourcesStrings.GetMoneyIconSpriteName(perkPack.MoneyType));
 		Show(alertTitleString, confirmationBtnTitleIconPair);
 	}
 

@@ -197,7 +197,7 @@ public class UIShopProductCell : CachedMonoBehaviour
 		if(priceGroup)
 		{
 			NGUITools.SetActive(priceGroup, true);
-			priceWidget.InitializeWidgetWithIngameCurrencyPriceSafely(price, ResourcesStrings.GetMoneyIconPrefabPath(moneyType));		
+			priceWidget.InitializeWidgetWithIngameCurrencyPriceSafely(price, ResourcesStrings.GetMoneyIconSpriteName(moneyType));		
 		}
 	}
 	
