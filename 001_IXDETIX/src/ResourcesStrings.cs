@@ -267,8 +267,8 @@ public class ResourcesStrings
     public static string GetRenderedSkinSpriteName(ESkinType skinType)
         => string.Format("skin_icon_{0}", (int)skinType);
 
-    public static string GetRenderedWeaponSpriteName(int weaponId)
-        => string.Format("weapon_{0}", weaponId.ToString());
+    public static string GetRenderedWeaponSpriteName(EWeaponType weaponId)
+        => string.Format("weapon_{0}", ((int)weaponId).ToString());
 
     /// <summary>
     /// Uses the enum member name as the sprite name, so renaming an EMoneyType member also renames
@@ -449,6 +449,7 @@ public class ResourcesStrings
 	public static string RatingPointIconSpriteName = "Icon_cup_1";
 
 	public static string AdsIcon = "icn_ads";
+	public static string PremiumIcon = "icn_premium";
 	public static string NoAdsRewardItem = "noads_item";
 
 	public static string MedKitIcon = "icn_medkit";

@@ -9,14 +9,19 @@ using UnityEngine;
 /// </summary>
 public class ScreenUIManager : UIManager
 {
+	// What to do once an in-app purchase has completed: the purchase the money was missing for.
+	public System.Action OnInAppPurchasedAction;
+
 	protected override void DoOnEnable()
 	{
 		base.DoOnEnable();
+		InAppPurchasesManager.Instance.purchaseCompletedEvent += OnInAppPurchaseCompleted;
 		SetupAllEventListners();
 	}
 
 	protected override void DoOnDisable()
 	{
+		InAppPurchasesManager.Instance.purchaseCompletedEvent -= OnInAppPurchaseCompleted;
 		RemoveAllEventListeners();
 		RemoveAllEventListners();
 		base.DoOnDisable();
@@ -111,6 +116,34 @@ public class ScreenUIManager : UIManager
 
 	protected virtual void OnRewardAdNotAvailableAlertView(int indexButton)
 	{
+	}
+
+	/// <summary>
+	/// A store purchase has completed: the purchase waiting for the money is tried again.
+	/// </summary>
+	protected virtual void OnInAppPurchaseCompleted(InAppPurchaseProduct purchaseProduct)
+	{
+		System.Action action = OnInAppPurchasedAction;
+		OnInAppPurchasedAction = null;
+		action.SafeInvoke();
+	}
+
+	/// <summary>
+	/// The player lacks money for a price: the money window offers the store's packs.
+	/// </summary>
+	public void ResolveNotEnoughMoney(int price, EMoneyType moneyType)
+	{
+		MoneyModalWindowUIManager.Instance.Show();
+	}
+
+	protected void SuggestInAppPurchase(float price, EMoneyType moneyType)
+	{
+		ResolveNotEnoughMoney((int)price, moneyType);
+	}
+
+	public void ShowInAppPurchasesNotAvailableAlertView(string errorMessage)
+	{
+		UIMessageAlertViewController.ShowTextButtonsAlert(GameStrings.OopsAV_Title, errorMessage, GameStrings.Common_Ok, null);
 	}
 
 	/// <summary>

@@ -135,6 +135,22 @@ public class ScreensManager : MonoBehaviour
 
 	public const string PASSEDPARAM_SQUAD_MEMBERS = "squad_members";
 
+	// game loading screen
+	public const string PASSEDPARAM_GAME_MODE = "gameMode";
+	public const string PASSEDPARAM_GAME_MAP = "gameMap";
+	public const string PASSEDPARAM_GAME_BONUS_AVAILABLE = "gameBonusAvailable";
+	public const string PASSEDPARAM_GAME_LEAVE_PENALTY = "leaveGamePenalty";
+
+	// game fest shop screen
+	public const string PASSEDPARAM_GAMEFEST_ITEM = "gamefest_item";
+
+	// skin and weapon level up screens
+	public const string PASSEDPARAM_SKIN_LEVELUP_PREV = "skinLevelupItemPrev";
+	public const string PASSEDPARAM_SKIN_LEVELUP_CURRENT = "skinLevelupItemCurrent";
+	public const string PASSEDPARAM_WEAPON_LEVELUP_SKIN = "weaponLevelupSkin";
+	public const string PASSEDPARAM_WEAPON_LEVELUP_WEAPON = "weaponLevelupWeapon";
+	public const string PASSEDPARAM_SKIN_LEVELUP_ACTION = "OnSkinLevelUpClaim";
+
 	// screen names
 
 	public const string INIT_SCREEN_UI_SCREEN_NAME      = "InitScreenUI";
@@ -157,6 +173,10 @@ public class ScreensManager : MonoBehaviour
 	public const string NEWLEAGUE_UI_SCREEN_NAME		= "NewLeagueUI";
 	public const string LEAGUES_UI_SCREEN_NAME			= "LeaguesUI";
 	public const string SEASONCOMPLETE_UI_SCREEN_NAME	= "SeasonCompleteUI";
+	public const string GAME_MODES_UI_SCREEN_NAME		= "GameModesUI";
+	public const string GAME_FEST_SHOP_UI_SCREEN_NAME	= "GameFestShopUI";
+	public const string SKIN_LEVEL_UP_UI_SCREEN_NAME	= "SkinLevelUpUI";
+	public const string WEAPON_LEVEL_UP_UI_SCREEN_NAME	= "WeaponLevelUpUI";
 
 	#endregion
 
@@ -797,6 +817,52 @@ public class ScreensManager : MonoBehaviour
 	public void PushGameLoadingScreen()
 	{
 		PushScreen(GAME_LOADING_UI_SCREEN_NAME, null, null, null, 0.0f, DEFAULT_FADE_LENGTH, true);
+	}
+
+	public void PushGameLoadingScreen(EGameModeType gameMode, string gameMap, bool gameBonusAvailable, int leaveGamePenalty)
+	{
+		Dictionary<string, object> passedParams = new Dictionary<string, object>();
+		passedParams[PASSEDPARAM_GAME_MODE] = gameMode;
+		passedParams[PASSEDPARAM_GAME_MAP] = gameMap;
+		passedParams[PASSEDPARAM_GAME_BONUS_AVAILABLE] = gameBonusAvailable;
+		passedParams[PASSEDPARAM_GAME_LEAVE_PENALTY] = leaveGamePenalty;
+
+		PushScreen(GAME_LOADING_UI_SCREEN_NAME, passedParams, null, null, 0.0f, DEFAULT_FADE_LENGTH, true);
+	}
+
+	public void PushGameModesScreen()
+	{
+		PushScreen(GAME_MODES_UI_SCREEN_NAME);
+	}
+
+	public void PushGameFestShopScreen(GameFestItem gameFestItem, EShopType shopType)
+	{
+		Dictionary<string, object> passedParams = new Dictionary<string, object>();
+		passedParams[PASSEDPARAM_GAMEFEST_ITEM] = gameFestItem;
+		passedParams[PASSEDPARAM_SHOP_TYPE] = shopType;
+
+		PushScreen(GAME_FEST_SHOP_UI_SCREEN_NAME, passedParams);
+	}
+
+	// The skin's previous level is shown beside the new one.
+	public void PushSkinLevelUpScreen(SkinItem skinItem, Dictionary<string, object> screenParams, System.Action callbackAction)
+	{
+		Dictionary<string, object> passedParams = new Dictionary<string, object>(screenParams ?? new Dictionary<string, object>());
+		passedParams[PASSEDPARAM_SKIN_LEVELUP_PREV] = GameObjectSingletone<SkinData>.Instance.GetSkinItem(skinItem.HeroType, (int)skinItem.Id, (int)skinItem.SkinLevel - 1);
+		passedParams[PASSEDPARAM_SKIN_LEVELUP_CURRENT] = skinItem;
+		passedParams[PASSEDPARAM_SKIN_LEVELUP_ACTION] = callbackAction;
+
+		PushScreen(SKIN_LEVEL_UP_UI_SCREEN_NAME, passedParams);
+	}
+
+	public void PushWeaponLevelUpScreen(SkinItem skinItem, WeaponItem weaponItem, Dictionary<string, object> screenParams, System.Action callbackAction)
+	{
+		Dictionary<string, object> passedParams = new Dictionary<string, object>(screenParams ?? new Dictionary<string, object>());
+		passedParams[PASSEDPARAM_WEAPON_LEVELUP_SKIN] = skinItem;
+		passedParams[PASSEDPARAM_WEAPON_LEVELUP_WEAPON] = weaponItem;
+		passedParams[PASSEDPARAM_SKIN_LEVELUP_ACTION] = callbackAction;
+
+		PushScreen(WEAPON_LEVEL_UP_UI_SCREEN_NAME, passedParams);
 	}
 
     public void PushRatingsScreen()

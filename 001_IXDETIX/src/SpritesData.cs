@@ -90,7 +90,7 @@ public class SpritesData : GameObjectSingletone<SpritesData>
 
 	public Sprite GetWeaponIconSprite(int weaponId)
 	{
-		return GetSpriteByName(ResourcesStrings.GetRenderedWeaponSpriteName(weaponId));
+		return GetSpriteByName(ResourcesStrings.GetRenderedWeaponSpriteName((EWeaponType)weaponId));
 	}
 
 	public Sprite GetSkinIconSprite(EHeroType heroType, int skinId)
