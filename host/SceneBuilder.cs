@@ -41,8 +41,8 @@ namespace Host
             root.SetActive(false);
 
             Add<MonobehaviourManager>(null, true);
-            Add<MoneyModalWindowUIManager>(null, true);
             Add<TutorialUIManager>(null, true);
+            Add<TopBarUIManager>(null, true);
 
             var screensManager = root.AddComponent<ScreensManager>();
             var fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
@@ -56,10 +56,11 @@ namespace Host
             {
                 var screen = new GameObject(ScreenName(type));
                 screen.transform.SetParent(root.transform, false);
-                screen.AddComponent(type);
+                SetUp(screen.AddComponent(type));
                 screens.Add(screen);
             }
             screensManager.screens = screens.ToArray();
+            Add<MoneyModalWindowUIManager>(root.transform, false);
             Add<CardsModalWindowUIManager>(root.transform, false);
             Add<ExperienceModalWindowUIManager>(root.transform, false);
 
@@ -68,6 +69,38 @@ namespace Host
             Assign(screensManager, "startScreen", start);
 
             root.SetActive(true);
+        }
+
+        // What a screen's scene sets up beyond its fields: the template cell of each list (UIManager.CloneChildrens
+        // copies a grid's first child), fixed cells, and listeners set in the editor.
+        private static void SetUp(Component screen)
+        {
+            if (screen is MainLobbyUIManager lobby)
+            {
+                var ratings = Field<RatingsUIButton>(lobby, "ratingsButton");
+                EventDelegate.Set(ratings.gameObject.AddComponent<UIButton>().onClick, ratings.OnBtnClicked);
+                var offers = Field<OffersUIWidget>(lobby, "offersWidget");
+                Set(offers, "offersSells", new[] { Cell<OfferSuggestCellUIController>(offers.transform, "Offer1"), Cell<OfferSuggestCellUIController>(offers.transform, "Offer2") });
+                var offer = Field<UIOfferWidget>(lobby, "offerWidget");
+                Field<UILabel>(offer, "lastChanceLabel").transform.SetParent(Field<GameObject>(offer, "lastChanceGroup").transform, false);
+                var perks = Field<UIPerksLobbyWidget>(lobby, "perksWidget");
+                Cell<UIPerkSlotController>(Field<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
+                Cell<UIPerkTableCellController>(Field<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
+            }
+        }
+
+        private static T Field<T>(object owner, string field) =>
+            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+
+        private static void Set(object owner, string field, object value) =>
+            owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(owner, value);
+
+        // A child cell of the component's type under the parent.
+        private static T Cell<T>(Transform parent, string name) where T : Component
+        {
+            var cell = new GameObject(name);
+            cell.transform.SetParent(parent, false);
+            return cell.AddComponent<T>();
         }
 
         // Sets a serialized field as the scene file would, dropping the object that the engine stand-in made for it.

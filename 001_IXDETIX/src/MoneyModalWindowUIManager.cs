@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Modal window with the money counters and the in-app products. The products panel starts hidden
-/// and is closed whenever the screen changes; a tap on a product buys it through the store.
+/// Modal window with the money counters and the in-app products, beside the screens under Root.
+/// It starts hidden, Show opens it and it is closed whenever the screen changes; a tap on a product
+/// buys it through the store.
 /// </summary>
 public class MoneyModalWindowUIManager : ModalWindowUIManager
 {
@@ -38,11 +39,7 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 		{
 			if (instance == null)
 			{
-				instance = FindObjectOfType<MoneyModalWindowUIManager>();
-				if (instance == null)
-				{
-					instance = new GameObject(typeof(MoneyModalWindowUIManager).Name).AddComponent<MoneyModalWindowUIManager>();
-				}
+				instance = GameObject.Find("Root").GetComponentInChildren<MoneyModalWindowUIManager>(true);
 			}
 
 			return instance;
@@ -53,15 +50,18 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 	{
 		get
 		{
-			return productsPanel.activeSelf;
+			return gameObject.activeSelf && productsPanel.activeSelf;
 		}
 	}
 
 	protected override void Awake()
 	{
 		base.Awake();
-		productsPanel.SetActive(false);
-		moneyWindow.moneyPanel.transform.SetParent(productsPanel.transform, false);
+		foreach (Component part in new Component[] { moneyWindow.moneyPanel, moneyWindow.moneyScroll, moneyWindow.moneyGrid, closeButton })
+		{
+			part.transform.SetParent(productsPanel.transform, false);
+		}
+
 		EventDelegate.Set(addMoneyButton.onClick, Show);
 		EventDelegate.Set(closeButton.onClick, HideProducts);
 
@@ -72,19 +72,40 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 	}
 
 	/// <summary>
-	/// Opens the products panel with the store's money packs.
+	/// Opens the products panel with the store's money packs, as the store lists them once it has
+	/// reloaded them.
 	/// </summary>
 	public override void Show()
 	{
 		base.Show();
 		productsPanel.SetActive(true);
 		UpdateMoneyCount(false);
+		FillProducts(string.Empty);
+		InAppPurchasesManager.Instance.productsListReloadedEvent -= FillProducts;
+		InAppPurchasesManager.Instance.productsListReloadedEvent += FillProducts;
+		InAppPurchasesManager.ReloadProductList();
+	}
 
+	private void FillProducts(string error)
+	{
 		List<InAppPurchaseProduct> products = InAppPurchasesManager.GetSortedMoneyProductsList();
-		List<GameObject> cells = UIManager.CloneChildrens(moneyWindow.moneyGrid.transform, products.Count);
+		Transform grid = moneyWindow.moneyGrid.transform;
+		if (products.Count == 0)
+		{
+			// The template cell stays, hidden, for the next list.
+			foreach (Transform cell in grid)
+			{
+				NGUITools.SetActive(cell.gameObject, false);
+			}
+
+			return;
+		}
+
+		List<GameObject> cells = UIManager.CloneChildrens(grid, products.Count);
 		for (int i = 0; i < cells.Count; i++)
 		{
 			InAppPurchaseProduct product = products[i];
+			NGUITools.SetActive(cells[i], true);
 			UIButtonExt cell = cells[i].GetComponent<UIButtonExt>();
 			cell.name = product.StoreProductId;
 			cell.InitializeWidgetWithTitleSafely(product.storeTitle + " " + product.storePriceLabel, false);
@@ -96,7 +117,7 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 
 	public void HideProducts()
 	{
-		productsPanel.SetActive(false);
+		Close();
 		onProductsClosedDelegates.SafeInvoke();
 	}
 

@@ -434,6 +434,7 @@ public class ResourcesStrings
 
 	public static string AV_moreMoneyHard_TexurePath = "AlertViewImages/more_money_hard";
 	public static string AV_softX2_TexurePath = "AlertViewImages/soft_x2";
+	public static string AV_startGameBoost_TexurePath = "AlertViewImages/start_game_boost";
 	public static string AV_hardX2_TexurePath = "AlertViewImages/hard_x2";
 	public static string AV_restorePurchasesSuccess_TexurePath = "AlertViewImages/restore_purchases_success";
 	public static string AV_rateus_happy = "AlertViewImages/rateus_happy";
