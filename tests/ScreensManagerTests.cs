@@ -42,6 +42,8 @@ namespace Game.Tests
                 return s;
             }).ToArray();
             manager.startScreen = manager.screens[0];
+            new GameObject("MoneyModalWindow").AddComponent<MoneyModalWindowUIManager>().transform.SetParent(root.transform);
+            new GameObject("Manager").AddComponent<MonobehaviourManager>();
             root.SetActive(true);
             Run(1.5f);
         }
@@ -131,6 +133,44 @@ namespace Game.Tests
             Run(3f);
             Assert.Equal("B", Active);
             Assert.Empty(ScreenNamed("A").messages);
+        }
+    
+        [Fact]
+        public void BackKeyPopsTheActiveScreen()
+        {
+            manager.PushScreen("A");
+            Run(1.5f);
+            StandInHost.PressKey(KeyCode.Escape);
+            Run(1.5f);
+            Assert.Equal(ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, Active);
+        }
+
+        [Fact]
+        public void NotEnoughMoneyOpensTheMoneyWindowAndAScreenChangeClosesIt()
+        {
+            int closed = 0;
+            MoneyModalWindowUIManager.Instance.onProductsClosedDelegates += () => closed++;
+            ScreenNamed(ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME).ResolveNotEnoughMoney(100, EMoneyType.Soft);
+            Assert.True(MoneyModalWindowUIManager.Instance.IsProductScreenActive);
+            manager.PushScreen("A");
+            Assert.False(MoneyModalWindowUIManager.Instance.IsProductScreenActive);
+            Assert.Equal(1, closed);
+        }
+
+        [Fact]
+        public void CloneChildrensLeavesExactlyTheCountCopiedFromTheFirstChild()
+        {
+            var grid = new GameObject("Grid").transform;
+            var template = new GameObject("Cell");
+            template.AddComponent<RecordingScreen>();
+            template.transform.SetParent(grid);
+            List<GameObject> cells = UIManager.CloneChildrens(grid, 3);
+            Assert.Equal(3, grid.childCount);
+            Assert.Same(template, cells[0]);
+            Assert.All(cells, c => Assert.Equal("Cell", c.name));
+            Assert.NotNull(cells[2].GetComponent<RecordingScreen>());
+            Assert.Equal(new[] { template }, UIManager.CloneChildrens(grid, 1));
+            Assert.Empty(UIManager.CloneChildrens(new GameObject("Empty").transform, 2));
         }
     }
 }

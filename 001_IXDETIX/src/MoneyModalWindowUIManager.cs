@@ -39,7 +39,14 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 		{
 			if (instance == null)
 			{
-				instance = GameObject.Find("Root").GetComponentInChildren<MoneyModalWindowUIManager>(true);
+				GameObject root = GameObject.Find("Root");
+				instance = root != null ? root.GetComponentInChildren<MoneyModalWindowUIManager>(true) : null;
+				if (instance == null)
+				{
+					GameObject window = new GameObject(typeof(MoneyModalWindowUIManager).Name);
+					window.SetActive(false);
+					instance = window.AddComponent<MoneyModalWindowUIManager>();
+				}
 			}
 
 			return instance;
