@@ -39,6 +39,7 @@ namespace Host
         {
             var root = new GameObject("Root");
             root.SetActive(false);
+            root.AddComponent<UIRoot>();
 
             Add<MonobehaviourManager>(null, true);
             Add<TutorialUIManager>(null, true);
@@ -86,6 +87,13 @@ namespace Host
                 var perks = Field<UIPerksLobbyWidget>(lobby, "perksWidget");
                 Cell<UIPerkSlotController>(Field<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
                 Cell<UIPerkTableCellController>(Field<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
+            }
+            else if (screen is GameModesUIManager gameModes)
+            {
+                var grid = Field<UIGridExt>(gameModes, "grid");
+                grid.gameObject.AddComponent<BoxCollider>();
+                Cell<UIGameModeBonusCell>(Field<UIGrid>(Cell<UIGameModeCell>(grid.transform, "GameModeCell"), "gameBonusUIGrid").transform, "BonusCell");
+                Cell<UIGameModeBonusCell>(Field<UIGrid>(gameModes, "infoGameBonusUIGrid").transform, "BonusCell");
             }
         }
 

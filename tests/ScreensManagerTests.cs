@@ -19,6 +19,12 @@ namespace Game.Tests
         }
 
         private void OnScreenWillSwitchOff() => messages.Add("off");
+
+        protected override bool OnAndroidBackButton()
+        {
+            ScreensManager.Instance.PopScreen();
+            return true;
+        }
     }
 
     public class ScreensManagerTests : EngineTest

@@ -56,12 +56,12 @@ public class ScreenUIManager : UIManager
 	}
 
 	/// <summary>
-	/// The device's back key: by default it goes back to the previous screen. True when handled.
+	/// The device's back key; a screen that handles it returns true. By default it is left
+	/// unhandled.
 	/// </summary>
 	protected virtual bool OnAndroidBackButton()
 	{
-		ScreensManager.Instance.PopScreen();
-		return true;
+		return false;
 	}
 
 	protected void SetRewardableVideoCallbacks()
