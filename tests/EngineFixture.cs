@@ -14,6 +14,8 @@ namespace Game.Tests
 
         protected EngineTest()
         {
+            // The store manager listens to the billing plugin's static events: a fresh start drops it first.
+            InAppPurchasesManager.DestroyInstance();
             StandInHost.Reset();
             StandInHost.SceneBuilder = null;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
