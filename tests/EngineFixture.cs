@@ -14,8 +14,6 @@ namespace Game.Tests
 
         protected EngineTest()
         {
-            // The store manager listens to the billing plugin's static events: a fresh start drops it first.
-            InAppPurchasesManager.DestroyInstance();
             StandInHost.Reset();
             StandInHost.SceneBuilder = null;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -35,7 +33,11 @@ namespace Game.Tests
             }
         }
 
-        public virtual void Dispose() => StandInHost.Reset();
+        public virtual void Dispose()
+        {
+            InAppPurchasesManager.DestroyInstance();
+            StandInHost.Reset();
+        }
     }
 
     // A test against the stand-in servers: they are started, found through discovery, and the account is signed in.

@@ -490,8 +490,9 @@ namespace UnityEngine
         // Clears everything (the host's fresh start and tests).
         internal static void Reset()
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyObject(go, true);
-            objects.Clear();
+            // Objects made by OnDisable/OnDestroy while tearing down are torn down too.
+            while (objects.Count > 0)
+                foreach (GameObject go in objects.Where(g => g.transform.parent == null || !objects.Contains(g.transform.parent.gameObject)).ToList()) DestroyObject(go, true);
             looseObjects.Clear();
             pendingDestroys.Clear();
             pendingScene = null;
