@@ -31,7 +31,7 @@ public class AnimationUITools
     /// <summary>
     /// Starting a new fly stops the previous one, so its pooled effect is not returned to the pool.
     /// </summary>
-    public static void ShowMoneyFlyAnimation(IEntityItem moneyEntityItem, RectTransform parentForMoneyFly, Camera mCamera, Image shadowImage, float delay)
+    public static void ShowMoneyFlyAnimation(IEntityItem moneyEntityItem, RectTransform parentForMoneyFly, Camera mCamera, Image shadowImage = null, float delay = 0f)
     {
         animationShown = false;
         

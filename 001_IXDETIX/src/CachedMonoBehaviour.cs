@@ -36,6 +36,11 @@ public class CachedMonoBehaviour : MonoBehaviour
 		}
 	}
 
+	public RectTransform CachedRectTransform
+	{
+		get { return transform as RectTransform; }
+	}
+
 	public Collider CachedCollider
 	{
 		get

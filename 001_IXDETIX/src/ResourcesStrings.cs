@@ -7,6 +7,11 @@ public class ResourcesStrings
     /// Unlike GetMoneyBigIconSpriteName, an unknown money type returns an empty string here without
     /// logging an error.
     /// </summary>
+    public static string GetMoneyFlyFXPrefabPath(EMoneyType type)
+    {
+        return "Prefabs/FX/MoneyFly" + type;
+    }
+
     public static string GetMoneyIconSpriteName(EMoneyType type)
     {
 		switch (type)
@@ -53,6 +58,7 @@ public class ResourcesStrings
     public static string sfx_lotteryDoorBreak = "SFX/ui_lottery_door_break";
     public static string sfx_freeRewardBoxBreak = "SFX/ui_free_rewars_box_break";
     public static string sfx_buySkin = "SFX/buy_skin";
+    public static string sfx_CardWithMoney_Show = "SFX/ui_card_with_money_show";
 
     #endregion
 
