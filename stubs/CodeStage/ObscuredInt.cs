@@ -1,4 +1,5 @@
-// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: it holds the value plainly and converts to and from int.
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredInt: it holds the value plainly, converts to and from int and gives it
+// back from GetDecrypted.
 using System;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
@@ -21,5 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
         public string ToString(string format) => value.ToString(format);
+        public int GetDecrypted() => value;
     }
 }
