@@ -12,6 +12,7 @@ public static class GameStrings
 	private static Dictionary<string, string> table;
 
 	public const string Achievement_ScreenTitle = "Achievement_ScreenTitle";
+	public const string Achievement_StepsCompleted = "Achievement_StepsCompleted";
 	public const string AdVideoNotAvailableAV_Message = "AdVideoNotAvailableAV_Message";
 	public const string Bonus_Health = "Bonus_Health";
 	public const string Common_Back = "Common_Back";
@@ -325,6 +326,16 @@ public static class GameStrings
 	public static string GetLocalizedPerkTitle(EPerkType perkType)
 	{
 		return GetLocalizedString(GetPerkTitleKey((int)perkType));
+	}
+
+	public static string GetLocalizedAchievementTitle(int achievementId)
+	{
+		return GetLocalizedString("Achievement_" + achievementId + "_Title");
+	}
+
+	public static string GetLocalizedRatingTabTitle(ERatingType ratingType)
+	{
+		return GetLocalizedString("Ratings_" + ratingType + "_TabTitle");
 	}
 
 	public static string GetLocalizedPerkDescription(EPerkType perkType)
