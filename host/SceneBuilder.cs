@@ -43,6 +43,11 @@ namespace Host
             Add<MonobehaviourManager>(null, true);
             Add<MoneyModalWindowUIManager>(null, true);
             Add<TutorialUIManager>(null, true);
+            // The top bar's parts lie in its content group, which is off until a screen shows the bar.
+            var topBar = Add<TopBarUIManager>(null, true);
+            var bar = Get<GameObject>(topBar, "contentGroup");
+            foreach (Transform part in topBar.transform.Cast<Transform>().ToList()) if (part.gameObject != bar) part.SetParent(bar.transform, false);
+            bar.SetActive(false);
 
             var screensManager = root.AddComponent<ScreensManager>();
             var fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
@@ -56,7 +61,7 @@ namespace Host
             {
                 var screen = new GameObject(ScreenName(type));
                 screen.transform.SetParent(root.transform, false);
-                screen.AddComponent(type);
+                SetUp(screen.AddComponent(type));
                 screens.Add(screen);
             }
             screensManager.screens = screens.ToArray();
@@ -69,6 +74,69 @@ namespace Host
 
             root.SetActive(true);
         }
+
+        // What a screen's scene file holds beyond the wiring: each list's template cell (UIManager.CloneChildrens copies
+        // the first child), the lists of parts, and the listeners set in the editor.
+        private static void SetUp(Component screen)
+        {
+            if (screen is AchievementsUIManager) Cell<AchievementCellUIController>(Get<UIGridExt>(screen, "achievementsUIGridExt").transform);
+            if (screen is RatingsUIManager ratings) SetUpRatings(ratings);
+        }
+
+        private static void SetUpRatings(RatingsUIManager screen)
+        {
+            Transform content = Get<Transform>(screen, "contentGroupTransform");
+            var tabs = new List<RatingsContentTab>();
+            foreach (var (type, controllerType) in new[] { (ERatingType.daily, typeof(UIDailyRatingsContentController)),
+                (ERatingType.weekly, typeof(UIWeeklyRatingsContentController)), (ERatingType.global, typeof(UIGlobalRatingsContentController)) })
+            {
+                var controller = (UIRatingsContentController)Child(content, type + "Content").AddComponent(controllerType);
+                Assign(controller, "ratingsUIManager", screen);
+                var header = Child(screen.transform, type + "Tab").AddComponent<UIButton>();
+                EventDelegate.Set(header.onClick, () => screen.ActivateTab(type));
+                var tab = new RatingsContentTab { ratingType = type, uiRatingsContentController = controller, noActiveTabTransform = header.transform };
+                tab.noActiveTabTitleUILabel = Child(header.transform, "Title").AddComponent<UILabel>();
+                tab.activeTabTransform = Child(screen.transform, type + "ActiveTab").transform;
+                tab.activeTabTitleUILabel = Child(tab.activeTabTransform, "Title").AddComponent<UILabel>();
+                tabs.Add(tab);
+                foreach (FieldInfo f in controllerType.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    if (f.Name.EndsWith("ContentData")) Group(f.GetValue(controller));
+            }
+            Assign(screen, "ratingsContentTabs", tabs.ToArray());
+
+            var daily = (UIDailyRatingsContentController)tabs[0].uiRatingsContentController;
+            var started = Get<StartedStateDailyRatingsContentData>(daily, "startedStateDailyRatingsContentData");
+            var part = Cell<UIRatingsDailyLeaderboardPartController>(started.leaderboardPartsGroupTransform);
+            Cell<RatingsDailyLeaderboardPartRewardCellUIController>(Get<UIGridExt>(part, "rewardsUIGridExt").transform);
+            Cell<UIRatingsLeaderboardRowController>(Get<UIGridExt>(part, "leaderboardUIGridExt").transform);
+            var finished = Get<FinishedStateDailyRatingsContentData>(daily, "finishedStateDailyRatingsContentData");
+            Cell<RatingsDailyResultRewardCellUIController>(finished.receivedRewardsUIGridExt.transform);
+            EventDelegate.Set(finished.getRewardUIButtonExt.onClick, daily.OnGetRewardBtnClicked);
+            EventDelegate.Set(Get<NoStartedStateDailyRatingsContentData>(daily, "noStartedStateDailyRatingsContentData").startGameUIButtonExt.onClick, daily.OnStartGameButton);
+            Cell<UIRatingsLeaderboardRowController>(Get<StartedStateWeeklyRatingsContentData>(tabs[1].uiRatingsContentController, "startedStateWeeklyRatingsContentData").leaderboardUIGridExt.transform);
+            Cell<UIRatingsLeaderboardRowController>(((UIGlobalRatingsContentController)tabs[2].uiRatingsContentController).leaderboardUIGridExt.transform);
+        }
+
+        // A state's parts go under its group, so that they show and hide with it.
+        private static void Group(object stateData)
+        {
+            var group = (Transform)stateData.GetType().GetField("groupTransform").GetValue(stateData);
+            foreach (FieldInfo f in stateData.GetType().GetFields())
+                if (f.GetValue(stateData) is Component part && part.transform != group) part.transform.SetParent(group, false);
+        }
+
+        private static GameObject Child(Transform parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child;
+        }
+
+        // A list's template cell.
+        private static T Cell<T>(Transform list) where T : Component => Child(list, typeof(T).Name).AddComponent<T>();
+
+        private static T Get<T>(object target, string field) =>
+            (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
         // Sets a serialized field as the scene file would, dropping the object that the engine stand-in made for it.
         private static void Assign(Component component, string field, object value)
