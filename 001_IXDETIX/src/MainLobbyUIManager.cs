@@ -8,6 +8,7 @@ using UnityEngine;
 public class MainLobbyUIManager : ScreenUIManager
 {
 	private const string FREE_GIFT_BUTTON_TITLE = "MainLobby_FreeGiftButton";
+	private const string RATINGS_BUTTON_TITLE = "MainLobby_RatingsButton";
 
 	// The shop item an offer in the lobby is about to buy.
 	public ShopItem purchaseShopItem;
@@ -33,11 +34,15 @@ public class MainLobbyUIManager : ScreenUIManager
 	[SerializeField]
 	protected UIButtonExt freeGiftButton;
 
+	[SerializeField]
+	protected UIButtonExt ratingsScreenButton;
+
 	protected override void Awake()
 	{
 		base.Awake();
 		EventDelegate.Set(playButton.onClick, ScreensManager.Instance.PushGameModesScreen);
 		EventDelegate.Set(freeGiftButton.onClick, ScreensManager.Instance.PushFreeGiftScreen);
+		EventDelegate.Set(ratingsScreenButton.onClick, ScreensManager.Instance.PushRatingsScreen);
 	}
 
 	protected override void DoOnEnable()
@@ -48,6 +53,7 @@ public class MainLobbyUIManager : ScreenUIManager
 		TopBarUIManager.Instance.HideBackButton();
 		playButton.InitializeWidgetWithTitleSafely(GameStrings.Common_Play);
 		freeGiftButton.InitializeWidgetWithTitleSafely(FREE_GIFT_BUTTON_TITLE);
+		ratingsScreenButton.InitializeWidgetWithTitleSafely(RATINGS_BUTTON_TITLE);
 		offerWidget.Setup();
 		perksWidget.Setup();
 	}
