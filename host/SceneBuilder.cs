@@ -99,6 +99,11 @@ namespace Host
                 Cell<UIGameModeBonusCell>(Get<UIGrid>(Cell<UIGameModeCell>(grid.transform, "GameModeCell"), "gameBonusUIGrid").transform, "BonusCell");
                 Cell<UIGameModeBonusCell>(Get<UIGrid>(gameModes, "infoGameBonusUIGrid").transform, "BonusCell");
             }
+            else if (screen is FreeGiftUIManager freeGift)
+            {
+                EventDelegate.Set(freeGift.continueButton.onClick, freeGift.OnContinueButton);
+                EventDelegate.Set(freeGift.doubleButton.onClick, freeGift.OnDoubleButtonClick);
+            }
             else if (screen is AchievementsUIManager) Cell<AchievementCellUIController>(Get<UIGridExt>(screen, "achievementsUIGridExt").transform);
             else if (screen is RatingsUIManager ratingsScreen) SetUpRatings(ratingsScreen);
         }
