@@ -1,7 +1,7 @@
 // Stand-in for the game's servers: the state they keep (one account, the catalogues, the free gift, the rating tables and
-// the active offers, from data.json) and the REST methods that read and change it, including ad states and the commit of
-// store purchases. Entities are {entityType (name), entityId, entityCount}; money is the "Money" entity whose id is the
-// money type.
+// the active offers, from data.json) and the REST methods that read and change it, including ad states, the commit of
+// store purchases and skin and weapon upgrades. Entities are {entityType (name), entityId, entityCount}; money is the
+// "Money" entity whose id is the money type.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -130,6 +130,8 @@ namespace GameServer
                         return CompleteTutorial(parameters.GetValueOrDefault("type"), parameters.GetValueOrDefault("state"));
                     case "UpgradeSkin":
                         return UpgradeSkin(Int(parameters, "id"), out errorCode, out errorMessage);
+                    case "UpgradeWeapon":
+                        return UpgradeWeapon(Int(parameters, "id"), out errorCode, out errorMessage);
                     case "LootboxOpen":
                         return OpenLootbox(Int(parameters, "id"), out errorCode, out errorMessage);
                 }
@@ -271,6 +273,20 @@ namespace GameServer
             int cards = levels.Where(s => (int)s["skinLevel"] <= level + 1).Sum(s => (int)s["levelRequiredCardsCount"]);
             if (Count("InventorySkinLevel", id) < cards) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Not enough cards");
             Add("Skin", id, 1);
+            errorCode = 0;
+            errorMessage = null;
+            return Account.DeepClone();
+        }
+
+        // Gives a weapon of the catalogue not held yet (a festival's weapon upgrade) for its price in its money type.
+        private JsonNode UpgradeWeapon(int id, out int errorCode, out string errorMessage)
+        {
+            JsonNode weapon = Catalogue("GetWeaponData")?["weapons"]?.AsArray().FirstOrDefault(w => (int)w["id"] == id);
+            if (weapon == null || Count("Weapon", id) > 0) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "No weapon to get " + id);
+            int moneyType = (int)weapon["moneyType"], price = (int)weapon["price"];
+            if (Count(Money, moneyType) < price) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Not enough money");
+            Add(Money, moneyType, -price);
+            Add("Weapon", id, 1);
             errorCode = 0;
             errorMessage = null;
             return Account.DeepClone();

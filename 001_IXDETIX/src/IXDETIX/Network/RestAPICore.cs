@@ -19,6 +19,8 @@ namespace IXDETIX.Network
 
 		public const string UPGRADE_SKIN_METHOD = "UpgradeSkin";
 
+		public const string UPGRADE_WEAPON_METHOD = "UpgradeWeapon";
+
 		private static RestAPIConfig config;
 
 		public static RestAPIConfig Config
@@ -193,6 +195,11 @@ namespace IXDETIX.Network
 		public static void UpgradeSkin(object target, int skinId, Action<MeResponse, ErrorResponse> callback)
 		{
 			Call(target, UPGRADE_SKIN_METHOD, EHttpMethod.POST, callback, "id", skinId);
+		}
+
+		public static void UpgradeWeapon(object target, int weaponId, Action<MeResponse, ErrorResponse> callback)
+		{
+			Call(target, UPGRADE_WEAPON_METHOD, EHttpMethod.POST, callback, "id", weaponId);
 		}
 
 		public static void LootboxOpen(object target, int boxId, Action<LootboxOpenResponse, ErrorResponse> callback)
