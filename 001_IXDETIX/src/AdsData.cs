@@ -24,6 +24,12 @@ public class AdsData : GameObjectSingletone<AdsData>
 		get { return CanShowInterstitial || CanShowBanner; }
 	}
 
+	/// <summary>
+	/// What confirming the iSmartNews review gives (AdvertiseManager.onUserConfirmiSmartNewsReview);
+	/// nothing offers that review here, so it stays empty.
+	/// </summary>
+	public RewardItem smartNewsReviewReward = new RewardItem();
+
 	private static bool HasNoAds
 	{
 		get { return InventoryData.Instance.GetItemsByType(EEntityType.DISABLE_ADV).Count > 0; }

@@ -130,7 +130,7 @@ public class GameFestShopUIManager : ScreenUIManager {
 				// returning null here would throw on the next line.
 				IEntityItem rewardItem = currentGameFestShopItems[fi].GetRewardsProfit().FirstOrDefault(r => r.GetEntityType() == EEntityType.InventorySkinLevel);
 				int skinId = rewardItem.GetEntitySubtype();
-				InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkin, skinId);
+				InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.Skin, skinId);
 				int skinCount = skinInventoryItem != null ? (int)skinInventoryItem.GetEntityCount() : 0;
 				SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetNodefaultSkinItem(skinId, 1);
 				// The highest SkinLevel defined for this skin is the cap; owning that many or more
@@ -301,7 +301,7 @@ public class GameFestShopUIManager : ScreenUIManager {
 	private bool CheckSkin(ShopItem shopItem) {
 		ShopRewardItem skinReward = shopItem.rewards.FirstOrDefault(r => r.EntityType == EEntityType.InventorySkin || r.EntityType == EEntityType.InventorySkinLevel);
 		if (skinReward != null) {
-			InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkin, skinReward.GetEntitySubtype());
+			InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.Skin, skinReward.GetEntitySubtype());
 			int skinCount = skinInventoryItem != null ? Mathf.Clamp(skinInventoryItem.GetEntityCount(), 0, int.MaxValue) : 0;
 			SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetNodefaultSkinItem(skinReward.GetEntitySubtype(), skinCount);
 			InventoryItem skinCardInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkinLevel, skinReward.GetEntitySubtype());

@@ -386,6 +386,12 @@ public class ResourcesStrings
     public static string GetUnit3dIconPrefabPath(EPlayerRoleType role)
         => string.Format("Prefabs/UI/Units3dIcons/{0}_1", role.ToString());
 
+    public static string GetWeapon3dIconPrefabPath(EWeaponType weaponType)
+        => GetWeapon3dIconPrefabPath((int)weaponType);
+
+    public static string GetUnit3dIconPrefabPath(EPlayerRoleType role, ESkinType skinType)
+        => string.Format("Prefabs/UI/Units3dIcons/{0}_{1}", role.ToString(), (int)skinType);
+
     public static string GetHeroModelForUIPrefabPath(EHeroType heroType, int skinId)
         => string.Format("Prefabs/UI/Units3dIcons/hero_{0}_{1}", (int)heroType, skinId);
 

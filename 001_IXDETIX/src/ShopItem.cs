@@ -6,7 +6,8 @@ using SyvaNix.Common;
 
 /// <summary>
 /// Something the shops sell: its price in a money type and what it gives. Id, Price, MoneyType and
-/// ShopType are the fields id, price, moneyType and shopType; Reward is the first of the rewards.
+/// ShopType are the fields id, price, moneyType and shopType; Reward (or reward) is the first of the
+/// rewards. A festival's items have its id as gameFestId (0 for none).
 /// </summary>
 [Serializable]
 public class ShopItem : IProductItem
@@ -19,6 +20,7 @@ public class ShopItem : IProductItem
 	public EShopType shopType;
 	public int levelRequired;
 	public int sortOrder;
+	public int gameFestId;
 	public ShopRewardItem[] rewards = new ShopRewardItem[0];
 	public StoreData StoreData = new StoreData();
 
@@ -62,6 +64,16 @@ public class ShopItem : IProductItem
 	{
 		get { return rewards != null ? rewards.FirstOrDefault() : null; }
 		set { rewards = value == null ? new ShopRewardItem[0] : new[] { value as ShopRewardItem ?? new ShopRewardItem(value) }; }
+	}
+
+	public RewardItem reward
+	{
+		get { return Reward; }
+	}
+
+	public int GameFestId
+	{
+		get { return gameFestId; }
 	}
 
 	public List<RewardItem> GetRewardsProfit()

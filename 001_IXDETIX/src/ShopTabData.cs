@@ -17,6 +17,8 @@ public class ShopTabData
     /// of 458 units.
     /// </summary>
     public float CellHeight = 458f;             // высота типового блока
+    public Vector2 cellSize = new Vector2(458f, 458f);
+    public Vector2 spacing;
 
     /// <summary>
     /// Being a property, Cells is not serialized by Unity, so it starts null until code fills it.

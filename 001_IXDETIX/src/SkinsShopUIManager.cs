@@ -324,6 +324,7 @@ public class SkinsShopUIManager : ScreenUIManager
                 {
                     NGUITools.SetActive(playButton.gameObject, false);
                 }
+                NGUITools.SetActive(purchaseButton.gameObject, true);
                 // A currency price takes precedence over a store product, matching the order used
                 // in TryPurchase.
                 var skinShopItem = ShopData<SkinShopData>.Instance.GetSufficientShopItem((int)selectedCell.skin);
@@ -452,7 +453,7 @@ public class SkinsShopUIManager : ScreenUIManager
 
         // Only purchases granting a skin refresh this screen. Other rewards are handled by the
         // base class alone.
-        if (purchaseProduct.rewardsProfit.Any(r => r.rewardType == ERewardType.SKIN))
+        if (purchaseProduct.RewardsProfit.Any(r => r.RewardType == EEntityType.Skin))
         {
             ProcessSkinPurchaseCompleted();
             UpdateNoAdsUI(purchaseProduct);
@@ -461,7 +462,7 @@ public class SkinsShopUIManager : ScreenUIManager
 
     protected void OnUserConfirmiSmartNewsReview()
     {
-        if (AdsData.Instance.smartNewsReviewReward.rewardType == ERewardType.SKIN)
+        if (AdsData.Instance.smartNewsReviewReward.RewardType == EEntityType.Skin)
         {
             // Invoked by name after one second. Renaming the target method silently stops this
             // call.

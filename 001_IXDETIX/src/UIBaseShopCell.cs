@@ -69,6 +69,11 @@ public class UIBaseShopCell : CachedMonoBehaviour
         UpdateRedPoint();
     }
 
+	public void Resetup()
+	{
+		Setup();
+	}
+
 	public void UpdateRedPoint()
 	{
 		// The marker is shown while the item's id is among RedPointManager.NewShopItemsIds.

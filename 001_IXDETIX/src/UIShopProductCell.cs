@@ -177,7 +177,7 @@ public class UIShopProductCell : CachedMonoBehaviour
 		HideRequiredLevel();
 	}
 	
-	protected void SetPriceWithReal(InAppPurchaseProduct inAppPurchaseProduct)
+	public void SetPriceWithReal(InAppPurchaseProduct inAppPurchaseProduct)
 	{
 		if(priceGroup)
 		{
@@ -249,7 +249,7 @@ public class UIShopProductCell : CachedMonoBehaviour
 		}
 	}
 	
-	protected void ShowRequiredLevel()
+	public void ShowRequiredLevel()
 	{
 		if(requiredLevelGroup)
 		{

@@ -8,6 +8,36 @@ public class UIWeaponProductCell : UIShopProductCell
 
 	private WeaponItem weaponItem;
 
+	// The cell's 3D preview and info overlay, set by the shop that clones them beside the cell.
+	[System.NonSerialized]
+	public UIWeaponProduct3DIcon icon3d;
+
+	[System.NonSerialized]
+	public UIWeaponProductCellInfoUI infoUI;
+
+	private bool isUnlocked;
+
+	public WeaponItem WeaponInfo
+	{
+		get { return weaponItem; }
+	}
+
+	// An unlocked (held) weapon shows no price, lock or not-available mark.
+	public bool IsUnlocked
+	{
+		get { return isUnlocked; }
+		set
+		{
+			isUnlocked = value;
+			if (isUnlocked)
+			{
+				HidePrice();
+				HideRequiredLevel();
+				HideNotAvailable();
+			}
+		}
+	}
+
     public WeaponItem WeaponItem
     {
         get
@@ -30,6 +60,27 @@ public class UIWeaponProductCell : UIShopProductCell
 		productIconSprite.ScaleToFit(backgroundSprite.localSize);
 
 		UpdateLockedState();
+	}
+
+	public void Setup(WeaponItem weaponItem, Color backgroundColor)
+	{
+		Setup(weaponItem);
+		backgroundSprite.color = backgroundColor;
+	}
+
+	public void SetPremium()
+	{
+		IsPremium = true;
+	}
+
+	public void SetPriceWithGameCurrency(EMoneyType moneyType, float price)
+	{
+		base.SetPriceWithGameCurrency(moneyType, (int)price);
+	}
+
+	public void UpdateCurrentNoAdsUI()
+	{
+		UpdateCurrentNoAds();
 	}
 
     /// <summary>

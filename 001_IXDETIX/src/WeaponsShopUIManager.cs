@@ -256,7 +256,7 @@ public class WeaponsShopUIManager : ScreenUIManager
 
                 cell.Setup(productsListByClass[i][j], WeaponBgColor[i]);
 
-                cell.onCellClickDelegates = OnCellClick;
+                cell.onCellClickDelegates = sender => OnCellClick((UIWeaponProductCell)sender);
 
                 // The shop previews must not react to drag-rotation input, so the touch rotation
                 // is turned off.
@@ -721,7 +721,7 @@ public class WeaponsShopUIManager : ScreenUIManager
         base.OnInAppPurchaseCompleted(purchaseProduct);
 
         // Only store purchases that reward a weapon reach the shop's purchase handling.
-        if (purchaseProduct.rewardsProfit.Any(r => r.rewardType == ERewardType.Weapon))
+        if (purchaseProduct.RewardsProfit.Any(r => r.RewardType == EEntityType.Weapon))
         {
             ProcessWeaponPurchaseCompleted();
         }

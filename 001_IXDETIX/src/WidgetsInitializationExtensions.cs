@@ -58,7 +58,7 @@ public static class WidgetsInitializationExtensions
 	/// <summary>
 	/// Shows the price as the title, with the currency icon (a sprite name) beside it.
 	/// </summary>
-	public static void InitializeWidgetWithIngameCurrencyPriceSafely(this UIButtonExt button, int price, string iconSpriteName)
+	public static void InitializeWidgetWithIngameCurrencyPriceSafely(this UIButtonExt button, float price, string iconSpriteName)
 	{
 		if (button != null)
 		{

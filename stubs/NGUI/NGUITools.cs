@@ -21,6 +21,18 @@ public static class NGUITools
 
     public static bool GetActive(GameObject go) => go != null && go.activeInHierarchy;
 
+    // A box collider around the object's widgets, added if it has none, as NGUI's AddWidgetCollider.
+    public static BoxCollider AddWidgetCollider(GameObject go, bool considerInactive)
+    {
+        if (go == null) return null;
+        BoxCollider box = go.GetComponent<BoxCollider>();
+        if (box == null) box = go.AddComponent<BoxCollider>();
+        Bounds b = NGUIMath.CalculateRelativeWidgetBounds(go.transform, go.transform, considerInactive, true);
+        box.center = b.center;
+        box.size = new Vector3(b.size.x, b.size.y, 0f);
+        return box;
+    }
+
     public static void SetLayer(GameObject go, int layer)
     {
         go.layer = layer;
