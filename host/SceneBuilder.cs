@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class SceneBuilder
+    public static partial class SceneBuilder
     {
         // The screen classes in the build, each under the name ScreensManager switches to: the class name without
         // "Manager" (MainLobbyUIManager is "MainLobbyUI"). A screen is a ScreenUIManager, or a UIManager whose name is
@@ -87,6 +87,7 @@ namespace Host
                 Cell<UIPerkSlotController>(Field<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
                 Cell<UIPerkTableCellController>(Field<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
             }
+            SetUpShop(screen);
         }
 
         private static T Field<T>(object owner, string field) =>

@@ -1,0 +1,116 @@
+// The shop screens' scene set-up: their template cells, the 3D previews beside them and the listeners set in the editor.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class SceneBuilder
+    {
+        private static void SetUpShop(Component screen)
+        {
+            if (screen is WeaponsShopUIManager weapons)
+            {
+                screen.gameObject.AddComponent<UIRoot>();
+                GameObject cells = Field<GameObject>(weapons, "weapons2dGridsParent");
+                cells.AddComponent<BoxCollider>();
+                // One column a weapon class: its cells, their 3D previews and their info overlays.
+                for (int i = 0; i < 3; i++)
+                {
+                    var grid = Cell<UIGridExt>(cells.transform, "Column" + i);
+                    Field<List<UIGridExt>>(weapons, "weapons2dGrids").Add(grid);
+                    var cell = Cell<UIWeaponProductCell>(grid.transform, "WeaponCell");
+                    Clicks(cell, "OnCellClick");
+                    Into(cell, "countUILabel", "countGroup");
+                    Into(cell, "priceWidget", "priceGroup");
+                    Into(cell, "requiredLvlTitleUILabel", "requiredLevelGroup");
+                    Into(cell, "noAdsTitleUILabel", "noAdsGroup");
+                    Into(cell, "notAvailableUILabel", "notAvailableGroup");
+                    Transform icons = Child(Field<GameObject>(weapons, "weapons3dGridsParent").transform, "Column" + i);
+                    Field<List<Transform>>(weapons, "weapons3dGrids").Add(icons);
+                    var icon = Cell<UIWeaponProduct3DIcon>(icons, "Icon3d");
+                    icon.gameObject.AddComponent<UIAnchor>();
+                    Cell<PrefabInstance>(icon.transform, "Model");
+                    Transform infos = Child(Field<GameObject>(weapons, "weapons2dFrontGridsParent").transform, "Column" + i);
+                    Field<List<Transform>>(weapons, "weapons2dFrontGrids").Add(infos);
+                    Cell<UIAnchor>(infos, "Info").gameObject.AddComponent<UIWeaponProductCellInfoUI>();
+                    Transform characteristics = Field<GameObject>(weapons, "characteristicParent").transform;
+                    Field<List<UILabel>>(weapons, "characteristicTitle").Add(Cell<UILabel>(characteristics, "Title" + i));
+                    Field<List<UIProgressBar>>(weapons, "characteristicBar").Add(Cell<UIProgressBar>(characteristics, "Bar" + i));
+                }
+                EventDelegate.Set(Field<UIButtonExt>(weapons, "buyButton").onClick, weapons.OnBuyButtonClick);
+                EventDelegate.Set(Field<UIButtonExt>(weapons, "selectButton").onClick, weapons.OnSelectButtonClick);
+                EventDelegate.Set(Field<UIButtonExt>(weapons, "backUIButtonExt").onClick, weapons.OnBackClick);
+            }
+            else if (screen is SkinsShopUIManager skins)
+            {
+                Cell<UISkinShopProductCell>(skins.skinsGrid.transform, "SkinCell");
+                Cell<PrefabInstance>(Cell<UIAnchor>(skins.skins3dGroup.transform, "Skin3d").transform, "Model");
+                EventDelegate.Set(skins.playButton.onClick, skins.OnPlayButton);
+                EventDelegate.Set(skins.purchaseButton.onClick, skins.OnPurchaseButton);
+                Into(skins, "noAdsTitleUILabel", "noAdsGroupTransform");
+            }
+            else if (screen is GameFestShopUIManager fest)
+            {
+                Transform content = Field<RectTransform>(fest, "contentRectTransform");
+                TabCell<UIWeaponShopCell>(Field<ShopTabData>(fest, "weaponsTabElement"), content, "WeaponsTab");
+                Stars(Field<UILevelCounterWidget>(TabCell<UISkinShopCell>(Field<ShopTabData>(fest, "skinsTabElement"), content, "SkinsTab"), "uILevelCounterWidget"));
+            }
+            else if (screen is SkinLevelUpUIManager || screen is WeaponLevelUpUIManager)
+            {
+                Into(screen, "continueButtonLabel", "continueButton");
+                if (screen is SkinLevelUpUIManager) Stars(Field<UILevelCounterWidget>(screen, "uiLevelCounterWidget"));
+            }
+        }
+
+        private static Transform Child(Transform parent, string name)
+        {
+            var child = new GameObject(name).transform;
+            child.SetParent(parent, false);
+            return child;
+        }
+
+        // A festival shop tab's template cell, a button itself, in place of the one the engine stand-in made.
+        private static T TabCell<T>(ShopTabData tab, Transform content, string name) where T : UIBaseShopCell
+        {
+            tab.Button.name = name;
+            Object.DestroyImmediate(tab.BaseCell.gameObject);
+            var cell = new GameObject(name + "Cell", typeof(RectTransform));
+            cell.transform.SetParent(content, false);
+            var shopCell = cell.AddComponent<T>();
+            Set(tab.BaseCell = shopCell, "buttons", new[] { cell.AddComponent<Button>() });
+            return shopCell;
+        }
+
+        // A skin level's row of stars, its first the template.
+        private static void Stars(UILevelCounterWidget widget)
+        {
+            var row = new GameObject("Stars", typeof(RectTransform)).AddComponent<HorizontalLayoutGroup>();
+            row.transform.SetParent(widget.transform, false);
+            new GameObject("Star", typeof(RectTransform)).AddComponent<UILevelImageController>().transform.SetParent(row.transform, false);
+            Set(widget, "levelIconsLayoutGroup", row);
+        }
+
+        // Moves the object of one field under that of another, as the prefab has it.
+        private static void Into(Component owner, string field, string group)
+        {
+            object item = Field<object>(owner, field), parent = Field<object>(owner, group);
+            ((item as Component)?.transform ?? ((GameObject)item).transform).SetParent((parent as Component)?.transform ?? ((GameObject)parent).transform, false);
+        }
+
+        // An NGUI button on the cell whose click calls the cell's method, as the listener set in its prefab does.
+        private static void Clicks(Component cell, string method)
+        {
+            cell.gameObject.AddComponent<UIButton>();
+            cell.gameObject.AddComponent<ClickListener>().method = method;
+        }
+    }
+
+    // A listener set in a prefab: a click calls the named method of the object's own scripts, so a copy calls its own.
+    public class ClickListener : MonoBehaviour
+    {
+        public string method;
+
+        private void OnClick() => SendMessage(method);
+    }
+}
