@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class SceneBuilder
+    public static partial class SceneBuilder
     {
         // The screen classes in the build, each under the name ScreensManager switches to: the class name without
         // "Manager" (MainLobbyUIManager is "MainLobbyUI"). A screen is a ScreenUIManager, or a UIManager whose name is
@@ -106,6 +106,7 @@ namespace Host
             }
             else if (screen is AchievementsUIManager) Cell<AchievementCellUIController>(Get<UIGridExt>(screen, "achievementsUIGridExt").transform);
             else if (screen is RatingsUIManager ratingsScreen) SetUpRatings(ratingsScreen);
+            SetUpShop(screen);
         }
 
         private static void SetUpRatings(RatingsUIManager screen)
