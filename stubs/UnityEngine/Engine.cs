@@ -473,9 +473,10 @@ namespace UnityEngine
             }
         }
 
+        // A [Serializable] class, or a game's [Serializable] struct (its references into the tree are mapped too).
         private static bool IsSerializableData(Type t) =>
-            t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? string.Empty).StartsWith("System")
-            && t.GetConstructor(AllInstance, null, Type.EmptyTypes, null) != null;
+            t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? string.Empty).StartsWith("System")
+            && (t.IsClass ? t.GetConstructor(AllInstance, null, Type.EmptyTypes, null) != null : t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly != typeof(Engine).Assembly);
 
         // Scenes -------------------------------------------------------------------------------------------------------------
 

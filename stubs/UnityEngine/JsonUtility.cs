@@ -13,6 +13,9 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
+        // Set by Resources while it reads a data file: resolves an object reference written as a path.
+        [ThreadStatic] internal static Func<string, Type, Object> AssetReference;
+
         public static string ToJson(object obj) => ToJson(obj, false);
 
         public static string ToJson(object obj, bool prettyPrint)
@@ -78,7 +81,7 @@ namespace UnityEngine
                     if (v.ValueKind == JsonValueKind.String && double.TryParse(v.GetString(), NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return Convert.ChangeType(d, type, CultureInfo.InvariantCulture);
                     return Activator.CreateInstance(type);
                 }
-                if (typeof(Object).IsAssignableFrom(type)) return existing;
+                if (typeof(Object).IsAssignableFrom(type)) return v.ValueKind == JsonValueKind.String && AssetReference != null ? AssetReference(v.GetString(), type) ?? existing : existing;
                 if (type.IsArray || IsList(type))
                 {
                     Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Resources: prefabs are built from the prefab list in the game's Resources folder
-// ("path = ComponentType, ComponentType" a line), settings assets (ScriptableObject) and text from their data files
-// there, and art and sound are blank placeholders.
+// ("path = ComponentType, ComponentType" a line, their serialized fields from "<path>.json"), settings assets
+// (ScriptableObject) and text from their data files there, and art and sound are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +65,8 @@ namespace UnityEngine
                 if (json == null) return null;
                 ScriptableObject so = ScriptableObject.CreateInstance(type);
                 so.name = Path.GetFileName(path);
-                JsonUtility.FromJsonOverwrite(json, so);
+                // A reference to an asset (a prefab, a sprite, ...) is written as its Resources path.
+                ReadFields(json, so, Load);
                 return so;
             }
             if (type == typeof(TextAsset) || type == typeof(Object))
@@ -103,17 +104,51 @@ namespace UnityEngine
             // (wherever the wiring put it) or a new one, moved under the one before, and gets the components listed.
             foreach (var inner in PrefabList.Where(p => p.Key.StartsWith(path + "/")).OrderBy(p => p.Key.Length))
             {
-                Transform parent = go.transform;
-                foreach (string part in inner.Key.Substring(path.Length + 1).Split('/'))
-                {
-                    Transform t = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(c => c != go.transform && c.name == part) ?? new GameObject(part).transform;
-                    t.SetParent(parent, false);
-                    parent = t;
-                }
+                Transform parent = Inside(go, inner.Key.Substring(path.Length + 1));
                 foreach (Type t in inner.Value.Select(FindType))
                     if (t != null && parent.GetComponent(t) == null) parent.gameObject.AddComponent(t);
             }
+            // A data file "<path>.json" holds serialized fields, by component type name: {"Type": {"field": value}}.
+            // A reference to an object or component is the path of an object inside the prefab (made as above, the
+            // component added if missing); other assets are Resources paths.
+            string data = ReadData(path, ".json");
+            if (data != null)
+                using (var doc = System.Text.Json.JsonDocument.Parse(data))
+                    foreach (var property in doc.RootElement.EnumerateObject())
+                    {
+                        Component c = go.GetComponent(FindType(property.Name));
+                        if (c == null) { Debug.LogError("Resources: prefab " + path + " has no " + property.Name); continue; }
+                        ReadFields(property.Value.GetRawText(), c, (p, t) => t == typeof(GameObject) ? Inside(go, p).gameObject
+                            : typeof(Transform).IsAssignableFrom(t) ? Inside(go, p)
+                            : typeof(Component).IsAssignableFrom(t) ? Inside(go, p).GetComponent(t) ?? Inside(go, p).gameObject.AddComponent(t)
+                            : Load(p, t));
+                    }
             return go;
+        }
+
+        private static void ReadFields(string json, object target, Func<string, Type, Object> references)
+        {
+            var before = JsonUtility.AssetReference;
+            JsonUtility.AssetReference = references;
+            try { JsonUtility.FromJsonOverwrite(json, target); }
+            finally { JsonUtility.AssetReference = before; }
+        }
+
+        // The object at a path inside a prefab: each one on the way is a child of that name of the one before, else the
+        // prefab's own of that name wherever the wiring put it (moved under the one before), else a new one. Names of
+        // objects made this way had best be unique in the prefab.
+        private static Transform Inside(GameObject go, string relative)
+        {
+            Transform parent = go.transform;
+            foreach (string part in relative.Split('/'))
+            {
+                Transform t = parent.children.FirstOrDefault(c => c.name == part);
+                if (t == null) t = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(c => c != go.transform && c.name == part);
+                if (t == null) t = new GameObject(part).transform;
+                t.SetParent(parent, false);
+                parent = t;
+            }
+            return parent;
         }
 
         internal static Type FindType(string name)
