@@ -25,7 +25,17 @@ public enum EAlertMessageType
     SelectAccount,
     Subscription,
     DailyQuest,
-    NoBoxes
+    NoBoxes,
+    ALERT,
+    SLOT_MACHINE_REWARD,
+    AlertRateUsLike,
+    AlertRateUsDislike,
+    SelectSubscription,
+    SelectPremiumOffer,
+    SpecialOfferInfo,
+    LootboxPurchase,
+    PerkNotEnoughMoney,
+    RoundIncrease
 }
 
 
@@ -36,5 +46,7 @@ public enum EAlertType
     /// </summary>
     DialogBox = 0,
     MessageBox = 1,
-    ModalDialogBox = 2
+    ModalDialogBox = 2,
+    SpecialForm = 3,
+    Battle = 4
 }

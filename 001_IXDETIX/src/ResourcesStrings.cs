@@ -22,6 +22,12 @@ public class ResourcesStrings
     }
 
     /// <summary>
+    /// The icon in one of its styles: the style fills the name's {0} slot, if it has one.
+    /// </summary>
+    public static string GetMoneyIconSpriteName(EMoneyType type, int style)
+        => string.Format(GetMoneyIconSpriteName(type), style);
+
+    /// <summary>
     /// Returns an empty string and logs an error for any money type other than SOFT or HARD.
     /// </summary>
     public static string GetMoneyBigIconSpriteName(EMoneyType type)

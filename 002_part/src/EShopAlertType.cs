@@ -7,5 +7,10 @@ public enum EShopAlertType
 	BeginLootbox,
 	SpeedUpLootbox,
 	OpenLootbox,
-	BuyLootbox
+	BuyLootbox,
+	OFFER,
+	LOOTBOX_BUY,
+	LOOTBOX_START_OPEN,
+	LOOTBOX_OPEN_SPEED_UP,
+	LOOTBOX_OPEN_REQUEST
 }
