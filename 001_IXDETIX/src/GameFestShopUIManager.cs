@@ -8,22 +8,8 @@ using IXDETIX.Network;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class GameFestShopUIManager : ScreenUIManager {
-	private static ShopUIManager instance = null;
+public class GameFestShopUIManager : ShopUIManager {
 	private delegate bool CheckRewardDelegate(ShopItem shopItem);
-
-	//PUBLIC FIELDS
-	public static ShopUIManager Instance {
-		get {
-			if (instance == null) {
-				var go = GameObject.Find("Root");
-				if (go) {
-					instance = go.GetComponentInChildren<ShopUIManager>(true);
-				}
-			}
-			return instance;
-		}
-	}
 
 	//ANDROID SETTINGS
 	[SerializeField]
@@ -55,6 +41,7 @@ public class GameFestShopUIManager : ScreenUIManager {
 	protected Text timerValueText;
 
 	//INTERNAL DATA
+	private EShopType currentShopType;
 	private List<ShopItem> weaponsShopItemsList = new List<ShopItem>();
 	private List<ShopItem> skinsShopItemsList = new List<ShopItem>();
 
@@ -525,7 +512,12 @@ public class GameFestShopUIManager : ScreenUIManager {
 		}
 	}
 
+	public override void SetupUI() {
+		SetupUI(currentShopType);
+	}
+
 	public void SetupUI(EShopType shopType) {
+		currentShopType = shopType;
 		TopBarUIManager.Instance.Show();
 		TopBarUIManager.Instance.HideBackButton();
 		TopBarUIManager.Instance.HideSettingsButton();
