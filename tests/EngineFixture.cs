@@ -17,6 +17,8 @@ namespace Game.Tests
             StandInHost.Reset();
             StandInHost.SceneBuilder = null;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            // The start screen's name is static, as it outlives scene loads: each test starts the game afresh.
+            typeof(ScreensManager).GetField("startScreenName_", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         }
 
         protected static void Run(float seconds) => StandInHost.Run(seconds, Frame);

@@ -16,20 +16,9 @@ namespace Game.Tests
         public MetaScreensTests()
         {
             commands = new Commands(output);
-            ForgetStartScreen();
             StandInHost.SceneBuilder = SceneBuilder.Build;
             StandInHost.LoadScene("Main");
             RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.CurrentScreenName == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
-        }
-
-        // The start screen's name is static, as it outlives scene loads: a fresh start, and the next test's, finds it anew.
-        private static void ForgetStartScreen() =>
-            typeof(ScreensManager).GetField("startScreenName_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            ForgetStartScreen();
         }
 
         private string Show()

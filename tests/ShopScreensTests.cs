@@ -15,9 +15,6 @@ namespace Game.Tests
         {
             StandInHost.SceneBuilder = SceneBuilder.Build;
             StandInHost.LoadScene("Main");
-            Run(Frame);
-            // The start screen's name outlives a scene; the game starts over from the init screen this way.
-            ScreensManager.Instance.ReloadScene(ScreensManager.INIT_SCREEN_UI_SCREEN_NAME);
             RunUntil(() => ScreensManager.Instance.ActiveScreen != null && ScreensManager.Instance.ActiveScreen.name == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
             Run(1f);
         }
@@ -37,13 +34,8 @@ namespace Game.Tests
             Shown(screen);
         }
 
-        private GameFestItem Fest()
-        {
-            GameFestItem[] fests = null;
-            GameFestsData.Instance.GetGameFest(f => fests = f);
-            RunUntil(() => fests != null);
-            return fests[0];
-        }
+        // The init screen loads the festivals.
+        private static GameFestItem Fest() => GameFestsData.Instance.CurrentGameFests[0];
 
         [Fact]
         public void WeaponsShopBuysTheChosenWeaponWithGameMoneyShowsItOnTheModelAndSelectsAnother()

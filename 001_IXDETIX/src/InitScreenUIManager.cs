@@ -82,6 +82,8 @@ public class InitScreenUIManager : ScreenUIManager
 				AbilitiesData.Instance.LoadStaticData,
 				LootboxesData.Instance.LoadStaticData,
 				TutorialData.Instance.LoadStaticData,
+				// Without a festival running the list is empty, which is no failure.
+				done => GameFestsData.Instance.GetGameFest(fests => done(null)),
 			}));
 		});
 	}
