@@ -104,6 +104,18 @@ namespace Host
                 EventDelegate.Set(freeGift.continueButton.onClick, freeGift.OnContinueButton);
                 EventDelegate.Set(freeGift.doubleButton.onClick, freeGift.OnDoubleButtonClick);
             }
+            else if (screen is SlotMachineUIManager slotMachine)
+            {
+                // The wheel turns with its cells on it; the speed is the scene's, in degrees a second.
+                Transform wheel = Child(slotMachine.transform, "Wheel").transform;
+                Get<SlotMachineCellController>(slotMachine, "baseWheelCell").transform.SetParent(wheel, false);
+                Assign(slotMachine, "wheelTransforms", new[] { wheel });
+                Assign(slotMachine, "rotationSpeed", 720f);
+                foreach (string button in new[] { "rotate", "break", "exit" }) Into(slotMachine, button + "ButtonText", button + "Button");
+                Into(slotMachine, "rotatePriceText", "rotatePriceContainer");
+                Into(slotMachine, "rotatePriceContainer", "rotateButton");
+                Into(slotMachine, "rotateAdsContainer", "rotateButton");
+            }
             else if (screen is AchievementsUIManager) Cell<AchievementCellUIController>(Get<UIGridExt>(screen, "achievementsUIGridExt").transform);
             else if (screen is RatingsUIManager ratingsScreen) SetUpRatings(ratingsScreen);
             SetUpShop(screen);

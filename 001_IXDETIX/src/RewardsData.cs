@@ -64,14 +64,25 @@ public class RewardsData : StaticData<RewardsData, RewardsDataResponse>
 	}
 
 	/// <summary>
-	/// Claims the reward for a watched ad; with updateAccount the account takes the server's reply
-	/// (sending the new balances with notifyMoney) before the callback.
+	/// Claims the reward for a watched ad; the account takes the server's reply (sending the new
+	/// balances with notifyMoney) before the callback. With showLoading the loading indicator
+	/// blocks input until the reply; a caller that shows its own passes false.
 	/// </summary>
-	public void ClaimAdsReward(EAdType adType, object target, bool updateAccount, bool notifyMoney, Action<MeResponse, ErrorResponse> callback)
+	public void ClaimAdsReward(EAdType adType, object target, bool showLoading, bool notifyMoney, Action<MeResponse, ErrorResponse> callback)
 	{
+		if (showLoading)
+		{
+			UILoadingIndicatorFactory.Show(true, true, null);
+		}
+
 		RestAPICore.GetAdsReward(target, (int)adType, (response, error) =>
 		{
-			if (error == null && updateAccount)
+			if (showLoading)
+			{
+				UILoadingIndicatorFactory.Hide();
+			}
+
+			if (error == null)
 			{
 				UserData.Instance.UpdateAllWithMeResponse("adsReward", response, notifyMoney);
 			}

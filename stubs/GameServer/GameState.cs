@@ -38,10 +38,14 @@ namespace GameServer
 
         // What the account holds of a kind and id.
         public int Count(string type, int id) =>
-            Inventory.Where(i => (string)i["entityType"] == type && (int)i["entityId"] == id).Select(i => (int)i["entityCount"]).FirstOrDefault();
+            Inventory.Where(i => (string)i["entityType"] == Kind(type) && (int)i["entityId"] == id).Select(i => (int)i["entityCount"]).FirstOrDefault();
+
+        // The older screens (the slot machine) name money CURRENCY: it is the same money.
+        private static string Kind(string type) => type == "CURRENCY" ? "Money" : type;
 
         private void Add(string type, int id, int count)
         {
+            type = Kind(type);
             JsonNode item = Inventory.FirstOrDefault(i => (string)i["entityType"] == type && (int)i["entityId"] == id);
             if (item == null) Inventory.Add(new JsonObject { ["entityType"] = type, ["entityId"] = id, ["entityCount"] = count });
             else item["entityCount"] = (int)item["entityCount"] + count;

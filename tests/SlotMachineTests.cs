@@ -1,0 +1,86 @@
+// The slot machine screen in the host's scene against the stand-in server: a spin paid with the spin item, with an ad
+// watched for one, or with money; the reward alert, and its claim.
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SlotMachineTests : ServerTest
+    {
+        private readonly StringWriter output = new StringWriter();
+        private readonly Commands commands;
+        private readonly JsonObject machine;
+
+        public SlotMachineTests()
+        {
+            commands = new Commands(output);
+            machine = server.State.Data["static"]["GetSlotMachinesData"]["slotMachineConfigs"][0].AsObject();
+            // Every spin wins the first slot: 150 soft money.
+            foreach (JsonNode slot in machine["slots"].AsArray().Skip(1)) slot["slotWeight"] = 0;
+        }
+
+        private void Open()
+        {
+            StandInHost.SceneBuilder = SceneBuilder.Build;
+            StandInHost.LoadScene("Main");
+            RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.CurrentScreenName == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            ScreensManager.Instance.PushScreen("SlotMachineUI");
+            RunUntil(() => Show().Contains("[rotateButton]"));
+        }
+
+        private string Show()
+        {
+            output.GetStringBuilder().Clear();
+            commands.Run("show");
+            return output.ToString();
+        }
+
+        // Spins, waits for the reward alert and claims it.
+        private void SpinAndClaim(float timeout = 20f)
+        {
+            commands.Run("tap rotateButton");
+            RunUntil(() => Show().Contains("[confirmButton] Continue"), timeout);
+            Assert.Contains("\"X150\"", Show());
+            commands.Run("tap Continue");
+            RunUntil(() => Show().Contains("[exitButton]"));
+        }
+
+        [Fact]
+        public void ASpinPaidWithTheSpinItemWinsASlotAndClaimingItAddsTheReward()
+        {
+            Open();
+            SpinAndClaim();
+            Assert.Equal(0, server.State.Count("EET_Resource", 1));
+            Assert.Equal(1650, server.State.Count("Money", 0));
+            RunUntil(() => Show().Contains("\"1650\""));
+        }
+
+        [Fact]
+        public void WithoutTheSpinItemAnAdWatchedToItsEndPaysForTheSpin()
+        {
+            server.State.Data["account"]["inventory"].AsArray().Single(i => (string)i["entityType"] == "EET_Resource")["entityCount"] = 0;
+            Open();
+            SpinAndClaim();
+            Assert.Contains("GetAdsReward", server.Calls);
+            Assert.Equal(0, server.State.Count("EET_Resource", 1));
+            Assert.Equal(1650, server.State.Count("Money", 0));
+        }
+
+        [Fact]
+        public void WithoutTheSpinItemOrAnAdLeftASpinCostsMoney()
+        {
+            server.State.Data["account"]["inventory"].AsArray().Single(i => (string)i["entityType"] == "EET_Resource")["entityCount"] = 0;
+            server.State.Data["static"]["GetAdsData"]["adsConfig"].AsArray().Single(a => (int)a["id"] == (int)EAdType.RewardSlotMachineFSpin)["limit"] = 0;
+            Open();
+            Assert.Contains("\"5\"", Show());
+            SpinAndClaim();
+            Assert.DoesNotContain("GetAdsReward", server.Calls);
+            Assert.Equal(35, server.State.Count("Money", 1));
+            Assert.Equal(35, UserData.Instance.GetMoneyCount(EMoneyType.Hard));
+        }
+    }
+}
