@@ -98,6 +98,8 @@ namespace Host
                 grid.gameObject.AddComponent<BoxCollider>();
                 Cell<UIGameModeBonusCell>(Get<UIGrid>(Cell<UIGameModeCell>(grid.transform, "GameModeCell"), "gameBonusUIGrid").transform, "BonusCell");
                 Cell<UIGameModeBonusCell>(Get<UIGrid>(gameModes, "infoGameBonusUIGrid").transform, "BonusCell");
+                EventDelegate.Set(Get<UIButtonExt>(gameModes, "playButton").onClick, gameModes.OnPlayButtonClick);
+                EventDelegate.Set(Get<UIButtonExt>(gameModes, "refreshButton").onClick, gameModes.OnRefreshButtonClick);
             }
             else if (screen is FreeGiftUIManager freeGift)
             {
