@@ -1,4 +1,3 @@
-using Sfs2X.Entities.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
