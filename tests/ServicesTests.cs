@@ -35,5 +35,19 @@ namespace Game.Tests
             Assert.False(SocialManager.IsConnectedTo(ESocialTarget.Facebook));
             Assert.Equal(string.Empty, SocialManager.Instance.CurrentSocialUserId);
         }
+
+        [Fact]
+        public void HapticsVibrateOnlyWhileTheSettingIsOnSaveAfterAGameIsFound()
+        {
+            int vibrations = UnityEngine.Handheld.vibrations;
+            ShakeManager.StartHeavyShake();
+            Assert.Equal(vibrations + 1, UnityEngine.Handheld.vibrations);
+
+            PlayerPrefsManager.SetInt(SettingsDataPrefsKeys.HapticFeedback, 0, false, true);
+            ShakeManager.StartLightShake();
+            Assert.Equal(vibrations + 1, UnityEngine.Handheld.vibrations);
+            ShakeManager.StartHeavyShakeAfterSearchGame();
+            Assert.Equal(vibrations + 2, UnityEngine.Handheld.vibrations);
+        }
     }
 }
