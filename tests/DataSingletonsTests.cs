@@ -16,26 +16,8 @@ namespace Game.Tests
     }
 
     // The group A data singletons against the stand-in server, and the rules of the first-commit files that read them.
-    public class DataSingletonsTests : EngineTest
+    public class DataSingletonsTests : ServerTest
     {
-        private readonly GameServer.StandInServer server = Host.Program.StartServers();
-
-        public DataSingletonsTests()
-        {
-            bool done = false;
-            ConnectionManager.GetHostURL(e => ConnectionManager.Setup(-1, e2 => done = true));
-            RunUntil(() => done);
-            ERestErrorCodes code = ERestErrorCodes.Undefined;
-            UserAccountManager.Instance.SignIn(null, c => code = c);
-            RunUntil(() => code == ERestErrorCodes.None);
-        }
-
-        public override void Dispose()
-        {
-            server.Dispose();
-            base.Dispose();
-        }
-
         private static T Get<T>(object target, string field) =>
             (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 

@@ -58,6 +58,14 @@ namespace Game.Tests
             Assert.Equal(IXDETIX.Network.ERestErrorCodes.None, code);
         }
 
+        // Starts the game in the host's scene and waits for the main lobby, as the start does.
+        protected static void StartGame()
+        {
+            StandInHost.SceneBuilder = Host.SceneBuilder.Build;
+            StandInHost.LoadScene("Main");
+            RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.CurrentScreenName == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+        }
+
         public override void Dispose()
         {
             server.Dispose();

@@ -10,26 +10,8 @@ namespace Game.Tests
 {
     // The weapon, hero, skin, perk, ability, lootbox and tutorial data from the stand-in server, and the first-commit
     // files that read them.
-    public class HeroCatalogueTests : EngineTest
+    public class HeroCatalogueTests : ServerTest
     {
-        private readonly GameServer.StandInServer server = Host.Program.StartServers();
-
-        public HeroCatalogueTests()
-        {
-            bool done = false;
-            ConnectionManager.GetHostURL(e => ConnectionManager.Setup(-1, e2 => done = true));
-            RunUntil(() => done);
-            ERestErrorCodes code = ERestErrorCodes.Undefined;
-            UserAccountManager.Instance.SignIn(null, c => code = c);
-            RunUntil(() => code == ERestErrorCodes.None);
-        }
-
-        public override void Dispose()
-        {
-            server.Dispose();
-            base.Dispose();
-        }
-
         private static void Load<T, R>(StaticData<T, R> data) where T : Component where R : StaticDataResponse
         {
             bool done = false;

@@ -16,9 +16,7 @@ namespace Game.Tests
         public MetaScreensTests()
         {
             commands = new Commands(output);
-            StandInHost.SceneBuilder = SceneBuilder.Build;
-            StandInHost.LoadScene("Main");
-            RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.CurrentScreenName == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            StartGame();
         }
 
         private string Show()

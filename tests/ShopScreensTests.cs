@@ -13,9 +13,7 @@ namespace Game.Tests
 
         public ShopScreensTests()
         {
-            StandInHost.SceneBuilder = SceneBuilder.Build;
-            StandInHost.LoadScene("Main");
-            RunUntil(() => ScreensManager.Instance.ActiveScreen != null && ScreensManager.Instance.ActiveScreen.name == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            StartGame();
             Run(1f);
         }
 

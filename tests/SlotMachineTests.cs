@@ -25,9 +25,7 @@ namespace Game.Tests
 
         private void Open()
         {
-            StandInHost.SceneBuilder = SceneBuilder.Build;
-            StandInHost.LoadScene("Main");
-            RunUntil(() => ScreensManager.Instance != null && ScreensManager.Instance.CurrentScreenName == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            StartGame();
             ScreensManager.Instance.PushScreen("SlotMachineUI");
             RunUntil(() => Show().Contains("[rotateButton]"));
         }
