@@ -118,6 +118,17 @@ namespace Host
                 Into(slotMachine, "rotatePriceContainer", "rotateButton");
                 Into(slotMachine, "rotateAdsContainer", "rotateButton");
             }
+            else if (screen is GameLoadingUIManager loading)
+            {
+                var search = Get<SearchGameUIWidget>(loading, "searchGameUIWidget");
+                var cancel = Cell<UIButton>(search.transform, "cancelSearchButton");
+                Cell<UILabel>(cancel.transform, "Label").text = GameStrings.GetLocalizedString(GameStrings.Common_Cancel);
+                EventDelegate.Set(cancel.onClick, search.OnCancelSearchBtnClicked);
+                // The tips of each tutorial lie in its content group.
+                var tips = Get<TutorialGameLoadingTipsUIWidget>(loading, "loadingTipsWidget");
+                foreach (string part in new[] { "moveJoystickTipText", "shootButtonTipText", "abilitiesTipText", "menuBtnTitleText", "tutor1BgImage" }) Into(tips, part, "contentTutorial1Transform");
+                foreach (string part in new[] { "settingsTipText", "autoshootingTipText", "settingsTitleText", "settingsAutoshootTitleText", "settingsTabControlsText", "settingsTabSettingsText", "tutor2BgImage" }) Into(tips, part, "contentTutorial2Transform");
+            }
             else if (screen is AchievementsUIManager) Cell<AchievementCellUIController>(Get<UIGridExt>(screen, "achievementsUIGridExt").transform);
             else if (screen is RatingsUIManager ratingsScreen) SetUpRatings(ratingsScreen);
             SetUpShop(screen);

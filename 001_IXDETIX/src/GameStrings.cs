@@ -48,6 +48,11 @@ public static class GameStrings
 	public const string FreeGift_TimerFormat = "FreeGift_TimerFormat";
 	public const string GameFestShopButtonTitle = "GameFestShopButtonTitle";
 	public const string GameFestTimertitle = "GameFestTimertitle";
+	public const string GameLoading_ConnectionErrorTitle = "GameLoading_ConnectionErrorTitle";
+	public const string GameLoading_Connecting = "GameLoading_Connecting";
+	public const string GameLoading_LoadingWorld = "GameLoading_LoadingWorld";
+	public const string GameLoading_LoggingIn = "GameLoading_LoggingIn";
+	public const string GameLoading_SearchingGame = "GameLoading_SearchingGame";
 	public const string Game_GoToEvacMessage = "Game_GoToEvacMessage";
 	public const string Game_LeaderboardOpponentsTeamTitle = "Game_LeaderboardOpponentsTeamTitle";
 	public const string Game_LeaderboardTitle = "Game_LeaderboardTitle";

@@ -6,6 +6,12 @@ public class SearchGameUIWidget : GameObjectSingletone<SearchGameUIWidget>
 	// Whether a search is running.
 	public bool IsActive { get; private set; }
 
+	public void Show()
+	{
+		IsActive = true;
+		NGUITools.SetActive(gameObject, true);
+	}
+
 	public void OnCancelSearchBtnClicked()
 	{
 		IsActive = false;

@@ -1,7 +1,8 @@
 // Stand-in for the game's servers (router, balancer and REST API) on loopback: one HTTP listener that checks each
 // call's API key and signature, answers the router and the balancer with this machine's addresses, and answers the
 // REST methods from the catalogues and the one account in data.json (GameState). An unknown method, a bad key or a
-// missing access token gets an error reply {code, path, message} as the real API sends it.
+// missing access token gets an error reply {code, path, message} as the real API sends it. The game server's
+// reachability check (its HTTP address, "/") is answered here too, and the game server (GameZone) starts beside it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +26,7 @@ namespace GameServer
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, string> secrets;
         private readonly Thread thread;
+        private readonly GameZone zone;
 
         public int Port { get; }
         public GameState State { get; }
@@ -41,6 +43,7 @@ namespace GameServer
             listener.Start();
             thread = new Thread(Serve) { IsBackground = true, Name = "StandInServer" };
             thread.Start();
+            zone = GameZone.Start(Host, state.Data["servicePorts"]?["gameServerTcp"]?.GetValue<int>() ?? 0, state);
         }
 
         public static string DefaultDataPath => Path.Combine(AppContext.BaseDirectory, "GameServer", "data.json");
@@ -61,6 +64,7 @@ namespace GameServer
 
         public void Dispose()
         {
+            zone.Stop();
             try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
         }
 
@@ -88,6 +92,11 @@ namespace GameServer
                 : request.Url.Query.TrimStart('?');
             Dictionary<string, string> parameters = ParseParams(rawParams);
             lock (Calls) Calls.Add(method);
+            if (method.Length == 0)
+            {
+                Reply(context, 200, new JsonObject());
+                return;
+            }
 
             string key = request.Headers["X-Api-Key"] ?? string.Empty;
             if (!secrets.TryGetValue(key, out string secret))
@@ -127,8 +136,8 @@ namespace GameServer
             Reply(context, 200, answer);
         }
 
-        // As many entries as the data file's balancerEntries (one by default): this server for REST, and the game server
-        // and message broker addresses from the data file.
+        // As many entries as the data file's balancerEntries (one by default): this server for REST and the game server's
+        // reachability check, and the game server and message broker addresses from the data file.
         private JsonNode Balancer(string key, string secret)
         {
             JsonObject Address(int port, string protocol) => new JsonObject { ["ip"] = Host, ["port"] = port, ["protocol"] = protocol };
@@ -142,7 +151,7 @@ namespace GameServer
                 result.Add(new JsonObject
                 {
                     ["REST"] = rest.DeepClone(),
-                    ["GAME_SERVER_HTTP"] = Address(PortOf("gameServerHttp"), "http"),
+                    ["GAME_SERVER_HTTP"] = Address(Port, "http"),
                     ["GAME_SERVER_TCP"] = Address(PortOf("gameServerTcp"), "tcp"),
                     ["GAME_SERVER_UDP"] = Address(PortOf("gameServerUdp"), "udp"),
                     ["RABBIT"] = Address(PortOf("rabbit"), "amqp"),

@@ -52,6 +52,7 @@ namespace SFSAPI {
 	/// </summary>
 	public static class ExtensionRequests {
 		public const string JoinGame 				= "player.JoinGame";
+		public const string CancelGame 				= "player.CancelGame";
 		public const string InitGame				= "g.Init";
 		public const string ReadyGame				= "g.Ready";
 	    public const string SendCmd 				= "g.c";
