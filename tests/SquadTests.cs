@@ -6,8 +6,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Squad invites and fights over the message broker (H11): the game's SquadManager for one account, and a friend's
-    // own RabbitMQClient on the same broker for the other.
+    // Squad invites and fights over the message broker (H11), Debian's rabbitmq-server at 127.0.0.1 and the port in
+    // RABBITMQ_NODE_PORT (.ci/run starts one; the broker's own default, 5672, when unset): the game's SquadManager for
+    // one account, and a friend's own RabbitMQClient on the same broker for the other. Messages reach the callbacks on
+    // the main thread, in the frames run while waiting for them.
     public class SquadTests : EngineTest
     {
         private readonly SquadManager squad;
@@ -21,10 +23,16 @@ namespace Game.Tests
             typeof(SquadManager).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             squad = SquadManager.Instance;
             squad.OnSquadMemberStateChanged = (id, state) => states.Add((id, state));
-            // A broker of its own for each test, at the address the balancer would hand out.
-            string url = "rabbit-" + Guid.NewGuid().ToString("N");
-            RabbitMQClient.Instance.Init(url, 18084);
-            friend.Init(url, 18084);
+            int port = int.Parse(Environment.GetEnvironmentVariable("RABBITMQ_NODE_PORT") ?? "5672");
+            RabbitMQClient.Instance.Init("127.0.0.1", port);
+            friend.Init("127.0.0.1", port);
+        }
+
+        // Lets messages in flight arrive and reach the main thread, for checks that one does not come.
+        private static void Settle()
+        {
+            System.Threading.Thread.Sleep(300);
+            Run(Frame);
         }
 
         private string Answer(AccoutShortData account, bool accept) =>
@@ -42,6 +50,7 @@ namespace Game.Tests
 
             squad.StartOwnSquad();
             squad.InviteFriendsToSquad(bob);
+            RunUntil(() => invite != null);
 
             Assert.Equal("Ann", invite["response"]["nickname"].str);
             Assert.Equal(1, (int)invite["response"]["id"].n);
@@ -49,6 +58,7 @@ namespace Game.Tests
 
             friend.BindSquadRefreshQueue(ann.id);
             friend.SendSquadResponse(Answer(bob, true), ann.id);
+            RunUntil(() => squad.SquadMemberState(bob.id) == ESquadMemberState.Joined && refreshes.Count > 0);
 
             Assert.Equal(ESquadMemberState.Joined, squad.SquadMemberState(bob.id));
             Assert.Equal((bob.id, ESquadMemberState.Joined), states.Last());
@@ -59,6 +69,7 @@ namespace Game.Tests
 
             friend.BindSquadFightQueue(ann.id);
             squad.Fight();
+            RunUntil(() => fight != null);
             Assert.Equal(ann.id, (int)fight["id"].n);
             Assert.False(fight["cancel"].b);
         }
@@ -79,13 +90,16 @@ namespace Game.Tests
             ann.Status = EFriendStatus.BUSY;
             squad.Init(ann);
             friend.SendSquadInvite(bobsInvite, ann.id);
+            Settle();
             Assert.Empty(invites);
 
             ann.Status = EFriendStatus.ONLINE;
             friend.SendSquadInvite(bobsInvite, ann.id);
+            RunUntil(() => invites.Count > 0);
             Assert.Equal(("Bob", 2), Assert.Single(invites));
 
             squad.ReturnInviteResponse(true);
+            RunUntil(() => answers.Count > 0);
             JSONObject answer = Assert.Single(answers);
             Assert.True(answer["response"]["answer"].b);
             Assert.Equal("Ann", JsonUtility.FromJson<AccoutShortData>(answer["response"]["account"].ToString()).nickname);
@@ -95,16 +109,20 @@ namespace Game.Tests
             leaders.InsertAccountInSquad(ann, ESquadMemberState.Joined);
             squad.StartExistingSquad(leaders);
             friend.SendSquadRefresh(leaders.GetSquadState(), bob.id);
+            RunUntil(() => updates.Count > 0);
             Assert.Equal(new[] { 2, 1 }, updates.Last().members.Select(m => m.account.id));
             friend.SendSquadFight("{\"id\":2,\"cancel\":true}", bob.id);
+            RunUntil(() => fights.Count > 0);
             Assert.Equal(new[] { true }, fights);
 
             // The leader ends the squad: an empty refresh, after which the squad's messages no longer come.
             friend.SendSquadRefresh(string.Empty, bob.id);
+            RunUntil(() => updates.Count > 1);
             Assert.Null(updates.Last());
             Assert.False(squad.InSquad);
             friend.SendSquadFight("{\"id\":2,\"cancel\":false}", bob.id);
             friend.SendSquadRefresh(leaders.GetSquadState(), bob.id);
+            Settle();
             Assert.Single(fights);
             Assert.Null(updates.Last());
         }
@@ -122,8 +140,10 @@ namespace Game.Tests
             Assert.Equal((bob.id, ESquadMemberState.None), states.Last());
 
             squad.InviteFriendsToSquad(bob);
+            float invitedAt = Time.time;
             friend.SendSquadResponse(Answer(bob, false), ann.id);
-            Assert.False(squad.IsSquadMember(bob.id));
+            RunUntil(() => !squad.IsSquadMember(bob.id));
+            Assert.True(Time.time - invitedAt < 12f);
 
             var invited = new List<int>();
             for (int id = 3; id <= 6; id++)
@@ -132,7 +152,9 @@ namespace Game.Tests
                 friend.InitializeSquadInviteQueue(m => invited.Add(friendId), friendId);
                 squad.InviteFriendsToSquad(new AccoutShortData { id = friendId, nickname = "F" + friendId });
             }
-            Assert.Equal(new[] { 3, 4, 5 }, invited);
+            RunUntil(() => invited.Count == 3);
+            Settle();
+            Assert.Equal(new[] { 3, 4, 5 }, invited.OrderBy(id => id));
             Assert.True(squad.SquadFull);
         }
     }
