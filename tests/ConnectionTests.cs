@@ -37,7 +37,7 @@ namespace Game.Tests
             Assert.Equal(server.Port, config.restPort);
             Assert.Equal(GameConstants.RestApiKey, config.restApiKey);
             Assert.Equal(GameConstants.RestApiSecretKey, RestAPICore.Config.apiSecret);
-            Assert.Equal(18081, SmartFoxConnection.Config.httpPort);
+            Assert.Equal(server.Port, SmartFoxConnection.Config.httpPort);
             Assert.Equal(18084, RabbitMQClient.Instance.Port);
             Assert.Contains("Balancer", server.Calls);
         }
