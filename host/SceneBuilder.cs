@@ -132,6 +132,7 @@ namespace Host
             else if (screen is AchievementsUIManager) Cell<AchievementCellUIController>(Get<UIGridExt>(screen, "achievementsUIGridExt").transform);
             else if (screen is RatingsUIManager ratingsScreen) SetUpRatings(ratingsScreen);
             SetUpShop(screen);
+            SetUpMatch(screen);
         }
 
         private static void SetUpRatings(RatingsUIManager screen)

@@ -1,38 +1,49 @@
 // The match from the game modes' Play in the host's scene, against the stand-in servers: the game loading screen's steps
-// on the game server.
+// on the game server, and the round from its start to the end screen and back to the lobby.
 using System.IO;
+using System.Text.Json.Nodes;
 using Host;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class GameLoadingTests : ServerTest
+    // A test in the host's scene that goes into a match.
+    public abstract class MatchTest : ServerTest
     {
         private readonly StringWriter output = new StringWriter();
-        private readonly Commands commands;
+        protected readonly Commands commands;
 
-        public GameLoadingTests()
+        protected MatchTest()
         {
             commands = new Commands(output);
             StartGame();
         }
 
-        private string Show()
+        protected JsonObject GameServerSettings => server.State.Data["gameServer"].AsObject();
+
+        protected string Show()
         {
             output.GetStringBuilder().Clear();
             commands.Run("show");
             return output.ToString();
         }
 
+        // The screen shown, as the host's show names it.
+        protected string Screen => Show().Split('\n')[0].Substring("screen: ".Length);
+
         // As the game modes' Play does, from the game modes.
-        private void Play(System.Action before = null)
+        protected void Play(System.Action before = null, EGameModeType mode = EGameModeType.GAME_MODE_TDM, string map = "map_city")
         {
             ScreensManager.Instance.PushGameModesScreen();
             RunUntil(() => GameModesData.Instance.GameModeSlots.Count > 0);
             before?.Invoke();
-            ScreensManager.Instance.PushGameLoadingScreen(EGameModeType.GAME_MODE_TDM, "map_city", false, 0);
+            ScreensManager.Instance.PushGameLoadingScreen(mode, map, false, 0);
         }
+    }
+
+    public class GameLoadingTests : MatchTest
+    {
 
         [Fact]
         public void TheLoadingScreenConnectsLogsInSearchesAndLoadsTheWorld()
@@ -74,6 +85,96 @@ namespace Game.Tests
             RunUntil(() => Show().Contains("\"" + message + "\""));
             Assert.Contains("\"Connection error\"", Show());
             Assert.Equal(ScreensManager.GAME_MODES_UI_SCREEN_NAME, ScreensManager.Instance.CurrentScreenName);
+        }
+    }
+
+    public class RoundTests : MatchTest
+    {
+        public RoundTests()
+        {
+            GameServerSettings["readySeconds"] = 1;
+            GameServerSettings["roundSeconds"] = 4;
+            GameServerSettings["botKillSeconds"] = 1;
+        }
+
+        private int Soft => UserData.Instance.GetMoneyCount(EMoneyType.Soft);
+
+        [Fact]
+        public void ARoundRunsFromTheLoadingScreenThroughTheGameScreenToTheEndScreenAndBackToTheLobby()
+        {
+            int soft = Soft;
+            Play();
+            RunUntil(() => Screen == ScreensManager.GAME_UI_SCREEN_NAME, 20f);
+            Assert.Contains("\"Kill 1 player\"", Show());
+            Assert.Equal(EGameLogicState.WaitingForRound, GameLogic.Instance.State);
+            RunUntil(() => Show().Contains(" killed "), 20f);
+            Assert.Equal(EGameLogicState.InGame, GameLogic.Instance.State);
+            Assert.Equal(4, GameLogic.Instance.LeaderBoardManager.MaxUsersPosition);
+            Assert.Equal(2, GameLogic.Instance.LeaderBoardManager.BoardsCount);
+
+            RunUntil(() => Screen == ScreensManager.END_GAME_UI_SCREEN_NAME, 20f);
+            RunUntil(() => Show().Contains("\"x1\"") && Show().Contains("\"100\"") && Show().Contains("\"50\""), 20f);
+            commands.Run("tap Stats");
+            Assert.Contains("\"Your team\"", Show());
+            Assert.Contains("Player 0\"", Show());
+            Assert.Contains("[ScoreContentTabButton] Reward", Show());
+
+            commands.Run("tap continueButton");
+            RunUntil(() => Show().Contains("Triple it"));
+            commands.Run("tap Button1");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            Assert.Null(GameLogic.Instance);
+            Assert.Equal(soft + 50, Soft);
+        }
+
+        [Fact]
+        public void ALevelGainedInTheRoundShowsTheLevelUpScreenWhoseClaimOpensItsBox()
+        {
+            GameServerSettings["rewards"]["experience"] = 200;
+            Play();
+            RunUntil(() => Screen == ScreensManager.END_GAME_UI_SCREEN_NAME, 30f);
+            RunUntil(() => Show().Contains("[continueButton]"));
+            commands.Run("tap continueButton");
+            RunUntil(() => Show().Contains("Triple it"));
+            commands.Run("tap Button1");
+            RunUntil(() => Screen == ScreensManager.LEVELUP_UI_SCREEN_NAME);
+            string levelUp = Show();
+            Assert.Contains("\"Level up!\"", levelUp);
+            Assert.Contains("\"4\"", levelUp);
+            Assert.Contains("\"x1000\"", levelUp);
+            Assert.Equal(1, server.State.Count("Lootbox", 2));
+
+            commands.Run("tap Claim");
+            RunUntil(() => server.State.Count("Lootbox", 2) == 0);
+            RunUntil(() => Show().Contains("[closeButton]") || Show().Contains("[nextButton]"));
+            while (Show().Contains("[nextButton]")) commands.Run("tap nextButton");
+            commands.Run("tap closeButton");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            Assert.Equal(4, UserData.Instance.Level);
+        }
+
+        [Fact]
+        public void TheBackKeyInARoundLeavesItForTheLobbyWithoutItsRewards()
+        {
+            int soft = Soft;
+            Play();
+            RunUntil(() => GameLogic.Instance != null && GameLogic.Instance.State == EGameLogicState.InGame, 20f);
+            commands.Run("key Escape");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            Run(5f);
+            Assert.Equal(soft, Soft);
+            Assert.Equal(0, SmartFoxConnection.UserId);
+        }
+
+        [Fact]
+        public void AFailedGameOverShowsItsErrorAndGoesBackToTheLobby()
+        {
+            GameServer.GameRound.FailNextGameOver = true;
+            Play();
+            RunUntil(() => Show().Contains("\"Something went wrong.\""), 30f);
+            commands.Run("tap OK");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            Assert.Null(GameLogic.Instance);
         }
     }
 }

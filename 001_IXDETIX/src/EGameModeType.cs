@@ -1,5 +1,6 @@
 /// <summary>
-/// The kinds of match. The server names them by these names; -1 stands for no mode chosen.
+/// The kinds of match. The server names them by these names; -1 stands for no mode chosen. The
+/// training round goes under the names of several versions, which are one mode.
 /// </summary>
 public enum EGameModeType
 {
@@ -10,8 +11,8 @@ public enum EGameModeType
 	Cup = 4,
 	Frenzy = 5,
 	TutorialGame = 6,
-	TUTORIAL = 7,
-	TRAINING = 8,
-	TRAINING_MODE = 9,
+	TUTORIAL = TutorialGame,
+	TRAINING = TutorialGame,
+	TRAINING_MODE = TutorialGame,
 	CAMPAIGN = 10,
 }

@@ -8,8 +8,9 @@ using UnityEngine;
 /// The way into a match (ScreensManager.GAME_LOADING_UI_SCREEN_NAME). It records the pushed mode and
 /// map in GameStatisticsData, then takes the steps in order: the internet, the game server's
 /// reachability, the connection, the login, the net settings and the join, a search that the
-/// search widget's cancel ends (back to the game modes); then it preloads the world. Loading tips
-/// show meanwhile. A failed step shows its error and goes back.
+/// search widget's cancel ends (back to the game modes); then it makes the match (GameLogic),
+/// preloads the world and lets the match begin. Loading tips show meanwhile. A failed step shows its
+/// error and goes back.
 /// </summary>
 public class GameLoadingUIManager : ScreenUIManager
 {
@@ -31,6 +32,7 @@ public class GameLoadingUIManager : ScreenUIManager
 	private EGameModeType gameMode;
 	private string gameMap;
 	private bool searching;
+	private bool worldLoaded;
 
 	protected override void DoOnEnable()
 	{
@@ -130,6 +132,7 @@ public class GameLoadingUIManager : ScreenUIManager
 					Fail(data.GetUtfString(BaseEventVariables.error) ?? SFSErrorMessages.JOIN_GAME_FAILED);
 					return;
 				}
+				GameLogic.Create();
 				LoadWorld();
 				break;
 			case SFSExtensionEvents.CancelGame:
@@ -156,10 +159,17 @@ public class GameLoadingUIManager : ScreenUIManager
 
 	private void LoadWorld()
 	{
+		worldLoaded = false;
 		LoadingPoolData.LoadWorldResources(progress =>
 		{
 			loadingProgressBar.value = progress;
 			statusLabel.text = GameStrings.GetLocalizedString(GameStrings.GameLoading_LoadingWorld) + " " + Mathf.RoundToInt(progress * 100f) + "%";
+			// The preload reports its end twice: the match begins at the first.
+			if (progress >= 1f && !worldLoaded)
+			{
+				worldLoaded = true;
+				GameLogic.Instance.InitGame();
+			}
 		});
 	}
 

@@ -54,6 +54,7 @@ public static class GameStrings
 	public const string GameLoading_LoggingIn = "GameLoading_LoggingIn";
 	public const string GameLoading_SearchingGame = "GameLoading_SearchingGame";
 	public const string Game_GoToEvacMessage = "Game_GoToEvacMessage";
+	public const string Game_KillFeed = "Game_KillFeed";
 	public const string Game_LeaderboardOpponentsTeamTitle = "Game_LeaderboardOpponentsTeamTitle";
 	public const string Game_LeaderboardTitle = "Game_LeaderboardTitle";
 	public const string Game_LeaderboardUserTeamTitle = "Game_LeaderboardUserTeamTitle";

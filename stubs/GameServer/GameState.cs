@@ -51,6 +51,12 @@ namespace GameServer
             else item["entityCount"] = (int)item["entityCount"] + count;
         }
 
+        private void AddReward(int id)
+        {
+            JsonNode reward = Reward(id);
+            if (reward != null) Add((string)reward["entityType"], (int)reward["entityId"], (int)reward["entityCount"]);
+        }
+
         private void AddAll(JsonArray entities, int times = 1)
         {
             foreach (JsonNode e in entities ?? new JsonArray()) Add((string)e["entityType"], (int)e["entityId"], (int)e["entityCount"] * times);
@@ -72,6 +78,42 @@ namespace GameServer
 
         private static int Int(Dictionary<string, string> parameters, string name) =>
             int.TryParse(parameters.GetValueOrDefault(name), out int value) ? value : 0;
+
+        // A round's rewards reach the account: experience (each level passed brings its level-up rewards and its box, and
+        // the next level needs as much more as this one did), soft money, rating points, a box, and the victory bonus
+        // (a win counts towards it; the last win of the bonus gives its reward and starts it again). Returns the bonus
+        // after the round: {rewardId, currentWins, possibleWins}.
+        public JsonObject FinishRound(int experience, int softMoney, int ratingPoints, int lootboxId, bool win)
+        {
+            lock (gate)
+            {
+                Account["experience"] = (int)Account["experience"] + experience;
+                while ((int)Account["experience"] >= (int)Account["next_lvl_exp"])
+                {
+                    int step = (int)Account["next_lvl_exp"] - (int)Account["cur_lvl_exp"];
+                    int level = (int)Account["level"] + 1;
+                    Account["level"] = level;
+                    Account["cur_lvl_exp"] = Account["next_lvl_exp"].GetValue<int>();
+                    Account["next_lvl_exp"] = (int)Account["cur_lvl_exp"] + step;
+                    JsonNode rewards = Catalogue("GetGameData")?["levelUpRewards"]?.AsArray().FirstOrDefault(r => (int)r["level"] == level);
+                    foreach (JsonNode id in rewards?["rewardsIds"]?.AsArray() ?? new JsonArray()) AddReward((int)id);
+                    int box = Catalogue("GetExperienceData")?["levels"]?.AsArray().FirstOrDefault(l => (int)l["level"] == level)?["BoxId"]?.GetValue<int>() ?? -1;
+                    if (box > 0) Add("Lootbox", box, 1);
+                }
+                Add(Money, 0, softMoney);
+                Account["rankPoints"] = (int)Account["rankPoints"] + ratingPoints;
+                if (lootboxId > 0) Add("Lootbox", lootboxId, 1);
+
+                JsonObject bonus = Data["gameServer"]["victoryBonus"].AsObject();
+                if ((int)bonus["currentWins"] >= (int)bonus["possibleWins"]) bonus["currentWins"] = 0;
+                if (win)
+                {
+                    bonus["currentWins"] = (int)bonus["currentWins"] + 1;
+                    if ((int)bonus["currentWins"] == (int)bonus["possibleWins"]) AddReward((int)bonus["rewardId"]);
+                }
+                return (JsonObject)bonus.DeepClone();
+            }
+        }
 
         // The answer to a REST method, or null with an error code and message.
         public JsonNode Handle(string method, Dictionary<string, string> parameters, out int errorCode, out string errorMessage)

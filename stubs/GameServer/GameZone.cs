@@ -3,7 +3,8 @@
 // while data.json's gameServerDown is true, so connections are refused), shares the REST stand-in's state, and answers
 // the client stand-in (Sfs2X.SmartFox) with its events: a login with the account's REST access token, the net settings,
 // the ping (p), and a game search (player.JoinGame) that finds a room after gameServer.searchSeconds, or is cancelled while
-// it searches (player.CancelGame). It keeps the engine's clock and catches up each time a client processes its events.
+// it searches (player.CancelGame). The room plays a round (GameRound) on the room's requests (g.Init, g.Ready). It keeps
+// the engine's clock and catches up each time a client processes its events.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -30,6 +31,7 @@ namespace GameServer
             public int Mode;
             public string Map;
             public Room Room;
+            public GameRound Round;
         }
 
         private GameZone(GameState state) { this.state = state; }
@@ -66,7 +68,11 @@ namespace GameServer
         {
             if (!sessions.TryGetValue(client, out Session session)) return;
             if (request is LoginRequest login) Login(client, session, login);
-            else if (request is ExtensionRequest extension && session.User != null) Extension(client, session, extension.ExtCmd, extension.Params);
+            else if (request is ExtensionRequest extension && session.User != null)
+            {
+                if (extension.Room == null) Extension(client, session, extension.ExtCmd, extension.Params);
+                else if (extension.Room == session.Room) RoomExtension(session, extension.ExtCmd, extension.Params);
+            }
         }
 
         private void Login(SmartFox client, Session session, LoginRequest login)
@@ -96,7 +102,7 @@ namespace GameServer
                     if (session.SearchEnds >= 0 || session.Room != null) { Send(client, "JoinGame", Answer(false, "JOIN_GAME_FAILED")); break; }
                     session.Mode = data.GetInt("mode");
                     session.Map = data.GetUtfString("map");
-                    session.SearchEnds = Now + (Settings["searchSeconds"]?.GetValue<float>() ?? 2f);
+                    session.SearchEnds = Now + (Settings["searchSeconds"] is JsonNode seconds ? float.Parse(seconds.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture) : 2f);
                     break;
                 case "player.CancelGame":
                     bool searching = session.SearchEnds >= 0;
@@ -106,15 +112,31 @@ namespace GameServer
             }
         }
 
-        // Runs what is due by the clock: searches that found their room.
+        private void RoomExtension(Session session, string command, ISFSObject data)
+        {
+            switch (command)
+            {
+                case "g.Init":
+                    session.Round.Init();
+                    break;
+                case "g.Ready":
+                    session.Round.Ready(Now);
+                    break;
+            }
+        }
+
+        // Runs what is due by the clock: searches that found their room, and the rounds.
         public void Update()
         {
             foreach (KeyValuePair<SmartFox, Session> pair in sessions.ToList())
             {
                 Session session = pair.Value;
+                session.Round?.Update(Now);
                 if (session.SearchEnds < 0 || Now < session.SearchEnds) continue;
                 session.SearchEnds = -1;
                 session.Room = new Room(++lastRoomId, session.Mode + "_" + session.Map);
+                SmartFox client = pair.Key;
+                session.Round = new GameRound(state, session.User.Id, session.User.Name, session.Mode, session.Map, (command, data) => Send(client, command, data));
                 pair.Key.Enqueue(new SFSEvent(SFSEvent.ROOM_JOIN, new Dictionary<string, object> { ["room"] = session.Room }));
                 ISFSObject joined = Answer(true);
                 joined.PutInt("mode", session.Mode);

@@ -78,7 +78,12 @@ namespace GameServer
                 catch (ObjectDisposedException) { return; }
                 catch (InvalidOperationException) { return; }
                 try { Answer(context); }
-                catch (Exception e) { Reply(context, 500, Error(3, context.Request.Url.AbsolutePath, e.Message)); }
+                catch (Exception e)
+                {
+                    // A reply cut off by the server's stop is dropped.
+                    try { Reply(context, 500, Error(3, context.Request.Url.AbsolutePath, e.Message)); }
+                    catch (Exception) { }
+                }
             }
         }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// An ability by its id in the abilities catalogue.
+/// </summary>
+public enum EAbility
+{
+}

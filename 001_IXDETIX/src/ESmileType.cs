@@ -1,0 +1,6 @@
+/// <summary>
+/// A smile that a player sends.
+/// </summary>
+public enum ESmileType
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An evacuation point of the map.
+/// </summary>
+public class EvacpointController : MonoBehaviour
+{
+}

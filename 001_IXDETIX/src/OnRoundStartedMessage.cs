@@ -1,0 +1,6 @@
+/// <summary>
+/// The round has started on the server.
+/// </summary>
+public struct OnRoundStartedMessage
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A trigger zone of the map, from the server's trigger zones update (tzu): its index and whether it
+/// is on.
+/// </summary>
+public class TriggerZoneData
+{
+	public int index;
+	public bool enabled;
+}
