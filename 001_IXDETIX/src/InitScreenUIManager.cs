@@ -63,6 +63,8 @@ public class InitScreenUIManager : ScreenUIManager
 				PerkShopData.Instance.LoadStaticData,
 				ShopData.Instance.LoadStaticData,
 				InAppPurchaseShopData.Instance.LoadStaticData,
+				// The store prices the in-app products just loaded; the lobby's offers show once it has answered.
+				ReloadStoreProducts,
 				PerkData.Instance.LoadStaticData,
 				GlobalsData.Instance.LoadStaticData,
 				SlotMachinesData.Instance.LoadStaticData,
@@ -108,6 +110,24 @@ public class InitScreenUIManager : ScreenUIManager
 
 			LoadCatalogues(loaders);
 		});
+	}
+
+	/// <summary>
+	/// Asks the store for the in-app products and goes on when it has answered, well or not (without its prices the
+	/// lobby shows no offers). UnityInAppPurchasesManager, which tells whether the store has answered, listens from
+	/// its first use, so it is made before the question.
+	/// </summary>
+	private static void ReloadStoreProducts(Action<ErrorResponse> done)
+	{
+		_ = UnityInAppPurchasesManager.Instance;
+		InAppPurchasesManager.OnProductsListReloadedEvent reloaded = null;
+		reloaded = error =>
+		{
+			InAppPurchasesManager.Instance.productsListReloadedEvent -= reloaded;
+			done(null);
+		};
+		InAppPurchasesManager.Instance.productsListReloadedEvent += reloaded;
+		InAppPurchasesManager.ReloadProductList();
 	}
 
 	private void ShowFailure(string message)
