@@ -97,7 +97,7 @@ namespace Host
                     Program.Run(2 * Program.FrameStep);
                     return true;
                 default:
-                    output.WriteLine("unknown command: " + parts[0] + " (show, tap NAME, type NAME TEXT, wait SECONDS, key NAME, quit)");
+                    output.WriteLine("unknown command: " + parts[0] + " (show, tap NAME|PATH, type NAME|PATH TEXT, wait SECONDS, key NAME, quit)");
                     break;
             }
             StandInHost.Step(Program.FrameStep);

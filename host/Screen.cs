@@ -101,17 +101,27 @@ namespace Host
 
         private static bool Matches(string name, string wanted) => string.Equals(name?.Trim(), wanted.Trim(), StringComparison.OrdinalIgnoreCase);
 
-        // The visible button named so, or else the one whose label reads so.
+        // The visible button named so, or else the one whose label reads so, or else the one at the path.
         public static GameObject FindButton(string name)
         {
             List<GameObject> buttons = Visible().Where(IsButton).ToList();
             return buttons.FirstOrDefault(b => Matches(b.name, name))
-                ?? buttons.FirstOrDefault(b => FirstText(b.transform) is Component l && Matches(RawText(l), name));
+                ?? buttons.FirstOrDefault(b => FirstText(b.transform) is Component l && Matches(RawText(l), name))
+                ?? buttons.FirstOrDefault(b => OnPath(b.transform, name));
+        }
+
+        // A path "Parent/Child": the object's name preceded by as many of its ancestors' names as needed.
+        private static bool OnPath(Transform t, string path)
+        {
+            string[] names = path.Split('/');
+            for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || !Matches(t.name, names[i])) return false;
+            return names.Length > 1;
         }
 
         public static bool IsButtonEnabled(GameObject button) => IsEnabled(button);
 
         public static InputField FindInputField(string name) =>
-            Visible().Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null && f.enabled && Matches(f.name, name));
+            Visible().Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null && f.enabled && (Matches(f.name, name) || OnPath(f.transform, name)));
     }
 }
