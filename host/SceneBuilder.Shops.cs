@@ -97,13 +97,23 @@ namespace Host
             cell.gameObject.AddComponent<UIButton>();
             cell.gameObject.AddComponent<ClickListener>().method = method;
         }
+
+        // The cell's button (a field of the cell) whose click calls the cell's method.
+        private static void Clicks(Component cell, string button, string method)
+        {
+            var listener = Get<Component>(cell, button).gameObject.AddComponent<ClickListener>();
+            listener.method = method;
+            listener.target = cell;
+        }
     }
 
-    // A listener set in a prefab: a click calls the named method of the object's own scripts, so a copy calls its own.
+    // A listener set in a prefab: a click calls the named method of the target's scripts, else of the object's own; a
+    // copy calls its own.
     public class ClickListener : MonoBehaviour
     {
         public string method;
+        public Component target;
 
-        private void OnClick() => SendMessage(method);
+        private void OnClick() => (target != null ? target : this).SendMessage(method);
     }
 }

@@ -89,8 +89,13 @@ namespace Host
                 var offer = Get<UIOfferWidget>(lobby, "offerWidget");
                 Get<UILabel>(offer, "lastChanceLabel").transform.SetParent(Get<GameObject>(offer, "lastChanceGroup").transform, false);
                 var perks = Get<UIPerksLobbyWidget>(lobby, "perksWidget");
-                Cell<UIPerkSlotController>(Get<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
-                Cell<UIPerkTableCellController>(Get<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
+                var slot = Cell<UIPerkSlotController>(Get<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
+                Clicks(slot, "slotContentUIButtonExt", "OnCellBtnClick");
+                Clicks(slot, "plusCellUIButtonExt", "OnPlusBtnClick");
+                Clicks(slot, "minusCellUIButtonExt", "OnMinusBtnClick");
+                var perk = Cell<UIPerkTableCellController>(Get<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
+                Clicks(perk, "cellContentUIButtonExt", "OnCellClick");
+                Clicks(perk, "plusUIButtonExt", "OnPlusBtnClick");
             }
             else if (screen is GameModesUIManager gameModes)
             {

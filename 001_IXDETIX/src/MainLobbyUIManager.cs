@@ -43,6 +43,18 @@ public class MainLobbyUIManager : ScreenUIManager
 		EventDelegate.Set(playButton.onClick, ScreensManager.Instance.PushGameModesScreen);
 		EventDelegate.Set(freeGiftButton.onClick, ScreensManager.Instance.PushFreeGiftScreen);
 		EventDelegate.Set(ratingsScreenButton.onClick, ScreensManager.Instance.PushRatingsScreen);
+		// A perk chosen in the perks table goes into the slot the table was opened for; a perk's plus button offers its
+		// pack, bought as an offer is.
+		perksWidget.onTableCellClickedDelegates = (perkType, slotId) =>
+		{
+			PerkData.Instance.ActivatePerk(slotId, perkType);
+			perksWidget.HidePerksTable();
+		};
+		perksWidget.onTableCellPlusBtnClickedDelegates = perkType =>
+		{
+			purchaseShopItem = PerkShopData.Instance.GetSufficientShopItem((int)perkType);
+			UIPerkBuyAlertView.ShowAlert(perkType, gameObject, "OnUIOfferAlertView");
+		};
 	}
 
 	protected override void DoOnEnable()
@@ -59,8 +71,8 @@ public class MainLobbyUIManager : ScreenUIManager
 	}
 
 	/// <summary>
-	/// The answer of the offer alert: the first button buys the offer's item, with real money
-	/// through the store, else with game money.
+	/// The answer of the offer alert (and the perk buy alert): the first button buys the item, with
+	/// real money through the store, else with game money; the perks table shows the new counts.
 	/// </summary>
 	private void OnUIOfferAlertView(int buttonIndex)
 	{
@@ -75,7 +87,7 @@ public class MainLobbyUIManager : ScreenUIManager
 		}
 		else if (UserData.Instance.HasEnoughMoneyFor(purchaseShopItem))
 		{
-			purchaseShopItem.Purchase(1, null);
+			purchaseShopItem.Purchase(1, perksWidget.UpdatePerksTable);
 		}
 		else
 		{
