@@ -93,6 +93,8 @@ namespace Host
                 Clicks(slot, "slotContentUIButtonExt", "OnCellBtnClick");
                 Clicks(slot, "plusCellUIButtonExt", "OnPlusBtnClick");
                 Clicks(slot, "minusCellUIButtonExt", "OnMinusBtnClick");
+                Into(slot, "perkCellIconUISprite", "perkCellGroupTransform");
+                Into(slot, "perkCellCountUILabel", "perkCellGroupTransform");
                 var perk = Cell<UIPerkTableCellController>(Get<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
                 Clicks(perk, "cellContentUIButtonExt", "OnCellClick");
                 Clicks(perk, "plusUIButtonExt", "OnPlusBtnClick");

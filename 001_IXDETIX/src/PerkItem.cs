@@ -23,6 +23,8 @@ public class PerkItem : IUserData, ISerializationCallbackReceiver
     protected ObscuredInt count = -1;
     [SerializeField]
     protected int requiredLevel = 1;
+    [SerializeField]
+    protected int translateToPerkType;
 
     public PerkItem()
     {
@@ -36,10 +38,11 @@ public class PerkItem : IUserData, ISerializationCallbackReceiver
 
     public ObscuredInt RequiredLevel { get; set; }
 
-    // The perk's type among the named perk types, or Undefined for a type they do not name.
+    // The perk type this perk has been turned into, as the catalogue gives it; Undefined while it is a perk of its own,
+    // as the perks table lists it.
     public EPerkType TranslateToPerkType
     {
-        get { return Enum.IsDefined(typeof(EPerkType), PerkType) ? PerkType : EPerkType.Undefined; }
+        get { return (EPerkType)this.translateToPerkType; }
     }
 
     public bool IsPremium
