@@ -98,6 +98,7 @@ namespace Host
                 var perk = Cell<UIPerkTableCellController>(Get<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
                 Clicks(perk, "cellContentUIButtonExt", "OnCellClick");
                 Clicks(perk, "plusUIButtonExt", "OnPlusBtnClick");
+                foreach (string part in new[] { "perksTableGroupTitleUILabel", "perksTableUIScrollView", "perksTableUIGridExt" }) Into(perks, part, "perksTableGroupTransform");
             }
             else if (screen is GameModesUIManager gameModes)
             {
