@@ -95,25 +95,26 @@ namespace Host
         private static void Clicks(Component cell, string method)
         {
             cell.gameObject.AddComponent<UIButton>();
-            cell.gameObject.AddComponent<ClickListener>().method = method;
+            Listen(cell.gameObject, cell, method);
         }
 
         // The cell's button (a field of the cell) whose click calls the cell's method.
-        private static void Clicks(Component cell, string button, string method)
+        private static void Clicks(Component cell, string button, string method) => Listen(Get<Component>(cell, button).gameObject, cell, method);
+
+        private static void Listen(GameObject button, Component cell, string method)
         {
-            var listener = Get<Component>(cell, button).gameObject.AddComponent<ClickListener>();
+            var listener = button.AddComponent<ClickListener>();
             listener.method = method;
-            listener.target = cell;
+            Assign(listener, "target", cell);
         }
     }
 
-    // A listener set in a prefab: a click calls the named method of the target's scripts, else of the object's own; a
-    // copy calls its own.
+    // A listener set in a prefab: a click calls the named method of the cell's scripts, so a copy calls its own.
     public class ClickListener : MonoBehaviour
     {
         public string method;
         public Component target;
 
-        private void OnClick() => (target != null ? target : this).SendMessage(method);
+        private void OnClick() => target.SendMessage(method);
     }
 }
