@@ -84,6 +84,7 @@ namespace Host
             {
                 var ratings = Get<RatingsUIButton>(lobby, "ratingsButton");
                 EventDelegate.Set(ratings.gameObject.AddComponent<UIButton>().onClick, ratings.OnBtnClicked);
+                EventDelegate.Set(Get<UIButtonExt>(ratings, "uiButtonExt").onClick, ratings.OnBtnClicked);
                 var offers = Get<OffersUIWidget>(lobby, "offersWidget");
                 Assign(offers, "offersSells", new[] { Cell<OfferSuggestCellUIController>(offers.transform, "Offer1"), Cell<OfferSuggestCellUIController>(offers.transform, "Offer2") });
                 var offer = Get<UIOfferWidget>(lobby, "offerWidget");

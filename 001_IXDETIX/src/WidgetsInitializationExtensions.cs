@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Filling widgets: each call does nothing when the widget is missing. A text is a localization
-/// key unless isLocalizeKey is false; a key missing from the table shows as itself.
+/// key unless isLocalizeKey is false; a key missing from the table shows as itself. An NGUI label
+/// filled is shown.
 /// </summary>
 public static class WidgetsInitializationExtensions
 {
@@ -15,6 +16,7 @@ public static class WidgetsInitializationExtensions
 		if (label != null)
 		{
 			label.text = LabelText.Resolve(text, isLocalizeKey, parameters);
+			NGUITools.SetActive(label.gameObject, true);
 		}
 	}
 
