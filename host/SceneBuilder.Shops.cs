@@ -85,7 +85,7 @@ namespace Host
         }
 
         // Moves the object of one field under that of another, as the prefab has it.
-        private static void Into(Component owner, string field, string group)
+        private static void Into(object owner, string field, string group)
         {
             object item = Get<object>(owner, field), parent = Get<object>(owner, group);
             ((item as Component)?.transform ?? ((GameObject)item).transform).SetParent((parent as Component)?.transform ?? ((GameObject)parent).transform, false);

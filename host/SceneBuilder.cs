@@ -43,9 +43,12 @@ namespace Host
 
             Add<MonobehaviourManager>(null, true);
             Add<TutorialUIManager>(null, true);
-            // The top bar's parts lie in its content group, which is off until a screen shows the bar.
+            // The top bar's parts lie in its content group, which is off until a screen shows the bar; the XP and league
+            // bars' parts in their groups.
             var topBar = Add<TopBarUIManager>(null, true);
             var bar = Get<GameObject>(topBar, "contentGroup");
+            foreach (string part in new[] { "expUIProgressBar", "expUICounter", "levelUICounter", "newAchievementsIndicator" }) Into(topBar.ExpBar, part, "expUIGameObject");
+            foreach (string part in new[] { "cupsUIProgressBar", "cupsUICounter", "rankUICounter", "leagueIcon" }) Into(topBar.LeaguesBar, part, "leaguesUIGameObject");
             foreach (Transform part in topBar.transform.Cast<Transform>().ToList()) if (part.gameObject != bar) part.SetParent(bar.transform, false);
             bar.SetActive(false);
 
