@@ -108,7 +108,11 @@ namespace Host
             {
                 var grid = Get<UIGridExt>(gameModes, "grid");
                 grid.gameObject.AddComponent<BoxCollider>();
-                Cell<UIGameModeBonusCell>(Get<UIGrid>(Cell<UIGameModeCell>(grid.transform, "GameModeCell"), "gameBonusUIGrid").transform, "BonusCell");
+                var modeCell = Cell<UIGameModeCell>(grid.transform, "GameModeCell");
+                Clicks(modeCell, "OnCellClick");
+                Into(modeCell, "timerLabel", "timerGroup");
+                Into(gameModes, "infoTimerLabel", "infoTimerGroup");
+                Cell<UIGameModeBonusCell>(Get<UIGrid>(modeCell, "gameBonusUIGrid").transform, "BonusCell");
                 Cell<UIGameModeBonusCell>(Get<UIGrid>(gameModes, "infoGameBonusUIGrid").transform, "BonusCell");
                 EventDelegate.Set(Get<UIButtonExt>(gameModes, "playButton").onClick, gameModes.OnPlayButtonClick);
                 EventDelegate.Set(Get<UIButtonExt>(gameModes, "refreshButton").onClick, gameModes.OnRefreshButtonClick);
