@@ -63,6 +63,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelUpRankRewardsAndSubscriptionAlertsShowTheirPartsAndCallBack()
+        {
+            UILevelUpAlertView.ShowAlert(4, 3, 10, target.gameObject, "OnAlert");
+            Run(3f);
+            commands.Run("show");
+            Assert.Contains("\"4\"\n  \"Level up!\"\n  [confirmationButton] Claim\n  \"x10\"", output.ToString().Replace("\r", ""));
+            commands.Run("tap Claim");
+            Run(0.5f);
+            UIRankRewardsAlertView.ShowAlert(3, 2, 5, new List<int>(), target.gameObject, "OnAlert");
+            Run(4f);
+            commands.Run("show");
+            Assert.Contains("\"The season ends in 5 d\"\n  \"New rank\"\n  [confirmationButton] Claim", output.ToString().Replace("\r", ""));
+            commands.Run("tap Claim");
+            Run(0.5f);
+            UISuggestionSubscriptionAlertViewController.ShowAlert(new ShopItem(), true, target.gameObject, "OnAlert");
+            commands.Run("show");
+            Assert.Contains("[confirmationButton] Start now", output.ToString());
+            commands.Run("tap Start now");
+            Assert.Equal(new[] { "button 0", "button 0", "button 0" }, target.calls);
+        }
+
+        [Fact]
         public void QuestionnaireConfirmsOnlyAfterAnAnswerAndSendsItCountedFromOne()
         {
             UIQuestionnaireAlertViewController.ShowAlert("Age", "How old are you?", new[] { "under 18", "18 to 30", "over 30" }, new KeyValuePair<string, string>("OK", string.Empty), target.gameObject, "OnAlert", "OnAnswer");
