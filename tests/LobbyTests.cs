@@ -121,6 +121,8 @@ namespace Game.Tests
             Tap("Team deathmatch");
             Assert.Contains("\"Team deathmatch\"\n  \"59:5", Show());
 
+            // The server offers the perk before a match at a chance: here always.
+            server.State.Data["static"]["GetAdsData"]["adsConfig"][3]["chance"] = 100;
             PerkData.Instance.ActivatePerk(2, (EPerkType)4);
             Tap("playButton");
             RunUntil(() => Show().Contains("[confirmationButton] 40"));
