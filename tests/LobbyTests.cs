@@ -95,7 +95,8 @@ namespace Game.Tests
         {
             RunUntil(() => Show().Contains("\"4h 59m\""));
             Assert.Contains("[ratingsButton] Rating\n    [uiButtonExt] Rating\n    \"5\"\n    \"4h 59m\"", Show());
-            Tap("uiButtonExt", 1f);
+            Tap("uiButtonExt");
+            RunUntil(() => Show().Contains("\"Collector\""));
             Assert.Equal("AchievementsUI", ScreensManager.Instance.CurrentScreenName);
         }
 
@@ -127,7 +128,8 @@ namespace Game.Tests
             Tap("playButton");
             RunUntil(() => Show().Contains("[confirmationButton] 40"));
             Tap("confirmationButton", 1f);
-            RunUntil(() => server.State.Count("Perk", 4) == 1);
+            RunUntil(() => UserData.Instance.GetMoneyCount(EMoneyType.Soft) == 1460);
+            Assert.Equal(1, server.State.Count("Perk", 4));
         }
     }
 }
