@@ -85,7 +85,7 @@ namespace Host
         }
 
         // Moves the object of one field under that of another, as the prefab has it.
-        private static void Into(Component owner, string field, string group)
+        private static void Into(object owner, string field, string group)
         {
             object item = Get<object>(owner, field), parent = Get<object>(owner, group);
             ((item as Component)?.transform ?? ((GameObject)item).transform).SetParent((parent as Component)?.transform ?? ((GameObject)parent).transform, false);
@@ -95,15 +95,26 @@ namespace Host
         private static void Clicks(Component cell, string method)
         {
             cell.gameObject.AddComponent<UIButton>();
-            cell.gameObject.AddComponent<ClickListener>().method = method;
+            Listen(cell.gameObject, cell, method);
+        }
+
+        // The cell's button (a field of the cell) whose click calls the cell's method.
+        private static void Clicks(Component cell, string button, string method) => Listen(Get<Component>(cell, button).gameObject, cell, method);
+
+        private static void Listen(GameObject button, Component cell, string method)
+        {
+            var listener = button.AddComponent<ClickListener>();
+            listener.method = method;
+            Assign(listener, "target", cell);
         }
     }
 
-    // A listener set in a prefab: a click calls the named method of the object's own scripts, so a copy calls its own.
+    // A listener set in a prefab: a click calls the named method of the cell's scripts, so a copy calls its own.
     public class ClickListener : MonoBehaviour
     {
         public string method;
+        public Component target;
 
-        private void OnClick() => SendMessage(method);
+        private void OnClick() => target.SendMessage(method);
     }
 }

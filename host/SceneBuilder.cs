@@ -43,9 +43,12 @@ namespace Host
 
             Add<MonobehaviourManager>(null, true);
             Add<TutorialUIManager>(null, true);
-            // The top bar's parts lie in its content group, which is off until a screen shows the bar.
+            // The top bar's parts lie in its content group, which is off until a screen shows the bar; the XP and league
+            // bars' parts in their groups.
             var topBar = Add<TopBarUIManager>(null, true);
             var bar = Get<GameObject>(topBar, "contentGroup");
+            foreach (string part in new[] { "expUIProgressBar", "expUICounter", "levelUICounter", "newAchievementsIndicator" }) Into(topBar.ExpBar, part, "expUIGameObject");
+            foreach (string part in new[] { "cupsUIProgressBar", "cupsUICounter", "rankUICounter", "leagueIcon" }) Into(topBar.LeaguesBar, part, "leaguesUIGameObject");
             foreach (Transform part in topBar.transform.Cast<Transform>().ToList()) if (part.gameObject != bar) part.SetParent(bar.transform, false);
             bar.SetActive(false);
 
@@ -84,19 +87,32 @@ namespace Host
             {
                 var ratings = Get<RatingsUIButton>(lobby, "ratingsButton");
                 EventDelegate.Set(ratings.gameObject.AddComponent<UIButton>().onClick, ratings.OnBtnClicked);
+                EventDelegate.Set(Get<UIButtonExt>(ratings, "uiButtonExt").onClick, ratings.OnBtnClicked);
                 var offers = Get<OffersUIWidget>(lobby, "offersWidget");
                 Assign(offers, "offersSells", new[] { Cell<OfferSuggestCellUIController>(offers.transform, "Offer1"), Cell<OfferSuggestCellUIController>(offers.transform, "Offer2") });
                 var offer = Get<UIOfferWidget>(lobby, "offerWidget");
                 Get<UILabel>(offer, "lastChanceLabel").transform.SetParent(Get<GameObject>(offer, "lastChanceGroup").transform, false);
                 var perks = Get<UIPerksLobbyWidget>(lobby, "perksWidget");
-                Cell<UIPerkSlotController>(Get<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
-                Cell<UIPerkTableCellController>(Get<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
+                var slot = Cell<UIPerkSlotController>(Get<UIGridExt>(perks, "perksSlotsUIGridExt").transform, "PerkSlot");
+                Clicks(slot, "slotContentUIButtonExt", "OnCellBtnClick");
+                Clicks(slot, "plusCellUIButtonExt", "OnPlusBtnClick");
+                Clicks(slot, "minusCellUIButtonExt", "OnMinusBtnClick");
+                Into(slot, "perkCellIconUISprite", "perkCellGroupTransform");
+                Into(slot, "perkCellCountUILabel", "perkCellGroupTransform");
+                var perk = Cell<UIPerkTableCellController>(Get<UIGridExt>(perks, "perksTableUIGridExt").transform, "PerkCell");
+                Clicks(perk, "cellContentUIButtonExt", "OnCellClick");
+                Clicks(perk, "plusUIButtonExt", "OnPlusBtnClick");
+                foreach (string part in new[] { "perksTableGroupTitleUILabel", "perksTableUIScrollView", "perksTableUIGridExt" }) Into(perks, part, "perksTableGroupTransform");
             }
             else if (screen is GameModesUIManager gameModes)
             {
                 var grid = Get<UIGridExt>(gameModes, "grid");
                 grid.gameObject.AddComponent<BoxCollider>();
-                Cell<UIGameModeBonusCell>(Get<UIGrid>(Cell<UIGameModeCell>(grid.transform, "GameModeCell"), "gameBonusUIGrid").transform, "BonusCell");
+                var modeCell = Cell<UIGameModeCell>(grid.transform, "GameModeCell");
+                Clicks(modeCell, "OnCellClick");
+                Into(modeCell, "timerLabel", "timerGroup");
+                Into(gameModes, "infoTimerLabel", "infoTimerGroup");
+                Cell<UIGameModeBonusCell>(Get<UIGrid>(modeCell, "gameBonusUIGrid").transform, "BonusCell");
                 Cell<UIGameModeBonusCell>(Get<UIGrid>(gameModes, "infoGameBonusUIGrid").transform, "BonusCell");
                 EventDelegate.Set(Get<UIButtonExt>(gameModes, "playButton").onClick, gameModes.OnPlayButtonClick);
                 EventDelegate.Set(Get<UIButtonExt>(gameModes, "refreshButton").onClick, gameModes.OnRefreshButtonClick);
