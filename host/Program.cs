@@ -91,6 +91,17 @@ namespace Host
                     if (field == null) output.WriteLine("nothing to type into: " + nameText[0]);
                     else field.Type(nameText.Length > 1 ? nameText[1] : string.Empty);
                     break;
+                case "drag":
+                    Drag(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    return true;
+                case "touch":
+                    string[] xy = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) { output.WriteLine("touch: X Y?"); break; }
+                    StandInHost.Touch(TapFinger, new Vector2(x, y), TouchPhase.Began);
+                    StandInHost.Step(Program.FrameStep);
+                    StandInHost.Touch(TapFinger, new Vector2(x, y), TouchPhase.Ended);
+                    Program.Run(2 * Program.FrameStep);
+                    return true;
                 case "key":
                     if (!Enum.TryParse(argument, true, out KeyCode key)) { output.WriteLine("key: unknown key " + argument); break; }
                     StandInHost.PressKey(key);
@@ -102,6 +113,34 @@ namespace Host
             }
             StandInHost.Step(Program.FrameStep);
             return true;
+        }
+
+        private const int DragFinger = 0, TapFinger = 1;
+
+        // A finger held on the named control: it begins at the control's point on the screen (through the camera above
+        // it), moves by DX, DY pixels over the first quarter of the time, stays, and lifts when the time is up.
+        private void Drag(string[] args)
+        {
+            if (args.Length != 4 || !float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                || !float.TryParse(args[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy)
+                || !float.TryParse(args[3], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+            {
+                output.WriteLine("drag: NAME DX DY SECONDS?");
+                return;
+            }
+            GameObject control = Screen.FindObject(args[0]);
+            Camera camera = control != null ? control.GetComponentInParent<Camera>() ?? Camera.main : null;
+            if (camera == null) { output.WriteLine("nothing to drag: " + args[0]); return; }
+            Vector2 start = camera.WorldToScreenPoint(control.transform.position);
+            int frames = Math.Max(2, (int)Math.Round(seconds / Program.FrameStep));
+            for (int i = 0; i <= frames; i++)
+            {
+                float moved = Math.Min(1f, i / (frames * 0.25f));
+                TouchPhase phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : TouchPhase.Moved;
+                StandInHost.Touch(DragFinger, start + new Vector2(dx, dy) * moved, phase);
+                Program.Run(Program.FrameStep);
+            }
+            Program.Run(Program.FrameStep);
         }
 
         // Clicks as the toolkit's input would: a Unity UI button gets the pointer click, an NGUI button's object the

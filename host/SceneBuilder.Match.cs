@@ -12,11 +12,11 @@ namespace Host
         {
             if (screen is GameUIManager game)
             {
-                // A toast list a kind of message, its prefab a toast of that kind.
-                Get<GameObject>(Get<GamePopupMessagesUIManager>(game, "textPopupMessages"), "messagePrefab").AddComponent<TextGamePopupMessageUIController>();
-                Get<GameObject>(Get<GamePopupMessagesUIManager>(game, "moneyPopupMessages"), "messagePrefab").AddComponent<EarnMoneyGamePopupMessageUIController>();
-                Get<GameObject>(Get<GamePopupMessagesUIManager>(game, "medalPopupMessages"), "messagePrefab").AddComponent<AchievementGamePopupMessageUIController>();
-                Get<GameObject>(Get<GamePopupMessagesUIManager>(game, "taskPopupMessages"), "messagePrefab").AddComponent<TaskGamePopupMessageUIController>();
+                // A toast list a kind of message, its prefab a toast of that kind that fades out in two seconds.
+                Toast<TextGamePopupMessageUIController>(game, "textPopupMessages");
+                Toast<EarnMoneyGamePopupMessageUIController>(game, "moneyPopupMessages");
+                Toast<AchievementGamePopupMessageUIController>(game, "medalPopupMessages");
+                Toast<TaskGamePopupMessageUIController>(game, "taskPopupMessages");
                 Get<GameObject>(Get<UITasksWidget>(game, "tasksWidget"), "taskUIPrefab").AddComponent<TaskUIController>();
                 // The banners by the server's number: one kill, combo, kill strike, any other.
                 var messages = Get<AchievementsMessagesUIManager>(game, "achievementsMessages");
@@ -26,6 +26,7 @@ namespace Host
                 Banner<KillStrikeMessageUIAnimatorController>(messages, banners);
                 Banner<DefaultMessageUIAnimatorController>(messages, banners);
                 Assign(messages, "achievmentMessageUIManagers", banners);
+                SetUpControlls(Get<InputControllsManager>(game, "inputControllsManager"));
             }
             else if (screen is EndGameUIManager endGame)
             {
@@ -66,6 +67,52 @@ namespace Host
                 Into(levelUp, "claimButtonLabel", "claimButton");
                 EventDelegate.Set(Get<UIButton>(levelUp, "claimButton").onClick, levelUp.OnClaimButtonClick);
             }
+        }
+
+        // The control schemes by EGameControllsType, under one camera that shows the screen's pixels around its centre: twin
+        // sticks, a stick and a touch field, two touch fields over the whole screen. A stick stands low in its half, a
+        // field fills its half.
+        private static void SetUpControlls(InputControllsManager manager)
+        {
+            var camera = manager.gameObject.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = UnityEngine.Screen.height / 2f;
+            var schemes = Get<List<GameControlls>>(manager, "gameControlls");
+            schemes.Add(Scheme<JoysticksGameControlls, UIJoystick, UIJoystick>(manager, camera, false));
+            schemes.Add(Scheme<JoystickTouchGameControlls, UIJoystick, UITouch>(manager, camera, false));
+            schemes.Add(Scheme<TouchTouchGameControlls, UITouch, UITouch>(manager, camera, true));
+        }
+
+        private static GameControlls Scheme<TScheme, TMove, TAim>(InputControllsManager manager, Camera camera, bool fullScreen)
+            where TScheme : GameControlls where TMove : GameInputControll where TAim : GameInputControll
+        {
+            var scheme = Cell<TScheme>(manager.transform, typeof(TScheme).Name);
+            Assign(scheme, "GameControllsCamera", camera);
+            float width = UnityEngine.Screen.width, height = UnityEngine.Screen.height;
+            var fields = Get<List<GameInputControllTapBounds>>(scheme, "gameInputControllsTapBounds");
+            foreach (var (field, side, type) in new[] { ("MovementGameInputControll", -1f, typeof(TMove)), ("AimGameInputControll", 1f, typeof(TAim)) })
+            {
+                var controll = (GameInputControll)new GameObject(field, typeof(RectTransform)).AddComponent(type);
+                controll.transform.SetParent(scheme.transform, false);
+                controll.transform.localPosition = new Vector3(side * (type == typeof(UIJoystick) ? width * 0.35f : width * 0.25f), type == typeof(UIJoystick) ? -height * 0.25f : 0f, 0f);
+                Assign(scheme, field, controll);
+                var tapField = new GameObject(field.Replace("GameInputControll", "Field"), typeof(RectTransform)).AddComponent<Image>();
+                tapField.transform.SetParent(scheme.transform, false);
+                tapField.rectTransform.sizeDelta = new Vector2(fullScreen ? width : width / 2f, height);
+                tapField.transform.localPosition = new Vector3(fullScreen ? 0f : side * width / 4f, 0f, 0f);
+                fields.Add(new GameInputControllTapBounds { gameInputControll = controll, tapFieldImage = tapField });
+            }
+            return scheme;
+        }
+
+        private static void Toast<T>(GameUIManager game, string messages) where T : BaseGamePopupMessageUIController
+        {
+            var toast = Get<GameObject>(Get<GamePopupMessagesUIManager>(game, messages), "messagePrefab").AddComponent<T>();
+            var fade = toast.gameObject.AddComponent<TweenAlpha>();
+            fade.from = 1f;
+            fade.to = 0f;
+            fade.duration = 2f;
+            toast.tweeners.Add(fade);
         }
 
         // An in-battle banner: its animator starts off, and AchievementsMessagesUIManager shows it.

@@ -44,8 +44,8 @@ namespace Host
             return text.ToString();
         }
 
-        // A button is "[Name] label", a text "\"text\"", an input field "<Name> \"text\""; what lies inside a printed
-        // element is indented one step further.
+        // A button is "[Name] label", a text "\"text\"", an input field "<Name> \"text\"", a progress bar "(Parent/Name) 80%";
+        // what lies inside a printed element is indented one step further.
         private static void Append(StringBuilder lines, Transform t, int depth, Component skip = null)
         {
             if (!t.gameObject.activeSelf) return;
@@ -66,6 +66,13 @@ namespace Host
             else if (VisibleText(go) is Component text && text != skip)
             {
                 line = "\"" + TextOf(text) + "\"";
+            }
+            else if (go.GetComponent<UIProgressBar>() is UIProgressBar bar && bar.enabled)
+            {
+                line = "(" + t.parent.name + "/" + go.name + ") " + Mathf.RoundToInt(bar.value * 100f) + "%";
+                // A player's bar shows where on the screen it stands.
+                if (t.parent.GetComponent<PlayerStatsUIController>() != null)
+                    line += " at " + Mathf.RoundToInt(t.parent.localPosition.x) + "," + Mathf.RoundToInt(t.parent.localPosition.y);
             }
             if (line != null) lines.Append(' ', depth * 2).AppendLine(line);
             if (!inside) return;
@@ -120,6 +127,10 @@ namespace Host
         }
 
         public static bool IsButtonEnabled(GameObject button) => IsEnabled(button);
+
+        // The visible object named so, or at the path.
+        public static GameObject FindObject(string name) =>
+            Visible().FirstOrDefault(g => g.activeInHierarchy && (Matches(g.name, name) || OnPath(g.transform, name)));
 
         public static InputField FindInputField(string name) =>
             Visible().Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null && f.enabled && (Matches(f.name, name) || OnPath(f.transform, name)));

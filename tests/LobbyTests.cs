@@ -103,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void TheFreeGiftScreenHidesTheXpAndLeagueBars()
         {
-            Assert.Contains("\"150/300\"\n  \"Level 3\"\n  \"20/100\"\n  \"4\"", Show());
+            Assert.Contains("(expUIGameObject/expUIProgressBar) 50%\n  \"150/300\"\n  \"Level 3\"\n  (leaguesUIGameObject/cupsUIProgressBar) 20%\n  \"20/100\"\n  \"4\"", Show());
             Tap("freeGiftButton");
             RunUntil(() => Show().Contains("\"+250\""));
             Assert.Equal("FreeGiftUI", ScreensManager.Instance.CurrentScreenName);

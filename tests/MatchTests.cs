@@ -1,6 +1,7 @@
 // The match from the game modes' Play in the host's scene, against the stand-in servers: the game loading screen's steps
 // on the game server, and the round from its start to the end screen and back to the lobby.
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Host;
 using UnityEngine;
@@ -175,6 +176,53 @@ namespace Game.Tests
             commands.Run("tap OK");
             RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
             Assert.Null(GameLogic.Instance);
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    public class WorldTests : MatchTest
+    {
+        public WorldTests()
+        {
+            GameServerSettings["readySeconds"] = 1;
+            GameServerSettings["roundSeconds"] = 60;
+            GameServerSettings["botKillSeconds"] = 1000;
+            GameServerSettings["botPathLength"] = 0;
+            GameServerSettings["mapWidth"] = 16;
+            GameServerSettings["mapHeight"] = 16;
+            GameServerSettings["staticData"][2]["aimArea"]["distance"] = 20.0;
+            foreach (System.Text.Json.Nodes.JsonNode weapon in server.State.Data["static"]["GetWeaponData"]["weapons"].AsArray()) weapon["damage"] = 50;
+        }
+
+        private HumanPlayerController Player(string nickname) =>
+            (HumanPlayerController)GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values.First(p => GameLogic.Instance.UsersManager.GetUser(((PlayerController)p).userId).nickname == nickname);
+
+        // A finger on the control of the scheme on screen, moved by the offset, held until the condition holds.
+        private void Hold(string control, Vector2 offset, System.Func<bool> until)
+        {
+            GameObject controlObject = Object.FindObjectsOfType<GameInputControll>().First(c => c.name == control && c.gameObject.activeInHierarchy).gameObject;
+            Vector2 start = controlObject.GetComponentInParent<Camera>().WorldToScreenPoint(controlObject.transform.position);
+            StandInHost.Touch(0, start, TouchPhase.Began);
+            StandInHost.Step(Frame);
+            RunUntil(() => { StandInHost.Touch(0, start + offset, TouchPhase.Moved); return until(); }, 20f);
+            StandInHost.Touch(0, start + offset, TouchPhase.Ended);
+            StandInHost.Step(Frame);
+        }
+
+        [Fact]
+        public void ThePlayerMovesAndShootsABotDeadThroughTheTwinSticks()
+        {
+            Play();
+            RunUntil(() => GameLogic.Instance != null && GameLogic.Instance.LocalPlayer != null, 20f);
+            HumanPlayerController me = GameLogic.Instance.LocalPlayer;
+            HumanPlayerController raven = Player("Raven");
+            float z = me.CachedTransform.localPosition.z;
+            Hold("MovementGameInputControll", new Vector2(0f, 150f), () => me.CachedTransform.localPosition.z > z + 1f);
+            Hold("AimGameInputControll", new Vector2(75f, 150f), () => raven.isDead);
+            RunUntil(() => Show().Contains("\"Player killed Raven\""));
+            Assert.Equal(1, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData().Values.First(r => r.nickname == "Player").kills);
         }
     }
 }

@@ -8,6 +8,12 @@ using IXDETIX.Network;
 /// </summary>
 public class AbilitiesData : StaticData<AbilitiesData, AbilitiesDataResponse>
 {
+	/// <summary>
+	/// The weapons that abilities put in a hero's hands for a while; none of the catalogue's
+	/// abilities gives one.
+	/// </summary>
+	public static readonly List<EWeaponType> AbilitiesWeapons = new List<EWeaponType>();
+
 	private List<AbilityDataItem> abilities = new List<AbilityDataItem>();
 
 	/// <summary>

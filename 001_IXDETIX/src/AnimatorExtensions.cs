@@ -25,4 +25,12 @@ public static class AnimatorExtensions
 			animator.SetBool(name, value);
 		}
 	}
+
+	public static void SetFloatSafe(this Animator animator, string name, float value)
+	{
+		if (CanAnimate(animator))
+		{
+			animator.SetFloat(name, value);
+		}
+	}
 }

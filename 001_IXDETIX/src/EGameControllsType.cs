@@ -1,6 +1,10 @@
 /// <summary>
-/// The control schemes a player can choose; the number picks the scheme's icon.
+/// The control schemes a player can choose; the number picks the scheme's icon: twin sticks, a
+/// stick to move and a touch to aim, touches to walk and aim.
 /// </summary>
 public enum EGameControllsType
 {
+	Joysticks = 0,
+	JoystickTouch = 1,
+	TouchTouch = 2,
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using SFSAPI;
 using Sfs2X.Entities.Data;
 using SyvaNix.Common;
@@ -7,16 +8,34 @@ using UnityEngine;
 /// <summary>
 /// The live match: the scene's object that the game loading screen makes when the join succeeds,
 /// gone with the scene's reload. It asks the game server for the match's data (g.Init: the static
-/// data of the world's objects and the missions), says it is ready (g.Ready) and opens the game
-/// screen for the countdown; then it follows the round's state (chst) and timer, the users (ulu) and
-/// the leaderboard (lbu, usu, tsu) and the missions' progress (ua), and at the game over (go) it keeps
-/// the round's result, medals, figures and box in GameStatisticsData and opens the end screen.
+/// data of the world's objects, the map and the missions), says it is ready (g.Ready) and opens the
+/// game screen for the countdown; then it follows the round's state (chst) and timer, the users
+/// (ulu), the leaderboard (lbu, usu, tsu), the missions' progress (ua) and the world's MMO items (the
+/// players; the local one is the local user's), sends the local player's movement, aim, shots and
+/// hits to the server (g.c) at the net settings' rate, and at the game over (go) it keeps the round's
+/// result, medals, figures and box in GameStatisticsData and opens the end screen.
 /// </summary>
 public class GameLogic : CachedMonoBehaviour
 {
 	private const float END_GAME_SCREEN_DELAY = 2f;
 
+	/// <summary>
+	/// Commands a second, as the net settings give the server.
+	/// </summary>
+	public const int UPDATE_RATE = 20;
+
 	private float roundEndTime;
+	private float nextCommandTime;
+	private int clientSequence;
+	private bool commandChanged;
+	private Vector2 moveDirection;
+	private Vector2 aimDirection;
+	private bool aiming;
+	private Vector2? shotTarget;
+	private readonly List<PlayerHitCmd> hits = new List<PlayerHitCmd>();
+
+	[NonSerialized]
+	public bool lastIsShooting;
 
 	public static GameLogic Instance { get; private set; }
 
@@ -54,6 +73,40 @@ public class GameLogic : CachedMonoBehaviour
 
 	public GameWorldController worldController { get; private set; }
 
+	public GameCameraController cameraController { get; private set; }
+
+	public GameCameraController GameCameraController
+	{
+		get { return cameraController; }
+	}
+
+	public InputControllsManager InputControllsManager
+	{
+		get { return InputControllsManager.Instance; }
+	}
+
+	/// <summary>
+	/// The local user's player, once it is in the world.
+	/// </summary>
+	public HumanPlayerController CachedUserPlayerController { get; set; }
+
+	public HumanPlayerController LocalPlayer
+	{
+		get { return CachedUserPlayerController; }
+	}
+
+	/// <summary>
+	/// Whether the button-less scheme shoots by itself (the settings' AutoShoot).
+	/// </summary>
+	public bool AutoshootState
+	{
+		get { return PlayerPrefsManager.GetInt(SettingsDataPrefsKeys.AutoShoot, 0, false) == 1; }
+	}
+
+	public float MapWidth { get; private set; }
+
+	public float MapHeight { get; private set; }
+
 	public static GameLogic Create()
 	{
 		return new GameObject("GameLogic").AddComponent<GameLogic>();
@@ -69,12 +122,18 @@ public class GameLogic : CachedMonoBehaviour
 		LeaderBoardManager = new LeaderBoardManager();
 		worldController = new GameObject("World").AddComponent<GameWorldController>();
 		worldController.CachedTransform.SetParent(CachedTransform, false);
+		cameraController = new GameObject("GameCamera").AddComponent<GameCameraController>();
+		cameraController.CachedTransform.SetParent(CachedTransform, false);
 		SmartFoxConnection.onExtensionResponse += OnExtensionResponse;
+		SmartFoxConnection.onProximityListUpdate += OnProximityListUpdate;
+		SmartFoxConnection.onMMOItemVariablesUpdate += OnMMOItemVariablesUpdate;
 	}
 
 	private void OnDestroy()
 	{
 		SmartFoxConnection.onExtensionResponse -= OnExtensionResponse;
+		SmartFoxConnection.onProximityListUpdate -= OnProximityListUpdate;
+		SmartFoxConnection.onMMOItemVariablesUpdate -= OnMMOItemVariablesUpdate;
 		if (Instance == this)
 		{
 			Instance = null;
@@ -87,6 +146,102 @@ public class GameLogic : CachedMonoBehaviour
 	public void InitGame()
 	{
 		SmartFoxConnection.Send(ExtensionRequests.InitGame, null, true);
+	}
+
+	public void PlayerMove(Vector2 direction)
+	{
+		moveDirection = direction;
+		commandChanged = true;
+	}
+
+	/// <summary>
+	/// The local player aims that way.
+	/// </summary>
+	public void PlayerAim(Vector2 direction)
+	{
+		if (LocalPlayer != null)
+		{
+			LocalPlayer.Aim(direction);
+		}
+		commandChanged |= aimDirection != direction;
+		aimDirection = direction;
+	}
+
+	public void PlayerAimChanged(bool isAiming)
+	{
+		commandChanged |= aiming != isAiming;
+		aiming = isAiming;
+	}
+
+	/// <summary>
+	/// The local player shoots at the point of the map: its shells fly, and the shot goes to the
+	/// server.
+	/// </summary>
+	public void PlayerShoot(Vector2 target)
+	{
+		LocalPlayer.Shoot(target);
+		lastIsShooting = true;
+		shotTarget = target;
+		commandChanged = true;
+	}
+
+	/// <summary>
+	/// A shell of the local player hit the object, by the factor of its damage.
+	/// </summary>
+	public void AddHit(int victimGoId, float factor)
+	{
+		hits.Add(new PlayerHitCmd { victimGoId = victimGoId, factor = factor });
+	}
+
+	private void Update()
+	{
+		if (Time.time < nextCommandTime || (!commandChanged && hits.Count == 0))
+		{
+			return;
+		}
+
+		nextCommandTime = Time.time + 1f / UPDATE_RATE;
+		commandChanged = false;
+		var command = new SFSObject();
+		command.PutFloat("mx", moveDirection.x);
+		command.PutFloat("my", moveDirection.y);
+		command.PutFloat("ax", aimDirection.x);
+		command.PutFloat("ay", aimDirection.y);
+		command.PutBool("a", aiming);
+		if (shotTarget.HasValue)
+		{
+			command.PutFloat(SendCmdRequestVariables.sx, shotTarget.Value.x);
+			command.PutFloat(SendCmdRequestVariables.sz, shotTarget.Value.y);
+			shotTarget = null;
+		}
+		var commands = new SFSArray();
+		commands.AddSFSObject(command);
+		var hitsArray = new SFSArray();
+		foreach (PlayerHitCmd hit in hits)
+		{
+			var hitObject = new SFSObject();
+			hitObject.PutInt(SendCmdRequestVariables.victimId, hit.victimGoId);
+			hitObject.PutFloat("f", hit.factor);
+			hitsArray.AddSFSObject(hitObject);
+		}
+		hits.Clear();
+
+		var request = new SFSObject();
+		request.PutInt(SendCmdRequestVariables.clientSeq, ++clientSequence);
+		request.PutLong(SendCmdRequestVariables.clientTime, (long)(Time.time * 1000f));
+		request.PutSFSArray(SendCmdRequestVariables.commands, commands);
+		request.PutSFSArray(SendCmdRequestVariables.hits, hitsArray);
+		SmartFoxConnection.Send(ExtensionRequests.SendCmd, request, true);
+	}
+
+	private void OnProximityListUpdate(List<Sfs2X.Entities.IMMOItem> addedItems, List<Sfs2X.Entities.IMMOItem> removedItems)
+	{
+		worldController.UpdateProximityList(addedItems, removedItems);
+	}
+
+	private void OnMMOItemVariablesUpdate(Sfs2X.Entities.IMMOItem item, List<string> changedVariables)
+	{
+		worldController.UpdateMMOItemVariables(item, changedVariables);
 	}
 
 	/// <summary>
@@ -104,6 +259,10 @@ public class GameLogic : CachedMonoBehaviour
 		{
 			case SFSExtensionEvents.InitResponse:
 				worldController.SetupStaticData(data.GetSFSArray(GameEventVariables.StaticData));
+				ISFSObject map = data.GetSFSObject(GameEventVariables.Map);
+				MapWidth = map.GetFloat(GameEventVariables.MapWidth);
+				MapHeight = map.GetFloat(GameEventVariables.MapHeight);
+				worldController.SetupMap(MapWidth, MapHeight, map.GetSFSArray(GameEventVariables.MapObjects));
 				TasksManager.TasksGroups.Clear();
 				TasksManager.SetupTasks(data);
 				SmartFoxConnection.Send(ExtensionRequests.ReadyGame, null, true);

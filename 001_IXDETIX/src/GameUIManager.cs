@@ -6,9 +6,11 @@ using SyvaNix.Common;
 using UnityEngine;
 
 /// <summary>
-/// The round's screen (ScreensManager.GAME_UI_SCREEN_NAME): the missions and their pop-ups, the
-/// in-battle toasts (kills, money, medals, missions), the achievement banners and, when the round
-/// is over, the victory bonus. The device's back key leaves the round.
+/// The round's screen (ScreensManager.GAME_UI_SCREEN_NAME): the controls of the chosen scheme, the
+/// round's overlay (timer, position, team scores) once the local player is in the world, each
+/// player's health and armor bars, the tap-to-walk path's markers, the missions and their pop-ups,
+/// the in-battle toasts (kills, money, medals, missions), the achievement banners and, when the
+/// round is over, the victory bonus. The device's back key leaves the round.
 /// </summary>
 public class GameUIManager : ScreenUIManager
 {
@@ -44,11 +46,32 @@ public class GameUIManager : ScreenUIManager
 	[SerializeField]
 	private UIVictoryBonusController victoryBonusController;
 
+	[SerializeField]
+	private InputControllsManager inputControllsManager;
+
+	[SerializeField]
+	private UILeaderboardTimerWidget leaderboardTimerWidget;
+
+	[SerializeField]
+	private MoveUIController moveUIController;
+
+	[SerializeField]
+	private Transform playersStatsGroup;
+
+	[SerializeField]
+	private PlayerStatsUIController playerStatsPrefab;
+
+	private readonly Dictionary<PlayerController, PlayerStatsUIController> playersStats = new Dictionary<PlayerController, PlayerStatsUIController>();
+	private bool overlayShown;
+
 	protected override void DoOnEnable()
 	{
 		base.DoOnEnable();
 
 		TopBarUIManager.Instance.Hide();
+		overlayShown = false;
+		leaderboardTimerWidget.Hide();
+		moveUIController.HideMoving();
 		NGUITools.SetActive(victoryBonusController.gameObject, false);
 		NGUITools.SetActive(tasksWidget.gameObject, TasksManager.HasTasks);
 		if (TasksManager.HasTasks)
@@ -65,6 +88,8 @@ public class GameUIManager : ScreenUIManager
 		MessageSystem.AttachListener<OnTaskCompletedMessage>(OnTaskCompleted);
 		MessageSystem.AttachListener<OnTasksGroupCompletedMessage>(OnTasksGroupCompleted);
 		MessageSystem.AttachListener<OnGameEndedMessage>(OnGameEnded);
+		MessageSystem.AttachListener<OnMovingPathChangedMessage>(OnMovingPathChanged);
+		GameLogic.Instance.LeaderBoardManager.onUsersLeaderBoardUpdated += OnUsersLeaderBoardUpdated;
 	}
 
 	protected override void RemoveAllEventListners()
@@ -73,7 +98,57 @@ public class GameUIManager : ScreenUIManager
 		MessageSystem.DetachListener<OnTaskCompletedMessage>(OnTaskCompleted);
 		MessageSystem.DetachListener<OnTasksGroupCompletedMessage>(OnTasksGroupCompleted);
 		MessageSystem.DetachListener<OnGameEndedMessage>(OnGameEnded);
+		MessageSystem.DetachListener<OnMovingPathChangedMessage>(OnMovingPathChanged);
+		if (GameLogic.Instance != null)
+		{
+			GameLogic.Instance.LeaderBoardManager.onUsersLeaderBoardUpdated -= OnUsersLeaderBoardUpdated;
+		}
 		base.RemoveAllEventListners();
+	}
+
+	protected override void DoUpdate()
+	{
+		HumanPlayerController localPlayer = GameLogic.Instance.CachedUserPlayerController;
+		if (!overlayShown && localPlayer != null)
+		{
+			overlayShown = true;
+			leaderboardTimerWidget.Show();
+		}
+		moveUIController.UpdateMove(localPlayer);
+
+		// A bar a player in the world; a player gone takes its bar.
+		foreach (GameWorldObjectController worldObject in GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values)
+		{
+			PlayerController player = worldObject as PlayerController;
+			if (player != null && !playersStats.ContainsKey(player))
+			{
+				PlayerStatsUIController stats = Instantiate(playerStatsPrefab, playersStatsGroup, false);
+				GameUserRecord user = GameLogic.Instance.UsersManager.GetUser(player.userId);
+				stats.name = user != null ? user.nickname : player.name;
+				stats.CachedGameObject.SetActive(true);
+				stats.Setup(player);
+				playersStats[player] = stats;
+			}
+		}
+		foreach (PlayerController gone in playersStats.Keys.Where(player => player == null).ToList())
+		{
+			Destroy(playersStats[gone].CachedGameObject);
+			playersStats.Remove(gone);
+		}
+	}
+
+	private void OnUsersLeaderBoardUpdated()
+	{
+		if (overlayShown)
+		{
+			leaderboardTimerWidget.UpdateTeamsScoresCounters();
+			leaderboardTimerWidget.UpdateUserPositionCounter();
+		}
+	}
+
+	private void OnMovingPathChanged(OnMovingPathChangedMessage message)
+	{
+		moveUIController.SetupMovingPath(message.movingPath);
 	}
 
 	protected override bool OnAndroidBackButton()

@@ -1,14 +1,51 @@
 using System.Collections.Generic;
+using System.Linq;
+using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
+using SyvaNix.Common;
+using UnityEngine;
 
 /// <summary>
 /// The match's world: the static data of its objects from the server's Init (each by its id, and by
-/// its kind and prefab id).
+/// its kind and prefab id), the map (its ground, which the touch controls hit, under the map's objects'
+/// group), the map's static objects, the objects the server keeps as MMO items (the players: made from
+/// their user's hero, updated by their variables and positions, taken away when they leave) and the
+/// objects the client makes (shells, grenades).
 /// </summary>
 public class GameWorldController : CachedMonoBehaviour
 {
 	private readonly Dictionary<int, BaseSFSMapObjectStaticData> staticData = new Dictionary<int, BaseSFSMapObjectStaticData>();
 	private readonly Dictionary<EObjectType, Dictionary<int, BaseSFSMapObjectStaticData>> staticDataByPrefab = new Dictionary<EObjectType, Dictionary<int, BaseSFSMapObjectStaticData>>();
+
+	public Transform mapObjectsGroupTransform;
+
+	[SerializeField]
+	protected BoxCollider groundCollider;
+
+	/// <summary>
+	/// The objects the server keeps, by their MMO item id.
+	/// </summary>
+	public Dictionary<int, GameWorldObjectController> MMOItemGameWorldObjects { get; private set; } = new Dictionary<int, GameWorldObjectController>();
+
+	public List<GameWorldObjectController> ClientGameWorldObjects { get; private set; } = new List<GameWorldObjectController>();
+
+	public List<GameWorldObjectController> StaticGameWorldObjects { get; private set; } = new List<GameWorldObjectController>();
+
+	/// <summary>
+	/// How the map is turned in the world, in degrees.
+	/// </summary>
+	public float WorldAngle
+	{
+		get { return mapObjectsGroupTransform.eulerAngles.y; }
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		groundCollider.transform.SetParent(mapObjectsGroupTransform, false);
+		groundCollider.gameObject.layer = LayerMask.NameToLayer("Touchable");
+	}
 
 	/// <summary>
 	/// Reads each object's static data ("id", "type", "prefabId" and the kind's own values).
@@ -19,12 +56,28 @@ public class GameWorldController : CachedMonoBehaviour
 		{
 			BaseSFSMapObjectStaticData objectData = CreateStaticData((EObjectType)data.GetInt("type"));
 			objectData.SetupWithSFSObject(data);
-			staticData[data.GetInt("id")] = objectData;
+			staticData[objectData.id] = objectData;
 			if (!staticDataByPrefab.ContainsKey(objectData.objectType))
 			{
 				staticDataByPrefab[objectData.objectType] = new Dictionary<int, BaseSFSMapObjectStaticData>();
 			}
-			staticDataByPrefab[objectData.objectType][data.GetInt("prefabId")] = objectData;
+			staticDataByPrefab[objectData.objectType][objectData.prefabId] = objectData;
+		}
+	}
+
+	/// <summary>
+	/// The map: its ground, width by height from its corner at the origin, and its static objects
+	/// ("sid": their static data, "x", "z": where they stand).
+	/// </summary>
+	public void SetupMap(float width, float height, ISFSArray objects)
+	{
+		groundCollider.center = new Vector3(width * 0.5f, -0.5f, height * 0.5f);
+		groundCollider.size = new Vector3(width, 1f, height);
+		foreach (ISFSObject mapObject in objects)
+		{
+			GameWorldObjectController created = CreateGameWorldObject(GetSFSStaticData<BaseSFSMapObjectStaticData>(mapObject.GetInt("sid")));
+			created.CachedTransform.localPosition = new Vector3(mapObject.GetFloat("x"), 0f, mapObject.GetFloat("z"));
+			StaticGameWorldObjects.Add(created);
 		}
 	}
 
@@ -41,12 +94,116 @@ public class GameWorldController : CachedMonoBehaviour
 		return staticDataByPrefab.TryGetValue(objectType, out byPrefab) && byPrefab.TryGetValue(prefabId, out data) ? data as T : null;
 	}
 
+	/// <summary>
+	/// An object of the static data's kind and prefab (ResourcesStrings.GetPrefabPath), in the map's
+	/// objects' group.
+	/// </summary>
+	public GameWorldObjectController CreateGameWorldObject(BaseSFSMapObjectStaticData data)
+	{
+		GameObject prefab = Resources.Load<GameObject>(ResourcesStrings.GetPrefabPath(data.objectType, data.prefabId));
+		GameWorldObjectController created = Instantiate(prefab, mapObjectsGroupTransform, false).GetComponent<GameWorldObjectController>();
+		created.StaticData = data;
+		created.staticMapDataId = data.id;
+		created.CachedGameObject.SetActive(true);
+		return created;
+	}
+
+	/// <summary>
+	/// Whether the object is in the local camera's view.
+	/// </summary>
+	public bool IsObjectInUsersVisibilityRect(GameWorldObjectController gameWorldObject)
+	{
+		Vector3 viewport = GameLogic.Instance.cameraController.mCamera.WorldToViewportPoint(gameWorldObject.CachedTransform.position);
+		return viewport.z > 0f && viewport.x >= 0f && viewport.x <= 1f && viewport.y >= 0f && viewport.y <= 1f;
+	}
+
+	/// <summary>
+	/// The object no longer follows the server: it stays for its way out.
+	/// </summary>
+	public void DetachGameWorldObject(GameWorldObjectController gameWorldObject)
+	{
+		foreach (int id in MMOItemGameWorldObjects.Where(pair => pair.Value == gameWorldObject).Select(pair => pair.Key).ToList())
+		{
+			MMOItemGameWorldObjects.Remove(id);
+		}
+	}
+
+	public void RemoveObject(GameWorldObjectController gameWorldObject)
+	{
+		DetachGameWorldObject(gameWorldObject);
+		ClientGameWorldObjects.Remove(gameWorldObject);
+		Destroy(gameWorldObject.CachedGameObject);
+	}
+
+	/// <summary>
+	/// The server's items that came into view (made from their user's hero) and that left it.
+	/// </summary>
+	public void UpdateProximityList(List<IMMOItem> addedItems, List<IMMOItem> removedItems)
+	{
+		foreach (IMMOItem item in addedItems)
+		{
+			List<IMMOItemVariable> variables = item.GetVariables();
+			IMMOItemVariable userId = variables.Find(v => v.Name == "uid");
+			GameUserRecord user = userId != null ? GameLogic.Instance.UsersManager.GetUser(userId.GetIntValue()) : null;
+			PlayerSFSMapObjectStaticData data = user != null ? GetSFSStaticData<PlayerSFSMapObjectStaticData>(EObjectType.Characters, user.heroId) : null;
+			if (data == null || MMOItemGameWorldObjects.ContainsKey(item.Id))
+			{
+				continue;
+			}
+
+			var player = (PlayerController)CreateGameWorldObject(data);
+			player.GoId = item.Id;
+			player.normalSpeed = data.speed;
+			player.CachedTransform.localPosition = Position(item);
+			player.StopMoving();
+			MMOItemGameWorldObjects[item.Id] = player;
+			player.UpdateWithMMOItemVariables(variables, variables.Select(v => v.Name).ToList());
+			if (player.isMe && player is HumanPlayerController)
+			{
+				GameLogic.Instance.CachedUserPlayerController = (HumanPlayerController)player;
+				MessageSystem.SendValueMessage(new OnCameraTargetSetMessage { target = player.CachedGameObject });
+			}
+		}
+
+		foreach (IMMOItem item in removedItems)
+		{
+			GameWorldObjectController removed;
+			if (MMOItemGameWorldObjects.TryGetValue(item.Id, out removed))
+			{
+				removed.PrepareForRemoveFromWorld(new EventDelegate(() => RemoveObject(removed)));
+			}
+		}
+	}
+
+	/// <summary>
+	/// An item's changed variables, and where it now is.
+	/// </summary>
+	public void UpdateMMOItemVariables(IMMOItem item, List<string> changedVariables)
+	{
+		GameWorldObjectController gameWorldObject;
+		if (MMOItemGameWorldObjects.TryGetValue(item.Id, out gameWorldObject) && gameWorldObject != null)
+		{
+			if (gameWorldObject is MovingObjectController)
+			{
+				((MovingObjectController)gameWorldObject).desiredPosition = Position(item);
+			}
+			gameWorldObject.UpdateWithMMOItemVariables(item.GetVariables(), changedVariables);
+		}
+	}
+
+	private static Vector3 Position(IMMOItem item)
+	{
+		return new Vector3(item.AOIEntryPoint.FloatX, 0f, item.AOIEntryPoint.FloatZ);
+	}
+
 	private static BaseSFSMapObjectStaticData CreateStaticData(EObjectType objectType)
 	{
 		switch (objectType)
 		{
 			case EObjectType.weapon:
 				return new WeaponSFSMapObjectStaticData();
+			case EObjectType.Characters:
+				return new PlayerSFSMapObjectStaticData();
 			default:
 				return new BaseSFSMapObjectStaticData();
 		}

@@ -7,8 +7,9 @@ using UnityEngine;
 /// <summary>
 /// Base of the match's world objects: its game object id on the server (GoId), the server's static
 /// data it was made from (staticMapDataId), its map export data, updates from the server's MMO item
-/// variables or data object, and its way out of the world: it fades out over a time after a delay and
-/// is destroyed. While it is on, MonobehaviourManager runs UpdateObject each frame.
+/// variables or data object, its way out of the world (it shrinks away over a time after a delay and
+/// is destroyed), and the hiding obstacles it enters and leaves. While it is on, MonobehaviourManager
+/// runs UpdateObject each frame.
 /// </summary>
 public class GameWorldObjectController : CachedMonoBehaviour, IUpdated, IMonobehaviour
 {
@@ -18,6 +19,11 @@ public class GameWorldObjectController : CachedMonoBehaviour, IUpdated, IMonobeh
 	private BaseExportData exportData;
 
 	public int GoId { get; set; }
+
+	/// <summary>
+	/// The static data the object was made from, when the client made it.
+	/// </summary>
+	public BaseSFSMapObjectStaticData StaticData { get; set; }
 
 	public BaseExportData ExportData
 	{
@@ -69,6 +75,17 @@ public class GameWorldObjectController : CachedMonoBehaviour, IUpdated, IMonobeh
 		{
 			onFinished.Execute();
 		}
+	}
+
+	/// <summary>
+	/// One of the object's colliders entered a hiding obstacle.
+	/// </summary>
+	public virtual void OnDisguisingEnter(DisguisingObstacleController obstacle, Collider gameWorldObjectCollider)
+	{
+	}
+
+	public virtual void OnDisguisingExit(DisguisingObstacleController obstacle, Collider gameWorldObjectCollider)
+	{
 	}
 
 	public void DisappearFromWorld(float delay, float disappearAnimationDuration)

@@ -2,13 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// A hero model's animations and what it carries: the weapon shown (a prefab from
-/// Prefabs/Weapons/, put on the hand or the body anchor), the level aura and the fake shadow.
+/// Prefabs/Weapons/, put on the hand or the body anchor), the level aura and the fake shadow; in a
+/// match also the decal under it (its team's colour), the ability's decal when energy is full, the
+/// king's crown, blood when health is low, aiming and shooting.
 /// </summary>
-public class HumanAnimatorController : CachedMonoBehaviour
+public class HumanAnimatorController : PlayerAnimatorController
 {
-	[SerializeField]
-	protected Animator animator;
-
 	public Transform handWeaponAnchor;
 
 	public Transform nonHandWeaponAnchor;
@@ -20,8 +19,22 @@ public class HumanAnimatorController : CachedMonoBehaviour
 	[SerializeField]
 	protected GameObject[] auras = new GameObject[0];
 
+	[SerializeField]
+	protected GameObject decal;
+
+	[SerializeField]
+	protected GameObject abilityDecal;
+
+	[SerializeField]
+	protected GameObject kingCrown;
+
+	[SerializeField]
+	protected GameObject lowHealthBlood;
+
 	[System.NonSerialized]
 	public BaseWeaponController currentWeaponController;
+
+	public EPlayerDecalType DecalType { get; private set; }
 
 	// The weapons in the hand; the one shown is the only one.
 	[System.NonSerialized]
@@ -86,5 +99,80 @@ public class HumanAnimatorController : CachedMonoBehaviour
 		{
 			auras[i].SetActive(i == level - 1);
 		}
+	}
+
+	public void HideWeapon()
+	{
+		if (currentWeaponController != null)
+		{
+			Destroy(currentWeaponController.CachedGameObject);
+			currentWeaponController = null;
+		}
+	}
+
+	public void SetWeaponAimState(bool aiming)
+	{
+		animator.SetBoolSafe("Aim", aiming);
+	}
+
+	public void PlayShoot()
+	{
+		animator.SetTriggerSafe("Shoot");
+	}
+
+	/// <summary>
+	/// The decal under the player and the ability's, in the colour of the type.
+	/// </summary>
+	public void SetupDecal(EPlayerDecalType decalType)
+	{
+		DecalType = decalType;
+		ShowDecal();
+	}
+
+	public void SetupAbilityDecal(EPlayerDecalType decalType)
+	{
+		abilityDecal.name = decalType.ToString();
+	}
+
+	public void ShowDecal()
+	{
+		decal.SetActive(DecalType != EPlayerDecalType.aim_state_off);
+	}
+
+	public void HideDecal()
+	{
+		decal.SetActive(false);
+	}
+
+	public void ShowDecalAbility()
+	{
+		abilityDecal.SetActive(true);
+	}
+
+	public void HideDecalAbility()
+	{
+		abilityDecal.SetActive(false);
+	}
+
+	/// <summary>
+	/// The crown comes with its animation where every player sees it, else at once.
+	/// </summary>
+	public void ShowKing(bool animated)
+	{
+		kingCrown.SetActive(true);
+		if (animated)
+		{
+			animator.SetTriggerSafe("King");
+		}
+	}
+
+	public void HideKing()
+	{
+		kingCrown.SetActive(false);
+	}
+
+	public void SetActiveBloodOnLowHealth(bool active)
+	{
+		lowHealthBlood.SetActive(active);
 	}
 }

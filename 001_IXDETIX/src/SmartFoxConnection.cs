@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using SFSAPI;
 using Sfs2X;
 using Sfs2X.Core;
+using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using UnityEngine;
@@ -10,7 +12,8 @@ using UnityEngine.Networking;
 /// <summary>
 /// The connection to the game server (SmartFox). It keeps the addresses it is set up with, connects
 /// to the host's TCP port, logs in with the account's access token, sends extension requests and
-/// hands the server's extension events to listeners on the game's main thread, once a frame (the
+/// hands the server's extension events and its world's MMO items (the items coming in and out of
+/// view, and their changed variables) to listeners on the game's main thread, once a frame (the
 /// scene's MonobehaviourManager runs it). While logged in it pings the server (p) and keeps the
 /// average round trip.
 /// </summary>
@@ -44,6 +47,16 @@ public static class SmartFoxConnection
 	/// The server's extension events (the command and its data object), on the main thread.
 	/// </summary>
 	public static event Action<string, ISFSObject> onExtensionResponse;
+
+	/// <summary>
+	/// MMO items that came into view and that left it.
+	/// </summary>
+	public static event Action<List<IMMOItem>, List<IMMOItem>> onProximityListUpdate;
+
+	/// <summary>
+	/// An MMO item whose variables changed, and their names.
+	/// </summary>
+	public static event Action<IMMOItem, List<string>> onMMOItemVariablesUpdate;
 
 	public static void Init(SmartFoxConnectionConfig config)
 	{
@@ -93,6 +106,20 @@ public static class SmartFoxConnection
 		client.AddEventListener(SFSEvent.LOGIN, e => FinishLogin(null));
 		client.AddEventListener(SFSEvent.LOGIN_ERROR, e => FinishLogin(SFSErrorMessages.LOGIN_FAILED));
 		client.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+		client.AddEventListener(SFSEvent.PROXIMITY_LIST_UPDATE, e =>
+		{
+			if (onProximityListUpdate != null)
+			{
+				onProximityListUpdate((List<IMMOItem>)e.Params["addedItems"], (List<IMMOItem>)e.Params["removedItems"]);
+			}
+		});
+		client.AddEventListener(SFSEvent.MMOITEM_VARIABLES_UPDATE, e =>
+		{
+			if (onMMOItemVariablesUpdate != null)
+			{
+				onMMOItemVariablesUpdate((IMMOItem)e.Params["mmoItem"], (List<string>)e.Params["changedVars"]);
+			}
+		});
 		if (MonobehaviourManager.Instance != null)
 		{
 			MonobehaviourManager.Instance.RegisterUpdateObject(new EventsPump(client));

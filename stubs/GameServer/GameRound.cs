@@ -1,15 +1,23 @@
 // Part of the game server stand-in (GameZone): one round in a room, the account's user against the data file's bots
 // (gameServer.bots), teams by mode (team deathmatch: two teams; otherwise each user is a team). The match's data on
-// g.Init (the static data of its objects and the missions), the users and the leaderboard; the countdown on g.Ready,
-// then the round: its timer (gameServer.roundSeconds; an endless mode's round has none and ends when a user reaches
-// gameServer.scoreLimit kills), bots killing one another now and then (gameServer.botKillSeconds), each kill in the
-// feed and the scores; at its end the game over with the result, medals, figures and rewards, which reach the account.
+// g.Init (the static data of its objects, the map and the missions), the users and the leaderboard; the countdown on
+// g.Ready, then the round: its timer (gameServer.roundSeconds; an endless mode's round has none and ends when a user
+// reaches gameServer.scoreLimit kills). The users are players, MMO items with their user (uid), their packed state (d:
+// health, armor, dead, weapon, shooting, magazines; f: energy) and target (t) and a position: the local player moves,
+// aims and shoots by its commands (g.c) and reports its shells' hits, which take the victim's armor, then its health
+// (the weapon's damage), and kill it; bots walk to and fro along the map (gameServer.botPathLength) and now and then
+// one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
+// Each kill goes in the feed and the scores. At its end the game over with the result, medals, figures and rewards,
+// which reach the account.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Sfs2X.Core;
+using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
 
 namespace GameServer
 {
@@ -22,43 +30,77 @@ namespace GameServer
             public int UserId, TeamId, HeroId, SkinId, Score, Kills, Deaths, Streak, BestStreak;
             public string Nickname;
             public bool IsBot;
+            // The player: its MMO item, where it began and is, where it goes, its state.
+            public int ItemId, Health, Armor, Weapon, Magazines;
+            public float X, Z, StartX, StartZ, MoveX, MoveZ, ShootingUntil, NextShot, NextReload, ReviveAt = -1, WalkDirection = 1f;
+            public bool Dead, Damaged;
+            public string LastState;
         }
 
+        private const int MaxPoints = 100, FirstItemId = 100;
+
         private readonly Action<string, ISFSObject> send;
+        private readonly Action<BaseEvent> sendEvent;
         private readonly GameState state;
         private readonly Random random = new Random();
         private readonly List<RoundUser> users = new List<RoundUser>();
         private readonly RoundUser player;
         private readonly int mode;
         private readonly bool endless;
-        private float roundStarts = -1, roundEnds = -1, nextBotKill;
-        private bool over;
+        private float roundStarts = -1, roundEnds = -1, nextBotKill, lastUpdate, nextSnapshot;
+        private bool over, inWorld;
 
         // Test hook: the next round's game over fails (an error in its place), as a round the server could not finish.
         internal static bool FailNextGameOver;
 
         private JsonObject Settings => state.Data["gameServer"].AsObject();
 
-        public GameRound(GameState state, int userId, string nickname, int mode, string map, Action<string, ISFSObject> send)
+        public GameRound(GameState state, int userId, string nickname, int mode, string map, Action<string, ISFSObject> send, Action<BaseEvent> sendEvent)
         {
             this.state = state;
             this.mode = mode;
             this.send = send;
+            this.sendEvent = sendEvent;
             endless = state.Data["static"]["GetGameModeSlots"]["gameModeSlots"].AsArray()
                 .Any(s => (int)s["gameModeId"] == mode && (string)s["gameMap"] == map && (bool)s["infinite"]);
             player = new RoundUser { UserId = userId, Nickname = nickname, HeroId = 1, SkinId = 1 };
             users.Add(player);
             foreach (JsonNode bot in Settings["bots"].AsArray())
                 users.Add(new RoundUser { UserId = FirstBotId + users.Count, Nickname = (string)bot["nickname"], HeroId = (int)bot["heroId"], SkinId = (int)bot["skinId"], IsBot = true });
-            for (int i = 0; i < users.Count; i++) users[i].TeamId = mode == TeamDeathmatch ? 1 + i % 2 : users[i].UserId;
+            float width = Setting("mapWidth", 40), height = Setting("mapHeight", 40);
+            for (int i = 0; i < users.Count; i++)
+            {
+                RoundUser user = users[i];
+                user.TeamId = mode == TeamDeathmatch ? 1 + i % 2 : user.UserId;
+                user.ItemId = FirstItemId + i;
+                user.Weapon = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["heroType"] == user.HeroId)["id"];
+                // The player begins in the near half, the bots spread along the far half.
+                user.StartX = user.IsBot ? width * i / users.Count : width * 0.5f;
+                user.StartZ = user.IsBot ? height * 0.75f : height * 0.25f;
+                Revive(user);
+            }
         }
+
+        private void Revive(RoundUser user)
+        {
+            user.X = user.StartX;
+            user.Z = user.StartZ;
+            user.Health = MaxPoints;
+            user.Armor = 0;
+            user.Dead = false;
+            user.ReviveAt = -1;
+            user.Magazines = WeaponData(user.Weapon)?["magazineCount"]?.GetValue<int>() ?? 1;
+        }
+
+        private JsonNode WeaponData(int weapon) => Settings["staticData"].AsArray().FirstOrDefault(d => (int)d["type"] == 5 && (int)d["prefabId"] == weapon);
 
         private bool TeamMode => mode == TeamDeathmatch;
 
         // g.Init: the static data and missions, then the users and the leaderboard.
         public void Init()
         {
-            var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["tasks"] = Settings["tasks"].DeepClone() });
+            var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = Settings["mapObjects"]?.DeepClone() ?? new JsonArray() };
+            var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = Settings["tasks"].DeepClone() });
             send("Init", init);
             var added = new SFSArray();
             foreach (RoundUser user in users)
@@ -96,6 +138,8 @@ namespace GameServer
 
         public void Update(float now)
         {
+            float deltaTime = now - lastUpdate;
+            lastUpdate = now;
             if (over) return;
             if (roundStarts >= 0 && now >= roundStarts)
             {
@@ -104,26 +148,122 @@ namespace GameServer
                 roundEnds = endless ? float.MaxValue : now + seconds;
                 nextBotKill = now + BotKillSeconds;
                 SendRoundState(1, seconds);
+                inWorld = true;
+                sendEvent(new SFSEvent(SFSEvent.PROXIMITY_LIST_UPDATE, new Dictionary<string, object>
+                {
+                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).ToList(), ["removedItems"] = new List<IMMOItem>(),
+                }));
+                foreach (RoundUser user in users) user.LastState = State(user);
             }
             if (roundEnds < 0) return;
+            foreach (RoundUser user in users) Move(user, now, deltaTime);
+            if (now >= nextSnapshot)
+            {
+                nextSnapshot = now + 1f / Setting("updateRate", 20);
+                foreach (RoundUser user in users)
+                {
+                    string userState = State(user);
+                    if (userState == user.LastState) continue;
+                    user.LastState = userState;
+                    sendEvent(new SFSEvent(SFSEvent.MMOITEM_VARIABLES_UPDATE, new Dictionary<string, object>
+                    {
+                        ["mmoItem"] = Item(user), ["changedVars"] = new List<string> { "uid", "d", "f", "t" },
+                    }));
+                }
+            }
             if (now >= nextBotKill)
             {
                 nextBotKill = now + BotKillSeconds;
                 List<RoundUser> bots = users.Where(u => u.IsBot).ToList();
                 RoundUser killer = bots[random.Next(bots.Count)];
-                List<RoundUser> victims = bots.Where(u => u != killer && !(TeamMode && u.TeamId == killer.TeamId)).ToList();
-                if (victims.Count > 0) Kill(killer, victims[random.Next(victims.Count)]);
+                List<RoundUser> victims = bots.Where(u => u != killer && !u.Dead && !(TeamMode && u.TeamId == killer.TeamId)).ToList();
+                if (!killer.Dead && victims.Count > 0) Kill(killer, victims[random.Next(victims.Count)], now);
             }
             if (now >= roundEnds || (endless && users.Any(u => u.Kills >= Setting("scoreLimit", 5)))) Finish();
         }
 
         private float BotKillSeconds => Setting("botKillSeconds", 3);
 
+        // A player's step: the dead come back in time; the living walk (a bot to and fro along the map, the local player
+        // as its commands go), reload, and stop shooting when the shot's time is over.
+        private void Move(RoundUser user, float now, float deltaTime)
+        {
+            if (user.Dead)
+            {
+                if (user.ReviveAt >= 0 && now >= user.ReviveAt) Revive(user);
+                return;
+            }
+            if (user.IsBot)
+            {
+                float half = Setting("botPathLength", 6) * 0.5f;
+                if (Math.Abs(user.X + user.WalkDirection * 0.01f - user.StartX) > half) user.WalkDirection = -user.WalkDirection;
+                user.MoveX = user.WalkDirection;
+                user.MoveZ = 0f;
+            }
+            float speed = Setting("playerSpeed", 5);
+            user.X = Math.Clamp(user.X + user.MoveX * speed * deltaTime, 0f, Setting("mapWidth", 40));
+            user.Z = Math.Clamp(user.Z + user.MoveZ * speed * deltaTime, 0f, Setting("mapHeight", 40));
+            JsonNode weapon = WeaponData(user.Weapon);
+            int magazines = weapon?["magazineCount"]?.GetValue<int>() ?? 1;
+            if (user.Magazines < magazines && now >= user.NextReload)
+            {
+                user.Magazines++;
+                user.NextReload = now + (weapon?["reloadingTime"]?.GetValue<int>() ?? 1000) / 1000f;
+            }
+        }
+
+        // g.c: the local player's movement and shot (its last command), and its shells' hits.
+        public void Command(float now, ISFSObject data)
+        {
+            ISFSArray commands = data.GetSFSArray("commands");
+            if (roundEnds < 0 || over || player.Dead || commands == null || commands.Size() == 0) return;
+            ISFSObject command = commands.GetSFSObject(commands.Size() - 1);
+            player.MoveX = command.GetFloat("mx");
+            player.MoveZ = command.GetFloat("my");
+            if (command.ContainsKey("sx") && player.Magazines > 0 && now >= player.NextShot)
+            {
+                JsonNode weapon = WeaponData(player.Weapon);
+                player.Magazines--;
+                player.ShootingUntil = now + (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f;
+                player.NextShot = player.ShootingUntil;
+                player.NextReload = now + (weapon?["reloadingTime"]?.GetValue<int>() ?? 1000) / 1000f;
+            }
+            int damage = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == player.Weapon)["damage"];
+            foreach (ISFSObject hit in data.GetSFSArray("hits") ?? new SFSArray())
+            {
+                RoundUser victim = users.FirstOrDefault(u => u.ItemId == hit.GetInt("victimId"));
+                if (victim == null || victim == player || victim.Dead || (TeamMode && victim.TeamId == player.TeamId)) continue;
+                int points = (int)Math.Round(damage * hit.GetFloat("f"));
+                int toArmor = Math.Min(victim.Armor, points);
+                victim.Armor -= toArmor;
+                victim.Health = Math.Max(0, victim.Health - (points - toArmor));
+                victim.Damaged = true;
+                if (victim.Health == 0) Kill(player, victim, now);
+            }
+        }
+
+        private MMOItem Item(RoundUser user) => new MMOItem(user.ItemId, new Vec3D(user.X, 0f, user.Z), new List<IMMOItemVariable>
+        {
+            new MMOItemVariable("uid", user.UserId), new MMOItemVariable("d", PackedState(user)),
+            new MMOItemVariable("f", 0), new MMOItemVariable("t", 0),
+        });
+
+        // What a player's item shows: its position (to a hundredth) and its packed state.
+        private string State(RoundUser user) => Math.Round(user.X, 2) + "," + Math.Round(user.Z, 2) + "," + PackedState(user);
+
+        // d: health (bits 0-6), armor (7-13), weapon (14-18), dead (20), shooting (23), magazines (24-26).
+        private int PackedState(RoundUser user) =>
+            user.Health | user.Armor << 7 | (user.Weapon & 0x1F) << 14 | (user.Dead ? 1 : 0) << 20 | (lastUpdate < user.ShootingUntil ? 1 : 0) << 23 | (user.Magazines & 7) << 24;
+
         // A number of the settings, however the data holds it.
         private float Setting(string name, float fallback) => Settings[name] is JsonNode value ? float.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : fallback;
 
-        private void Kill(RoundUser killer, RoundUser victim)
+        private void Kill(RoundUser killer, RoundUser victim, float now)
         {
+            victim.Dead = true;
+            victim.Health = 0;
+            victim.MoveX = victim.MoveZ = 0f;
+            victim.ReviveAt = now + Setting("reviveSeconds", 3);
             killer.Kills++;
             killer.Score++;
             killer.Streak++;
@@ -166,7 +306,7 @@ namespace GameServer
             JsonObject bonus = state.FinishRound((int)figures["ScoreExpPoints"], (int)figures["ScoreMoneySoft"], (int)figures["ScoreRatingPoints"], lootbox, result == 3);
 
             var medals = new JsonArray();
-            if (player.Deaths == 0) medals.Add(new JsonObject { ["mt"] = 2, ["mc"] = 1 });
+            if (!player.Damaged) medals.Add(new JsonObject { ["mt"] = 2, ["mc"] = 1 });
             if (player.Kills > 0 && users.All(u => u.Kills <= player.Kills)) medals.Add(new JsonObject { ["mt"] = 7, ["mc"] = 1 });
             if (player.BestStreak > 1) medals.Add(new JsonObject { ["mt"] = 19, ["mc"] = player.BestStreak });
             var gameOver = (SFSObject)ToSFS(new JsonObject
@@ -223,8 +363,8 @@ namespace GameServer
             return row;
         }
 
-        // A JSON value as the game server's data: objects and arrays of objects as such, a number with a point or an
-        // exponent as a float, any other as an int.
+        // A JSON value as the game server's data: objects and arrays of objects as such, a whole number written without
+        // a point as an int, any other number as a float.
         internal static object ToSFS(JsonNode node)
         {
             if (node is JsonArray array)
@@ -251,8 +391,7 @@ namespace GameServer
             JsonValue leaf = node.AsValue();
             if (leaf.TryGetValue(out bool flag)) return flag;
             if (leaf.TryGetValue(out string text)) return text;
-            string raw = leaf.ToJsonString();
-            return raw.Contains('.') || raw.Contains('e') || raw.Contains('E') ? (object)float.Parse(raw, CultureInfo.InvariantCulture) : int.Parse(raw);
+            return leaf.TryGetValue(out int whole) ? whole : (object)float.Parse(leaf.ToJsonString(), CultureInfo.InvariantCulture);
         }
     }
 }

@@ -3,7 +3,7 @@
 // while data.json's gameServerDown is true, so connections are refused), shares the REST stand-in's state, and answers
 // the client stand-in (Sfs2X.SmartFox) with its events: a login with the account's REST access token, the net settings,
 // the ping (p), and a game search (player.JoinGame) that finds a room after gameServer.searchSeconds, or is cancelled while
-// it searches (player.CancelGame). The room plays a round (GameRound) on the room's requests (g.Init, g.Ready). It keeps
+// it searches (player.CancelGame). The room plays a round (GameRound) on the room's requests (g.Init, g.Ready, g.c). It keeps
 // the engine's clock and catches up each time a client processes its events.
 using System.Collections.Generic;
 using System.Linq;
@@ -122,6 +122,9 @@ namespace GameServer
                 case "g.Ready":
                     session.Round.Ready(Now);
                     break;
+                case "g.c":
+                    session.Round.Command(Now, data);
+                    break;
             }
         }
 
@@ -136,7 +139,7 @@ namespace GameServer
                 session.SearchEnds = -1;
                 session.Room = new Room(++lastRoomId, session.Mode + "_" + session.Map);
                 SmartFox client = pair.Key;
-                session.Round = new GameRound(state, session.User.Id, session.User.Name, session.Mode, session.Map, (command, data) => Send(client, command, data));
+                session.Round = new GameRound(state, session.User.Id, session.User.Name, session.Mode, session.Map, (command, data) => Send(client, command, data), client.Enqueue);
                 pair.Key.Enqueue(new SFSEvent(SFSEvent.ROOM_JOIN, new Dictionary<string, object> { ["room"] = session.Room }));
                 ISFSObject joined = Answer(true);
                 joined.PutInt("mode", session.Mode);

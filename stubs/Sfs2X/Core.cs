@@ -26,6 +26,8 @@ namespace Sfs2X.Core
         public const string LOGIN_ERROR = "loginError";
         public const string ROOM_JOIN = "roomJoin";
         public const string EXTENSION_RESPONSE = "extensionResponse";
+        public const string PROXIMITY_LIST_UPDATE = "proximityListUpdate";
+        public const string MMOITEM_VARIABLES_UPDATE = "mmoItemVariablesUpdate";
 
         public SFSEvent(string type, IDictionary<string, object> args) : base(type, args) { }
     }

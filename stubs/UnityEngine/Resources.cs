@@ -135,11 +135,12 @@ namespace UnityEngine
         }
 
         // The object at a path inside a prefab: each one on the way is a child of that name of the one before, else the
-        // prefab's own of that name wherever the wiring put it (moved under the one before), else a new one. Names of
-        // objects made this way had best be unique in the prefab.
+        // prefab's own of that name wherever the wiring put it (moved under the one before), else a new one; "." is the
+        // prefab itself. Names of objects made this way had best be unique in the prefab.
         private static Transform Inside(GameObject go, string relative)
         {
             Transform parent = go.transform;
+            if (relative == ".") return parent;
             foreach (string part in relative.Split('/'))
             {
                 Transform t = parent.children.FirstOrDefault(c => c.name == part);

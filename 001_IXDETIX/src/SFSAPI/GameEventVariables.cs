@@ -1,10 +1,14 @@
 namespace SFSAPI {
 	/// <summary>
-	/// Keys of the match's events: the static data of Init, the countdown of Ready, the round state
+	/// Keys of the match's events: the static data and the map of Init, the countdown of Ready, the round state
 	/// (chst), the users' attributes (ua), a kill (uk), an achievement (achv) and the game over (go).
 	/// </summary>
 	public static class GameEventVariables {
 		public const string StaticData = "so";
+		public const string Map = "map";
+		public const string MapWidth = "w";
+		public const string MapHeight = "h";
+		public const string MapObjects = "o";
 		public const string ReadySeconds = "sec";
 		public const string RoundState = "st";
 		public const string RoundTime = "rt";

@@ -1,0 +1,6 @@
+/// <summary>
+/// The local player came back to life.
+/// </summary>
+public struct OnPlayerReviveMessage
+{
+}

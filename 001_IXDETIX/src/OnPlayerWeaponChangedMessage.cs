@@ -1,0 +1,6 @@
+/// <summary>
+/// The local player's weapon changed.
+/// </summary>
+public struct OnPlayerWeaponChangedMessage
+{
+}

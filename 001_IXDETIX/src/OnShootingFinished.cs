@@ -1,0 +1,6 @@
+/// <summary>
+/// A player's shooting has ended.
+/// </summary>
+public struct OnShootingFinished
+{
+}

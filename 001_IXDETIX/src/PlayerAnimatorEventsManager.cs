@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The events of a player model's animations.
+/// </summary>
+public class PlayerAnimatorEventsManager : MonoBehaviour
+{
+}
