@@ -192,7 +192,8 @@ namespace Game.Tests
             GameServerSettings["botPathLength"] = 0;
             GameServerSettings["mapWidth"] = 16;
             GameServerSettings["mapHeight"] = 16;
-            GameServerSettings["staticData"][2]["aimArea"]["distance"] = 20.0;
+            GameServerSettings["staticData"].AsArray().First(d => (int)d["id"] == 1)["aimArea"]["distance"] = 20.0;
+            GameServerSettings["mapObjects"] = new System.Text.Json.Nodes.JsonArray();
             foreach (System.Text.Json.Nodes.JsonNode weapon in server.State.Data["static"]["GetWeaponData"]["weapons"].AsArray()) weapon["damage"] = 50;
         }
 
@@ -223,6 +224,62 @@ namespace Game.Tests
             Hold("AimGameInputControll", new Vector2(75f, 150f), () => raven.isDead);
             RunUntil(() => Show().Contains("\"Player killed Raven\""));
             Assert.Equal(1, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData().Values.First(r => r.nickname == "Player").kills);
+        }
+
+        [Fact]
+        public void APlayersPackedStateReadsItsHealthArmorDeathWeaponShootingMagazinesEnergyAndPerks()
+        {
+            Play();
+            RunUntil(() => GameLogic.Instance != null && GameLogic.Instance.LocalPlayer != null, 20f);
+            HumanPlayerController viper = Player("Viper");
+            int d = 40 | 20 << 7 | 2 << 14 | 1 << 20 | 1 << 23 | 3 << 24;
+            int f = 100 | 1 << (8 + (int)EPerkType.Explosion);
+            var variables = new System.Collections.Generic.List<Sfs2X.Entities.Variables.IMMOItemVariable>
+            {
+                new Sfs2X.Entities.Variables.MMOItemVariable("uid", viper.userId), new Sfs2X.Entities.Variables.MMOItemVariable("d", d),
+                new Sfs2X.Entities.Variables.MMOItemVariable("f", f), new Sfs2X.Entities.Variables.MMOItemVariable("t", 0),
+            };
+            viper.UpdateWithMMOItemVariables(variables, new System.Collections.Generic.List<string> { "d", "f", "t" });
+            Assert.Equal((40, 20, true), (viper.healthPoints, viper.armorPoints, viper.isDead));
+            Assert.Equal(((EWeaponType)2, true, 3), (viper.currentWeaponType, viper.IsShooting, viper.MagazinesCount));
+            Assert.Equal(1f, viper.energyPoints, 3);
+            Assert.Equal(new[] { EPerkType.Explosion }, viper.activePerks);
+        }
+
+        [Fact]
+        public void TheTouchSchemeWalksTheTappedPathWithItsMarkers()
+        {
+            PlayerPrefs.SetInt(SettingsDataPrefsKeys.GameControllsType, (int)EGameControllsType.TouchTouch);
+            Play();
+            RunUntil(() => GameLogic.Instance != null && GameLogic.Instance.LocalPlayer != null, 20f);
+            Assert.IsType<TouchTouchGameControlls>(GameLogic.Instance.InputControllsManager.InputControllsController);
+            HumanPlayerController me = GameLogic.Instance.LocalPlayer;
+            float z = me.CachedTransform.localPosition.z;
+            Run(Frame);
+            StandInHost.Touch(1, new Vector2(960f, 800f), TouchPhase.Began);
+            StandInHost.Step(Frame);
+            StandInHost.Touch(1, new Vector2(960f, 800f), TouchPhase.Ended);
+            StandInHost.Step(Frame);
+            Assert.NotEqual(Vector3.up, ((TouchTouchGameControlls)GameLogic.Instance.InputControllsManager.InputControllsController).CurrentTargetMovingPosition);
+            RunUntil(() => me.CachedTransform.localPosition.z > z + 1f);
+            Assert.True(Object.FindObjectOfType<MoveUIController>().gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ABushHidesAnOpponentInItAndTheLocalPlayerHearsItWhileInIt()
+        {
+            GameServerSettings["mapObjects"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"sid\": 20, \"x\": 12.0, \"z\": 12.0}, {\"sid\": 20, \"x\": 8.0, \"z\": 8.0}]");
+            Play();
+            RunUntil(() => GameLogic.Instance != null && GameLogic.Instance.LocalPlayer != null, 20f);
+            HumanPlayerController me = GameLogic.Instance.LocalPlayer, raven = Player("Raven");
+            RunUntil(() => raven.isDisguised);
+            Run(1f);
+            Assert.Equal(0f, Object.FindObjectsOfType<PlayerStatsUIController>().First(b => b.name == "Raven").GetComponent<UIMultiAlphaTween>().alpha);
+            Assert.NotEqual(0f, Object.FindObjectsOfType<PlayerStatsUIController>().First(b => b.name == "Player").GetComponent<UIMultiAlphaTween>().alpha);
+
+            Hold("MovementGameInputControll", new Vector2(0f, 150f), () => me.isDisguised);
+            AudioSource rustle = Object.FindObjectsOfType<ObstacleLocalSFXController>().First(b => b.transform.localPosition.z == 8f).GetComponent<AudioSource>();
+            RunUntil(() => rustle.volume > 0.5f);
         }
     }
 }

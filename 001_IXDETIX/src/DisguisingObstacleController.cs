@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// An obstacle that hides the world objects inside it (a bush): each collider that enters or leaves its
-/// trigger is handed to its object. It is discovered while the local player is inside: then the others
-/// in it are seen.
+/// trigger is handed to its object. It is discovered while the local player is inside: then those who
+/// come in are seen.
 /// </summary>
 public class DisguisingObstacleController : GameWorldObjectController
 {
@@ -18,14 +18,15 @@ public class DisguisingObstacleController : GameWorldObjectController
 	private void OnTriggerEnter(Collider other)
 	{
 		GameWorldObjectController worldObject = other.GetComponentInParent<GameWorldObjectController>();
+		if (worldObject != null)
+		{
+			worldObject.OnDisguisingEnter(this, other);
+		}
+		// The local player hides in it too; from now on it sees the others in it.
 		PlayerController player = worldObject as PlayerController;
 		if (player != null && player.isMe)
 		{
 			localPlayerColliders.Add(other);
-		}
-		if (worldObject != null)
-		{
-			worldObject.OnDisguisingEnter(this, other);
 		}
 	}
 

@@ -64,6 +64,12 @@ namespace UnityEngine
                 if (!e.TryGetProperty(f.Name, out JsonElement v)) continue;
                 f.SetValue(target, ReadValue(v, f.FieldType, f.GetValue(target)));
             }
+            // The engine's own components keep their serialized values in properties here (a collider's isTrigger and
+            // size, a body's isKinematic): a prefab's data sets them by name.
+            if (target is Component && target.GetType().Assembly == typeof(JsonUtility).Assembly)
+                foreach (PropertyInfo p in target.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+                    if (p.CanWrite && e.TryGetProperty(p.Name, out JsonElement v))
+                        p.SetValue(target, ReadValue(v, p.PropertyType, p.GetValue(target)));
             (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return target;
         }

@@ -240,7 +240,8 @@ namespace UnityEngine
             foreach (Rigidbody body in Rigidbody.all.ToArray())
             {
                 if (body.isDestroyed || body.owner == null || !body.owner.activeInHierarchy) continue;
-                if (body.isKinematic) { Contacts(body, new HashSet<Collider>(), Vector3.zero); continue; }
+                // A kinematic body, moved by its transform, meets triggers only.
+                if (body.isKinematic) { Contacts(body, new HashSet<Collider>(Overlapping(body, body.Colliders(), 0f).Where(c => c.isTrigger)), Vector3.zero); continue; }
                 Collider[] own = body.Colliders();
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
