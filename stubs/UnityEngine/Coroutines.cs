@@ -79,6 +79,8 @@ namespace UnityEngine
 
         internal static void Track(AsyncOperation op) { lock (pending) pending.Add(op); }
 
+        internal static void Clear() { lock (pending) pending.Clear(); }
+
         internal static void Poll()
         {
             AsyncOperation[] done;

@@ -498,6 +498,8 @@ namespace UnityEngine
             pendingDestroys.Clear();
             pendingScene = null;
             fixedAccumulator = 0f;
+            // Operations in flight end with the program they ran in.
+            AsyncOperations.Clear();
         }
     }
 }
