@@ -223,7 +223,11 @@ namespace Game.Tests
             Hold("MovementGameInputControll", new Vector2(0f, 150f), () => me.CachedTransform.localPosition.z > z + 1f);
             Hold("AimGameInputControll", new Vector2(75f, 150f), () => raven.isDead);
             RunUntil(() => Show().Contains("\"Player killed Raven\""));
+            string round = Show();
+            Assert.Contains("\"25\"", round);
+            Assert.Contains("\"Mission 1 completed\"\n  \"Raven\"", round.Replace("\r", ""));
             Assert.Equal(1, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData().Values.First(r => r.nickname == "Player").kills);
+            Assert.Equal((1, 0), (GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(1), GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(2)));
         }
 
         [Fact]

@@ -7,7 +7,7 @@
 // aims and shoots by its commands (g.c) and reports its shells' hits, which take the victim's armor, then its health
 // (the weapon's damage), and kill it; bots walk to and fro along the map (gameServer.botPathLength) and now and then
 // one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
-// Each kill goes in the feed and the scores. At its end the game over with the result, medals, figures and rewards,
+// Each kill goes in the feed and the scores, and the local player's in its missions to kill players. At its end the game over with the result, medals, figures and rewards,
 // which reach the account.
 using System;
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ namespace GameServer
 {
     internal sealed class GameRound
     {
-        private const int TeamDeathmatch = 2, FirstBotId = 1000;
+        private const int TeamDeathmatch = 2, FirstBotId = 1000, KillPlayersTask = 3;
 
         private sealed class RoundUser
         {
@@ -277,6 +277,14 @@ namespace GameServer
             send("uk", kill);
             send("usu", Row(killer, false));
             send("usu", Row(victim, false));
+            if (killer == player)
+            {
+                // The missions to kill players count the local player's kills (ua).
+                var progress = new JsonArray();
+                foreach (JsonNode task in Settings["tasks"].AsArray().Where(t => (int)t["type"] == KillPlayersTask))
+                    progress.Add(new JsonObject { ["id"] = (int)task["id"], ["value"] = Math.Min(player.Kills, (int)task["value"]) });
+                send("ua", (SFSObject)ToSFS(new JsonObject { ["tasks"] = progress }));
+            }
             if (TeamMode) SendTeams();
         }
 
