@@ -1,6 +1,7 @@
 // The match screens' scene set-up: the game screen's toasts, banners and missions, the end screen's tabs, medals,
 // leaderboards and listeners, and the level-up screen's reward cell and claim button.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +28,16 @@ namespace Host
                 Banner<DefaultMessageUIAnimatorController>(messages, banners);
                 Assign(messages, "achievmentMessageUIManagers", banners);
                 SetUpControlls(Get<InputControllsManager>(game, "inputControllsManager"));
+                SetUpMinimap(Get<MinimapUIWidget>(game, "minimapUIWidget"));
+                // A pointer a kind of trigger zone, off in the scene as the widget keeps it.
+                var pointers = Get<TriggerZonesPointersUIWidget>(game, "triggerZonesPointersUIWidget");
+                Assign(pointers, "triggerZonePointerDatas", System.Enum.GetValues(typeof(ETriggerZoneType)).Cast<ETriggerZoneType>().Select(type =>
+                {
+                    var pointer = Cell<UIPointer>(pointers.transform, type + "Pointer");
+                    pointer.gameObject.SetActive(false);
+                    return new TriggerZonePointerData { triggerZoneType = type, triggerZonesPointerPrefab = pointer };
+                }).ToArray());
+                Cell<ControlPointsUIWidget>(game.transform);
             }
             else if (screen is EndGameUIManager endGame)
             {
@@ -67,6 +78,30 @@ namespace Host
                 Into(levelUp, "claimButtonLabel", "claimButton");
                 EventDelegate.Set(Get<UIButton>(levelUp, "claimButton").onClick, levelUp.OnClaimButtonClick);
             }
+        }
+
+        // The minimap: its content under its mask, the map and its borders under it, and the markers' groups, whose origin
+        // is the borders' lower left corner, as the map's is (the world's map runs from its corner at the origin); the
+        // players' and points' templates lie off in their groups, which the widget empties but for them.
+        private static void SetUpMinimap(MinimapUIWidget minimap)
+        {
+            Into(minimap, "minimapMask", "widgetContentTransform");
+            Into(minimap, "minimapContentTransform", "minimapMask");
+            var borders = Get<Image>(minimap, "mapBordersImage");
+            foreach (string part in new[] { "minimapImage", "mapBordersImage", "controlPointsContentTransform", "playerContentTransform", "spawnerMedkitContentTransform" })
+            {
+                Into(minimap, part, "minimapContentTransform");
+                if (part.EndsWith("ContentTransform")) Get<Transform>(minimap, part).localPosition = -borders.rectTransform.sizeDelta / 2f;
+            }
+            Template<MinimapPlayerUIController>(minimap, "playerMinimapPrefab", "playerContentTransform");
+            Template<ControlPointUIController>(minimap, "controlPointsCellPrefab", "controlPointsContentTransform");
+        }
+
+        private static void Template<T>(MinimapUIWidget minimap, string template, string group) where T : Component
+        {
+            var cell = Cell<T>(Get<Transform>(minimap, group), typeof(T).Name);
+            cell.gameObject.SetActive(false);
+            Assign(minimap, template, cell.gameObject);
         }
 
         // The control schemes by EGameControllsType, under one camera that shows the screen's pixels around its centre: twin

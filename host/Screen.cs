@@ -44,8 +44,10 @@ namespace Host
             return text.ToString();
         }
 
-        // A button is "[Name] label", a text "\"text\"", an input field "<Name> \"text\"", a progress bar "(Parent/Name) 80%";
-        // what lies inside a printed element is indented one step further.
+        // A button is "[Name] label", a text "\"text\"", an input field "<Name> \"text\"", a progress bar "(Parent/Name) 80%",
+        // a minimap's player "minimap friend at 50,25", a control point "point A at 50,50 held: none, capture: 40% yours", a trigger
+        // zone's pointer "pointer EvacuationPointer at 0,480 (off screen)"; what lies inside a printed element is indented
+        // one step further.
         private static void Append(StringBuilder lines, Transform t, int depth, Component skip = null)
         {
             if (!t.gameObject.activeSelf) return;
@@ -74,10 +76,33 @@ namespace Host
                 if (t.parent.GetComponent<PlayerStatsUIController>() != null)
                     line += " at " + Mathf.RoundToInt(t.parent.localPosition.x) + "," + Mathf.RoundToInt(t.parent.localPosition.y);
             }
+            else if (go.GetComponent<MinimapPlayerUIController>() != null)
+            {
+                // A player on the minimap: the local player, a friend or an enemy, where it stands from the map's corner.
+                line = "minimap " + t.Find("bgImage").GetComponent<Image>().sprite.name.Replace("PointSprite", "") + " at " + At(t);
+            }
+            else if (go.GetComponent<ControlPointUIController>() != null)
+            {
+                // A control point: its letter, who holds it and how far a capture has gone, by whose side.
+                Image capturing = t.Find("capturingImage").GetComponent<Image>();
+                line = "point " + t.Find("markText").GetComponent<Text>().text + " at " + At(t) + " held: " + Side(t.Find("scoringImage").GetComponent<Image>().color)
+                    + (capturing.fillAmount > 0f ? ", capture: " + Mathf.RoundToInt(capturing.fillAmount * 100f) + "% " + Side(capturing.color) : "");
+                inside = false;
+            }
+            else if (go.GetComponent<UIPointer>() != null)
+            {
+                line = "pointer " + go.name.Replace("(Clone)", "") + " at " + At(t) + (t.Find("arrowTransform").gameObject.activeSelf ? " (off screen)" : "");
+            }
             if (line != null) lines.Append(' ', depth * 2).AppendLine(line);
             if (!inside) return;
             foreach (Transform child in t) Append(lines, child, line != null ? depth + 1 : depth, label ?? skip);
         }
+
+        private static string At(Transform t) => Mathf.RoundToInt(t.localPosition.x) + "," + Mathf.RoundToInt(t.localPosition.y);
+
+        // A control point's colour as the side it stands for.
+        private static string Side(Color color) =>
+            color == ControlPointsUIWidget.Instance.UserTeamColor ? "yours" : color == ControlPointsUIWidget.Instance.OpponentTeamColor ? "theirs" : "none";
 
         private static bool IsButton(GameObject go) =>
             go.GetComponent<Button>() is Button b && b.enabled || go.GetComponent<UIButton>() != null;

@@ -1,6 +1,6 @@
 /// <summary>
 /// A control point of the map, from the server's control points list (cplu): the team capturing it
-/// and how fast, its capture so far (0 to 1), and the team that scores with it.
+/// and how fast (percent a second), its capture so far (in percent), and the team that scores with it.
 /// </summary>
 public class ControlPointData
 {

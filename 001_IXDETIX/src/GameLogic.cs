@@ -265,6 +265,8 @@ public class GameLogic : CachedMonoBehaviour
 				worldController.SetupMap(MapWidth, MapHeight, map.GetSFSArray(GameEventVariables.MapObjects));
 				TasksManager.TasksGroups.Clear();
 				TasksManager.SetupTasks(data);
+				MinimapManager.PlayersMinimapData.Clear();
+				ControlPointsManager.Clear();
 				SmartFoxConnection.Send(ExtensionRequests.ReadyGame, null, true);
 				break;
 			case SFSExtensionEvents.ReadyResponse:
@@ -296,7 +298,39 @@ public class GameLogic : CachedMonoBehaviour
 			case SFSExtensionEvents.GameOver:
 				OnGameOver(data);
 				break;
+			case SFSExtensionEvents.MinimapDataResponce:
+				MinimapManager.UpdateWithSFSObject(data);
+				break;
+			case SFSExtensionEvents.ControlPointsListUpdate:
+				ControlPointsManager.UpdateWithSFSObject(data);
+				break;
+			case SFSExtensionEvents.TriggerZonesUpdatedResponce:
+				OnTriggerZonesUpdated(data.GetSFSArray(GameEventVariables.TriggerZones));
+				break;
 		}
+	}
+
+	/// <summary>
+	/// The map's trigger zones, each a zone of the map by its index, for those who show them.
+	/// </summary>
+	private void OnTriggerZonesUpdated(ISFSArray zones)
+	{
+		var zonesData = new List<TriggerZoneData>();
+		var targets = new List<Transform>();
+		foreach (ISFSObject zone in zones)
+		{
+			var zoneData = new TriggerZoneData
+			{
+				index = zone.GetInt(GameEventVariables.Index),
+				enabled = zone.GetBool(GameEventVariables.Enabled),
+				type = (ETriggerZoneType)zone.GetInt(GameEventVariables.TriggerZoneType),
+				position = new Vector2(zone.GetFloat(GameEventVariables.PositionX), zone.GetFloat(GameEventVariables.PositionZ)),
+			};
+			zonesData.Add(zoneData);
+			targets.Add(worldController.GetMapPoint<TriggerZoneController>("TriggerZone" + zoneData.index).CachedTransform);
+		}
+
+		MessageSystem.SendValueMessage(new OnTriggerZonesUpdatedMessage { triggerZoneDatas = zonesData.ToArray(), targets = targets.ToArray() });
 	}
 
 	private void OnRoundStateChanged(ESFSRoundState roundState, int roundSeconds)

@@ -61,6 +61,12 @@ public class GameUIManager : ScreenUIManager
 	[SerializeField]
 	private PlayerStatsUIController playerStatsPrefab;
 
+	[SerializeField]
+	private MinimapUIWidget minimapUIWidget;
+
+	[SerializeField]
+	private TriggerZonesPointersUIWidget triggerZonesPointersUIWidget;
+
 	private readonly Dictionary<PlayerController, PlayerStatsUIController> playersStats = new Dictionary<PlayerController, PlayerStatsUIController>();
 	private bool overlayShown;
 
@@ -72,6 +78,7 @@ public class GameUIManager : ScreenUIManager
 		overlayShown = false;
 		leaderboardTimerWidget.Hide();
 		moveUIController.HideMoving();
+		minimapUIWidget.Hide();
 		NGUITools.SetActive(victoryBonusController.gameObject, false);
 		NGUITools.SetActive(tasksWidget.gameObject, TasksManager.HasTasks);
 		if (TasksManager.HasTasks)
@@ -113,8 +120,10 @@ public class GameUIManager : ScreenUIManager
 		{
 			overlayShown = true;
 			leaderboardTimerWidget.Show();
+			minimapUIWidget.Show();
 		}
 		moveUIController.UpdateMove(localPlayer);
+		triggerZonesPointersUIWidget.UpdatePointers();
 
 		// A bar a player in the world; a player gone takes its bar.
 		foreach (GameWorldObjectController worldObject in GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values)

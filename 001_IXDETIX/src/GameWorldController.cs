@@ -81,6 +81,22 @@ public class GameWorldController : CachedMonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The map's point of that name (a control point, a trigger zone) in the map's objects' group,
+	/// made the first time it is asked for.
+	/// </summary>
+	public T GetMapPoint<T>(string pointName) where T : Component
+	{
+		Transform point = mapObjectsGroupTransform.Find(pointName);
+		if (point == null)
+		{
+			point = new GameObject(pointName).transform;
+			point.SetParent(mapObjectsGroupTransform, false);
+		}
+		T component = point.GetComponent<T>();
+		return component != null ? component : point.gameObject.AddComponent<T>();
+	}
+
 	public T GetSFSStaticData<T>(int staticMapDataId) where T : BaseSFSMapObjectStaticData
 	{
 		BaseSFSMapObjectStaticData data;

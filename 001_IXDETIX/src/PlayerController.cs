@@ -29,6 +29,8 @@ public class PlayerController : MovingObjectController
 
 	[HideInInspector]
 	public int userId = -1;
+
+	public int UserId { get { return userId; } }
 	
 	protected int dVariable = 0;
 	protected int fVariable = 0;

@@ -30,5 +30,23 @@ namespace SFSAPI {
 		public const string RewardId = "rid";
 		public const string CurrentWins = "cw";
 		public const string PossibleWins = "pw";
+		// The minimap's players (mmd), the control points (cplu) and the trigger zones (tzu).
+		public const string MinimapPlayers = "p";
+		public const string MinimapItemId = "id";
+		public const string MinimapUserId = "uid";
+		public const string PositionX = "x";
+		public const string PositionZ = "z";
+		public const string VelocityX = "vx";
+		public const string VelocityZ = "vz";
+		public const string Angle = "a";
+		public const string ControlPoints = "cp";
+		public const string Index = "i";
+		public const string CapturingTeamId = "ctid";
+		public const string CapturingSpeed = "cs";
+		public const string ScoringTeamId = "stid";
+		public const string CapturingProgress = "pr";
+		public const string TriggerZones = "tz";
+		public const string TriggerZoneType = "t";
+		public const string Enabled = "e";
 	}
 }

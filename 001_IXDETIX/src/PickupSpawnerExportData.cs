@@ -1,0 +1,6 @@
+/// <summary>
+/// A spawner of pickups on the map: the pickups (PickupExportData) of its groups.
+/// </summary>
+public class PickupSpawnerExportData : BaseSpawnerExportData
+{
+}
