@@ -9,6 +9,12 @@
 // one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
 // Each kill goes in the feed and the scores. At its end the game over with the result, medals, figures and rewards,
 // which reach the account.
+// During the round the minimap's data (mmd: where the living players are, how they move and face) every
+// gameServer.minimapSeconds, and the map's trigger zones (tzu, gameServer.triggerZones), each on until the local player
+// steps in. King of the hill (its users are their own teams, as in free for all) has the control points
+// (gameServer.controlPoints; cplu, whenever a capture starts, stops or ends): the only team standing in a point captures
+// it in gameServer.captureSeconds (from nothing again when another takes over), and its holder scores a point every
+// gameServer.holdScoreSeconds (usu).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +29,7 @@ namespace GameServer
 {
     internal sealed class GameRound
     {
-        private const int TeamDeathmatch = 2, FirstBotId = 1000;
+        private const int TeamDeathmatch = 2, KingOfTheHill = 3, FirstBotId = 1000;
 
         private sealed class RoundUser
         {
@@ -32,12 +38,24 @@ namespace GameServer
             public bool IsBot;
             // The player: its MMO item, where it began and is, where it goes, its state.
             public int ItemId, Health, Armor, Weapon, Magazines;
-            public float X, Z, StartX, StartZ, MoveX, MoveZ, ShootingUntil, NextShot, NextReload, ReviveAt = -1, WalkDirection = 1f;
+            public float X, Z, Angle, StartX, StartZ, MoveX, MoveZ, ShootingUntil, NextShot, NextReload, ReviveAt = -1, WalkDirection = 1f;
             public bool Dead, Damaged;
             public string LastState;
         }
 
         private const int MaxPoints = 100, FirstItemId = 100;
+
+        // A control point or a trigger zone of the map.
+        private sealed class Area
+        {
+            public int Index, Type, ScoringTeamId = -1, CapturingTeamId = -1;
+            public float X, Z, Radius, Progress, Speed, NextScore;
+            public bool Enabled = true;
+            public string LastState;
+        }
+
+        private readonly List<Area> controlPoints = new List<Area>(), triggerZones = new List<Area>();
+        private float nextMinimap;
 
         private readonly Action<string, ISFSObject> send;
         private readonly Action<BaseEvent> sendEvent;
@@ -79,6 +97,11 @@ namespace GameServer
                 user.StartZ = user.IsBot ? height * 0.75f : height * 0.25f;
                 Revive(user);
             }
+            if (mode == KingOfTheHill)
+                foreach (JsonNode point in Settings["controlPoints"].AsArray())
+                    controlPoints.Add(new Area { Index = controlPoints.Count, X = Number(point["x"]), Z = Number(point["z"]), Radius = Number(point["radius"]) });
+            foreach (JsonNode zone in Settings["triggerZones"].AsArray())
+                triggerZones.Add(new Area { Index = (int)zone["index"], Type = (int)zone["type"], X = Number(zone["x"]), Z = Number(zone["z"]), Radius = Number(zone["radius"]) });
         }
 
         private void Revive(RoundUser user)
@@ -154,9 +177,21 @@ namespace GameServer
                     ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).ToList(), ["removedItems"] = new List<IMMOItem>(),
                 }));
                 foreach (RoundUser user in users) user.LastState = State(user);
+                SendTriggerZones();
             }
             if (roundEnds < 0) return;
             foreach (RoundUser user in users) Move(user, now, deltaTime);
+            Capture(now, deltaTime);
+            if (triggerZones.Any(z => z.Enabled && Inside(player, z)))
+            {
+                foreach (Area zone in triggerZones.Where(z => Inside(player, z))) zone.Enabled = false;
+                SendTriggerZones();
+            }
+            if (now >= nextMinimap)
+            {
+                nextMinimap = now + Setting("minimapSeconds", 0.5f);
+                SendMinimap();
+            }
             if (now >= nextSnapshot)
             {
                 nextSnapshot = now + 1f / Setting("updateRate", 20);
@@ -201,6 +236,7 @@ namespace GameServer
                 user.MoveZ = 0f;
             }
             float speed = Setting("playerSpeed", 5);
+            if (user.MoveX != 0f || user.MoveZ != 0f) user.Angle = (float)(Math.Atan2(user.MoveX, user.MoveZ) * 180.0 / Math.PI);
             user.X = Math.Clamp(user.X + user.MoveX * speed * deltaTime, 0f, Setting("mapWidth", 40));
             user.Z = Math.Clamp(user.Z + user.MoveZ * speed * deltaTime, 0f, Setting("mapHeight", 40));
             JsonNode weapon = WeaponData(user.Weapon);
@@ -319,6 +355,101 @@ namespace GameServer
                 ["vb"] = new JsonObject { ["rid"] = bonus["rewardId"].DeepClone(), ["cw"] = bonus["currentWins"].DeepClone(), ["pw"] = bonus["possibleWins"].DeepClone(), ["sec"] = 0 },
             });
             send("go", gameOver);
+        }
+
+        private static bool Inside(RoundUser user, Area area) => !user.Dead && Math.Pow(user.X - area.X, 2) + Math.Pow(user.Z - area.Z, 2) <= area.Radius * area.Radius;
+
+        private static float Number(JsonNode value) => float.Parse(value.ToJsonString(), CultureInfo.InvariantCulture);
+
+        // The control points' capture; a change of who captures, how fast or who holds goes to the client.
+        private void Capture(float now, float deltaTime)
+        {
+            foreach (Area point in controlPoints)
+            {
+                List<int> teams = users.Where(u => Inside(u, point)).Select(u => u.TeamId).Distinct().ToList();
+                bool capturing = teams.Count == 1 && teams[0] != point.ScoringTeamId;
+                if (capturing && teams[0] != point.CapturingTeamId)
+                {
+                    point.CapturingTeamId = teams[0];
+                    point.Progress = 0f;
+                }
+                point.Speed = capturing ? 100f / Setting("captureSeconds", 5) : 0f;
+                point.Progress = Math.Min(100f, point.Progress + point.Speed * deltaTime);
+                if (capturing && point.Progress >= 100f)
+                {
+                    point.ScoringTeamId = point.CapturingTeamId;
+                    point.Speed = 0f;
+                    point.NextScore = now + Setting("holdScoreSeconds", 1);
+                }
+                if (point.ScoringTeamId > 0 && now >= point.NextScore)
+                {
+                    point.NextScore = now + Setting("holdScoreSeconds", 1);
+                    RoundUser holder = users.First(u => u.TeamId == point.ScoringTeamId);
+                    holder.Score++;
+                    send("usu", Row(holder, false));
+                }
+            }
+            if (controlPoints.Any(p => p.LastState != p.ScoringTeamId + "," + p.CapturingTeamId + "," + p.Speed)) SendControlPoints();
+        }
+
+        private void SendControlPoints()
+        {
+            var points = new SFSArray();
+            foreach (Area point in controlPoints)
+            {
+                point.LastState = point.ScoringTeamId + "," + point.CapturingTeamId + "," + point.Speed;
+                var data = new SFSObject();
+                data.PutInt("i", point.Index);
+                data.PutFloat("x", point.X);
+                data.PutFloat("z", point.Z);
+                data.PutInt("ctid", point.CapturingTeamId);
+                data.PutFloat("cs", point.Speed);
+                data.PutInt("stid", point.ScoringTeamId);
+                data.PutFloat("pr", point.Progress);
+                points.AddSFSObject(data);
+            }
+            var list = new SFSObject();
+            list.PutSFSArray("cp", points);
+            send("cplu", list);
+        }
+
+        private void SendTriggerZones()
+        {
+            var zones = new SFSArray();
+            foreach (Area zone in triggerZones)
+            {
+                var data = new SFSObject();
+                data.PutInt("i", zone.Index);
+                data.PutInt("t", zone.Type);
+                data.PutFloat("x", zone.X);
+                data.PutFloat("z", zone.Z);
+                data.PutBool("e", zone.Enabled);
+                zones.AddSFSObject(data);
+            }
+            var list = new SFSObject();
+            list.PutSFSArray("tz", zones);
+            send("tzu", list);
+        }
+
+        private void SendMinimap()
+        {
+            float speed = Setting("playerSpeed", 5);
+            var players = new SFSArray();
+            foreach (RoundUser user in users.Where(u => !u.Dead))
+            {
+                var data = new SFSObject();
+                data.PutInt("id", user.ItemId);
+                data.PutInt("uid", user.UserId);
+                data.PutFloat("x", user.X);
+                data.PutFloat("z", user.Z);
+                data.PutFloat("vx", user.MoveX * speed);
+                data.PutFloat("vz", user.MoveZ * speed);
+                data.PutFloat("a", user.Angle);
+                players.AddSFSObject(data);
+            }
+            var minimap = new SFSObject();
+            minimap.PutSFSArray("p", players);
+            send("mmd", minimap);
         }
 
         private int Rewards(string name) => Settings["rewards"]?[name] is JsonNode value ? int.Parse(value.ToJsonString()) : 0;
