@@ -7,8 +7,11 @@
 // aims and shoots by its commands (g.c) and reports its shells' hits, which take the victim's armor, then its health
 // (the weapon's damage), and kill it; bots walk to and fro along the map (gameServer.botPathLength) and now and then
 // one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
-// Each kill goes in the feed and the scores. At its end the game over with the result, medals, figures and rewards,
-// which reach the account.
+// Each kill goes in the feed and the scores. The local player's shots and kills (and destroyed obstacles) take the
+// missions of those types on (ua). A training round (mode 6) takes its bots (placed ones stand still), missions and
+// destroyable obstacles (MMO items with their static data, sid, and health, h) and any other setting from
+// gameServer.training first. At its end the game over with the result, medals, figures and rewards, which reach the
+// account.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +27,7 @@ namespace GameServer
     internal sealed class GameRound
     {
         private const int TeamDeathmatch = 2, FirstBotId = 1000;
+        private const int TutorialGame = 6, ShotTask = 4, KillTask = 6;
 
         private sealed class RoundUser
         {
@@ -37,6 +41,13 @@ namespace GameServer
             public string LastState;
         }
 
+        // A destroyable obstacle: its MMO item, its static data (sid) and health (h).
+        private sealed class RoundObstacle
+        {
+            public int ItemId, StaticDataId, Health;
+            public float X, Z;
+        }
+
         private const int MaxPoints = 100, FirstItemId = 100;
 
         private readonly Action<string, ISFSObject> send;
@@ -44,6 +55,8 @@ namespace GameServer
         private readonly GameState state;
         private readonly Random random = new Random();
         private readonly List<RoundUser> users = new List<RoundUser>();
+        private readonly List<RoundObstacle> obstacles = new List<RoundObstacle>();
+        private readonly Dictionary<int, int> tasksProgress = new Dictionary<int, int>();
         private readonly RoundUser player;
         private readonly int mode;
         private readonly bool endless;
@@ -55,6 +68,9 @@ namespace GameServer
 
         private JsonObject Settings => state.Data["gameServer"].AsObject();
 
+        // A setting of the round: a training round's (gameServer.training) before the data file's.
+        private JsonNode RoundSetting(string name) => (mode == TutorialGame ? Settings["training"]?[name] : null) ?? Settings[name];
+
         public GameRound(GameState state, int userId, string nickname, int mode, string map, Action<string, ISFSObject> send, Action<BaseEvent> sendEvent)
         {
             this.state = state;
@@ -65,7 +81,7 @@ namespace GameServer
                 .Any(s => (int)s["gameModeId"] == mode && (string)s["gameMap"] == map && (bool)s["infinite"]);
             player = new RoundUser { UserId = userId, Nickname = nickname, HeroId = 1, SkinId = 1 };
             users.Add(player);
-            foreach (JsonNode bot in Settings["bots"].AsArray())
+            foreach (JsonNode bot in RoundSetting("bots").AsArray())
                 users.Add(new RoundUser { UserId = FirstBotId + users.Count, Nickname = (string)bot["nickname"], HeroId = (int)bot["heroId"], SkinId = (int)bot["skinId"], IsBot = true });
             float width = Setting("mapWidth", 40), height = Setting("mapHeight", 40);
             for (int i = 0; i < users.Count; i++)
@@ -74,11 +90,16 @@ namespace GameServer
                 user.TeamId = mode == TeamDeathmatch ? 1 + i % 2 : user.UserId;
                 user.ItemId = FirstItemId + i;
                 user.Weapon = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["heroType"] == user.HeroId)["id"];
-                // The player begins in the near half, the bots spread along the far half.
-                user.StartX = user.IsBot ? width * i / users.Count : width * 0.5f;
-                user.StartZ = user.IsBot ? height * 0.75f : height * 0.25f;
+                // The player begins in the near half, the bots spread along the far half (a bot the data file places
+                // stands there).
+                JsonNode place = user.IsBot ? RoundSetting("bots")[i - 1] : null;
+                user.StartX = place?["x"] != null ? (float)place["x"] : user.IsBot ? width * i / users.Count : width * 0.5f;
+                user.StartZ = place?["z"] != null ? (float)place["z"] : user.IsBot ? height * 0.75f : height * 0.25f;
+                if (place?["x"] != null) user.WalkDirection = 0f;
                 Revive(user);
             }
+            foreach (JsonNode obstacle in RoundSetting("obstacles")?.AsArray() ?? new JsonArray())
+                obstacles.Add(new RoundObstacle { ItemId = FirstItemId + users.Count + obstacles.Count, StaticDataId = (int)obstacle["sid"], Health = (int)obstacle["health"], X = (float)obstacle["x"], Z = (float)obstacle["z"] });
         }
 
         private void Revive(RoundUser user)
@@ -100,7 +121,7 @@ namespace GameServer
         public void Init()
         {
             var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = Settings["mapObjects"]?.DeepClone() ?? new JsonArray() };
-            var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = Settings["tasks"].DeepClone() });
+            var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = RoundSetting("tasks").DeepClone() });
             send("Init", init);
             var added = new SFSArray();
             foreach (RoundUser user in users)
@@ -151,7 +172,7 @@ namespace GameServer
                 inWorld = true;
                 sendEvent(new SFSEvent(SFSEvent.PROXIMITY_LIST_UPDATE, new Dictionary<string, object>
                 {
-                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).ToList(), ["removedItems"] = new List<IMMOItem>(),
+                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).Concat(obstacles.Select(ObstacleItem)).ToList(), ["removedItems"] = new List<IMMOItem>(),
                 }));
                 foreach (RoundUser user in users) user.LastState = State(user);
             }
@@ -227,10 +248,22 @@ namespace GameServer
                 player.ShootingUntil = now + (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f;
                 player.NextShot = player.ShootingUntil;
                 player.NextReload = now + (weapon?["reloadingTime"]?.GetValue<int>() ?? 1000) / 1000f;
+                Progress(ShotTask);
             }
             int damage = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == player.Weapon)["damage"];
             foreach (ISFSObject hit in data.GetSFSArray("hits") ?? new SFSArray())
             {
+                RoundObstacle obstacle = obstacles.FirstOrDefault(o => o.ItemId == hit.GetInt("victimId") && o.Health > 0);
+                if (obstacle != null)
+                {
+                    obstacle.Health = Math.Max(0, obstacle.Health - (int)Math.Round(damage * hit.GetFloat("f")));
+                    sendEvent(new SFSEvent(SFSEvent.MMOITEM_VARIABLES_UPDATE, new Dictionary<string, object>
+                    {
+                        ["mmoItem"] = ObstacleItem(obstacle), ["changedVars"] = new List<string> { "h" },
+                    }));
+                    if (obstacle.Health == 0) Progress(KillTask);
+                    continue;
+                }
                 RoundUser victim = users.FirstOrDefault(u => u.ItemId == hit.GetInt("victimId"));
                 if (victim == null || victim == player || victim.Dead || (TeamMode && victim.TeamId == player.TeamId)) continue;
                 int points = (int)Math.Round(damage * hit.GetFloat("f"));
@@ -248,6 +281,32 @@ namespace GameServer
             new MMOItemVariable("f", 0), new MMOItemVariable("t", 0),
         });
 
+        private static IMMOItem ObstacleItem(RoundObstacle obstacle) => new MMOItem(obstacle.ItemId, new Vec3D(obstacle.X, 0f, obstacle.Z), new List<IMMOItemVariable>
+        {
+            new MMOItemVariable("sid", obstacle.StaticDataId), new MMOItemVariable("h", obstacle.Health),
+        });
+
+        // The missions of the type (gameServer.tasks: a shot, a kill or a destroyed obstacle of the local player's) one
+        // step on, up to their value, sent as ua.
+        private void Progress(int taskType)
+        {
+            var progress = new SFSArray();
+            foreach (JsonNode task in RoundSetting("tasks").AsArray().Where(t => (int)t["type"] == taskType))
+            {
+                int id = (int)task["id"], value = Math.Min((int)task["value"], tasksProgress.GetValueOrDefault(id) + 1);
+                if (value == tasksProgress.GetValueOrDefault(id)) continue;
+                tasksProgress[id] = value;
+                var entry = new SFSObject();
+                entry.PutInt("id", id);
+                entry.PutInt("value", value);
+                progress.AddSFSObject(entry);
+            }
+            if (progress.Size() == 0) return;
+            var data = new SFSObject();
+            data.PutSFSArray("tasks", progress);
+            send("ua", data);
+        }
+
         // What a player's item shows: its position (to a hundredth) and its packed state.
         private string State(RoundUser user) => Math.Round(user.X, 2) + "," + Math.Round(user.Z, 2) + "," + PackedState(user);
 
@@ -256,7 +315,7 @@ namespace GameServer
             user.Health | user.Armor << 7 | (user.Weapon & 0x1F) << 14 | (user.Dead ? 1 : 0) << 20 | (lastUpdate < user.ShootingUntil ? 1 : 0) << 23 | (user.Magazines & 7) << 24;
 
         // A number of the settings, however the data holds it.
-        private float Setting(string name, float fallback) => Settings[name] is JsonNode value ? float.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : fallback;
+        private float Setting(string name, float fallback) => RoundSetting(name) is JsonNode value ? float.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : fallback;
 
         private void Kill(RoundUser killer, RoundUser victim, float now)
         {
@@ -265,6 +324,7 @@ namespace GameServer
             victim.MoveX = victim.MoveZ = 0f;
             victim.ReviveAt = now + Setting("reviveSeconds", 3);
             killer.Kills++;
+            if (killer == player) Progress(KillTask);
             killer.Score++;
             killer.Streak++;
             killer.BestStreak = Math.Max(killer.BestStreak, killer.Streak);
