@@ -27,6 +27,7 @@ namespace Host
                 Banner<DefaultMessageUIAnimatorController>(messages, banners);
                 Assign(messages, "achievmentMessageUIManagers", banners);
                 SetUpControlls(Get<InputControllsManager>(game, "inputControllsManager"));
+                SetUpControllsTutorials(game, Get<List<GameControlls>>(Get<InputControllsManager>(game, "inputControllsManager"), "gameControlls"));
             }
             else if (screen is EndGameUIManager endGame)
             {
@@ -70,8 +71,8 @@ namespace Host
         }
 
         // The control schemes by EGameControllsType, under one camera that shows the screen's pixels around its centre: twin
-        // sticks, a stick and a touch field, two touch fields over the whole screen. A stick stands low in its half, a
-        // field fills its half.
+        // sticks, a stick and a touch field, two touch fields over the whole screen, a stick and the shoot button. A stick
+        // stands low in its half, a field fills its half.
         private static void SetUpControlls(InputControllsManager manager)
         {
             var camera = manager.gameObject.AddComponent<Camera>();
@@ -81,6 +82,39 @@ namespace Host
             schemes.Add(Scheme<JoysticksGameControlls, UIJoystick, UIJoystick>(manager, camera, false));
             schemes.Add(Scheme<JoystickTouchGameControlls, UIJoystick, UITouch>(manager, camera, false));
             schemes.Add(Scheme<TouchTouchGameControlls, UITouch, UITouch>(manager, camera, true));
+            // A stick and the shoot button, low on the right, which is the aim control's field; the widgets' positions.
+            var joystickButton = Scheme<JoystickButtonGameControlls, UIJoystick, GameInputControll>(manager, camera, false);
+            var shoot = Get<Button>(joystickButton, "shootButton").GetComponent<RectTransform>();
+            var aimField = Get<List<GameInputControllTapBounds>>(joystickButton, "gameInputControllsTapBounds")[1].tapFieldImage.rectTransform;
+            foreach (RectTransform part in new[] { shoot, aimField, (RectTransform)joystickButton.AimGameInputControll.transform })
+            {
+                part.localPosition = new Vector3(UnityEngine.Screen.width * 0.35f, -UnityEngine.Screen.height * 0.25f, 0f);
+                part.sizeDelta = new Vector2(UnityEngine.Screen.height * 0.2f, UnityEngine.Screen.height * 0.2f);
+            }
+            schemes.Add(joystickButton);
+            manager.gameObject.AddComponent<WidgetsPositionSetuper>();
+        }
+
+        // The schemes' tutorials on the game screen, off until it shows the one of the scheme in use, each given its
+        // scheme: their fingers' sprites with their animations, in their groups; the abilities' widget that they hide.
+        private static void SetUpControllsTutorials(GameUIManager game, List<GameControlls> schemes)
+        {
+            var tutorials = Get<List<GameControllsTutorialUIManager>>(game, "controllsTutorials");
+            var joysticks = Add<JoysticksTutorialUIManager>(game.transform, false);
+            foreach (string finger in new[] { "AimFinger", "MoveFinger" })
+            {
+                Get<UISprite>(joysticks, finger + "TutorialSprite").gameObject.AddComponent<Animation>();
+                Into(joysticks, finger + "TutorialSprite", finger + "TutorialTweenerObject");
+            }
+            var joystickTouch = Add<JoystickTouchTutorialUIManager>(game.transform, false);
+            Get<UISprite>(joystickTouch, "MoveFingerTutorialSprite").gameObject.AddComponent<Animation>();
+            Into(joystickTouch, "MoveFingerTutorialSprite", "MoveFingerTutorialTweenerObject");
+            var touchTouch = Add<TouchTouchTutorialUIManager>(game.transform, false);
+            var joystickButton = Add<JoystickButtonTutorialUIManager>(game.transform, false);
+            Assign(joystickButton, "aimShootButton", Get<Button>(schemes[3], "shootButton"));
+            tutorials.AddRange(new GameControllsTutorialUIManager[] { joysticks, joystickTouch, touchTouch, joystickButton });
+            for (int i = 0; i < tutorials.Count; i++) Assign(tutorials[i], "GameControlls", schemes[i]);
+            Add<AbilitiesUIWidget>(game.transform, true);
         }
 
         private static GameControlls Scheme<TScheme, TMove, TAim>(InputControllsManager manager, Camera camera, bool fullScreen)

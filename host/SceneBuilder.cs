@@ -42,7 +42,10 @@ namespace Host
             root.AddComponent<UIRoot>();
 
             Add<MonobehaviourManager>(null, true);
-            Add<TutorialUIManager>(null, true);
+            // The tutorial overlay's mentor (its text in it), finger and arrow lie in its content group.
+            var tutorial = Add<TutorialUIManager>(null, true);
+            Into(tutorial, "mentorLabel", "mentorWidget");
+            foreach (string part in new[] { "mentorWidget", "fingerTouchSprite", "arrowSprite" }) Into(tutorial, part, "contentGroup");
             // The top bar's parts lie in its content group, which is off until a screen shows the bar; the XP and league
             // bars' parts in their groups.
             var topBar = Add<TopBarUIManager>(null, true);

@@ -4,7 +4,8 @@ using UnityEngine;
 /// A shell that a weapon fires: it flies from the weapon's muzzle at its static data's speed, turned
 /// by its angle from where the shooter faces (or to where it meets its target, when the weapon
 /// intercepts), as far as the weapon reaches. The first player it hits other than the shooter and
-/// the shooter's teammates is hit; the local player's hits go to the game server. Then it is gone.
+/// the shooter's teammates, or obstacle not yet destroyed, is hit; the local player's hits go to the
+/// game server. Then it is gone.
 /// </summary>
 public class BaseShellController : GameWorldObjectController
 {
@@ -56,6 +57,17 @@ public class BaseShellController : GameWorldObjectController
 				if (shooter.isMe)
 				{
 					GameLogic.Instance.AddHit(victim.GoId, 1f);
+				}
+				Remove();
+				return;
+			}
+
+			DestroyableObstacleController obstacle = hit.collider.GetComponentInParent<DestroyableObstacleController>();
+			if (obstacle != null && !obstacle.IsDestroyed)
+			{
+				if (shooter.isMe)
+				{
+					GameLogic.Instance.AddHit(obstacle.GoId, 1f);
 				}
 				Remove();
 				return;

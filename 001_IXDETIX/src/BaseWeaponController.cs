@@ -81,6 +81,23 @@ public class BaseWeaponController : GameWorldObjectController
 		get { return StaticData != null && StaticData.interception; }
 	}
 
+	/// <summary>
+	/// How far the weapon reaches from the player's centre: its aim area's distance beyond the
+	/// point where its shells come out; 0 without static data.
+	/// </summary>
+	public float MaxDistanceWithOffset
+	{
+		get { return StaticData != null ? StaticData.aimAreaDistance + shellSpawnRelativePoint.magnitude : 0f; }
+	}
+
+	/// <summary>
+	/// Whether the weapon is aimed (it has an aim area).
+	/// </summary>
+	public bool IsAimingWeapon
+	{
+		get { return StaticData != null && StaticData.aimAreaDistance > 0f; }
+	}
+
 	public bool CanShoot
 	{
 		get { return CooldownProgress >= 1f; }

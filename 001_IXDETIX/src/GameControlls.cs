@@ -50,6 +50,24 @@ public class GameControlls : CachedMonoBehaviour
 	protected Action MoveGameInputControllCallbackAction;
 	protected Action AimGameInputControllCallbackAction;
 
+	/// <summary>
+	/// The automatic aim's search (TargetSearch): the weight of an opponent's turn from the
+	/// player's facing, that of its distance, and how near the point aimed at the opponent aimed
+	/// at stays chosen.
+	/// </summary>
+	public float RadiusAnglePriority = 1f;
+
+	[SerializeField]
+	protected float radiusDistancePriority = 1f;
+
+	[SerializeField]
+	protected float radiusNeutralZone = 1.5f;
+
+	/// <summary>
+	/// The opponent the automatic aim has found; null for none.
+	/// </summary>
+	protected PlayerController aimTarget;
+
 	public Vector2 MoveDirection
 	{
 		get { return movementDirection; }
@@ -373,6 +391,53 @@ public class GameControlls : CachedMonoBehaviour
 	{
 		Vector3 turned = Quaternion.Euler(0f, GameLogic.Instance.cameraController.eulerAngles.y, 0f) * new Vector3(direction.x, 0f, direction.y);
 		return new Vector2(turned.x, turned.z);
+	}
+
+	/// <summary>
+	/// The direction, on the map's plane, in which a player at from faces so that the shells
+	/// coming out at its weapon's spawn point (from its centre as it faces forward) fly to the
+	/// point to.
+	/// </summary>
+	protected Vector2 CalculateShootDirection(Vector2 from, Vector2 to, Vector2 shellSpawnRelativePoint)
+	{
+		Vector2 direction = (to - from).normalized;
+		if (direction == Vector2.zero)
+		{
+			return direction;
+		}
+		Vector3 muzzle = Quaternion.LookRotation(new Vector3(direction.x, 0f, direction.y)) * new Vector3(shellSpawnRelativePoint.x, 0f, shellSpawnRelativePoint.y);
+		Vector2 fromMuzzle = to - (from + new Vector2(muzzle.x, muzzle.z));
+		return fromMuzzle.sqrMagnitude > 0f ? fromMuzzle.normalized : direction;
+	}
+
+	/// <summary>
+	/// A held aim of a scheme that sets its own aim point (the shoot button, the automatic aim):
+	/// the local player aims along AimDirection and shoots at the aimed point once the aim has
+	/// been held for the weapon's aim delay, then again each time its weapon is ready.
+	/// </summary>
+	protected void AutoShootRecalculate()
+	{
+		HumanPlayerController player = GameLogic.Instance.CachedUserPlayerController;
+		if (!player.IsShooting)
+		{
+			GameLogic.Instance.PlayerAim(aimDirection);
+		}
+		if (!hasAimPosition || !player.CurrentWeaponController)
+		{
+			currentAimTime = 0f;
+			return;
+		}
+
+		currentAimTime = Mathf.Min(currentAimTime + Time.deltaTime, player.CurrentWeaponController.AimDelay);
+		if (!wasShoot && currentAimTime >= player.CurrentWeaponController.AimDelay)
+		{
+			wasShoot = true;
+			AimAndShoot();
+		}
+		else if (wasShoot)
+		{
+			wasShoot = player.IsShooting || !player.CanShoot;
+		}
 	}
 
 	/// <summary>

@@ -61,8 +61,15 @@ public class GameUIManager : ScreenUIManager
 	[SerializeField]
 	private PlayerStatsUIController playerStatsPrefab;
 
+	/// <summary>
+	/// The control schemes' tutorials, each beside its scheme.
+	/// </summary>
+	[SerializeField]
+	private List<GameControllsTutorialUIManager> controllsTutorials = new List<GameControllsTutorialUIManager>();
+
 	private readonly Dictionary<PlayerController, PlayerStatsUIController> playersStats = new Dictionary<PlayerController, PlayerStatsUIController>();
 	private bool overlayShown;
+	private bool controllsTutorialShown;
 
 	protected override void DoOnEnable()
 	{
@@ -73,6 +80,11 @@ public class GameUIManager : ScreenUIManager
 		leaderboardTimerWidget.Hide();
 		moveUIController.HideMoving();
 		NGUITools.SetActive(victoryBonusController.gameObject, false);
+		controllsTutorialShown = false;
+		foreach (GameControllsTutorialUIManager tutorial in controllsTutorials)
+		{
+			tutorial.CachedGameObject.SetActive(false);
+		}
 		NGUITools.SetActive(tasksWidget.gameObject, TasksManager.HasTasks);
 		if (TasksManager.HasTasks)
 		{
@@ -115,6 +127,17 @@ public class GameUIManager : ScreenUIManager
 			leaderboardTimerWidget.Show();
 		}
 		moveUIController.UpdateMove(localPlayer);
+
+		// The tutorial of the scheme in use, once the local player is in the world.
+		if (!controllsTutorialShown && localPlayer != null)
+		{
+			controllsTutorialShown = true;
+			GameControllsTutorialUIManager tutorial = controllsTutorials.Find(t => t.GameControlls == inputControllsManager.InputControllsController);
+			if (tutorial != null)
+			{
+				tutorial.CachedGameObject.SetActive(true);
+			}
+		}
 
 		// A bar a player in the world; a player gone takes its bar.
 		foreach (GameWorldObjectController worldObject in GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values)

@@ -10,8 +10,8 @@ using UnityEngine;
 /// The match's world: the static data of its objects from the server's Init (each by its id, and by
 /// its kind and prefab id), the map (its ground, which the touch controls hit, under the map's objects'
 /// group), the map's static objects, the objects the server keeps as MMO items (the players: made from
-/// their user's hero, updated by their variables and positions, taken away when they leave) and the
-/// objects the client makes (shells, grenades).
+/// their user's hero; other objects from their static data, the item's sid; updated by their variables
+/// and positions, taken away when they leave) and the objects the client makes (shells, grenades).
 /// </summary>
 public class GameWorldController : CachedMonoBehaviour
 {
@@ -144,6 +144,17 @@ public class GameWorldController : CachedMonoBehaviour
 		{
 			List<IMMOItemVariable> variables = item.GetVariables();
 			IMMOItemVariable userId = variables.Find(v => v.Name == "uid");
+			IMMOItemVariable staticDataId = variables.Find(v => v.Name == "sid");
+			if (userId == null && staticDataId != null && !MMOItemGameWorldObjects.ContainsKey(item.Id))
+			{
+				// Another kind of object: made from its static data.
+				GameWorldObjectController created = CreateGameWorldObject(GetSFSStaticData<BaseSFSMapObjectStaticData>(staticDataId.GetIntValue()));
+				created.GoId = item.Id;
+				created.CachedTransform.localPosition = Position(item);
+				MMOItemGameWorldObjects[item.Id] = created;
+				created.UpdateWithMMOItemVariables(variables, variables.Select(v => v.Name).ToList());
+				continue;
+			}
 			GameUserRecord user = userId != null ? GameLogic.Instance.UsersManager.GetUser(userId.GetIntValue()) : null;
 			PlayerSFSMapObjectStaticData data = user != null ? GetSFSStaticData<PlayerSFSMapObjectStaticData>(EObjectType.Characters, user.heroId) : null;
 			if (data == null || MMOItemGameWorldObjects.ContainsKey(item.Id))

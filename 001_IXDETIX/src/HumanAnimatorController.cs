@@ -175,4 +175,17 @@ public class HumanAnimatorController : PlayerAnimatorController
 	{
 		lowHealthBlood.SetActive(active);
 	}
+
+	/// <summary>
+	/// The training round's animation of the weapon's reach around the player.
+	/// </summary>
+	public void ShowAimRadiusTutorAnimation()
+	{
+		animator.SetBoolSafe("AimRadiusTutor", true);
+	}
+
+	public void HideAimRadiusTutorAnimation()
+	{
+		animator.SetBoolSafe("AimRadiusTutor", false);
+	}
 }

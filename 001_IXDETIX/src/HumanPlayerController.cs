@@ -189,6 +189,40 @@ public class HumanPlayerController : PlayerController
         }
     }
 
+    public HumanAnimatorController AnimatorController
+    {
+        get { return HumanAnimatorController; }
+    }
+
+    public bool IsAlive
+    {
+        get { return !isDead; }
+    }
+
+    /// <summary>
+    /// The shots left, as the server counts them (its magazines).
+    /// </summary>
+    public int BulletsCount
+    {
+        get { return magazinesCount; }
+    }
+
+    /// <summary>
+    /// Where the player stands on the map's plane (x, z).
+    /// </summary>
+    public Vector2 MapPosition
+    {
+        get { return new Vector2(CachedTransform.localPosition.x, CachedTransform.localPosition.z); }
+    }
+
+    /// <summary>
+    /// The transform that faces where the player looks and aims.
+    /// </summary>
+    public Transform GetForwardTransform()
+    {
+        return CachedTransform;
+    }
+
     #endregion
 
     /// <summary>

@@ -120,7 +120,7 @@ public class JoystickButtonTutorialUIManager : GameControllsTutorialUIManager
             StatisticsManager.Instance.TrackEvent("FPS_CHECK_1", fpsParamDict, StatisticFlags.DEVTODEV);  
         }
         string pingString = StatisticsManager.GetRangeValue(StatisticsPingRanges.PING_CHECK_1_ranges,
-            SmartFoxConnection.Instance.AveragePingMillis);
+            SmartFoxConnection.LagValue);
         if (!string.IsNullOrEmpty(pingString))
         { 
             Dictionary<string, object> pingParamDict = new Dictionary<string, object>()

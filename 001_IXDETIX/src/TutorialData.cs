@@ -6,8 +6,8 @@ using SyvaNix.Common;
 
 /// <summary>
 /// The account's tutorials, as the server keeps them: where each stands, whether the sandbox and
-/// the training match are done, the game mode slot picked by default and the weapon the tutorial
-/// has the player buy. A completed tutorial is sent to the server; the attempts of a tutorial
+/// the training match are done, the game mode slot picked by default, the weapon the tutorial
+/// has the player buy and the control tutorials' settings. A completed tutorial is sent to the server; the attempts of a tutorial
 /// done in several attempts are counted on the device.
 /// </summary>
 public class TutorialData : StaticData<TutorialData, TutorialDataResponse>
@@ -26,6 +26,11 @@ public class TutorialData : StaticData<TutorialData, TutorialDataResponse>
 	public int DefaultSelectGameMode { get; private set; }
 
 	public EWeaponType BuyWeaponType { get; private set; }
+
+	/// <summary>
+	/// The control tutorials' settings.
+	/// </summary>
+	public TutorialSettings TutorialSettings { get; private set; }
 
 	/// <summary>
 	/// The stage the training match is at.
@@ -118,6 +123,7 @@ public class TutorialData : StaticData<TutorialData, TutorialDataResponse>
 		IsTrainingGameCompleted = response.trainingGameCompleted;
 		DefaultSelectGameMode = response.defaultSelectGameMode;
 		BuyWeaponType = response.buyWeaponType;
+		TutorialSettings = response.tutorialSettings;
 		return EParsingDataErrorCodes.None;
 	}
 

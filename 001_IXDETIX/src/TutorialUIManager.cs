@@ -185,6 +185,32 @@ public class TutorialUIManager : UIManager
 	}
 
 	/// <summary>
+	/// One more arrow, beside the overlay's own, pointing at the screen point moved by offset in
+	/// pixels (an object of the world); HideArrow3D takes it away.
+	/// </summary>
+	public Transform ShowArrow3D(Vector3 screenPosition, UIWidget.Pivot pivot, Vector2 offset, bool animated)
+	{
+		NGUITools.SetActive(contentGroup, true);
+		UISprite arrow = Instantiate(arrowSprite, arrowSprite.cachedTransform.parent, false);
+		NGUITools.SetActive(arrow.gameObject, true);
+		arrow.pivot = pivot;
+		arrow.cachedTransform.position = ScreenToWorld(screenPosition + (Vector3)offset);
+		if (animated)
+		{
+			UIMultiAlphaTween.Begin(arrow.gameObject, 0.3f, 1f);
+		}
+		return arrow.cachedTransform;
+	}
+
+	public void HideArrow3D(Transform arrow)
+	{
+		if (arrow != null)
+		{
+			Destroy(arrow.gameObject);
+		}
+	}
+
+	/// <summary>
 	/// Lifts the elements above the overlay; the ones selected before go back first.
 	/// </summary>
 	public void SelectUIElements(Transform[] elements)

@@ -5,7 +5,8 @@ namespace IXDETIX.Network
 {
 	/// <summary>
 	/// The account's tutorials: where each stands, whether the sandbox and the training match are
-	/// done, the game mode slot picked by default and the weapon the tutorial has the player buy.
+	/// done, the game mode slot picked by default, the weapon the tutorial has the player buy and the
+	/// control tutorials' settings.
 	/// </summary>
 	[Serializable]
 	public class TutorialDataResponse : StaticDataResponse
@@ -15,5 +16,6 @@ namespace IXDETIX.Network
 		public bool trainingGameCompleted;
 		public int defaultSelectGameMode;
 		public EWeaponType buyWeaponType;
+		public TutorialSettings tutorialSettings;
 	}
 }
