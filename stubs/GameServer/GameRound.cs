@@ -7,8 +7,11 @@
 // aims and shoots by its commands (g.c) and reports its shells' hits, which take the victim's armor, then its health
 // (the weapon's damage), and kill it; bots walk to and fro along the map (gameServer.botPathLength) and now and then
 // one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
-// Each kill goes in the feed and the scores, and the local player's in its missions to kill players. At its end the game over with the result, medals, figures and rewards,
-// which reach the account.
+// Each kill goes in the feed and the scores, and the local player's in its missions to kill players. The local player's
+// shots and kills (and destroyed obstacles) take the missions of those types on (ua). A training round (mode 6) takes
+// its bots (placed ones stand still), missions and destroyable obstacles (MMO items with their static data, sid, and
+// health, h) and any other setting from gameServer.training first. At its end the game over with the result, medals,
+// figures and rewards, which reach the account.
 // During the round the minimap's data (mmd: where the living players are, how they move and face) every
 // gameServer.minimapSeconds, and the map's trigger zones (tzu, gameServer.triggerZones), each on until the local player
 // steps in. King of the hill (its users are their own teams, as in free for all) has the control points
@@ -30,6 +33,7 @@ namespace GameServer
     internal sealed class GameRound
     {
         private const int TeamDeathmatch = 2, KingOfTheHill = 3, FirstBotId = 1000, KillPlayersTask = 3;
+        private const int TutorialGame = 6, ShotTask = 4, KillTask = 6;
 
         private sealed class RoundUser
         {
@@ -41,6 +45,13 @@ namespace GameServer
             public float X, Z, Angle, StartX, StartZ, MoveX, MoveZ, ShootingUntil, NextShot, NextReload, ReviveAt = -1, WalkDirection = 1f;
             public bool Dead, Damaged;
             public string LastState;
+        }
+
+        // A destroyable obstacle: its MMO item, its static data (sid) and health (h).
+        private sealed class RoundObstacle
+        {
+            public int ItemId, StaticDataId, Health;
+            public float X, Z;
         }
 
         private const int MaxPoints = 100, FirstItemId = 100;
@@ -62,6 +73,8 @@ namespace GameServer
         private readonly GameState state;
         private readonly Random random = new Random();
         private readonly List<RoundUser> users = new List<RoundUser>();
+        private readonly List<RoundObstacle> obstacles = new List<RoundObstacle>();
+        private readonly Dictionary<int, int> tasksProgress = new Dictionary<int, int>();
         private readonly RoundUser player;
         private readonly int mode;
         private readonly bool endless;
@@ -73,6 +86,9 @@ namespace GameServer
 
         private JsonObject Settings => state.Data["gameServer"].AsObject();
 
+        // A setting of the round: a training round's (gameServer.training) before the data file's.
+        private JsonNode RoundSetting(string name) => (mode == TutorialGame ? Settings["training"]?[name] : null) ?? Settings[name];
+
         public GameRound(GameState state, int userId, string nickname, int mode, string map, Action<string, ISFSObject> send, Action<BaseEvent> sendEvent)
         {
             this.state = state;
@@ -83,7 +99,7 @@ namespace GameServer
                 .Any(s => (int)s["gameModeId"] == mode && (string)s["gameMap"] == map && (bool)s["infinite"]);
             player = new RoundUser { UserId = userId, Nickname = nickname, HeroId = 1, SkinId = 1 };
             users.Add(player);
-            foreach (JsonNode bot in Settings["bots"].AsArray())
+            foreach (JsonNode bot in RoundSetting("bots").AsArray())
                 users.Add(new RoundUser { UserId = FirstBotId + users.Count, Nickname = (string)bot["nickname"], HeroId = (int)bot["heroId"], SkinId = (int)bot["skinId"], IsBot = true });
             float width = Setting("mapWidth", 40), height = Setting("mapHeight", 40);
             for (int i = 0; i < users.Count; i++)
@@ -92,9 +108,12 @@ namespace GameServer
                 user.TeamId = mode == TeamDeathmatch ? 1 + i % 2 : user.UserId;
                 user.ItemId = FirstItemId + i;
                 user.Weapon = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["heroType"] == user.HeroId)["id"];
-                // The player begins in the near half, the bots spread along the far half.
-                user.StartX = user.IsBot ? width * i / users.Count : width * 0.5f;
-                user.StartZ = user.IsBot ? height * 0.75f : height * 0.25f;
+                // The player begins in the near half, the bots spread along the far half (a bot the data file places
+                // stands there).
+                JsonNode place = user.IsBot ? RoundSetting("bots")[i - 1] : null;
+                user.StartX = place?["x"] != null ? (float)place["x"] : user.IsBot ? width * i / users.Count : width * 0.5f;
+                user.StartZ = place?["z"] != null ? (float)place["z"] : user.IsBot ? height * 0.75f : height * 0.25f;
+                if (place?["x"] != null) user.WalkDirection = 0f;
                 Revive(user);
             }
             if (mode == KingOfTheHill)
@@ -102,6 +121,8 @@ namespace GameServer
                     controlPoints.Add(new Area { Index = controlPoints.Count, X = Number(point["x"]), Z = Number(point["z"]), Radius = Number(point["radius"]) });
             foreach (JsonNode zone in Settings["triggerZones"].AsArray())
                 triggerZones.Add(new Area { Index = (int)zone["index"], Type = (int)zone["type"], X = Number(zone["x"]), Z = Number(zone["z"]), Radius = Number(zone["radius"]) });
+            foreach (JsonNode obstacle in RoundSetting("obstacles")?.AsArray() ?? new JsonArray())
+                obstacles.Add(new RoundObstacle { ItemId = FirstItemId + users.Count + obstacles.Count, StaticDataId = (int)obstacle["sid"], Health = (int)obstacle["health"], X = (float)obstacle["x"], Z = (float)obstacle["z"] });
         }
 
         private void Revive(RoundUser user)
@@ -123,7 +144,7 @@ namespace GameServer
         public void Init()
         {
             var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = Settings["mapObjects"]?.DeepClone() ?? new JsonArray() };
-            var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = Settings["tasks"].DeepClone() });
+            var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = RoundSetting("tasks").DeepClone() });
             send("Init", init);
             var added = new SFSArray();
             foreach (RoundUser user in users)
@@ -174,7 +195,7 @@ namespace GameServer
                 inWorld = true;
                 sendEvent(new SFSEvent(SFSEvent.PROXIMITY_LIST_UPDATE, new Dictionary<string, object>
                 {
-                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).ToList(), ["removedItems"] = new List<IMMOItem>(),
+                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).Concat(obstacles.Select(ObstacleItem)).ToList(), ["removedItems"] = new List<IMMOItem>(),
                 }));
                 foreach (RoundUser user in users) user.LastState = State(user);
                 SendTriggerZones();
@@ -263,10 +284,22 @@ namespace GameServer
                 player.ShootingUntil = now + (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f;
                 player.NextShot = player.ShootingUntil;
                 player.NextReload = now + (weapon?["reloadingTime"]?.GetValue<int>() ?? 1000) / 1000f;
+                Progress(ShotTask);
             }
             int damage = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == player.Weapon)["damage"];
             foreach (ISFSObject hit in data.GetSFSArray("hits") ?? new SFSArray())
             {
+                RoundObstacle obstacle = obstacles.FirstOrDefault(o => o.ItemId == hit.GetInt("victimId") && o.Health > 0);
+                if (obstacle != null)
+                {
+                    obstacle.Health = Math.Max(0, obstacle.Health - (int)Math.Round(damage * hit.GetFloat("f")));
+                    sendEvent(new SFSEvent(SFSEvent.MMOITEM_VARIABLES_UPDATE, new Dictionary<string, object>
+                    {
+                        ["mmoItem"] = ObstacleItem(obstacle), ["changedVars"] = new List<string> { "h" },
+                    }));
+                    if (obstacle.Health == 0) Progress(KillTask);
+                    continue;
+                }
                 RoundUser victim = users.FirstOrDefault(u => u.ItemId == hit.GetInt("victimId"));
                 if (victim == null || victim == player || victim.Dead || (TeamMode && victim.TeamId == player.TeamId)) continue;
                 int points = (int)Math.Round(damage * hit.GetFloat("f"));
@@ -284,6 +317,32 @@ namespace GameServer
             new MMOItemVariable("f", 0), new MMOItemVariable("t", 0),
         });
 
+        private static IMMOItem ObstacleItem(RoundObstacle obstacle) => new MMOItem(obstacle.ItemId, new Vec3D(obstacle.X, 0f, obstacle.Z), new List<IMMOItemVariable>
+        {
+            new MMOItemVariable("sid", obstacle.StaticDataId), new MMOItemVariable("h", obstacle.Health),
+        });
+
+        // The missions of the type (gameServer.tasks: a shot, a kill or a destroyed obstacle of the local player's, a
+        // player killed) one step on, up to their value, sent as ua.
+        private void Progress(int taskType)
+        {
+            var progress = new SFSArray();
+            foreach (JsonNode task in RoundSetting("tasks").AsArray().Where(t => (int)t["type"] == taskType))
+            {
+                int id = (int)task["id"], value = Math.Min((int)task["value"], tasksProgress.GetValueOrDefault(id) + 1);
+                if (value == tasksProgress.GetValueOrDefault(id)) continue;
+                tasksProgress[id] = value;
+                var entry = new SFSObject();
+                entry.PutInt("id", id);
+                entry.PutInt("value", value);
+                progress.AddSFSObject(entry);
+            }
+            if (progress.Size() == 0) return;
+            var data = new SFSObject();
+            data.PutSFSArray("tasks", progress);
+            send("ua", data);
+        }
+
         // What a player's item shows: its position (to a hundredth) and its packed state.
         private string State(RoundUser user) => Math.Round(user.X, 2) + "," + Math.Round(user.Z, 2) + "," + PackedState(user);
 
@@ -292,7 +351,7 @@ namespace GameServer
             user.Health | user.Armor << 7 | (user.Weapon & 0x1F) << 14 | (user.Dead ? 1 : 0) << 20 | (lastUpdate < user.ShootingUntil ? 1 : 0) << 23 | (user.Magazines & 7) << 24;
 
         // A number of the settings, however the data holds it.
-        private float Setting(string name, float fallback) => Settings[name] is JsonNode value ? float.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : fallback;
+        private float Setting(string name, float fallback) => RoundSetting(name) is JsonNode value ? float.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : fallback;
 
         private void Kill(RoundUser killer, RoundUser victim, float now)
         {
@@ -301,6 +360,11 @@ namespace GameServer
             victim.MoveX = victim.MoveZ = 0f;
             victim.ReviveAt = now + Setting("reviveSeconds", 3);
             killer.Kills++;
+            if (killer == player)
+            {
+                Progress(KillTask);
+                Progress(KillPlayersTask);
+            }
             killer.Score++;
             killer.Streak++;
             killer.BestStreak = Math.Max(killer.BestStreak, killer.Streak);
@@ -313,14 +377,6 @@ namespace GameServer
             send("uk", kill);
             send("usu", Row(killer, false));
             send("usu", Row(victim, false));
-            if (killer == player)
-            {
-                // The missions to kill players count the local player's kills (ua).
-                var progress = new JsonArray();
-                foreach (JsonNode task in Settings["tasks"].AsArray().Where(t => (int)t["type"] == KillPlayersTask))
-                    progress.Add(new JsonObject { ["id"] = (int)task["id"], ["value"] = Math.Min(player.Kills, (int)task["value"]) });
-                send("ua", (SFSObject)ToSFS(new JsonObject { ["tasks"] = progress }));
-            }
             if (TeamMode) SendTeams();
         }
 
