@@ -12,8 +12,9 @@ using UnityEngine;
 /// game screen for the countdown; then it follows the round's state (chst) and timer, the users
 /// (ulu), the leaderboard (lbu, usu, tsu), the missions' progress (ua) and the world's MMO items (the
 /// players; the local one is the local user's), sends the local player's movement, aim, shots and
-/// hits to the server (g.c) at the net settings' rate, and at the game over (go) it keeps the round's
-/// result, medals, figures and box in GameStatisticsData and opens the end screen.
+/// hits to the server (g.c) at the net settings' rate, reads the server's snapshots (gs) into the world
+/// and acknowledges them in its commands, and at the game over (go) it keeps the round's result,
+/// medals, figures and box in GameStatisticsData and opens the end screen.
 /// </summary>
 public class GameLogic : CachedMonoBehaviour
 {
@@ -24,6 +25,11 @@ public class GameLogic : CachedMonoBehaviour
 	/// </summary>
 	public const int UPDATE_RATE = 20;
 
+	/// <summary>
+	/// The server's snapshots kept, that it may write the next ones against.
+	/// </summary>
+	private const int SNAPSHOT_BUFFER_SIZE = 32;
+
 	private float roundEndTime;
 	private float nextCommandTime;
 	private int clientSequence;
@@ -33,6 +39,9 @@ public class GameLogic : CachedMonoBehaviour
 	private bool aiming;
 	private Vector2? shotTarget;
 	private readonly List<PlayerHitCmd> hits = new List<PlayerHitCmd>();
+	private readonly List<Snapshot> snapshotBuffer = new List<Snapshot>();
+	private int serverAck;
+	private int sentServerAck;
 
 	[NonSerialized]
 	public bool lastIsShooting;
@@ -195,7 +204,7 @@ public class GameLogic : CachedMonoBehaviour
 
 	private void Update()
 	{
-		if (Time.time < nextCommandTime || (!commandChanged && hits.Count == 0))
+		if (Time.time < nextCommandTime || (!commandChanged && hits.Count == 0 && serverAck == sentServerAck))
 		{
 			return;
 		}
@@ -227,6 +236,8 @@ public class GameLogic : CachedMonoBehaviour
 		hits.Clear();
 
 		var request = new SFSObject();
+		request.PutInt(SendCmdRequestVariables.serverAck, serverAck);
+		sentServerAck = serverAck;
 		request.PutInt(SendCmdRequestVariables.clientSeq, ++clientSequence);
 		request.PutLong(SendCmdRequestVariables.clientTime, (long)(Time.time * 1000f));
 		request.PutSFSArray(SendCmdRequestVariables.commands, commands);
@@ -296,7 +307,25 @@ public class GameLogic : CachedMonoBehaviour
 			case SFSExtensionEvents.GameOver:
 				OnGameOver(data);
 				break;
+			case SFSExtensionEvents.GameSnapshot:
+				OnGameSnapshot((SFSObject)data);
+				break;
 		}
+	}
+
+	/// <summary>
+	/// The server's snapshot, read against the one it names from those kept (the oldest kept is
+	/// reused), into the world; the next command acknowledges its number.
+	/// </summary>
+	private void OnGameSnapshot(SFSObject data)
+	{
+		Snapshot snapshot = snapshotBuffer.Count < SNAPSHOT_BUFFER_SIZE ? new Snapshot() : snapshotBuffer[0];
+		snapshotBuffer.Remove(snapshot);
+		snapshot.Reset();
+		snapshot.SetupWithSFSData(data, snapshotBuffer);
+		snapshotBuffer.Add(snapshot);
+		serverAck = Mathf.Max(serverAck, snapshot.ServerSeq);
+		worldController.UpdateWithSnapshot(snapshot);
 	}
 
 	private void OnRoundStateChanged(ESFSRoundState roundState, int roundSeconds)

@@ -10,11 +10,18 @@ using UnityEngine;
 /// The match's world: the static data of its objects from the server's Init (each by its id, and by
 /// its kind and prefab id), the map (its ground, which the touch controls hit, under the map's objects'
 /// group), the map's static objects, the objects the server keeps as MMO items (the players: made from
-/// their user's hero, updated by their variables and positions, taken away when they leave) and the
-/// objects the client makes (shells, grenades).
+/// their user's hero, updated by their variables and positions, taken away when they leave), the
+/// dynamic objects and events of the server's snapshots, and the objects the client makes (shells,
+/// grenades).
 /// </summary>
 public class GameWorldController : CachedMonoBehaviour
 {
+	/// <summary>
+	/// How far an explosion reaches, and how hard it pushes the players in its reach.
+	/// </summary>
+	private const float EXPLOSION_RADIUS = 5f;
+	private const float EXPLOSION_IMPULSE = 10f;
+
 	private readonly Dictionary<int, BaseSFSMapObjectStaticData> staticData = new Dictionary<int, BaseSFSMapObjectStaticData>();
 	private readonly Dictionary<EObjectType, Dictionary<int, BaseSFSMapObjectStaticData>> staticDataByPrefab = new Dictionary<EObjectType, Dictionary<int, BaseSFSMapObjectStaticData>>();
 
@@ -24,7 +31,8 @@ public class GameWorldController : CachedMonoBehaviour
 	protected BoxCollider groundCollider;
 
 	/// <summary>
-	/// The objects the server keeps, by their MMO item id.
+	/// The objects the server keeps, by their MMO item id (the players) or their game object id (the
+	/// dynamic objects of its snapshots).
 	/// </summary>
 	public Dictionary<int, GameWorldObjectController> MMOItemGameWorldObjects { get; private set; } = new Dictionary<int, GameWorldObjectController>();
 
@@ -188,6 +196,96 @@ public class GameWorldController : CachedMonoBehaviour
 				((MovingObjectController)gameWorldObject).desiredPosition = Position(item);
 			}
 			gameWorldObject.UpdateWithMMOItemVariables(item.GetVariables(), changedVariables);
+		}
+	}
+
+	/// <summary>
+	/// A snapshot of the server: its dynamic objects made or moved, its shots (a remote player fires its
+	/// shells; the local player's are fired already), its explosions (the players in their reach pushed
+	/// away, a dead one's ragdoll at once), the damage done and the destroyed objects (they leave the
+	/// world), each told by its message, and the local player's speed of its attributes.
+	/// </summary>
+	public void UpdateWithSnapshot(Snapshot snapshot)
+	{
+		foreach (ActiveDataDecorator<GameObjectSnapshot> dynamicObject in snapshot.DynamicObjects.Where(o => o.Active))
+		{
+			UpdateDynamicObject(dynamicObject.Data);
+		}
+
+		foreach (ActiveDataDecorator<ShotSnapshot> shot in snapshot.Shots.Where(s => s.Active))
+		{
+			GameWorldObjectController shooter;
+			if (MMOItemGameWorldObjects.TryGetValue(shot.Data.goid, out shooter) && shooter is HumanPlayerController && !((HumanPlayerController)shooter).isMe)
+			{
+				((HumanPlayerController)shooter).Shoot(shot.Data.targetV2);
+			}
+			MessageSystem.SendValueMessage(new OnGameObjectShootMessage { goId = shot.Data.goid, targetPosition = shot.Data.targetV2 });
+		}
+
+		foreach (ActiveDataDecorator<ExplosionSnapshot> explosion in snapshot.Explosions.Where(e => e.Active))
+		{
+			foreach (PlayerController player in MMOItemGameWorldObjects.Values.OfType<PlayerController>())
+			{
+				Vector3 away = player.CachedTransform.localPosition - explosion.Data.targetV3;
+				if (away.magnitude <= EXPLOSION_RADIUS)
+				{
+					player.ApplyImpulseForRagdoll(away.normalized * EXPLOSION_IMPULSE);
+				}
+			}
+		}
+
+		for (int i = 0; i < snapshot.GODamageObjecs.Count; i++)
+		{
+			GODamageSnapshot damage = snapshot.GODamageObjecs[i].Data;
+			if (snapshot.GODamageObjecs[i].Active)
+			{
+				MessageSystem.SendValueMessage(new OnGameObjectDamagedMessage { goid = damage.goId, damageValue = Mathf.RoundToInt(damage.damageValue), index = i, isArmor = damage.isArmor });
+			}
+		}
+
+		foreach (ActiveDataDecorator<DestroyedObjectSnapshot> destroyedObject in snapshot.DestroyedObjecs.Where(d => d.Active))
+		{
+			GameWorldObjectController destroyed;
+			if (MMOItemGameWorldObjects.TryGetValue(destroyedObject.Data.goid, out destroyed))
+			{
+				MessageSystem.SendValueMessage(new OnRemoveDynamicObjectFromGameWorldMessage { cotroller = destroyed });
+				destroyed.PrepareForRemoveFromWorld(new EventDelegate(() => RemoveObject(destroyed)));
+			}
+		}
+
+		if (GameLogic.Instance.LocalPlayer != null && snapshot.attributesSnapshot.speed > 0f)
+		{
+			GameLogic.Instance.LocalPlayer.normalSpeed = snapshot.attributesSnapshot.speed;
+		}
+	}
+
+	/// <summary>
+	/// A dynamic object, made from its static data when it is new, put where the server has it.
+	/// </summary>
+	private void UpdateDynamicObject(GameObjectSnapshot data)
+	{
+		GameWorldObjectController gameWorldObject;
+		if (!MMOItemGameWorldObjects.TryGetValue(data.goId, out gameWorldObject))
+		{
+			BaseSFSMapObjectStaticData staticData = GetSFSStaticData<BaseSFSMapObjectStaticData>(data.mapId);
+			if (staticData == null)
+			{
+				return;
+			}
+			gameWorldObject = CreateGameWorldObject(staticData);
+			gameWorldObject.GoId = data.goId;
+			gameWorldObject.CachedTransform.localPosition = data.V3Position;
+			MMOItemGameWorldObjects[data.goId] = gameWorldObject;
+		}
+
+		if (gameWorldObject is MovingObjectController)
+		{
+			((MovingObjectController)gameWorldObject).desiredPosition = data.V3Position;
+		}
+		else
+		{
+			gameWorldObject.CachedTransform.localPosition = data.V3Position;
+			gameWorldObject.CachedTransform.localEulerAngles = new Vector3(0f, data.DegreesAngle, 0f);
 		}
 	}
 
