@@ -8,7 +8,11 @@
 // (the weapon's damage), and kill it; bots walk to and fro along the map (gameServer.botPathLength) and now and then
 // one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
 // Each kill goes in the feed and the scores. At its end the game over with the result, medals, figures and rewards,
-// which reach the account.
+// which reach the account. At the update rate, the round's snapshot (gs, GameSnapshots): the players, the shots (the
+// local player's, and a bot's that kills), the damage the server applies, the map's destroyable obstacles (map objects
+// with hp, dynamic objects that are not in Init's map: a shot of the local player whose line passes within
+// ObstacleRadius of one takes its weapon's damage from it; at none it is destroyed and explodes), the local player's
+// attributes; the commands acknowledge the snapshots.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,13 +41,22 @@ namespace GameServer
             public string LastState;
         }
 
-        private const int MaxPoints = 100, FirstItemId = 100;
+        private const int MaxPoints = 100, FirstItemId = 100, FirstObstacleId = 200;
+        private const float ObstacleRadius = 1f;
+
+        private sealed class Obstacle
+        {
+            public int GoId, StaticId, Health, MaxHealth;
+            public float X, Z;
+        }
 
         private readonly Action<string, ISFSObject> send;
         private readonly Action<BaseEvent> sendEvent;
         private readonly GameState state;
         private readonly Random random = new Random();
         private readonly List<RoundUser> users = new List<RoundUser>();
+        private readonly List<Obstacle> obstacles = new List<Obstacle>();
+        private readonly GameSnapshots snapshots = new GameSnapshots();
         private readonly RoundUser player;
         private readonly int mode;
         private readonly bool endless;
@@ -79,6 +92,8 @@ namespace GameServer
                 user.StartZ = user.IsBot ? height * 0.75f : height * 0.25f;
                 Revive(user);
             }
+            foreach (JsonNode mapObject in Settings["mapObjects"]?.AsArray().Where(o => o["hp"] != null) ?? Enumerable.Empty<JsonNode>())
+                obstacles.Add(new Obstacle { GoId = FirstObstacleId + obstacles.Count, StaticId = (int)mapObject["sid"], X = (float)mapObject["x"], Z = (float)mapObject["z"], Health = (int)mapObject["hp"], MaxHealth = (int)mapObject["hp"] });
         }
 
         private void Revive(RoundUser user)
@@ -99,7 +114,7 @@ namespace GameServer
         // g.Init: the static data and missions, then the users and the leaderboard.
         public void Init()
         {
-            var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = Settings["mapObjects"]?.DeepClone() ?? new JsonArray() };
+            var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = new JsonArray(Settings["mapObjects"]?.AsArray().Where(o => o["hp"] == null).Select(o => o.DeepClone()).ToArray() ?? new JsonNode[0]) };
             var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = Settings["tasks"].DeepClone() });
             send("Init", init);
             var added = new SFSArray();
@@ -170,6 +185,10 @@ namespace GameServer
                         ["mmoItem"] = Item(user), ["changedVars"] = new List<string> { "uid", "d", "f", "t" },
                     }));
                 }
+                JsonNode weapon = WeaponData(player.Weapon);
+                send("gs", snapshots.Write(now, users.Select(u => (u.ItemId, u.UserId)).ToList(),
+                    obstacles.Select(o => new GameSnapshots.DynamicObject(o.GoId, o.StaticId, o.X, o.Z, o.Health * 100 / o.MaxHealth, o.MaxHealth)).ToList(),
+                    new GameSnapshots.Attributes(Setting("playerSpeed", 5), weapon?["shells"]?.AsArray().Count ?? 1, (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f)));
             }
             if (now >= nextBotKill)
             {
@@ -177,7 +196,13 @@ namespace GameServer
                 List<RoundUser> bots = users.Where(u => u.IsBot).ToList();
                 RoundUser killer = bots[random.Next(bots.Count)];
                 List<RoundUser> victims = bots.Where(u => u != killer && !u.Dead && !(TeamMode && u.TeamId == killer.TeamId)).ToList();
-                if (!killer.Dead && victims.Count > 0) Kill(killer, victims[random.Next(victims.Count)], now);
+                if (!killer.Dead && victims.Count > 0)
+                {
+                    RoundUser victim = victims[random.Next(victims.Count)];
+                    snapshots.Shot(now, killer.ItemId, victim.X, victim.Z);
+                    snapshots.Damage(now, victim.ItemId, victim.Health, false);
+                    Kill(killer, victim, now);
+                }
             }
             if (now >= roundEnds || (endless && users.Any(u => u.Kills >= Setting("scoreLimit", 5)))) Finish();
         }
@@ -215,6 +240,7 @@ namespace GameServer
         // g.c: the local player's movement and shot (its last command), and its shells' hits.
         public void Command(float now, ISFSObject data)
         {
+            snapshots.Acknowledge(data.GetInt("clientSeq"), data.GetInt("serverAck"));
             ISFSArray commands = data.GetSFSArray("commands");
             if (roundEnds < 0 || over || player.Dead || commands == null || commands.Size() == 0) return;
             ISFSObject command = commands.GetSFSObject(commands.Size() - 1);
@@ -227,8 +253,18 @@ namespace GameServer
                 player.ShootingUntil = now + (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f;
                 player.NextShot = player.ShootingUntil;
                 player.NextReload = now + (weapon?["reloadingTime"]?.GetValue<int>() ?? 1000) / 1000f;
+                snapshots.Shot(now, player.ItemId, command.GetFloat("sx"), command.GetFloat("sz"));
+                foreach (Obstacle obstacle in obstacles.Where(o => OnLine(o, command.GetFloat("sx"), command.GetFloat("sz"))).ToList())
+                {
+                    obstacle.Health = Math.Max(0, obstacle.Health - Damage(player));
+                    snapshots.Damage(now, obstacle.GoId, Damage(player), false);
+                    if (obstacle.Health > 0) continue;
+                    obstacles.Remove(obstacle);
+                    snapshots.Destroyed(now, obstacle.GoId);
+                    snapshots.Explosion(now, 1, obstacle.X, obstacle.Z);
+                }
             }
-            int damage = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == player.Weapon)["damage"];
+            int damage = Damage(player);
             foreach (ISFSObject hit in data.GetSFSArray("hits") ?? new SFSArray())
             {
                 RoundUser victim = users.FirstOrDefault(u => u.ItemId == hit.GetInt("victimId"));
@@ -237,9 +273,22 @@ namespace GameServer
                 int toArmor = Math.Min(victim.Armor, points);
                 victim.Armor -= toArmor;
                 victim.Health = Math.Max(0, victim.Health - (points - toArmor));
+                if (toArmor > 0) snapshots.Damage(now, victim.ItemId, toArmor, true);
+                if (points > toArmor) snapshots.Damage(now, victim.ItemId, points - toArmor, false);
                 victim.Damaged = true;
                 if (victim.Health == 0) Kill(player, victim, now);
             }
+        }
+
+        private int Damage(RoundUser user) => (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == user.Weapon)["damage"];
+
+        // Whether the line of the local player's shot, from it to its target, passes within reach of the obstacle.
+        private bool OnLine(Obstacle obstacle, float targetX, float targetZ)
+        {
+            float dx = targetX - player.X, dz = targetZ - player.Z, length = dx * dx + dz * dz;
+            float along = length > 0f ? Math.Clamp(((obstacle.X - player.X) * dx + (obstacle.Z - player.Z) * dz) / length, 0f, 1f) : 0f;
+            float x = player.X + along * dx - obstacle.X, z = player.Z + along * dz - obstacle.Z;
+            return x * x + z * z <= ObstacleRadius * ObstacleRadius;
         }
 
         private MMOItem Item(RoundUser user) => new MMOItem(user.ItemId, new Vec3D(user.X, 0f, user.Z), new List<IMMOItemVariable>
