@@ -37,8 +37,10 @@ namespace GameServer
         }
 
         // What the account holds of a kind and id.
-        public int Count(string type, int id) =>
-            Inventory.Where(i => (string)i["entityType"] == Kind(type) && (int)i["entityId"] == id).Select(i => (int)i["entityCount"]).FirstOrDefault();
+        public int Count(string type, int id)
+        {
+            lock (gate) return Inventory.Where(i => (string)i["entityType"] == Kind(type) && (int)i["entityId"] == id).Select(i => (int)i["entityCount"]).FirstOrDefault();
+        }
 
         // The older screens (the slot machine) name money CURRENCY: it is the same money.
         private static string Kind(string type) => type == "CURRENCY" ? "Money" : type;
