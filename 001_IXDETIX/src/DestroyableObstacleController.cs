@@ -1,23 +1,16 @@
-using System.Collections.Generic;
-using Sfs2X.Entities.Variables;
-
 /// <summary>
-/// An obstacle that shells break (the training round's targets): the server keeps it as an MMO
-/// item whose variable h is its health. At 0 it is destroyed: shells pass it, and it goes from
-/// sight.
+/// An obstacle that shells break (the training round's targets): the game server keeps it as a
+/// dynamic object of its snapshots, and destroys it at no health. Destroyed, shells pass it, and it
+/// goes from the world.
 /// </summary>
 public class DestroyableObstacleController : GameWorldObjectController
 {
 	public bool IsDestroyed { get; private set; }
 
-	public override void UpdateWithMMOItemVariables(List<IMMOItemVariable> dataVariables, List<string> changedVariables)
+	public override void PrepareForRemoveFromWorld(EventDelegate onFinished)
 	{
-		IMMOItemVariable health = dataVariables.Find(v => v.Name == "h");
-		if (!IsDestroyed && health != null && health.GetIntValue() <= 0)
-		{
-			IsDestroyed = true;
-			CachedCollider.enabled = false;
-			DisappearFromWorld(0f, 0.5f);
-		}
+		IsDestroyed = true;
+		CachedCollider.enabled = false;
+		base.PrepareForRemoveFromWorld(onFinished);
 	}
 }

@@ -9,9 +9,13 @@
 // one kills another (gameServer.botKillSeconds); the dead come back after gameServer.reviveSeconds where they began.
 // Each kill goes in the feed and the scores, and the local player's in its missions to kill players. The local player's
 // shots and kills (and destroyed obstacles) take the missions of those types on (ua). A training round (mode 6) takes
-// its bots (placed ones stand still), missions and destroyable obstacles (MMO items with their static data, sid, and
-// health, h) and any other setting from gameServer.training first. At its end the game over with the result, medals,
-// figures and rewards, which reach the account.
+// its bots (placed ones stand still), missions and destroyable obstacles (map objects with their static data, sid, and
+// health) and any other setting from gameServer.training first. At its end the game over with the result, medals,
+// figures and rewards, which reach the account. At the update rate, the round's snapshot (gs, GameSnapshots): the
+// players, the shots (the local player's, and a bot's that kills), the damage the server applies, the map's destroyable
+// obstacles (map objects with hp, dynamic objects that are not in Init's map: the local player's hits take its weapon's
+// damage from them; at none one is destroyed and explodes), the local player's attributes; the commands acknowledge the
+// snapshots.
 // During the round the minimap's data (mmd: where the living players are, how they move and face) every
 // gameServer.minimapSeconds, and the map's trigger zones (tzu, gameServer.triggerZones), each on until the local player
 // steps in. King of the hill (its users are their own teams, as in free for all) has the control points
@@ -47,14 +51,13 @@ namespace GameServer
             public string LastState;
         }
 
-        // A destroyable obstacle: its MMO item, its static data (sid) and health (h).
-        private sealed class RoundObstacle
+        private const int MaxPoints = 100, FirstItemId = 100, FirstObstacleId = 200;
+
+        private sealed class Obstacle
         {
-            public int ItemId, StaticDataId, Health;
+            public int GoId, StaticId, Health, MaxHealth;
             public float X, Z;
         }
-
-        private const int MaxPoints = 100, FirstItemId = 100;
 
         // A control point or a trigger zone of the map.
         private sealed class Area
@@ -73,8 +76,9 @@ namespace GameServer
         private readonly GameState state;
         private readonly Random random = new Random();
         private readonly List<RoundUser> users = new List<RoundUser>();
-        private readonly List<RoundObstacle> obstacles = new List<RoundObstacle>();
+        private readonly List<Obstacle> obstacles = new List<Obstacle>();
         private readonly Dictionary<int, int> tasksProgress = new Dictionary<int, int>();
+        private readonly GameSnapshots snapshots = new GameSnapshots();
         private readonly RoundUser player;
         private readonly int mode;
         private readonly bool endless;
@@ -121,8 +125,8 @@ namespace GameServer
                     controlPoints.Add(new Area { Index = controlPoints.Count, X = Number(point["x"]), Z = Number(point["z"]), Radius = Number(point["radius"]) });
             foreach (JsonNode zone in Settings["triggerZones"].AsArray())
                 triggerZones.Add(new Area { Index = (int)zone["index"], Type = (int)zone["type"], X = Number(zone["x"]), Z = Number(zone["z"]), Radius = Number(zone["radius"]) });
-            foreach (JsonNode obstacle in RoundSetting("obstacles")?.AsArray() ?? new JsonArray())
-                obstacles.Add(new RoundObstacle { ItemId = FirstItemId + users.Count + obstacles.Count, StaticDataId = (int)obstacle["sid"], Health = (int)obstacle["health"], X = (float)obstacle["x"], Z = (float)obstacle["z"] });
+            foreach (JsonNode mapObject in RoundSetting("mapObjects")?.AsArray().Where(o => o["hp"] != null) ?? Enumerable.Empty<JsonNode>())
+                obstacles.Add(new Obstacle { GoId = FirstObstacleId + obstacles.Count, StaticId = (int)mapObject["sid"], X = (float)mapObject["x"], Z = (float)mapObject["z"], Health = (int)mapObject["hp"], MaxHealth = (int)mapObject["hp"] });
         }
 
         private void Revive(RoundUser user)
@@ -143,7 +147,7 @@ namespace GameServer
         // g.Init: the static data and missions, then the users and the leaderboard.
         public void Init()
         {
-            var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = Settings["mapObjects"]?.DeepClone() ?? new JsonArray() };
+            var map = new JsonObject { ["w"] = Setting("mapWidth", 40), ["h"] = Setting("mapHeight", 40), ["o"] = new JsonArray(RoundSetting("mapObjects")?.AsArray().Where(o => o["hp"] == null).Select(o => o.DeepClone()).ToArray() ?? new JsonNode[0]) };
             var init = (SFSObject)ToSFS(new JsonObject { ["so"] = Settings["staticData"].DeepClone(), ["map"] = map, ["tasks"] = RoundSetting("tasks").DeepClone() });
             send("Init", init);
             var added = new SFSArray();
@@ -195,7 +199,7 @@ namespace GameServer
                 inWorld = true;
                 sendEvent(new SFSEvent(SFSEvent.PROXIMITY_LIST_UPDATE, new Dictionary<string, object>
                 {
-                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).Concat(obstacles.Select(ObstacleItem)).ToList(), ["removedItems"] = new List<IMMOItem>(),
+                    ["addedItems"] = users.Select(u => (IMMOItem)Item(u)).ToList(), ["removedItems"] = new List<IMMOItem>(),
                 }));
                 foreach (RoundUser user in users) user.LastState = State(user);
                 SendTriggerZones();
@@ -226,6 +230,10 @@ namespace GameServer
                         ["mmoItem"] = Item(user), ["changedVars"] = new List<string> { "uid", "d", "f", "t" },
                     }));
                 }
+                JsonNode weapon = WeaponData(player.Weapon);
+                send("gs", snapshots.Write(now, users.Select(u => (u.ItemId, u.UserId)).ToList(),
+                    obstacles.Select(o => new GameSnapshots.DynamicObject(o.GoId, o.StaticId, o.X, o.Z, o.Health * 100 / o.MaxHealth, o.MaxHealth)).ToList(),
+                    new GameSnapshots.Attributes(Setting("playerSpeed", 5), weapon?["shells"]?.AsArray().Count ?? 1, (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f)));
             }
             if (now >= nextBotKill)
             {
@@ -233,7 +241,13 @@ namespace GameServer
                 List<RoundUser> bots = users.Where(u => u.IsBot).ToList();
                 RoundUser killer = bots[random.Next(bots.Count)];
                 List<RoundUser> victims = bots.Where(u => u != killer && !u.Dead && !(TeamMode && u.TeamId == killer.TeamId)).ToList();
-                if (!killer.Dead && victims.Count > 0) Kill(killer, victims[random.Next(victims.Count)], now);
+                if (!killer.Dead && victims.Count > 0)
+                {
+                    RoundUser victim = victims[random.Next(victims.Count)];
+                    snapshots.Shot(now, killer.ItemId, victim.X, victim.Z);
+                    snapshots.Damage(now, victim.ItemId, victim.Health, false);
+                    Kill(killer, victim, now);
+                }
             }
             if (now >= roundEnds || (endless && users.Any(u => u.Kills >= Setting("scoreLimit", 5)))) Finish();
         }
@@ -272,6 +286,7 @@ namespace GameServer
         // g.c: the local player's movement and shot (its last command), and its shells' hits.
         public void Command(float now, ISFSObject data)
         {
+            snapshots.Acknowledge(data.GetInt("clientSeq"), data.GetInt("serverAck"));
             ISFSArray commands = data.GetSFSArray("commands");
             if (roundEnds < 0 || over || player.Dead || commands == null || commands.Size() == 0) return;
             ISFSObject command = commands.GetSFSObject(commands.Size() - 1);
@@ -285,19 +300,22 @@ namespace GameServer
                 player.NextShot = player.ShootingUntil;
                 player.NextReload = now + (weapon?["reloadingTime"]?.GetValue<int>() ?? 1000) / 1000f;
                 Progress(ShotTask);
+                snapshots.Shot(now, player.ItemId, command.GetFloat("sx"), command.GetFloat("sz"));
             }
-            int damage = (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == player.Weapon)["damage"];
+            int damage = Damage(player);
             foreach (ISFSObject hit in data.GetSFSArray("hits") ?? new SFSArray())
             {
-                RoundObstacle obstacle = obstacles.FirstOrDefault(o => o.ItemId == hit.GetInt("victimId") && o.Health > 0);
+                Obstacle obstacle = obstacles.FirstOrDefault(o => o.GoId == hit.GetInt("victimId"));
                 if (obstacle != null)
                 {
-                    obstacle.Health = Math.Max(0, obstacle.Health - (int)Math.Round(damage * hit.GetFloat("f")));
-                    sendEvent(new SFSEvent(SFSEvent.MMOITEM_VARIABLES_UPDATE, new Dictionary<string, object>
-                    {
-                        ["mmoItem"] = ObstacleItem(obstacle), ["changedVars"] = new List<string> { "h" },
-                    }));
-                    if (obstacle.Health == 0) Progress(KillTask);
+                    int taken = Math.Min(obstacle.Health, (int)Math.Round(damage * hit.GetFloat("f")));
+                    obstacle.Health -= taken;
+                    snapshots.Damage(now, obstacle.GoId, taken, false);
+                    if (obstacle.Health > 0) continue;
+                    obstacles.Remove(obstacle);
+                    snapshots.Destroyed(now, obstacle.GoId);
+                    snapshots.Explosion(now, 1, obstacle.X, obstacle.Z);
+                    Progress(KillTask);
                     continue;
                 }
                 RoundUser victim = users.FirstOrDefault(u => u.ItemId == hit.GetInt("victimId"));
@@ -306,20 +324,19 @@ namespace GameServer
                 int toArmor = Math.Min(victim.Armor, points);
                 victim.Armor -= toArmor;
                 victim.Health = Math.Max(0, victim.Health - (points - toArmor));
+                if (toArmor > 0) snapshots.Damage(now, victim.ItemId, toArmor, true);
+                if (points > toArmor) snapshots.Damage(now, victim.ItemId, points - toArmor, false);
                 victim.Damaged = true;
                 if (victim.Health == 0) Kill(player, victim, now);
             }
         }
 
+        private int Damage(RoundUser user) => (int)state.Data["static"]["GetWeaponData"]["weapons"].AsArray().First(w => (int)w["id"] == user.Weapon)["damage"];
+
         private MMOItem Item(RoundUser user) => new MMOItem(user.ItemId, new Vec3D(user.X, 0f, user.Z), new List<IMMOItemVariable>
         {
             new MMOItemVariable("uid", user.UserId), new MMOItemVariable("d", PackedState(user)),
             new MMOItemVariable("f", 0), new MMOItemVariable("t", 0),
-        });
-
-        private static IMMOItem ObstacleItem(RoundObstacle obstacle) => new MMOItem(obstacle.ItemId, new Vec3D(obstacle.X, 0f, obstacle.Z), new List<IMMOItemVariable>
-        {
-            new MMOItemVariable("sid", obstacle.StaticDataId), new MMOItemVariable("h", obstacle.Health),
         });
 
         // The missions of the type (gameServer.tasks: a shot, a kill or a destroyed obstacle of the local player's, a
