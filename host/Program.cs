@@ -132,15 +132,41 @@ namespace Host
             Camera camera = control != null ? control.GetComponentInParent<Camera>() ?? Camera.main : null;
             if (camera == null) { output.WriteLine("nothing to drag: " + args[0]); return; }
             Vector2 start = camera.WorldToScreenPoint(control.transform.position);
+            // A UI control that takes pointer events (an ability's button) takes the finger, as the event system gives it
+            // the touches on it: its press, drag and release; other controls read the touches.
+            var pointer = Handler<IPointerDownHandler>(control) != null ? new PointerEventData(EventSystem.current) { pointerId = DragFinger, position = start } : null;
+            Handler<IPointerDownHandler>(control)?.OnPointerDown(pointer);
             int frames = Math.Max(2, (int)Math.Round(seconds / Program.FrameStep));
             for (int i = 0; i <= frames; i++)
             {
                 float moved = Math.Min(1f, i / (frames * 0.25f));
                 TouchPhase phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : TouchPhase.Moved;
-                StandInHost.Touch(DragFinger, start + new Vector2(dx, dy) * moved, phase);
+                Vector2 position = start + new Vector2(dx, dy) * moved;
+                if (pointer == null) StandInHost.Touch(DragFinger, position, phase);
+                else if (position != pointer.position)
+                {
+                    if (pointer.position == start) Handler<IBeginDragHandler>(control)?.OnBeginDrag(pointer);
+                    pointer.delta = position - pointer.position;
+                    pointer.position = position;
+                    Handler<IDragHandler>(control)?.OnDrag(pointer);
+                }
                 Program.Run(Program.FrameStep);
             }
+            if (pointer != null)
+            {
+                Handler<IPointerUpHandler>(control)?.OnPointerUp(pointer);
+                if (pointer.position != start) Handler<IEndDragHandler>(control)?.OnEndDrag(pointer);
+            }
             Program.Run(Program.FrameStep);
+        }
+
+        // The first handler of a pointer's event at the object or above it, as the event system looks for one.
+        private static T Handler<T>(GameObject target) where T : class
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+                foreach (Component c in t.GetComponents<Component>())
+                    if (c is T handler && (!(c is Behaviour b) || b.isActiveAndEnabled)) return handler;
+            return null;
         }
 
         // Clicks as the toolkit's input would: a Unity UI button gets the pointer click, an NGUI button's object the
@@ -150,6 +176,10 @@ namespace Host
             GameObject button = Screen.FindButton(name);
             if (button == null) { output.WriteLine("nothing to tap: " + name); return; }
             if (!Screen.IsButtonEnabled(button)) { output.WriteLine("disabled: " + name); return; }
+            // A UI control above it that takes pointer events (an ability's button) gets the press and the release.
+            var pointer = new PointerEventData(EventSystem.current) { pointerId = TapFinger, position = Vector2.zero };
+            Handler<IPointerDownHandler>(button)?.OnPointerDown(pointer);
+            Handler<IPointerUpHandler>(button)?.OnPointerUp(pointer);
             if (button.GetComponent<Button>() is Button b && b.enabled) b.OnPointerClick(new PointerEventData(EventSystem.current));
             else button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }

@@ -39,6 +39,7 @@ namespace Host
                 }).ToArray());
                 Cell<ControlPointsUIWidget>(game.transform);
                 SetUpControllsTutorials(game, Get<List<GameControlls>>(Get<InputControllsManager>(game, "inputControllsManager"), "gameControlls"));
+                SetUpAbilities(game);
             }
             else if (screen is EndGameUIManager endGame)
             {
@@ -149,7 +150,32 @@ namespace Host
             Assign(joystickButton, "aimShootButton", Get<Button>(schemes[3], "shootButton"));
             tutorials.AddRange(new GameControllsTutorialUIManager[] { joysticks, joystickTouch, touchTouch, joystickButton });
             for (int i = 0; i < tutorials.Count; i++) Assign(tutorials[i], "GameControlls", schemes[i]);
-            Add<AbilitiesUIWidget>(game.transform, true);
+        }
+
+        // The abilities' widget with the controls, under their camera, low on the right; its grids off until the local
+        // player's abilities and perks are known. An ability's cell: its state's groups with their parts, the touch button
+        // on the cell (its cast area a 200 by 200 image); a perk's cell. The weapon's reload widget, which abilities hide.
+        private static void SetUpAbilities(GameUIManager game)
+        {
+            var abilities = Get<AbilitiesUIWidget>(game, "abilitiesUIWidget");
+            abilities.transform.SetParent(Get<InputControllsManager>(game, "inputControllsManager").transform, false);
+            abilities.transform.localPosition = new Vector3(UnityEngine.Screen.width * 0.15f, -UnityEngine.Screen.height * 0.4f, 0f);
+            var grid = Get<UIGrid>(abilities, "abilitiesGrid");
+            var cell = Cell<UIAbilityButtonWidget>(grid.transform);
+            foreach (string part in new[] { "energyNoanimationUISprite", "energyAnimationUISprite", "abilityIconNoactiveUISprite" }) Into(cell, part, "noactiveGroupTransform");
+            foreach (string part in new[] { "abilityIconActiveUIButtonExt", "abilityIconActiveUISprite" }) Into(cell, part, "activeGroupTransform");
+            Into(cell, "cooldownActiveUISprite", "cooldownGroupTransform");
+            foreach (string part in new[] { "lockNoacitionTransform", "lockAcitionTransform", "lockCooldownTransform" }) Into(cell, part, "lockGroupTransform");
+            var button = cell.gameObject.AddComponent<UIAbilityButton>();
+            var castArea = new GameObject("castAreaGroup", typeof(RectTransform)).AddComponent<Image>();
+            castArea.transform.SetParent(cell.transform, false);
+            castArea.rectTransform.sizeDelta = new Vector2(200f, 200f);
+            Assign(button, "castAreaGroup", castArea.gameObject);
+            grid.gameObject.SetActive(false);
+            var perks = Get<UIGrid>(abilities, "perksGrid");
+            Cell<HumanPlayerPerkCellUIController>(perks.transform);
+            perks.gameObject.SetActive(false);
+            Add<WeaponReloadUIWidget>(game.transform, true);
         }
 
         private static GameControlls Scheme<TScheme, TMove, TAim>(InputControllsManager manager, Camera camera, bool fullScreen)

@@ -46,7 +46,8 @@ namespace Host
 
         // A button is "[Name] label", a text "\"text\"", an input field "<Name> \"text\"", a progress bar "(Parent/Name) 80%",
         // a minimap's player "minimap friend at 50,25", a control point "point A at 50,50 held: none, capture: 40% yours", a trigger
-        // zone's pointer "pointer EvacuationPointer at 0,480 (off screen)"; what lies inside a printed element is indented
+        // zone's pointer "pointer EvacuationPointer at 0,480 (off screen)", an ability's button "ability Mine charging 40%" (or
+        // "ready", "cooldown 60%", "locked"), an active perk "perk perk_game_icon_3"; what lies inside a printed element is indented
         // one step further.
         private static void Append(StringBuilder lines, Transform t, int depth, Component skip = null)
         {
@@ -93,10 +94,27 @@ namespace Host
             {
                 line = "pointer " + go.name.Replace("(Clone)", "") + " at " + At(t) + (t.Find("arrowTransform").gameObject.activeSelf ? " (off screen)" : "");
             }
+            else if (go.GetComponent<UIAbilityButtonWidget>() != null)
+            {
+                // An ability's button, by the group its state shows: charging with its energy, ready (its button inside),
+                // cooling down with its progress, locked.
+                line = "ability " + go.name + " " + (Shown(t, "lockGroupTransform") ? "locked"
+                    : Shown(t, "activeGroupTransform") ? "ready"
+                    : Shown(t, "cooldownGroupTransform") ? "cooldown " + Percent(t.Find("cooldownGroupTransform/cooldownActiveUISprite"))
+                    : "charging " + Percent(t.Find("noactiveGroupTransform/energyNoanimationUISprite")));
+            }
+            else if (go.GetComponent<HumanPlayerPerkCellUIController>() != null)
+            {
+                line = "perk " + t.Find("perkIconUISprite").GetComponent<UISprite>().spriteName;
+            }
             if (line != null) lines.Append(' ', depth * 2).AppendLine(line);
             if (!inside) return;
             foreach (Transform child in t) Append(lines, child, line != null ? depth + 1 : depth, label ?? skip);
         }
+
+        private static bool Shown(Transform t, string child) => t.Find(child).gameObject.activeSelf;
+
+        private static string Percent(Transform sprite) => Mathf.RoundToInt(sprite.GetComponent<UISprite>().fillAmount * 100f) + "%";
 
         private static string At(Transform t) => Mathf.RoundToInt(t.localPosition.x) + "," + Mathf.RoundToInt(t.localPosition.y);
 

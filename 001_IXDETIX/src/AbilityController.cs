@@ -9,7 +9,7 @@ using UnityEngine;
 public class AbilityController
 {
 	private HumanAnimatorController playerAnimatorController;
-	protected PlayerObjectController playerController;
+	protected HumanPlayerController playerController;
 
 	protected AbilityDataItem data;
 	protected AbilityVisualDataScriptableObject visualData;
@@ -60,7 +60,7 @@ public class AbilityController
 		get { return string.Empty; }
 	}
 
-	public void Initialize(PlayerObjectController playerController)
+	public void Initialize(HumanPlayerController playerController)
 	{
 		this.playerController = playerController;
 		this.hasTarget = false;

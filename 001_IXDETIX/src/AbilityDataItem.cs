@@ -4,16 +4,26 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// An ability of the catalogue with its values, by the keys perks upgrade ("ABILITY.1.DAMAGE").
+/// An ability of the catalogue with its values, by the keys perks upgrade ("ABILITY.1.DAMAGE"): its
+/// name, its hero, whether it is blocked until its use takes effect (isBlock), its timing and reach.
 /// </summary>
 [Serializable]
 public class AbilityDataItem : ISerializationCallbackReceiver
 {
 	public int id;
+	public string name;
+	public int heroId;
+	public bool isBlock;
+	public AbilityParams abilityParams = new AbilityParams();
 	public string[] paramKeys = new string[0];
 	public float[] paramValues = new float[0];
 
 	public Dictionary<string, float> Params { get; private set; } = new Dictionary<string, float>();
+
+	public EHeroType HeroType
+	{
+		get { return (EHeroType)heroId; }
+	}
 
 	public void OnBeforeSerialize()
 	{

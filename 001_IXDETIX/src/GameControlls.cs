@@ -47,6 +47,12 @@ public class GameControlls : CachedMonoBehaviour
 	protected float currentAimTime;
 	protected bool wasShoot;
 
+	/// <summary>
+	/// The abilities' uses that took the aim over from the weapon.
+	/// </summary>
+	[NonSerialized]
+	public int countShootsPerTime;
+
 	protected Action MoveGameInputControllCallbackAction;
 	protected Action AimGameInputControllCallbackAction;
 
@@ -96,6 +102,15 @@ public class GameControlls : CachedMonoBehaviour
 	public bool WasShoot
 	{
 		get { return wasShoot; }
+	}
+
+	/// <summary>
+	/// The aim starts over: an aim held on waits the weapon's aim delay again before it shoots.
+	/// </summary>
+	public void ResetAimPosition()
+	{
+		hasAimPosition = false;
+		currentAimTime = 0f;
 	}
 
 	protected virtual void Awake()

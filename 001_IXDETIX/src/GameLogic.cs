@@ -11,8 +11,9 @@ using UnityEngine;
 /// data of the world's objects, the map and the missions), says it is ready (g.Ready) and opens the
 /// game screen for the countdown; then it follows the round's state (chst) and timer, the users
 /// (ulu), the leaderboard (lbu, usu, tsu), the missions' progress (ua) and the world's MMO items (the
-/// players; the local one is the local user's), sends the local player's movement, aim, shots and
-/// hits to the server (g.c) at the net settings' rate, reads the server's snapshots (gs) into the world
+/// players; the local one is the local user's), sends the local player's movement, aim, shots,
+/// hits and abilities' uses to the server (g.c) at the net settings' rate (no movement or shot while
+/// its abilities block them), reads the server's snapshots (gs) into the world
 /// and acknowledges them in its commands, and at the game over (go) it keeps the round's result,
 /// medals, figures and box in GameStatisticsData and opens the end screen.
 /// </summary>
@@ -38,6 +39,9 @@ public class GameLogic : CachedMonoBehaviour
 	private Vector2 aimDirection;
 	private bool aiming;
 	private Vector2? shotTarget;
+	private int abilityUse;
+	private Vector2? abilityTarget;
+	private bool movingBlocked;
 	private readonly List<PlayerHitCmd> hits = new List<PlayerHitCmd>();
 	private readonly List<Snapshot> snapshotBuffer = new List<Snapshot>();
 	private int serverAck;
@@ -188,9 +192,23 @@ public class GameLogic : CachedMonoBehaviour
 	/// </summary>
 	public void PlayerShoot(Vector2 target)
 	{
+		if (LocalPlayer.AbilitiesController.IsBlockShooting)
+		{
+			return;
+		}
 		LocalPlayer.Shoot(target);
 		lastIsShooting = true;
 		shotTarget = target;
+		commandChanged = true;
+	}
+
+	/// <summary>
+	/// The local player uses the ability, at the point of the map when it is aimed.
+	/// </summary>
+	public void PlayerUseAbility(int abilityId, Vector2? target)
+	{
+		abilityUse = abilityId;
+		abilityTarget = target;
 		commandChanged = true;
 	}
 
@@ -204,6 +222,9 @@ public class GameLogic : CachedMonoBehaviour
 
 	private void Update()
 	{
+		bool blockMoving = LocalPlayer != null && LocalPlayer.AbilitiesController.IsBlockMoving;
+		commandChanged |= blockMoving != movingBlocked;
+		movingBlocked = blockMoving;
 		if (Time.time < nextCommandTime || (!commandChanged && hits.Count == 0 && serverAck == sentServerAck))
 		{
 			return;
@@ -212,8 +233,8 @@ public class GameLogic : CachedMonoBehaviour
 		nextCommandTime = Time.time + 1f / UPDATE_RATE;
 		commandChanged = false;
 		var command = new SFSObject();
-		command.PutFloat("mx", moveDirection.x);
-		command.PutFloat("my", moveDirection.y);
+		command.PutFloat("mx", movingBlocked ? 0f : moveDirection.x);
+		command.PutFloat("my", movingBlocked ? 0f : moveDirection.y);
 		command.PutFloat("ax", aimDirection.x);
 		command.PutFloat("ay", aimDirection.y);
 		command.PutBool("a", aiming);
@@ -222,6 +243,16 @@ public class GameLogic : CachedMonoBehaviour
 			command.PutFloat(SendCmdRequestVariables.sx, shotTarget.Value.x);
 			command.PutFloat(SendCmdRequestVariables.sz, shotTarget.Value.y);
 			shotTarget = null;
+		}
+		if (abilityUse != 0)
+		{
+			command.PutInt(SendCmdRequestVariables.ability, abilityUse);
+			if (abilityTarget.HasValue)
+			{
+				command.PutFloat(SendCmdRequestVariables.abilityX, abilityTarget.Value.x);
+				command.PutFloat(SendCmdRequestVariables.abilityZ, abilityTarget.Value.y);
+			}
+			abilityUse = 0;
 		}
 		var commands = new SFSArray();
 		commands.AddSFSObject(command);

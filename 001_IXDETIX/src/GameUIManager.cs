@@ -8,8 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The round's screen (ScreensManager.GAME_UI_SCREEN_NAME): the controls of the chosen scheme, the
 /// round's overlay (timer, position, team scores) once the local player is in the world, each
-/// player's health and armor bars, the tap-to-walk path's markers, the missions and their pop-ups,
-/// the in-battle toasts (kills, money, medals, missions), the achievement banners and, when the
+/// player's health and armor bars, the tap-to-walk path's markers, the local player's ability buttons
+/// and active perks, the missions and their pop-ups, the in-battle toasts (kills, money, medals, missions), the achievement banners and, when the
 /// round is over, the victory bonus. The device's back key leaves the round.
 /// </summary>
 public class GameUIManager : ScreenUIManager
@@ -66,6 +66,9 @@ public class GameUIManager : ScreenUIManager
 
 	[SerializeField]
 	private TriggerZonesPointersUIWidget triggerZonesPointersUIWidget;
+
+	[SerializeField]
+	private AbilitiesUIWidget abilitiesUIWidget;
 
 	/// <summary>
 	/// The control schemes' tutorials, each beside its scheme.
@@ -133,6 +136,7 @@ public class GameUIManager : ScreenUIManager
 			overlayShown = true;
 			leaderboardTimerWidget.Show();
 			minimapUIWidget.Show();
+			abilitiesUIWidget.Setup(localPlayer);
 		}
 		moveUIController.UpdateMove(localPlayer);
 		triggerZonesPointersUIWidget.UpdatePointers();

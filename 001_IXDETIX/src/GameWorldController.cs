@@ -219,7 +219,8 @@ public class GameWorldController : CachedMonoBehaviour
 	/// A snapshot of the server: its dynamic objects made or moved, its shots (a remote player fires its
 	/// shells; the local player's are fired already), its explosions (the players in their reach pushed
 	/// away, a dead one's ragdoll at once), the damage done and the destroyed objects (they leave the
-	/// world), each told by its message, and the local player's speed of its attributes.
+	/// world), each told by its message, the local player's speed of its attributes and its abilities'
+	/// states, and the players' uses of their abilities.
 	/// </summary>
 	public void UpdateWithSnapshot(Snapshot snapshot)
 	{
@@ -272,6 +273,27 @@ public class GameWorldController : CachedMonoBehaviour
 		if (GameLogic.Instance.LocalPlayer != null && snapshot.attributesSnapshot.speed > 0f)
 		{
 			GameLogic.Instance.LocalPlayer.normalSpeed = snapshot.attributesSnapshot.speed;
+		}
+
+		AbilityStatesSnapshot abilityStates = snapshot.abilitiesStateSnapshot;
+		if (GameLogic.Instance.LocalPlayer != null)
+		{
+			GameLogic.Instance.LocalPlayer.AbilitiesController.UpdateWithStates(new OnAbilitiesControlsStatesUpdatedMessage
+			{
+				states = (AbilityStateSnapshot[])abilityStates.abilityStateSnapshots.Clone(),
+				blockShoot = abilityStates.blockShoot,
+				blockMove = abilityStates.blockMove,
+				blockAbilities = abilityStates.blockAbilities,
+			});
+		}
+
+		foreach (ActiveDataDecorator<AbilitySnapshot> use in snapshot.Abilities.Where(a => a.Active))
+		{
+			GameWorldObjectController user;
+			if (MMOItemGameWorldObjects.TryGetValue(use.Data.goId, out user) && user is HumanPlayerController)
+			{
+				((HumanPlayerController)user).AbilitiesController.OnAbilityUsed(new OnPlayerUsedAbilityMessage { goId = use.Data.goId, abilityId = use.Data.abilityId, targetPosition = use.Data.targetPosition });
+			}
 		}
 	}
 

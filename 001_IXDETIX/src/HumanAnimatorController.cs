@@ -4,7 +4,8 @@ using UnityEngine;
 /// A hero model's animations and what it carries: the weapon shown (a prefab from
 /// Prefabs/Weapons/, put on the hand or the body anchor), the level aura and the fake shadow; in a
 /// match also the decal under it (its team's colour), the ability's decal when energy is full, the
-/// king's crown, blood when health is low, aiming and shooting.
+/// king's crown, blood when health is low, aiming and shooting, the abilities' casts and uses (by
+/// the ability's order: "CastAbility1" the first's) and the local player's aim of an ability.
 /// </summary>
 public class HumanAnimatorController : PlayerAnimatorController
 {
@@ -31,10 +32,18 @@ public class HumanAnimatorController : PlayerAnimatorController
 	[SerializeField]
 	protected GameObject lowHealthBlood;
 
+	[SerializeField]
+	protected AbilityPositioningView abilityPositioning;
+
 	[System.NonSerialized]
 	public BaseWeaponController currentWeaponController;
 
 	public EPlayerDecalType DecalType { get; private set; }
+
+	public AbilityPositioningView AbilityPositioning
+	{
+		get { return abilityPositioning; }
+	}
 
 	// The weapons in the hand; the one shown is the only one.
 	[System.NonSerialized]
@@ -187,5 +196,15 @@ public class HumanAnimatorController : PlayerAnimatorController
 	public void HideAimRadiusTutorAnimation()
 	{
 		animator.SetBoolSafe("AimRadiusTutor", false);
+	}
+
+	public void PlayCastAbility(int orderId)
+	{
+		animator.SetTriggerSafe("CastAbility" + (orderId + 1));
+	}
+
+	public void PlayUseAbility(int orderId)
+	{
+		animator.SetTriggerSafe("UseAbility" + (orderId + 1));
 	}
 }

@@ -9,7 +9,7 @@ using Extensions;
 /// Client view of a human player: decodes packed server integers into weapon, shooting, magazines,
 /// perks, energy and leader state, and drives animation, decals and shells from them.
 /// </summary>
-public class HumanPlayerController : PlayerController
+public class HumanPlayerController : PlayerController, IShootable2
 {
     [HideInInspector]
     public int target;
@@ -38,6 +38,7 @@ public class HumanPlayerController : PlayerController
     bool isHandPrevWeapon = false;
     Timer boostCountdownTimer;
     bool aimActive = false;
+    AbilitiesController abilitiesController;
 
     /// <summary>
     /// Each packer reads the field under its mask from the packed value; some masks overlap (perks
@@ -197,6 +198,19 @@ public class HumanPlayerController : PlayerController
     public bool IsAlive
     {
         get { return !isDead; }
+    }
+
+    public bool IsMe
+    {
+        get { return isMe; }
+    }
+
+    /// <summary>
+    /// The player's abilities, those of its user's hero.
+    /// </summary>
+    public AbilitiesController AbilitiesController
+    {
+        get { return abilitiesController ?? (abilitiesController = new AbilitiesController(this)); }
     }
 
     /// <summary>
@@ -364,6 +378,13 @@ public class HumanPlayerController : PlayerController
         // 0 for none.
         var targetVariable = (MMOItemVariable)dataVariables.Find(v => v.Name == "t");
         target = targetVariable.GetIntValue();
+
+        // The effects of the player's abilities (a bit each), for their controllers.
+        if (changedVariables.Contains(PlayerGameMMOItemVariables.Effects))
+        {
+            int effects = dataVariables.Find(v => v.Name == PlayerGameMMOItemVariables.Effects).GetIntValue();
+            SyvaNix.Common.MessageSystem.SendValueMessage(new OnEffectsChangedMessage { goid = GoId, effectsMask = effects });
+        }
     }
 
     public override void UpdateWithSFSObject(SFSObject sfsData)
@@ -382,6 +403,7 @@ public class HumanPlayerController : PlayerController
         {
             userId = newUserIdVariable;
             isMe = userId == GameLogic.Instance.UserId;
+            abilitiesController = new AbilitiesController(this);
         }
 
         dVariable = newDVariable;

@@ -358,6 +358,9 @@ public class ResourcesStrings
     public static string GetPerkBg2SpriteName(EPerkRare perkRare)
         => string.Format("perk_bg_{0}_2", perkRare.ToString());
 
+    public static string GetPerkGameUIIconSpriteName(EPerkType perkId)
+        => string.Format("perk_game_icon_{0}", (int)perkId);
+
     public static string GetAbilityIconSpriteName(int abilityId)
         => string.Format("icon_ability_{0}", abilityId);
 

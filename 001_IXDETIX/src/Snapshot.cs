@@ -17,6 +17,12 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 
 	public AttributesChangedSnapshot attributesSnapshot = new AttributesChangedSnapshot();
 
+	/// <summary>
+	/// The local player's abilities' states: the first part of the abilities' section, before their
+	/// uses.
+	/// </summary>
+	public AbilityStatesSnapshot abilitiesStateSnapshot = new AbilityStatesSnapshot();
+
 	public PlayerSnapshot LocalPlayer;
 	public List<ActiveDataDecorator<PlayerSnapshot>> Players;
 	public List<ActiveDataDecorator<GameObjectSnapshot>> DynamicObjects;
@@ -228,6 +234,7 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
             if (abilities != null)
             {
                 bufferReader.ResetReader(abilities);
+                abilitiesStateSnapshot.SetupWithReader(bufferReader, ackSnapshot);
                 int i = 0;
                 byte count = bufferReader.getByte();
                 for (int size = Abilities.Count; i < count && i < size; i++)

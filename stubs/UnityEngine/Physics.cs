@@ -68,6 +68,8 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+        // The centre of the shapes that have one (boxes, spheres, capsules), in the object's space.
+        public Vector3 center { get; set; }
         public Rigidbody attachedRigidbody => owner != null ? GetComponentInParent<Rigidbody>() : null;
 
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
@@ -83,21 +85,18 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
         internal override Bounds LocalBounds => new Bounds(center, size);
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         internal override Bounds LocalBounds => new Bounds(center, Vector3.one * (2f * radius));
     }
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;

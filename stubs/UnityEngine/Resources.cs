@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Resources: prefabs are built from the prefab list in the game's Resources folder
 // ("path = ComponentType, ComponentType" a line, their serialized fields from "<path>.json"), settings assets
-// (ScriptableObject) and text from their data files there, and art and sound are blank placeholders.
+// (ScriptableObject, of the class its data file names as "m_Script" when it does) and text from their data files there,
+// and art and sound are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,7 +64,9 @@ namespace UnityEngine
             {
                 string json = ReadData(path, ".json");
                 if (json == null) return null;
-                ScriptableObject so = ScriptableObject.CreateInstance(type);
+                // The asset's own class, when its data file names it ("m_Script") and it is of the type asked for.
+                Type script = System.Text.Json.Nodes.JsonNode.Parse(json)?["m_Script"] is System.Text.Json.Nodes.JsonNode name ? FindType((string)name) : null;
+                ScriptableObject so = ScriptableObject.CreateInstance(script != null && type.IsAssignableFrom(script) ? script : type);
                 so.name = Path.GetFileName(path);
                 // A reference to an asset (a prefab, a sprite, ...) is written as its Resources path.
                 ReadFields(json, so, Load);

@@ -24,6 +24,9 @@ namespace SFSAPI {
 		public const string serverSeq = "serverSeq";
 		public const string shellSeq = "shellSeq";
 		public const string victimId = "victimId";
+		public const string ability = "ab";
+		public const string abilityX = "abx";
+		public const string abilityZ = "abz";
 	}
 
 	/// <summary>
