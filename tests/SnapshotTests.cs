@@ -113,11 +113,12 @@ namespace Game.Tests
             var server = new GameServer.GameSnapshots();
             var players = new List<(int, int)>();
             var attributes = new GameServer.GameSnapshots.Attributes(6f, 1, 0.3f);
+            var abilities = new GameServer.GameSnapshots.AbilityStates(false, new long[4]);
             var first = new Snapshot();
-            first.SetupWithSFSData(server.Write(1f, players, new List<GameServer.GameSnapshots.DynamicObject> { new(7, 21, 3f, 4f, 50, 200f) }, attributes), new List<Snapshot>());
+            first.SetupWithSFSData(server.Write(1f, players, new List<GameServer.GameSnapshots.DynamicObject> { new(7, 21, 3f, 4f, 50, 200f) }, attributes, abilities), new List<Snapshot>());
             server.Acknowledge(1, first.ServerSeq);
             var second = new Snapshot();
-            second.SetupWithSFSData(server.Write(2f, players, new List<GameServer.GameSnapshots.DynamicObject> { new(7, 21, 5f, 4f, 50, 200f) }, attributes), new List<Snapshot> { first });
+            second.SetupWithSFSData(server.Write(2f, players, new List<GameServer.GameSnapshots.DynamicObject> { new(7, 21, 5f, 4f, 50, 200f) }, attributes, abilities), new List<Snapshot> { first });
 
             Assert.Equal(first.ServerSeq, second.ServerAck);
             GameObjectSnapshot moved = second.DynamicObjects[0].Data;

@@ -15,7 +15,10 @@
 // players, the shots (the local player's, and a bot's that kills), the damage the server applies, the map's destroyable
 // obstacles (map objects with hp, dynamic objects that are not in Init's map: the local player's hits take its weapon's
 // damage from them; at none one is destroyed and explodes), the local player's attributes; the commands acknowledge the
-// snapshots.
+// snapshots. The players' energy charges (f); a command's ability use (ab) of the player's hero's ability, at full energy,
+// takes it and takes effect (armor with its effect's bit, e; health; damage in its reach, a thrown one exploding), and
+// goes out with the local player's abilities' states in the snapshot (a); bots use theirs every
+// gameServer.botAbilitySeconds when that is above 0.
 // During the round the minimap's data (mmd: where the living players are, how they move and face) every
 // gameServer.minimapSeconds, and the map's trigger zones (tzu, gameServer.triggerZones), each on until the local player
 // steps in. King of the hill (its users are their own teams, as in free for all) has the control points
@@ -49,7 +52,24 @@ namespace GameServer
             public float X, Z, Angle, StartX, StartZ, MoveX, MoveZ, ShootingUntil, NextShot, NextReload, ReviveAt = -1, WalkDirection = 1f;
             public bool Dead, Damaged;
             public string LastState;
+            // Its abilities: its energy (full at 100, which a use takes), its abilities' effects (a bit each, by their
+            // order) and until when they last, until when a cast holds it, and until when each ability cools down (ms).
+            public float Energy, EffectsUntil, CastUntil;
+            public int Effects;
+            public readonly long[] Cooldowns = new long[4];
         }
+
+        // An ability's damage to come: at a point, within a radius, from its time on, again every so often until its end.
+        private sealed class AbilityHit
+        {
+            public RoundUser User;
+            public float At, Every, Until, X, Z, Radius;
+            public int Damage;
+            public bool Explodes;
+        }
+
+        private readonly List<AbilityHit> abilityHits = new List<AbilityHit>();
+        private float nextBotAbility;
 
         private const int MaxPoints = 100, FirstItemId = 100, FirstObstacleId = 200;
 
@@ -206,6 +226,16 @@ namespace GameServer
             }
             if (roundEnds < 0) return;
             foreach (RoundUser user in users) Move(user, now, deltaTime);
+            AbilityHits(now);
+            if (Setting("botAbilitySeconds", 0) > 0 && now >= nextBotAbility)
+            {
+                nextBotAbility = now + Setting("botAbilitySeconds", 0);
+                foreach (RoundUser bot in users.Where(u => u.IsBot && HeroAbilities(u).Count > 0).ToList())
+                {
+                    RoundUser target = users.Where(u => u != bot && !u.Dead && !(TeamMode && u.TeamId == bot.TeamId)).OrderBy(u => Math.Pow(u.X - bot.X, 2) + Math.Pow(u.Z - bot.Z, 2)).FirstOrDefault();
+                    UseAbility(bot, HeroAbilities(bot)[0], target?.X, target?.Z, now);
+                }
+            }
             Capture(now, deltaTime);
             if (triggerZones.Any(z => z.Enabled && Inside(player, z)))
             {
@@ -227,13 +257,14 @@ namespace GameServer
                     user.LastState = userState;
                     sendEvent(new SFSEvent(SFSEvent.MMOITEM_VARIABLES_UPDATE, new Dictionary<string, object>
                     {
-                        ["mmoItem"] = Item(user), ["changedVars"] = new List<string> { "uid", "d", "f", "t" },
+                        ["mmoItem"] = Item(user), ["changedVars"] = new List<string> { "uid", "d", "f", "t", "e" },
                     }));
                 }
                 JsonNode weapon = WeaponData(player.Weapon);
                 send("gs", snapshots.Write(now, users.Select(u => (u.ItemId, u.UserId)).ToList(),
                     obstacles.Select(o => new GameSnapshots.DynamicObject(o.GoId, o.StaticId, o.X, o.Z, o.Health * 100 / o.MaxHealth, o.MaxHealth)).ToList(),
-                    new GameSnapshots.Attributes(Setting("playerSpeed", 5), weapon?["shells"]?.AsArray().Count ?? 1, (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f)));
+                    new GameSnapshots.Attributes(Setting("playerSpeed", 5), weapon?["shells"]?.AsArray().Count ?? 1, (weapon?["shootTime"]?.GetValue<int>() ?? 300) / 1000f),
+                    new GameSnapshots.AbilityStates(now < player.CastUntil, (long[])player.Cooldowns.Clone())));
             }
             if (now >= nextBotKill)
             {
@@ -254,8 +285,9 @@ namespace GameServer
 
         private float BotKillSeconds => Setting("botKillSeconds", 3);
 
-        // A player's step: the dead come back in time; the living walk (a bot to and fro along the map, the local player
-        // as its commands go), reload, and stop shooting when the shot's time is over.
+        // A player's step: the dead come back in time; the living charge their energy (full in gameServer.energySeconds),
+        // lose their abilities' effects in time, walk (a bot to and fro along the map, the local player as its commands go;
+        // none while a cast holds them), reload, and stop shooting when the shot's time is over.
         private void Move(RoundUser user, float now, float deltaTime)
         {
             if (user.Dead)
@@ -263,6 +295,8 @@ namespace GameServer
                 if (user.ReviveAt >= 0 && now >= user.ReviveAt) Revive(user);
                 return;
             }
+            user.Energy = Math.Min(100f, user.Energy + 100f / Setting("energySeconds", 8) * deltaTime);
+            if (now >= user.EffectsUntil) user.Effects = 0;
             if (user.IsBot)
             {
                 float half = Setting("botPathLength", 6) * 0.5f;
@@ -270,7 +304,7 @@ namespace GameServer
                 user.MoveX = user.WalkDirection;
                 user.MoveZ = 0f;
             }
-            float speed = Setting("playerSpeed", 5);
+            float speed = now < user.CastUntil ? 0f : Setting("playerSpeed", 5);
             if (user.MoveX != 0f || user.MoveZ != 0f) user.Angle = (float)(Math.Atan2(user.MoveX, user.MoveZ) * 180.0 / Math.PI);
             user.X = Math.Clamp(user.X + user.MoveX * speed * deltaTime, 0f, Setting("mapWidth", 40));
             user.Z = Math.Clamp(user.Z + user.MoveZ * speed * deltaTime, 0f, Setting("mapHeight", 40));
@@ -292,7 +326,8 @@ namespace GameServer
             ISFSObject command = commands.GetSFSObject(commands.Size() - 1);
             player.MoveX = command.GetFloat("mx");
             player.MoveZ = command.GetFloat("my");
-            if (command.ContainsKey("sx") && player.Magazines > 0 && now >= player.NextShot)
+            if (command.ContainsKey("ab")) UseAbility(player, command.GetInt("ab"), command.ContainsKey("abx") ? command.GetFloat("abx") : null, command.ContainsKey("abz") ? command.GetFloat("abz") : null, now);
+            if (command.ContainsKey("sx") && player.Magazines > 0 && now >= player.NextShot && now >= player.CastUntil)
             {
                 JsonNode weapon = WeaponData(player.Weapon);
                 player.Magazines--;
@@ -320,14 +355,83 @@ namespace GameServer
                 }
                 RoundUser victim = users.FirstOrDefault(u => u.ItemId == hit.GetInt("victimId"));
                 if (victim == null || victim == player || victim.Dead || (TeamMode && victim.TeamId == player.TeamId)) continue;
-                int points = (int)Math.Round(damage * hit.GetFloat("f"));
-                int toArmor = Math.Min(victim.Armor, points);
-                victim.Armor -= toArmor;
-                victim.Health = Math.Max(0, victim.Health - (points - toArmor));
-                if (toArmor > 0) snapshots.Damage(now, victim.ItemId, toArmor, true);
-                if (points > toArmor) snapshots.Damage(now, victim.ItemId, points - toArmor, false);
-                victim.Damaged = true;
-                if (victim.Health == 0) Kill(player, victim, now);
+                Hit(player, victim, (int)Math.Round(damage * hit.GetFloat("f")), now);
+            }
+        }
+
+        // Points of damage to a victim: its armor takes them first, then its health; at none it dies.
+        private void Hit(RoundUser attacker, RoundUser victim, int points, float now)
+        {
+            int toArmor = Math.Min(victim.Armor, points);
+            victim.Armor -= toArmor;
+            victim.Health = Math.Max(0, victim.Health - (points - toArmor));
+            if (toArmor > 0) snapshots.Damage(now, victim.ItemId, toArmor, true);
+            if (points > toArmor) snapshots.Damage(now, victim.ItemId, points - toArmor, false);
+            victim.Damaged = true;
+            if (victim.Health == 0) Kill(attacker, victim, now);
+        }
+
+        // The abilities of a user's hero that the catalogue has, in the hero's order (abilityId_1..4).
+        private List<int> HeroAbilities(RoundUser user)
+        {
+            JsonNode hero = state.Data["static"]["GetHeroesData"]["heroes"].AsArray().First(h => (int)h["heroId"] == user.HeroId);
+            JsonArray abilities = state.Data["static"]["GetAbilitiesData"]["abilities"].AsArray();
+            return Enumerable.Range(1, 4).Select(i => hero["abilityId_" + i]?.GetValue<int>() ?? 0).Where(id => abilities.Any(a => (int)a["id"] == id)).ToList();
+        }
+
+        // A use of an ability of the user's hero, at full energy and out of a cast: the energy starts again from nothing,
+        // the ability cools down until it is full again, the cast (castDuration and animDelay of its abilityParams) holds
+        // the user still and its shots and abilities back, and the use goes in the snapshot (a). Its values (paramKeys,
+        // "ABILITY.<id>.<NAME>"): ARMOR raises the user's armor and shows its effect for DURATION seconds, HEAL raises its
+        // health, DAMAGE hurts the opponents within its radius of the aimed point (else of the user) when its detonation
+        // delay (then it explodes) or cast is over, and again RATE times a second for DURATION seconds if it has a RATE.
+        private void UseAbility(RoundUser user, int abilityId, float? x, float? z, float now)
+        {
+            int slot = HeroAbilities(user).IndexOf(abilityId);
+            if (slot < 0 || user.Dead || user.Energy < 100f || now < user.CastUntil) return;
+            JsonNode ability = state.Data["static"]["GetAbilitiesData"]["abilities"].AsArray().First(a => (int)a["id"] == abilityId);
+            float Timing(string name) => ability["abilityParams"]?[name] is JsonNode value ? Number(value) : 0f;
+            float Value(string name)
+            {
+                int index = ability["paramKeys"].AsArray().Select(k => (string)k).ToList().IndexOf("ABILITY." + abilityId + "." + name);
+                return index < 0 ? 0f : Number(ability["paramValues"][index]);
+            }
+
+            user.Energy = 0f;
+            user.Cooldowns[slot] = (long)((now + Setting("energySeconds", 8)) * 1000);
+            float cast = (Timing("castDuration") + Timing("animDelay")) / 1000f;
+            user.CastUntil = now + cast;
+            user.MoveX = user.MoveZ = 0f;
+            snapshots.AbilityUsed(now, user.ItemId, abilityId, x, z);
+            if (Value("ARMOR") > 0f)
+            {
+                user.Armor = Math.Min(MaxPoints, user.Armor + (int)Value("ARMOR"));
+                user.Effects |= 1 << slot;
+                user.EffectsUntil = now + Value("DURATION");
+            }
+            user.Health = Math.Min(MaxPoints, user.Health + (int)Value("HEAL"));
+            if (Value("DAMAGE") > 0f)
+            {
+                float start = now + (Timing("detonationDelay") > 0f ? Timing("detonationDelay") / 1000f : cast);
+                abilityHits.Add(new AbilityHit
+                {
+                    User = user, At = start, Every = Value("RATE") > 0f ? 1f / Value("RATE") : 0f, Until = start + (Value("RATE") > 0f ? Value("DURATION") : 0f),
+                    X = x ?? user.X, Z = z ?? user.Z, Radius = Timing("radius"), Damage = (int)Value("DAMAGE"), Explodes = Timing("detonationDelay") > 0f,
+                });
+            }
+        }
+
+        // The abilities' damage that is due: the opponents in its reach are hit (a thrown one explodes there first).
+        private void AbilityHits(float now)
+        {
+            foreach (AbilityHit hit in abilityHits.Where(h => now >= h.At).ToList())
+            {
+                if (hit.Explodes) snapshots.Explosion(now, 1, hit.X, hit.Z);
+                foreach (RoundUser victim in users.Where(u => u != hit.User && !u.Dead && !(TeamMode && u.TeamId == hit.User.TeamId)
+                    && Math.Pow(u.X - hit.X, 2) + Math.Pow(u.Z - hit.Z, 2) <= hit.Radius * hit.Radius).ToList())
+                    Hit(hit.User, victim, hit.Damage, now);
+                hit.At += hit.Every;
+                if (hit.Every <= 0f || hit.At > hit.Until) abilityHits.Remove(hit);
             }
         }
 
@@ -336,7 +440,7 @@ namespace GameServer
         private MMOItem Item(RoundUser user) => new MMOItem(user.ItemId, new Vec3D(user.X, 0f, user.Z), new List<IMMOItemVariable>
         {
             new MMOItemVariable("uid", user.UserId), new MMOItemVariable("d", PackedState(user)),
-            new MMOItemVariable("f", 0), new MMOItemVariable("t", 0),
+            new MMOItemVariable("f", Flags(user)), new MMOItemVariable("t", 0), new MMOItemVariable("e", user.Effects),
         });
 
         // The missions of the type (gameServer.tasks: a shot, a kill or a destroyed obstacle of the local player's, a
@@ -361,7 +465,11 @@ namespace GameServer
         }
 
         // What a player's item shows: its position (to a hundredth) and its packed state.
-        private string State(RoundUser user) => Math.Round(user.X, 2) + "," + Math.Round(user.Z, 2) + "," + PackedState(user);
+        private string State(RoundUser user) => Math.Round(user.X, 2) + "," + Math.Round(user.Z, 2) + "," + PackedState(user) + "," + Flags(user) + "," + user.Effects;
+
+        // f: energy (bits 0-6) and, the local player's, the active perks (gameServer.perks: a perk's bit from 8 on).
+        private int Flags(RoundUser user) =>
+            (int)user.Energy | (user == player ? Settings["perks"]?.AsArray().Sum(p => 1 << (8 + (int)p)) ?? 0 : 0);
 
         // d: health (bits 0-6), armor (7-13), weapon (14-18), dead (20), shooting (23), magazines (24-26).
         private int PackedState(RoundUser user) =>

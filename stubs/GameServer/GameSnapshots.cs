@@ -6,7 +6,10 @@
 // from the snapshot written against); x, the local player's attributes (speed, shells a shot, seconds between shots; no
 // ability's), against it as well; and the events since the last snapshot, each once: s, the shots (time, shooter,
 // target), e, the explosions (time, type, point), d, the destroyed objects (time, id), i, the damage (time, id, points,
-// whether armor took them).
+// whether armor took them); a, the local player's abilities' states (whether a cast blocks its moving, its turning (never),
+// its abilities and its shooting; then for each of four abilities a bit, and when it is set its state, always Cooldown,
+// and until when, only when it differs from the snapshot written against), then the abilities' uses since the last
+// snapshot (time, user's object, ability, and a bit and the target's point when it has one).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,11 +23,14 @@ namespace GameServer
 
         internal sealed record Attributes(float Speed, int ShootCount, float ShotTime);
 
+        internal sealed record AbilityStates(bool Blocked, long[] Cooldowns);
+
         // The flag of an object's health among its flags, as the game reads them; the snapshots kept to write against,
         // fewer than the client keeps.
         private const int HealthFlag = 0x4, Kept = 16;
 
-        private readonly Dictionary<int, (Dictionary<int, DynamicObject> Objects, Attributes Attributes)> sent = new Dictionary<int, (Dictionary<int, DynamicObject>, Attributes)>();
+        private readonly Dictionary<int, (Dictionary<int, DynamicObject> Objects, Attributes Attributes, long[] Cooldowns)> sent = new Dictionary<int, (Dictionary<int, DynamicObject>, Attributes, long[])>();
+        private readonly List<Action<BitBufferWriter>> abilityUses = new List<Action<BitBufferWriter>>();
         private readonly Dictionary<string, List<Action<BitBufferWriter>>> events = new Dictionary<string, List<Action<BitBufferWriter>>>
         {
             ["s"] = new List<Action<BitBufferWriter>>(), ["e"] = new List<Action<BitBufferWriter>>(),
@@ -47,7 +53,14 @@ namespace GameServer
 
         public void Damage(float now, int goId, float points, bool armor) => events["i"].Add(w => { w.PutLong(Ms(now)); w.PutInt(goId); w.PutFloat(points); w.PutBit(armor); });
 
-        public SFSObject Write(float now, List<(int GoId, int UserId)> players, List<DynamicObject> objects, Attributes attributes)
+        public void AbilityUsed(float now, int goId, int abilityId, float? x, float? z) => abilityUses.Add(w =>
+        {
+            w.PutLong(Ms(now)); w.PutInt(goId); w.PutInt(abilityId);
+            w.PutBit(x.HasValue);
+            if (x.HasValue) { w.PutFloat(x.Value); w.PutFloat(z.Value); }
+        });
+
+        public SFSObject Write(float now, List<(int GoId, int UserId)> players, List<DynamicObject> objects, Attributes attributes, AbilityStates abilities)
         {
             bool hasBase = sent.TryGetValue(acknowledged, out var baseline);
             var data = new SFSObject();
@@ -82,12 +95,25 @@ namespace GameServer
                 w.PutOptionalFloat(Changed(before?.ShotTime, attributes.ShotTime));
                 w.PutBit(false);
             });
+            Put(data, "a", w =>
+            {
+                foreach (bool blocked in new[] { abilities.Blocked, false, abilities.Blocked, abilities.Blocked }) w.PutBit(blocked);
+                for (int i = 0; i < abilities.Cooldowns.Length; i++)
+                {
+                    bool changed = !hasBase || baseline.Cooldowns[i] != abilities.Cooldowns[i];
+                    w.PutBit(changed);
+                    if (changed) { w.PutBits(0, 2); w.PutLong(abilities.Cooldowns[i]); }
+                }
+                w.PutByte((byte)abilityUses.Count);
+                abilityUses.ForEach(write => write(w));
+            });
+            abilityUses.Clear();
             foreach (KeyValuePair<string, List<Action<BitBufferWriter>>> section in events)
             {
                 Put(data, section.Key, w => { w.PutByte((byte)section.Value.Count); section.Value.ForEach(write => write(w)); });
                 section.Value.Clear();
             }
-            sent[seq] = (objects.ToDictionary(o => o.GoId), attributes);
+            sent[seq] = (objects.ToDictionary(o => o.GoId), attributes, abilities.Cooldowns);
             sent.Remove(seq - Kept);
             return data;
         }
