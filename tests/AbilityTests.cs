@@ -16,9 +16,7 @@ namespace Game.Tests
 
         public AbilityTests()
         {
-            GameServerSettings["readySeconds"] = 1;
-            GameServerSettings["roundSeconds"] = 60;
-            GameServerSettings["botKillSeconds"] = 1000;
+            LongQuietRound();
             GameServerSettings["energySeconds"] = 1;
             GameServerSettings["mapWidth"] = 16;
             GameServerSettings["mapHeight"] = 16;
@@ -43,9 +41,6 @@ namespace Game.Tests
             JsonNode hero = server.State.Data["static"]["GetHeroesData"]["heroes"][0];
             for (int i = 1; i <= 4; i++) hero["abilityId_" + i] = i == 1 ? abilityId : 0;
         }
-
-        private static HumanPlayerController Player(string nickname) =>
-            (HumanPlayerController)GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values.First(p => GameLogic.Instance.UsersManager.GetUser(((PlayerController)p).userId).nickname == nickname);
 
         private static bool Played(PlayerController player, string animation) => player.GetComponent<Animator>().IsTriggerSet(animation);
 

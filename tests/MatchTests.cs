@@ -41,6 +41,34 @@ namespace Game.Tests
             before?.Invoke();
             ScreensManager.Instance.PushGameLoadingScreen(mode, map, false, 0);
         }
+
+        // A round that begins at once, lasts a minute and in which the bots kill no one.
+        protected void LongQuietRound()
+        {
+            GameServerSettings["readySeconds"] = 1;
+            GameServerSettings["roundSeconds"] = 60;
+            GameServerSettings["botKillSeconds"] = 1000;
+        }
+
+        protected static HumanPlayerController Player(string nickname) =>
+            (HumanPlayerController)GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values.First(p => p is PlayerController && GameLogic.Instance.UsersManager.GetUser(((PlayerController)p).userId).nickname == nickname);
+
+        // A finger on the named control of the scheme on screen (or the screen point), moved by the offset, held until
+        // the condition holds.
+        protected void Hold(string control, Vector2 offset, System.Func<bool> until)
+        {
+            GameObject controlObject = Object.FindObjectsOfType<Transform>().First(c => c.name == control && c.gameObject.activeInHierarchy).gameObject;
+            Hold((Vector2)controlObject.GetComponentInParent<Camera>().WorldToScreenPoint(controlObject.transform.position), offset, until);
+        }
+
+        protected void Hold(Vector2 start, Vector2 offset, System.Func<bool> until)
+        {
+            StandInHost.Touch(0, start, TouchPhase.Began);
+            StandInHost.Step(Frame);
+            RunUntil(() => { StandInHost.Touch(0, start + offset, TouchPhase.Moved); return until(); }, 20f);
+            StandInHost.Touch(0, start + offset, TouchPhase.Ended);
+            StandInHost.Step(Frame);
+        }
     }
 
     public class GameLoadingTests : MatchTest
@@ -186,30 +214,13 @@ namespace Game.Tests
     {
         public WorldTests()
         {
-            GameServerSettings["readySeconds"] = 1;
-            GameServerSettings["roundSeconds"] = 60;
-            GameServerSettings["botKillSeconds"] = 1000;
+            LongQuietRound();
             GameServerSettings["botPathLength"] = 0;
             GameServerSettings["mapWidth"] = 16;
             GameServerSettings["mapHeight"] = 16;
             GameServerSettings["staticData"].AsArray().First(d => (int)d["id"] == 1)["aimArea"]["distance"] = 20.0;
             GameServerSettings["mapObjects"] = new System.Text.Json.Nodes.JsonArray();
             foreach (System.Text.Json.Nodes.JsonNode weapon in server.State.Data["static"]["GetWeaponData"]["weapons"].AsArray()) weapon["damage"] = 50;
-        }
-
-        private HumanPlayerController Player(string nickname) =>
-            (HumanPlayerController)GameLogic.Instance.worldController.MMOItemGameWorldObjects.Values.First(p => GameLogic.Instance.UsersManager.GetUser(((PlayerController)p).userId).nickname == nickname);
-
-        // A finger on the control of the scheme on screen, moved by the offset, held until the condition holds.
-        private void Hold(string control, Vector2 offset, System.Func<bool> until)
-        {
-            GameObject controlObject = Object.FindObjectsOfType<GameInputControll>().First(c => c.name == control && c.gameObject.activeInHierarchy).gameObject;
-            Vector2 start = controlObject.GetComponentInParent<Camera>().WorldToScreenPoint(controlObject.transform.position);
-            StandInHost.Touch(0, start, TouchPhase.Began);
-            StandInHost.Step(Frame);
-            RunUntil(() => { StandInHost.Touch(0, start + offset, TouchPhase.Moved); return until(); }, 20f);
-            StandInHost.Touch(0, start + offset, TouchPhase.Ended);
-            StandInHost.Step(Frame);
         }
 
         [Fact]

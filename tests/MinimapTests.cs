@@ -11,9 +11,7 @@ namespace Game.Tests
     {
         public MinimapTests()
         {
-            GameServerSettings["readySeconds"] = 1;
-            GameServerSettings["roundSeconds"] = 60;
-            GameServerSettings["botKillSeconds"] = 1000;
+            LongQuietRound();
             GameServerSettings["botPathLength"] = 0;
         }
 
@@ -60,13 +58,13 @@ namespace Game.Tests
             float y = pointer.localPosition.y;
 
             // The stick held forward: the player walks to the zone, the camera with it, and the pointer comes down.
-            GameObject stick = Object.FindObjectsOfType<GameInputControll>().First(c => c.name == "MovementGameInputControll" && c.gameObject.activeInHierarchy).gameObject;
-            Vector2 start = stick.GetComponentInParent<Camera>().WorldToScreenPoint(stick.transform.position);
-            StandInHost.Touch(0, start, TouchPhase.Began);
-            StandInHost.Step(Frame);
-            RunUntil(() => { StandInHost.Touch(0, start + new Vector2(0f, 150f), TouchPhase.Moved); return pointer.localPosition.y < y - 50f; });
-            RunUntil(() => { StandInHost.Touch(0, start + new Vector2(0f, 150f), TouchPhase.Moved); return !pointer.gameObject.activeInHierarchy; });
-            StandInHost.Touch(0, start, TouchPhase.Ended);
+            bool cameDown = false;
+            Hold("MovementGameInputControll", new Vector2(0f, 150f), () =>
+            {
+                cameDown |= pointer.gameObject.activeInHierarchy && pointer.localPosition.y < y - 50f;
+                return !pointer.gameObject.activeInHierarchy;
+            });
+            Assert.True(cameDown);
             string shown = Show();
             Assert.StartsWith("screen: GameUI", shown);
             Assert.DoesNotContain("pointer", shown);

@@ -19,9 +19,7 @@ namespace Game.Tests
 
         public SnapshotTests()
         {
-            GameServerSettings["readySeconds"] = 1;
-            GameServerSettings["roundSeconds"] = 60;
-            GameServerSettings["botKillSeconds"] = 1000;
+            LongQuietRound();
             GameServerSettings["playerSpeed"] = 6;
             // The player begins at 20, 10: the obstacle stands 3 ahead, and goes at two shots (a damage of 10 each).
             GameServerSettings["mapObjects"] = JsonNode.Parse("[{\"sid\": 21, \"x\": 20.0, \"z\": 13.0, \"hp\": 20}]");
@@ -56,11 +54,7 @@ namespace Game.Tests
             Assert.Equal(new Vector3(20f, 0f, 13f), obstacle.CachedTransform.localPosition);
             Assert.Equal(6f, me.normalSpeed);
 
-            GameObject aim = UnityEngine.Object.FindObjectsOfType<GameInputControll>().First(c => c.name == "AimGameInputControll" && c.gameObject.activeInHierarchy).gameObject;
-            Vector2 start = aim.GetComponentInParent<Camera>().WorldToScreenPoint(aim.transform.position);
-            StandInHost.Touch(0, start, TouchPhase.Began);
-            StandInHost.Step(Frame);
-            RunUntil(() => { StandInHost.Touch(0, start + new Vector2(0f, 150f), TouchPhase.Moved); return obstacle == null; }, 20f);
+            Hold("AimGameInputControll", new Vector2(0f, 150f), () => obstacle == null);
             Assert.True(me.playerAnimator.ragdoll.HasPotencialImpulse);
             Assert.Equal(new[] { 10, 10 }, damage.Where(d => d.goid == 200).Select(d => d.damageValue));
             Assert.Contains(shots, s => s.goId == me.GoId && s.targetPosition.y > 13f);

@@ -26,23 +26,6 @@ namespace Game.Tests
 
         private static TaskData Task(int id) => TasksManager.GetTaskData(id);
 
-        // A finger on the named control of the scheme on screen (or the screen point), moved by the offset, held until
-        // the condition holds.
-        private void Hold(string control, Vector2 offset, System.Func<bool> until)
-        {
-            GameObject controlObject = Object.FindObjectsOfType<Transform>().First(c => c.name == control && c.gameObject.activeInHierarchy).gameObject;
-            Hold((Vector2)controlObject.GetComponentInParent<Camera>().WorldToScreenPoint(controlObject.transform.position), offset, until);
-        }
-
-        private void Hold(Vector2 start, Vector2 offset, System.Func<bool> until)
-        {
-            StandInHost.Touch(0, start, TouchPhase.Began);
-            StandInHost.Step(Frame);
-            RunUntil(() => { StandInHost.Touch(0, start + offset, TouchPhase.Moved); return until(); }, 20f);
-            StandInHost.Touch(0, start + offset, TouchPhase.Ended);
-            StandInHost.Step(Frame);
-        }
-
         // A finger hint fades while the player moves.
         private static bool Fading(GameObject finger) => finger.GetComponent<TweenAlpha>() is TweenAlpha fade && fade.to == 0f;
 
