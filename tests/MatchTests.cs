@@ -157,6 +157,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTripledRewardRaisesTheAccountByThreeTimesTheRoundsFigures()
+        {
+            GameServerSettings["rewards"]["experience"] = 40;
+            int soft = Soft, experience = UserData.Instance.Experience;
+            Play();
+            RunUntil(() => Screen == ScreensManager.END_GAME_UI_SCREEN_NAME, 30f);
+            RunUntil(() => Show().Contains("[continueButton]"));
+            commands.Run("tap continueButton");
+            RunUntil(() => Show().Contains("Triple it"));
+            commands.Run("tap confirmationButton");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 30f);
+            Assert.Equal(soft + 3 * 50, Soft);
+            Assert.Equal(experience + 3 * 40, UserData.Instance.Experience);
+        }
+
+        [Fact]
+        public void TheTrainingRoundsEndLeadsBackToTheLobbyOnceTheChestsCardsAreClosed()
+        {
+            GameServerSettings["training"]["roundSeconds"] = 4;
+            Play(mode: EGameModeType.TutorialGame);
+            RunUntil(() => Show().Contains("[tutorialOpenLootboxButton] Claim"), 30f);
+            commands.Run("tap Claim");
+            RunUntil(() => Show().Contains("[closeButton]"));
+            commands.Run("tap closeButton");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            Assert.Null(GameLogic.Instance);
+        }
+
+        [Fact]
         public void ALevelGainedInTheRoundShowsTheLevelUpScreenWhoseClaimOpensItsBox()
         {
             GameServerSettings["rewards"]["experience"] = 200;

@@ -339,7 +339,11 @@ public class EndGameUIManager : ScreenUIManager
         if (GameStatisticsData.Instance.LastGameMode != EGameModeType.TutorialGame)
             continueButton.gameObject.SetActive(true);
         else
+        {
             StatisticsManager.Instance.TrackTutorialStep(12);
+            // Continue stays hidden in the tutorial: the lobby loads once the cards window is closed.
+            CardsModalWindowUIManager.Instance.onCardsClosed += LoadMainLobby;
+        }
         InventoryItem[] itemsArray = GameObjectSingletone<InventoryData>.Instance.GetItemsByType(EEntityType.Lootbox).ToArray();
         // The tutorial always shows the council gift box, whatever LootboxId holds. Other modes
         // show the box earned in the round.

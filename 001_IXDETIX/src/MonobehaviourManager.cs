@@ -18,7 +18,9 @@ public class MonobehaviourManager : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				instance = FindObjectOfType<MonobehaviourManager>();
+				// A destroyed manager stays until the next scene has one, for the objects that unregister while
+				// the scene is torn down after it.
+				instance = FindObjectOfType<MonobehaviourManager>() ?? instance;
 			}
 
 			return instance;

@@ -13,6 +13,7 @@ namespace GameServer
     {
         private const string Money = "Money";
         private const int RealMoney = 2;
+        private const int RewardedVideo = 1;
 
         private readonly object gate = new object();
         private readonly HashSet<string> tokens = new HashSet<string>();
@@ -22,6 +23,7 @@ namespace GameServer
         private readonly DateTime started = DateTime.UtcNow;
         private DateTime nextFreeGift = DateTime.MinValue;
         private JsonArray lastFreeGift;
+        private (int Experience, int SoftMoney)? lastRound;
 
         public JsonObject Data { get; }
 
@@ -81,28 +83,16 @@ namespace GameServer
         private static int Int(Dictionary<string, string> parameters, string name) =>
             int.TryParse(parameters.GetValueOrDefault(name), out int value) ? value : 0;
 
-        // A round's rewards reach the account: experience (each level passed brings its level-up rewards and its box, and
-        // the next level needs as much more as this one did), soft money, rating points, a box, and the victory bonus
+        // A round's rewards reach the account: experience and soft money (kept for the rewarded video that triples them),
+        // rating points, a box, and the victory bonus
         // (a win counts towards it; the last win of the bonus gives its reward and starts it again). Returns the bonus
         // after the round: {rewardId, currentWins, possibleWins}.
         public JsonObject FinishRound(int experience, int softMoney, int ratingPoints, int lootboxId, bool win)
         {
             lock (gate)
             {
-                Account["experience"] = (int)Account["experience"] + experience;
-                while ((int)Account["experience"] >= (int)Account["next_lvl_exp"])
-                {
-                    int step = (int)Account["next_lvl_exp"] - (int)Account["cur_lvl_exp"];
-                    int level = (int)Account["level"] + 1;
-                    Account["level"] = level;
-                    Account["cur_lvl_exp"] = Account["next_lvl_exp"].GetValue<int>();
-                    Account["next_lvl_exp"] = (int)Account["cur_lvl_exp"] + step;
-                    JsonNode rewards = Catalogue("GetGameData")?["levelUpRewards"]?.AsArray().FirstOrDefault(r => (int)r["level"] == level);
-                    foreach (JsonNode id in rewards?["rewardsIds"]?.AsArray() ?? new JsonArray()) AddReward((int)id);
-                    int box = Catalogue("GetExperienceData")?["levels"]?.AsArray().FirstOrDefault(l => (int)l["level"] == level)?["BoxId"]?.GetValue<int>() ?? -1;
-                    if (box > 0) Add("Lootbox", box, 1);
-                }
-                Add(Money, 0, softMoney);
+                AddRoundProfit(experience, softMoney);
+                lastRound = (experience, softMoney);
                 Account["rankPoints"] = (int)Account["rankPoints"] + ratingPoints;
                 if (lootboxId > 0) Add("Lootbox", lootboxId, 1);
 
@@ -115,6 +105,26 @@ namespace GameServer
                 }
                 return (JsonObject)bonus.DeepClone();
             }
+        }
+
+        // Experience (each level passed brings its level-up rewards and its box, and the next level needs as much more
+        // as this one did) and soft money.
+        private void AddRoundProfit(int experience, int softMoney)
+        {
+            Account["experience"] = (int)Account["experience"] + experience;
+            while ((int)Account["experience"] >= (int)Account["next_lvl_exp"])
+            {
+                int step = (int)Account["next_lvl_exp"] - (int)Account["cur_lvl_exp"];
+                int level = (int)Account["level"] + 1;
+                Account["level"] = level;
+                Account["cur_lvl_exp"] = Account["next_lvl_exp"].GetValue<int>();
+                Account["next_lvl_exp"] = (int)Account["cur_lvl_exp"] + step;
+                JsonNode rewards = Catalogue("GetGameData")?["levelUpRewards"]?.AsArray().FirstOrDefault(r => (int)r["level"] == level);
+                foreach (JsonNode id in rewards?["rewardsIds"]?.AsArray() ?? new JsonArray()) AddReward((int)id);
+                int box = Catalogue("GetExperienceData")?["levels"]?.AsArray().FirstOrDefault(l => (int)l["level"] == level)?["BoxId"]?.GetValue<int>() ?? -1;
+                if (box > 0) Add("Lootbox", box, 1);
+            }
+            Add(Money, 0, softMoney);
         }
 
         // The answer to a REST method, or null with an error code and message.
@@ -207,7 +217,8 @@ namespace GameServer
             return Account.DeepClone();
         }
 
-        // The reward of the ad's configuration, up to its limit.
+        // The reward of the ad's configuration, up to its limit; the rewarded video (1) after a round triples that round:
+        // twice its experience and soft money, once.
         private JsonNode AdsReward(int adType, out int errorCode, out string errorMessage)
         {
             JsonNode config = Catalogue("GetAdsData")?["adsConfig"]?.AsArray().FirstOrDefault(c => (int)c["id"] == adType);
@@ -215,7 +226,12 @@ namespace GameServer
             int claimed = adsClaimed.GetValueOrDefault(adType);
             if (claimed >= (int)config["limit"]) return Refuse(out errorCode, out errorMessage, StandInServer.InvalidRequestError, "Ad limit reached");
             adsClaimed[adType] = claimed + 1;
-            AddAll(config["rewards"]?.AsArray());
+            if (adType == RewardedVideo && lastRound != null)
+            {
+                AddRoundProfit(lastRound.Value.Experience * 2, lastRound.Value.SoftMoney * 2);
+                lastRound = null;
+            }
+            else AddAll(config["rewards"]?.AsArray());
             errorCode = 0;
             errorMessage = null;
             return Account.DeepClone();
