@@ -3,6 +3,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using AppodealAds.Unity.Api;
 using Host;
 using Xunit;
 
@@ -130,6 +131,22 @@ namespace Game.Tests
             Tap("confirmationButton", 1f);
             RunUntil(() => UserData.Instance.GetMoneyCount(EMoneyType.Soft) == 1460);
             Assert.Equal(1, server.State.Count("Perk", 4));
+        }
+
+        [Fact]
+        public void TheBoostOfferClosedByTheBackKeyStartsTheMatchWithoutTheBoost()
+        {
+            server.State.Data["static"]["GetAdsData"]["adsConfig"][2]["chance"] = 100;
+            Tap("Play");
+            RunUntil(() => Show().Contains("[GameModeCell] Team deathmatch"));
+            Tap("playButton");
+            RunUntil(() => Show().Contains("\"Take a boost into the battle?\""));
+            commands.Run("key Escape");
+            RunUntil(() => ScreensManager.Instance.CurrentScreenName == ScreensManager.GAME_LOADING_UI_SCREEN_NAME);
+            Run(1f);
+            Assert.DoesNotContain("UIAlertViewFactory", Show());
+            Assert.False(Appodeal.IsRewardedVideoLoaded);
+            Assert.Equal(EWeaponType.Empty, WeaponData.Instance.StartBoostWeaponType);
         }
     }
 }

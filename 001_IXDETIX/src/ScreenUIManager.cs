@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Base of every screen that ScreensManager switches: on enable it sets up its event listeners,
 /// on disable it removes them, DoUpdate runs each frame while it is on, and the device's back key
-/// (Escape) reaches OnAndroidBackButton. A screen that offers a rewarded video hears the ad's
-/// events between SetRewardableVideoCallbacks and RemoveRewardableVideoCallbacks.
+/// (Escape) closes the topmost NGUI alert, or else reaches OnAndroidBackButton. A screen that
+/// offers a rewarded video hears the ad's events between SetRewardableVideoCallbacks and
+/// RemoveRewardableVideoCallbacks.
 /// </summary>
 public class ScreenUIManager : UIManager
 {
@@ -31,7 +32,7 @@ public class ScreenUIManager : UIManager
 	{
 		base.UpdateObject();
 
-		if (Input.GetKeyDown(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape) && !UIAlertViewFactory.CloseTopAlert())
 		{
 			OnAndroidBackButton();
 		}

@@ -167,6 +167,21 @@ public class UIAlertViewControllerBase : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The close: the target hears the close button's index (-1 for an alert shown without it) and the alert is
+	/// dismissed. False for an alert already leaving.
+	/// </summary>
+	public bool Close()
+	{
+		if (isDisappearAnimationPlaying)
+		{
+			return false;
+		}
+
+		OnButton(cancelButton.gameObject);
+		return true;
+	}
+
+	/// <summary>
 	/// Turns the buttons off and fades the alert out, then destroys it.
 	/// </summary>
 	protected void Dismiss()

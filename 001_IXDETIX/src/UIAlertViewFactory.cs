@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using SyvaNix.Common;
 using UnityEngine;
@@ -58,6 +59,14 @@ public class UIAlertViewFactory : MonoBehaviour
 		alert.Setup(alertEventsTarget, alertCallbackMethod, alertUpdateMethod, withCloseButton, alertName);
 		typeof(T).InvokeMember("Show", BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance, null, alert, parameters);
 		return alert;
+	}
+
+	/// <summary>
+	/// The device's back key closes the topmost open alert, as its close does; false when there is none.
+	/// </summary>
+	public static bool CloseTopAlert()
+	{
+		return instance != null && instance.GetComponentsInChildren<UIAlertViewControllerBase>().Reverse().Any(alert => alert.Close());
 	}
 
 	/// <summary>
