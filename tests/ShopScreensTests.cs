@@ -52,18 +52,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WeaponsShopWithoutEnoughMoneyOpensTheMoneyWindow()
+        public void WeaponsShopShowsTheMoneyCountersWhosePacksOpenOnItsButtonOrWithoutEnoughMoneyAndGoWithTheShop()
         {
             Push("WeaponsShopUI");
-            commands.Run("tap 1200");
-            commands.Run("tap buyButton");
+            Assert.True(MoneyModalWindowUIManager.Instance.IsShown);
+            Assert.False(MoneyModalWindowUIManager.Instance.IsProductScreenActive);
+            commands.Run("tap MoneyModalWindow/addMoneyButton");
+            Assert.True(MoneyModalWindowUIManager.Instance.IsProductScreenActive);
             commands.Run("tap closeButton");
             Assert.False(MoneyModalWindowUIManager.Instance.IsProductScreenActive);
+            commands.Run("tap 1200");
+            commands.Run("tap buyButton");
             commands.Run("tap 600");
             commands.Run("tap buyButton");
             Assert.True(MoneyModalWindowUIManager.Instance.IsProductScreenActive);
             Assert.Equal(300, UserData.Instance.GetMoneyCount(EMoneyType.Soft));
             Assert.False(WeaponData.Instance.IsWeaponUnlocked(2));
+
+            Screen<WeaponsShopUIManager>().OnBackClick();
+            Shown(ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME);
+            Assert.False(MoneyModalWindowUIManager.Instance.IsShown);
+            Assert.False(ExperienceModalWindowUIManager.Instance.IsShown);
         }
 
         [Fact]

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Modal window with the money counters and the in-app products, beside the screens under Root.
-/// It starts hidden, Show opens it and it is closed whenever the screen changes; a tap on a product
-/// buys it through the store.
+/// It starts hidden, Show opens it with the counters, ShowProducts (its add-money button) with the
+/// products too, which a screen pushed closes; a tap on a product buys it through the store.
 /// </summary>
 public class MoneyModalWindowUIManager : ModalWindowUIManager
 {
@@ -69,7 +69,7 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 			part.transform.SetParent(productsPanel.transform, false);
 		}
 
-		EventDelegate.Set(addMoneyButton.onClick, Show);
+		EventDelegate.Set(addMoneyButton.onClick, ShowProducts);
 		EventDelegate.Set(closeButton.onClick, HideProducts);
 
 		// A product cell is a button; the grid keeps one as the template for the others.
@@ -79,14 +79,23 @@ public class MoneyModalWindowUIManager : ModalWindowUIManager
 	}
 
 	/// <summary>
-	/// Opens the products panel with the store's money packs, as the store lists them once it has
-	/// reloaded them.
+	/// Opens the window with the money counters and its add-money button, without the products.
 	/// </summary>
 	public override void Show()
 	{
 		base.Show();
-		productsPanel.SetActive(true);
+		productsPanel.SetActive(false);
 		UpdateMoneyCount(false);
+	}
+
+	/// <summary>
+	/// Opens the window with its products panel: the store's money packs, as the store lists them
+	/// once it has reloaded them.
+	/// </summary>
+	public void ShowProducts()
+	{
+		Show();
+		productsPanel.SetActive(true);
 		FillProducts(string.Empty);
 		InAppPurchasesManager.Instance.productsListReloadedEvent -= FillProducts;
 		InAppPurchasesManager.Instance.productsListReloadedEvent += FillProducts;

@@ -134,7 +134,7 @@ public class ScreenUIManager : UIManager
 	/// </summary>
 	public void ResolveNotEnoughMoney(int price, EMoneyType moneyType)
 	{
-		MoneyModalWindowUIManager.Instance.Show();
+		MoneyModalWindowUIManager.Instance.ShowProducts();
 	}
 
 	protected void SuggestInAppPurchase(float price, EMoneyType moneyType)

@@ -55,6 +55,14 @@ public class SkinsShopUIManager : ScreenUIManager
         InAppPurchasesManager.Instance.productsListReloadedEvent -= OnInAppPurchasesProductsListReloaded;
     }
 
+    // The money and experience windows shown on enable belong to the shop: they go when it is left.
+    protected override void DoOnDisable()
+    {
+        MoneyModalWindowUIManager.Instance.Close();
+        ExperienceModalWindowUIManager.Instance.Hide();
+        base.DoOnDisable();
+    }
+
     protected override void DoOnEnable()
     {
         MoneyModalWindowUIManager.Instance.Show();

@@ -80,7 +80,7 @@ public class TopBarUIManager : UIManager
 	{
 		base.Awake();
 		EventDelegate.Set(backButton.onClick, () => ScreensManager.Instance.PopScreen());
-		EventDelegate.Set(addMoneyButton.onClick, () => MoneyModalWindowUIManager.Instance.Show());
+		EventDelegate.Set(addMoneyButton.onClick, () => MoneyModalWindowUIManager.Instance.ShowProducts());
 		expBar.Init();
 		leaguesBar.Init();
 	}

@@ -161,6 +161,14 @@ public class WeaponsShopUIManager : ScreenUIManager
         InAppPurchasesManager.Instance.productsListReloadedEvent -= OnInAppPurchasesProductsListReloaded;
     }
 
+    // The money and experience windows shown on enable belong to the shop: they go when it is left.
+    protected override void DoOnDisable()
+    {
+        MoneyModalWindowUIManager.Instance.Close();
+        ExperienceModalWindowUIManager.Instance.Hide();
+        base.DoOnDisable();
+    }
+
     protected void UpdateWeaponsGrids(bool onStart = false)
     {
         NGUITools.SetActive(circleBehindHuman, true);
