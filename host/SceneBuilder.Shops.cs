@@ -56,6 +56,10 @@ namespace Host
                 TabCell<UIWeaponShopCell>(Get<ShopTabData>(fest, "weaponsTabElement"), content, "WeaponsTab");
                 Stars(Get<UILevelCounterWidget>(TabCell<UISkinShopCell>(Get<ShopTabData>(fest, "skinsTabElement"), content, "SkinsTab"), "uILevelCounterWidget"));
             }
+            else if (screen is GameFestLandPageUIManager)
+            {
+                foreach (string button in new[] { "shop", "continue", "back" }) Into(screen, button + "Label", button + "Button");
+            }
             else if (screen is SkinLevelUpUIManager || screen is WeaponLevelUpUIManager)
             {
                 Into(screen, "continueButtonLabel", "continueButton");

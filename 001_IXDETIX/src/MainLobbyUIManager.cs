@@ -72,7 +72,7 @@ public class MainLobbyUIManager : ScreenUIManager
 
 	/// <summary>
 	/// The answer of the offer alert (and the perk buy alert): the first button buys the item, with
-	/// real money through the store, else with game money; the perks table shows the new counts.
+	/// real money through the store, else with game money; the perks table and slots show the new counts.
 	/// </summary>
 	private void OnUIOfferAlertView(int buttonIndex)
 	{
@@ -87,7 +87,11 @@ public class MainLobbyUIManager : ScreenUIManager
 		}
 		else if (UserData.Instance.HasEnoughMoneyFor(purchaseShopItem))
 		{
-			purchaseShopItem.Purchase(1, perksWidget.UpdatePerksTable);
+			purchaseShopItem.Purchase(1, () =>
+			{
+				perksWidget.UpdatePerksTable();
+				PerkData.Instance.PerkSlots.ForEach(slot => perksWidget.UpdateSlot(slot.Id, false));
+			});
 		}
 		else
 		{

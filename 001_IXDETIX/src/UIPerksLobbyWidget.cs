@@ -229,9 +229,7 @@ public class UIPerksLobbyWidget : CachedMonoBehaviour
 	        PerkItem perkItem = PerkData.Instance.GetPerk(perkSlot.CurrentPerkType);
             if (perkItem != null)
 	        {
-                // Passes selectedSlotId rather than slotId, so the controller's stored id becomes
-                // the selected one.
-                this.slotsControllers[slotId].UpdatePerkData(this.selectedSlotId, perkSlot.CurrentPerkType, perkItem.Count, isAnimate);
+                this.slotsControllers[slotId].UpdatePerkData(slotId, perkSlot.CurrentPerkType, perkItem.Count, isAnimate);
             }
 	    }
 

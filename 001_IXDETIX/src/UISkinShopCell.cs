@@ -17,7 +17,7 @@ public class UISkinShopCell : UIGameFestShopCell {
 		IEntityItem item = this.currentShopItem.rewards.FirstOrDefault();
 		// The shop item's first reward is taken as the skin; an empty reward list throws further
 		// down.
-		InventoryItem inventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.SKIN, item.GetEntitySubtype());
+		InventoryItem inventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.Skin, item.GetEntitySubtype());
 		
 		int playerSkinCardsCount =  inventoryItem != null ? inventoryItem.GetEntityCount() : 0;
 		SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetNodefaultSkinItem(item.GetEntitySubtype(), playerSkinCardsCount);
@@ -25,7 +25,7 @@ public class UISkinShopCell : UIGameFestShopCell {
 
         uILevelCounterWidget.Setup(skinItem);
 
-        InventoryItem inventorySkinItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.SKIN_UPGRADE, (int)skinItem.Id);
+        InventoryItem inventorySkinItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkinLevel, (int)skinItem.Id);
         int stack = inventorySkinItem != null ? inventorySkinItem.GetEntityCount() : 0;
 
         // The next level's data must exist; a skin at max level gives null here and the cell setup
