@@ -72,7 +72,8 @@ public class MainLobbyUIManager : ScreenUIManager
 
 	/// <summary>
 	/// The answer of the offer alert (and the perk buy alert): the first button buys the item, with
-	/// real money through the store, else with game money; the perks table and slots show the new counts.
+	/// real money through the store, else with game money; the perks table and slots show the new
+	/// counts.
 	/// </summary>
 	private void OnUIOfferAlertView(int buttonIndex)
 	{

@@ -84,9 +84,8 @@ namespace GameServer
             int.TryParse(parameters.GetValueOrDefault(name), out int value) ? value : 0;
 
         // A round's rewards reach the account: experience and soft money (kept for the rewarded video that triples them),
-        // rating points, a box, and the victory bonus
-        // (a win counts towards it; the last win of the bonus gives its reward and starts it again). Returns the bonus
-        // after the round: {rewardId, currentWins, possibleWins}.
+        // rating points, a box, and the victory bonus (a win counts towards it; the last win of the bonus gives its reward
+        // and starts it again). Returns the bonus after the round: {rewardId, currentWins, possibleWins}.
         public JsonObject FinishRound(int experience, int softMoney, int ratingPoints, int lootboxId, bool win)
         {
             lock (gate)
