@@ -55,6 +55,11 @@ namespace Game.Tests
             Assert.Equal(0, server.State.Count("EET_Resource", 1));
             Assert.Equal(1650, server.State.Count("Money", 0));
             RunUntil(() => Show().Contains("\"1650\""));
+            // The spin item is gone on the client too: the next spin is the ad's, and it spins.
+            Assert.Equal(0, GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.EET_Resource, 1).GetEntityCount());
+            SpinAndClaim();
+            Assert.Contains("GetAdsReward", server.Calls);
+            Assert.Equal(1800, server.State.Count("Money", 0));
         }
 
         [Fact]

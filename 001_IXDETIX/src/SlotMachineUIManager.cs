@@ -271,14 +271,18 @@ public class SlotMachineUIManager : ScreenUIManager
 					                                        currentReward = slot.rewards[0];
 					                                        currentRewardIndex = slot.slotNumber;
 
-					                                        // Only a currency price is deducted here; other
-					                                        // price types are left alone in this code.
+					                                        // The price paid is taken off the client's inventory: a currency
+					                                        // price as money, any other (the spin item) as the item it is.
 					                                        EntityItem priceForDecrementing = coinSpin ? spinPrice : respinPrice;
 
 					                                        if (priceForDecrementing != null && priceForDecrementing.EntityType == EEntityType.CURRENCY)
 					                                        {
 						                                GameObjectSingletone<InventoryData>.Instance.DecreaseMoney((EMoneyType)priceForDecrementing.GetEntitySubtype(), (int)priceForDecrementing.EntityCount);
 						                                TopBarUIManager.Instance.UpdateMoneyCount(true, (EMoneyType)priceForDecrementing.GetEntitySubtype());
+					                                    }
+					                                    else if (priceForDecrementing != null)
+					                                    {
+						                                    GameObjectSingletone<InventoryData>.Instance.AddItems(new List<InventoryItem> { new InventoryItem(priceForDecrementing.EntityType, priceForDecrementing.GetEntitySubtype(), -priceForDecrementing.GetEntityCount()) });
 					                                    }
 
 					                                    List<InventoryItem> rewardItems = new List<InventoryItem>
