@@ -15,7 +15,7 @@ namespace Game.Tests
             var boosts = new GameObject("Boosts").AddComponent<BoostsUIController>();
             var template = new GameObject("Cell", typeof(UIButton), typeof(UIShopItemCell));
             template.transform.SetParent(boosts.GetComponentInChildren<UIGridExt>().transform, false);
-            var items = new List<ShopItem> { new ShopItem(11, 30, "Speed", EMoneyType.SOFT), new ShopItem(12, 5, "Armor", EMoneyType.HARD) };
+            var items = new List<ShopItem> { new ShopItem(11, 30, "Speed", EMoneyType.Soft), new ShopItem(12, 5, "Armor", EMoneyType.Hard) };
             ShopItem tapped = null;
             boosts.onPurchaseButtonClickDelegates = item => tapped = item;
             boosts.UpdateWithData(items);

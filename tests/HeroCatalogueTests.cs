@@ -58,7 +58,7 @@ namespace Game.Tests
             Assert.Equal(110, stats.Health);
             Assert.Equal(5f, stats.Speed);
 
-            Give(EEntityType.SKIN, 1, 2);
+            Give(EEntityType.Skin, 1, 1); // the account's skin 1 to level 2
             Give(EEntityType.PERK_UPGRADE, 2, 2);
             stats.SkinId = 1;
             Assert.Equal(130, stats.Health);

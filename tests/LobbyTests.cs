@@ -86,6 +86,7 @@ namespace Game.Tests
             Tap("Add");
             Tap("plusUIButtonExt");
             Assert.Contains("[confirmationButton] 30", Show());
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UISprite>(), s => s.spriteName == "icon_currency_soft_1");
             Tap("confirmationButton", 1f);
             RunUntil(() => Show().Contains("\"Perks\"\n  \"x3\""));
             Assert.Equal((1470, 3), (UserData.Instance.GetMoneyCount(EMoneyType.Soft), server.State.Count("Perk", 3)));

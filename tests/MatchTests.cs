@@ -265,6 +265,7 @@ namespace Game.Tests
             RunUntil(() => Show().Contains("\"Player killed Raven\""));
             string round = Show();
             Assert.Contains("\"25\"", round);
+            Assert.Contains(Object.FindObjectsOfType<EarnMoneyGamePopupMessageUIController>(), t => t.GetComponentInChildren<UISprite>().spriteName == "icon_currency_soft_1");
             Assert.Contains("\"Mission 1 completed\"\n  \"Raven\"", round.Replace("\r", ""));
             Assert.Equal(1, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData().Values.First(r => r.nickname == "Player").kills);
             Assert.Equal((1, 0), (GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(1), GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(2)));

@@ -101,7 +101,7 @@ namespace Game.Tests
             Shown("GameFestShopUI");
             commands.Run("tap WeaponsTabCell(Clone)");
             Shown(ScreensManager.WEAPON_LEVEL_UP_UI_SCREEN_NAME);
-            Assert.Equal(200, UserData.Instance.GetMoneyCount(EMoneyType.SoftMoney));
+            Assert.Equal(200, UserData.Instance.GetMoneyCount(EMoneyType.FestMoney));
             Assert.True(WeaponData.Instance.IsWeaponUnlocked(5));
             commands.Run("tap Continue");
             Shown("GameFestShopUI");
@@ -109,7 +109,7 @@ namespace Game.Tests
             commands.Run("tap SkinsTab");
             commands.Run("tap SkinsTabCell(Clone)");
             Shown(ScreensManager.SKIN_LEVEL_UP_UI_SCREEN_NAME);
-            Assert.Equal(150, UserData.Instance.GetMoneyCount(EMoneyType.SoftMoney));
+            Assert.Equal(150, UserData.Instance.GetMoneyCount(EMoneyType.FestMoney));
             Assert.Equal(22, InventoryData.Instance.GetItemByTypeAndId(EEntityType.InventorySkinLevel, 1).GetEntityCount());
         }
 

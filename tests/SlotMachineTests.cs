@@ -51,6 +51,7 @@ namespace Game.Tests
         public void ASpinPaidWithTheSpinItemWinsASlotAndClaimingItAddsTheReward()
         {
             Open();
+            Assert.Contains(Object.FindObjectsOfType<SlotMachineCellController>(), c => c.GetSprite()?.name == "icon_currency_soft_1");
             SpinAndClaim();
             Assert.Equal(0, server.State.Count("EET_Resource", 1));
             Assert.Equal(1650, server.State.Count("Money", 0));

@@ -14,8 +14,8 @@ namespace Game.Tests
     {
         private readonly SquadManager squad;
         private readonly RabbitMQClient friend = new RabbitMQClient();
-        private readonly AccoutShortData ann = new AccoutShortData { id = 1, nickname = "Ann", Status = EFriendStatus.ONLINE };
-        private readonly AccoutShortData bob = new AccoutShortData { id = 2, nickname = "Bob", Status = EFriendStatus.ONLINE };
+        private readonly AccoutShortData ann = new AccoutShortData { id = 1, nickname = "Ann", Status = EFriendStatus.Online };
+        private readonly AccoutShortData bob = new AccoutShortData { id = 2, nickname = "Bob", Status = EFriendStatus.Online };
         private readonly List<(int id, ESquadMemberState state)> states = new List<(int, ESquadMemberState)>();
 
         public SquadTests()
@@ -93,7 +93,7 @@ namespace Game.Tests
             Settle();
             Assert.Empty(invites);
 
-            ann.Status = EFriendStatus.ONLINE;
+            ann.Status = EFriendStatus.Online;
             friend.SendSquadInvite(bobsInvite, ann.id);
             RunUntil(() => invites.Count > 0);
             Assert.Equal(("Bob", 2), Assert.Single(invites));

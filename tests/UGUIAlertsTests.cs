@@ -198,7 +198,7 @@ namespace Game.Tests
         public void LootboxAlertShowsItsCardsAndBuysStartsSpeedsUpOrOpens()
         {
             var box = new LootboxItem { boxId = 2, minutesToOpen = 180, commonDropPercent = 100, commonPerksCount = 4, rareDropPercent = 30, rarePerksCount = 1 };
-            Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_BUY, box, Call("buy"), new LootboxAlertData(null, null, EMoneyType.HARD, 50));
+            Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_BUY, box, Call("buy"), new LootboxAlertData(null, null, EMoneyType.Hard, 50));
             string shown = Do("show");
             Assert.Contains("\"x4\"\n  \"Common\"", shown);
             Assert.Contains("\"Chance to get\"", shown);
@@ -216,7 +216,7 @@ namespace Game.Tests
             Run(0.6f);
 
             var slot = JsonUtility.FromJson<LootboxSlotItem>("{\"slotId\":1,\"currentLootBoxId\":2,\"secondsToPrepare\":2}");
-            Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_OPEN_SPEED_UP, box, Call("open"), new LootboxAlertData(Call("speed up"), slot, EMoneyType.HARD, 20));
+            Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_OPEN_SPEED_UP, box, Call("open"), new LootboxAlertData(Call("speed up"), slot, EMoneyType.Hard, 20));
             shown = Do("show");
             Assert.Contains("[openButton] Open now\n    \"20\"", shown);
             Assert.Contains("[speedUpButton] -30 min", shown);
@@ -225,7 +225,7 @@ namespace Game.Tests
             Do("tap openButton");
             Run(0.6f);
 
-            Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_OPEN_SPEED_UP, box, Call("open"), new LootboxAlertData(Call("speed up"), slot, EMoneyType.HARD, 20));
+            Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_OPEN_SPEED_UP, box, Call("open"), new LootboxAlertData(Call("speed up"), slot, EMoneyType.Hard, 20));
             Do("tap speedUpButton");
             Run(0.6f);
             Assert.Equal(new[] { "buy", "start", "open", "speed up" }, calls);
@@ -235,12 +235,13 @@ namespace Game.Tests
         public void SpecialOfferShowsItsLootboxAndBonusAndBuysAtTheStorePrice()
         {
             var offer = new ShopItem(9, 0, "Pack", EMoneyType.Money) { StoreData = new StoreData { storePriceLabel = "$4.99" } };
-            offer.rewards = new[] { new ShopRewardItem(EEntityType.LOOTBOX, 3, 1), new ShopRewardItem(EEntityType.MONEY, (int)EMoneyType.SOFT, 500) };
+            offer.rewards = new[] { new ShopRewardItem(EEntityType.Lootbox, 3, 1), new ShopRewardItem(EEntityType.Money, (int)EMoneyType.Soft, 500) };
             Factory.ShowSpecialOfferAlert(offer, Call("buy"));
             string shown = Do("show");
             Assert.Contains("\"ShopItem_9_Title\"", shown);
             Assert.Contains("\"Lootbox_3_Title\"", shown);
             Assert.Contains("\"500\"", shown);
+            Assert.Contains(Shown<UGUIAlertSpecialOffer>().GetComponentsInChildren<Image>(), i => i.name == "bonusImage" && i.sprite.name == "icon_currency_soft_1");
             Do("tap $4.99");
             Run(0.6f);
             Assert.Equal(new[] { "buy" }, calls);

@@ -36,7 +36,7 @@ public class MoneyUIController
 	// Counts up (animated) or sets the counter of the money type to the account's balance.
 	public void UpdateMoneyCount(bool animated, EMoneyType moneyType)
 	{
-		bool hard = moneyType == EMoneyType.Hard || moneyType == EMoneyType.HARD;
+		bool hard = moneyType == EMoneyType.Hard;
 		UnityUICounter counter = hard ? hardMoneyCounter : softMoneyCounter;
 		counter.SetCount(UserData.Instance.GetMoneyCount(hard ? EMoneyType.Hard : EMoneyType.Soft), animated ? 0.75f : 0f, 0f);
 	}

@@ -290,7 +290,7 @@ public class ResourcesStrings
         => type.ToString();
 
     /// <summary>
-    /// For SOFT this gives "SOFTBig".
+    /// For Soft this gives "SoftBig".
     /// </summary>
     public static string GetRenderedMoneyBigSpriteName(EMoneyType type)
         => string.Format("{0}Big", type.ToString());

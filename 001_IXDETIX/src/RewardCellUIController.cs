@@ -38,7 +38,6 @@ public class RewardCellUIController : CachedMonoBehaviour
 		switch (reward.RewardType)
 		{
 			case EEntityType.Money:
-			case EEntityType.MONEY:
 				return ResourcesStrings.GetMoneyIconSpriteName((EMoneyType)reward.rewardEntityType);
 			case EEntityType.Weapon:
 				return ResourcesStrings.GetRenderedWeaponSpriteName((EWeaponType)reward.rewardEntityType);
@@ -46,7 +45,6 @@ public class RewardCellUIController : CachedMonoBehaviour
 			case EEntityType.PERK:
 				return ResourcesStrings.GetPerkIconSpriteName((EPerkType)reward.rewardEntityType);
 			case EEntityType.Lootbox:
-			case EEntityType.LOOTBOX:
 				return ResourcesStrings.GetLootboxSpriteName(reward.rewardEntityType);
 			default:
 				return reward.RewardType.ToString();
@@ -60,7 +58,6 @@ public class RewardCellUIController : CachedMonoBehaviour
 			case EEntityType.Weapon:
 				return GameStrings.GetLocalizedWeaponTitle((EWeaponType)reward.rewardEntityType);
 			case EEntityType.Skin:
-			case EEntityType.SKIN:
 				return GameStrings.GetLocalizedSkinTitle((ESkinType)reward.rewardEntityType);
 			case EEntityType.Perk:
 			case EEntityType.PERK:
