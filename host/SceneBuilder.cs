@@ -58,6 +58,8 @@ namespace Host
             var screensManager = root.AddComponent<ScreensManager>();
             var fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
             fadeCamera.transform.SetParent(root.transform, false);
+            // The top bar wakes before the scene has a camera; it takes the one the screens find.
+            topBar.mCamera = fadeCamera;
             var fade = new GameObject("FadeWidget", typeof(RectTransform)).AddComponent<Image>();
             fade.transform.SetParent(fadeCamera.transform, false);
             Assign(screensManager, "fadeWidget", fade);

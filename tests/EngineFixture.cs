@@ -19,6 +19,12 @@ namespace Game.Tests
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             // The start screen's name is static, as it outlives scene loads: each test starts the game afresh.
             typeof(ScreensManager).GetField("startScreenName_", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            // So are the coin fly's prefabs and pool: each test loads them afresh.
+            foreach (string cache in new[] { "fxPrefabs", "fxPool" })
+            {
+                var field = typeof(AnimationUITools).GetField(cache, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                field.SetValue(null, Activator.CreateInstance(field.FieldType));
+            }
         }
 
         protected static void Run(float seconds) => StandInHost.Run(seconds, Frame);

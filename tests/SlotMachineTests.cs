@@ -2,6 +2,7 @@
 // watched for one, or with money; the reward alert, and its claim.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Host;
 using UnityEngine;
@@ -52,7 +53,12 @@ namespace Game.Tests
         {
             Open();
             Assert.Contains(Object.FindObjectsOfType<SlotMachineCellController>(), c => c.GetSprite()?.name == "icon_currency_soft_1");
+            MoneyUIController counters = TopBarUIManager.Instance.MoneyUIController;
+            counters.HardMoneyCounter.CachedTransform.position = new Vector3(9f, 0f, 0f);
             SpinAndClaim();
+            // The won soft money flies to the top bar's soft counter.
+            ParticlesTarget fly = Object.FindObjectOfType<ParticlesTarget>();
+            Assert.Equal(counters.FlySoftMoneyTargetPosition, (Vector3)typeof(ParticlesTarget).GetField("targetPosition", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fly));
             Assert.Equal(0, server.State.Count("EET_Resource", 1));
             Assert.Equal(1650, server.State.Count("Money", 0));
             RunUntil(() => Show().Contains("\"1650\""));
