@@ -1,4 +1,4 @@
-// The boosts list (E11): a shop item cell for each boost, cloned from the grid's template, and the tapped cell's item passed on.
+// The boosts list (E11): a shop item cell for each boost, cloned from the grid's template (kept when the list is emptied), and the tapped cell's item passed on.
 using System.Collections.Generic;
 using System.IO;
 using Host;
@@ -15,16 +15,17 @@ namespace Game.Tests
             var boosts = new GameObject("Boosts").AddComponent<BoostsUIController>();
             var template = new GameObject("Cell", typeof(UIButton), typeof(UIShopItemCell));
             template.transform.SetParent(boosts.GetComponentInChildren<UIGridExt>().transform, false);
-            var items = new List<ShopItem> { new ShopItem(11, 30, "Speed", EMoneyType.SOFT), new ShopItem(12, 5, "Armor", EMoneyType.HARD) };
+            var items = new List<ShopItem> { new ShopItem(401, 30, "Speed", EMoneyType.SOFT), new ShopItem(12, 5, "Armor", EMoneyType.HARD) };
             ShopItem tapped = null;
             boosts.onPurchaseButtonClickDelegates = item => tapped = item;
+            boosts.UpdateWithData(new List<ShopItem>());
             boosts.UpdateWithData(items);
 
             var output = new StringWriter();
             var commands = new Commands(output);
             commands.Run("show");
             Assert.Contains("\"Boosts\"", output.ToString());
-            Assert.Contains("[Cell] ShopItem_11_Title", output.ToString());
+            Assert.Contains("[Cell] Flamethrower boost", output.ToString());
             Assert.Equal("shop_item_12", boosts.GetCell(items[1]).GetComponentInChildren<UISprite>().spriteName);
             commands.Run("tap ShopItem_12_Title");
             Assert.Same(items[1], tapped);

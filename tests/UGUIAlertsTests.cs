@@ -177,16 +177,19 @@ namespace Game.Tests
             Do("tap closeButton");
             Run(0.6f);
             Assert.Equal(new[] { "skip" }, calls);
+            Factory.ShowRoundIncreaceAlert(40, 100, 2, Call("boost"), Call("skip"));
+            Run(1f);
+            Assert.Contains("\"Could be\"\n  \"80\"\n  \"200\"", Do("show"));
         }
 
         [Fact]
         public void StaticOfferShowsItsContentsAndBuysAtTheStorePrice()
         {
-            var offer = new ShopItem(7, 0, "Starter", EMoneyType.Money) { StoreData = new StoreData { storePriceLabel = "$1.99" } };
+            var offer = new ShopItem(601, 0, "Starter", EMoneyType.Money) { StoreData = new StoreData { storePriceLabel = "$1.99" } };
             Factory.ShowStaticOfferAlert(EAlertMessageType.ShopPurchase, offer, Call("buy"));
             string shown = Do("show");
-            Assert.Contains("\"ShopItem_7_Title\"", shown);
-            Assert.Contains("\"ShopItem_7_Contains\"", shown);
+            Assert.Contains("\"Starter pack\"", shown);
+            Assert.Contains("\"2000 coins and 20 gems\"", shown);
             Assert.Contains("[buyButton] $1.99", shown);
             Assert.DoesNotContain("openButton", shown);
             Do("tap buyButton");
@@ -200,6 +203,7 @@ namespace Game.Tests
             var box = new LootboxItem { boxId = 2, minutesToOpen = 180, commonDropPercent = 100, commonPerksCount = 4, rareDropPercent = 30, rarePerksCount = 1 };
             Factory.ShowLootboxAlert(EShopAlertType.LOOTBOX_BUY, box, Call("buy"), new LootboxAlertData(null, null, EMoneyType.HARD, 50));
             string shown = Do("show");
+            Assert.Contains("\"Big chest\"", shown);
             Assert.Contains("\"x4\"\n  \"Common\"", shown);
             Assert.Contains("\"Chance to get\"", shown);
             Assert.Contains("\"x1\"\n  \"Rare\"", shown);
@@ -234,12 +238,12 @@ namespace Game.Tests
         [Fact]
         public void SpecialOfferShowsItsLootboxAndBonusAndBuysAtTheStorePrice()
         {
-            var offer = new ShopItem(9, 0, "Pack", EMoneyType.Money) { StoreData = new StoreData { storePriceLabel = "$4.99" } };
-            offer.rewards = new[] { new ShopRewardItem(EEntityType.LOOTBOX, 3, 1), new ShopRewardItem(EEntityType.MONEY, (int)EMoneyType.SOFT, 500) };
+            var offer = new ShopItem(603, 0, "Pack", EMoneyType.Money) { StoreData = new StoreData { storePriceLabel = "$4.99" } };
+            offer.rewards = new[] { new ShopRewardItem(EEntityType.LOOTBOX, 1, 1), new ShopRewardItem(EEntityType.MONEY, (int)EMoneyType.SOFT, 500) };
             Factory.ShowSpecialOfferAlert(offer, Call("buy"));
             string shown = Do("show");
-            Assert.Contains("\"ShopItem_9_Title\"", shown);
-            Assert.Contains("\"Lootbox_3_Title\"", shown);
+            Assert.Contains("\"Monsters pack\"", shown);
+            Assert.Contains("\"Chest\"", shown);
             Assert.Contains("\"500\"", shown);
             Do("tap $4.99");
             Run(0.6f);

@@ -151,6 +151,10 @@ namespace Game.Tests
             Run(0.3f);
             Assert.Equal(1, done);
             Assert.Equal(0, old);
+
+            var medal = new GameObject("Medal").AddComponent<AchievementGamePopupMessageUIController>();
+            medal.Show(new AchievementGamePopupMessageData { achievementType = EGameMedalsType.MostKillerMedal });
+            Assert.Equal("Most kills", medal.GetComponentInChildren<UILabel>().text);
         }
     }
 

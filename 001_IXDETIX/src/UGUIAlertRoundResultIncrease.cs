@@ -56,16 +56,16 @@ public class UGUIAlertRoundResultIncrease : UGUIAlertBase
 		if (flag)
 		{
 			this.potencialMoneyProfitUICounter.SetCount(0, 0f, 0f, null);
-			// The potential profit is always three times the current one, whatever increaseCoeff
-			// says. With 40 money, 120 is shown.
-			this.potencialMoneyProfitUICounter.SetCount(moneyProfit * 3, 0.75f, 0f, null);
+			// The potential profit is the current one times increaseCoeff. With 40 money and 3,
+			// 120 is shown.
+			this.potencialMoneyProfitUICounter.SetCount(moneyProfit * increaseCoeff, 0.75f, 0f, null);
 		}
 		flag = (expProfit > 0);
 		this.potencialExpProfitUICounter.gameObject.SetActive(flag);
 		if (flag)
 		{
 			this.potencialExpProfitUICounter.SetCount(0, 0f, 0f, null);
-			this.potencialExpProfitUICounter.SetCount(expProfit * 3, 0.75f, 0f, null);
+			this.potencialExpProfitUICounter.SetCount(expProfit * increaseCoeff, 0.75f, 0f, null);
 		}
 	}
 }

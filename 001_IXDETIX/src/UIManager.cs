@@ -68,7 +68,8 @@ public class UIManager : CachedMonoBehaviour, IUpdated, IMonobehaviour
 
 	/// <summary>
 	/// Leaves exactly count children under the parent and returns them in order: more are copies of
-	/// the first child, extra ones are destroyed. A parent without children gets none.
+	/// the first child, extra ones are destroyed. At a count of 0 the first child stays, hidden, as
+	/// the template of the next call. A parent without children gets none.
 	/// </summary>
 	public static List<GameObject> CloneChildrens(Transform parent, int count)
 	{
@@ -79,17 +80,23 @@ public class UIManager : CachedMonoBehaviour, IUpdated, IMonobehaviour
 		}
 
 		Transform template = parent.GetChild(0);
+		template.gameObject.SetActive(count > 0);
 		for (int i = parent.childCount; i < count; i++)
 		{
 			Transform clone = Instantiate(template, parent, false);
 			clone.name = template.name;
 		}
 
-		for (int i = parent.childCount - 1; i >= Mathf.Max(count, 0); i--)
+		for (int i = parent.childCount - 1; i >= Mathf.Max(count, 1); i--)
 		{
 			Transform extra = parent.GetChild(i);
 			extra.SetParent(null, false);
 			Destroy(extra.gameObject);
+		}
+
+		if (count <= 0)
+		{
+			return children;
 		}
 
 		foreach (Transform child in parent)
