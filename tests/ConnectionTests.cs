@@ -81,6 +81,12 @@ namespace Game.Tests
         public void RestErrorReplyReachesTheCallbackAsErrorResponse()
         {
             Assert.Null(Discover(true));
+            TELBEVEX.Network.SettingsResponse settings = null;
+            RestAPICore.Auth(null, "device", (auth, e) => new TELBEVEX.Network.GetSettingsRequest(RestAPICore.Config.BaseUrl + "GetSettings", "GET", 5f,
+                (r, e2) => settings = r, null, auth.access_token, RuntimePlatform.Android).Execute());
+            RunUntil(() => settings != null);
+            Assert.Equal(2, settings.platform);
+            Assert.False(settings.mixPanelOff);
             ErrorResponse error = null;
             RestAPICore.AccessToken = "not-a-token";
             RestAPICore.GetStaticData<StaticDataResponse>(null, ERestMethodType.GetSlotMachinesData, (r, e) => error = e);

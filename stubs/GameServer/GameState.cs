@@ -141,6 +141,10 @@ namespace GameServer
                         return new JsonObject { ["access_token"] = token, ["id"] = Account["id"]?.DeepClone() };
                     case "GetAccount":
                         return Account.DeepClone();
+                    case "GetSettings":
+                        JsonNode settings = Data["settings"].DeepClone();
+                        settings["platform"] = Int(parameters, "platform");
+                        return settings;
                     case "PurchaseItem":
                         return Purchase(Int(parameters, "id"), Math.Max(1, Int(parameters, "count")), out errorCode, out errorMessage);
                     case "ClaimReward":
