@@ -67,6 +67,13 @@ namespace Game.Tests
             Assert.Equal("True", json.GetProperty("isCollideWithZombies").GetString());
             Assert.Equal("True", json.GetProperty("isCollideWithPlayers").GetString());
             Assert.Equal("False", json.GetProperty("isCollideWithShells").GetString());
+            // The map's obstacle prefabs give their box colliders: the bush's 3 by 3, the crate's 2 by 2.
+            foreach (var (prefab, half) in new[] { ("Obstacles_1", 1.5f), ("Obstacles_2", 1f) })
+            {
+                var obstacle = Resources.Load<GameObject>("Prefabs/GameWorldObjects/Obstacles/" + prefab).GetComponent<BaseExportData>();
+                JsonElement footprint = Assert.Single(Export(obstacle).GetProperty("colliders").EnumerateArray());
+                Assert.Equal(new[] { half, -half, -half, -half, -half, half, half, half }, Footprint(footprint).SelectMany(c => c));
+            }
             Assert.Empty(errors);
         }
 
