@@ -47,8 +47,8 @@ namespace Host
             Into(tutorial, "mentorLabel", "mentorWidget");
             foreach (string part in new[] { "mentorWidget", "fingerTouchSprite", "arrowSprite" }) Into(tutorial, part, "contentGroup");
             // The top bar's parts lie in its content group, which is off until a screen shows the bar; the XP and league
-            // bars' parts in their groups.
-            var topBar = Add<TopBarUIManager>(null, true);
+            // bars' parts in their groups. It is a uGUI canvas's part, so it and the parts made under it have a RectTransform.
+            var topBar = new GameObject("TopBar", typeof(RectTransform)).AddComponent<TopBarUIManager>();
             var bar = Get<GameObject>(topBar, "contentGroup");
             foreach (string part in new[] { "expUIProgressBar", "expUICounter", "levelUICounter", "newAchievementsIndicator" }) Into(topBar.ExpBar, part, "expUIGameObject");
             foreach (string part in new[] { "cupsUIProgressBar", "cupsUICounter", "rankUICounter", "leagueIcon" }) Into(topBar.LeaguesBar, part, "leaguesUIGameObject");
@@ -58,6 +58,9 @@ namespace Host
             var screensManager = root.AddComponent<ScreensManager>();
             var fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
             fadeCamera.transform.SetParent(root.transform, false);
+            // A UI camera: it shows the screen's pixels around its centre.
+            fadeCamera.orthographic = true;
+            fadeCamera.orthographicSize = UnityEngine.Screen.height / 2f;
             // The top bar wakes before the scene has a camera; it takes the one the screens find.
             topBar.mCamera = fadeCamera;
             var fade = new GameObject("FadeWidget", typeof(RectTransform)).AddComponent<Image>();

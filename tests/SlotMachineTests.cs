@@ -67,6 +67,19 @@ namespace Game.Tests
             SpinAndClaim();
             Assert.Contains("GetAdsReward", server.Calls);
             Assert.Equal(1800, server.State.Count("Money", 0));
+            // With a shadow, the fly opens a hole over the counter it flies to (100 x 100 on the screen) within half a
+            // second, and closes it after the coins.
+            var centre = new Vector4(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0f, 0f);
+            foreach (var (type, x) in new[] { (EMoneyType.Soft, 0f), (EMoneyType.Hard, 9f) })
+            {
+                var shadow = new GameObject("Shadow", typeof(RectTransform)).AddComponent<UnityEngine.UI.Image>();
+                shadow.material = new Material((Shader)null);
+                AnimationUITools.ShowMoneyFlyAnimation(new EntityItem(EEntityType.Money, (int)type, 100), TopBarUIManager.Instance.ParentForMoneyFly, TopBarUIManager.Instance.mCamera, shadow);
+                Run(0.5f);
+                Assert.True((centre + new Vector4(x, 0f, 100f, 100f) - shadow.material.GetVector("_HoleBounds")).magnitude < 0.5f, type + " " + shadow.material.GetVector("_HoleBounds"));
+                Run(8f);
+                Assert.True((centre + new Vector4(x, 0f, 0f, 0f) - shadow.material.GetVector("_HoleBounds")).magnitude < 0.5f, type + " " + shadow.material.GetVector("_HoleBounds"));
+            }
         }
 
         [Fact]
