@@ -269,6 +269,11 @@ namespace Game.Tests
             Assert.Contains("\"Mission 1 completed\"\n  \"Raven\"", round.Replace("\r", ""));
             Assert.Equal(1, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData().Values.First(r => r.nickname == "Player").kills);
             Assert.Equal((1, 0), (GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(1), GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(2)));
+            // Revived, it stands up again with its Animator on; its corpse lies as a ragdoll.
+            RunUntil(() => !raven.isDead);
+            Run(3 * Frame);
+            Assert.True(raven.GetComponent<Animator>().enabled);
+            Assert.False(Object.FindObjectsOfType<PlayerController>().Single(p => p.name == raven.name + " (Corpse)").GetComponent<Animator>().enabled);
         }
 
         [Fact]
@@ -325,6 +330,13 @@ namespace Game.Tests
             Hold("MovementGameInputControll", new Vector2(0f, 150f), () => me.isDisguised);
             AudioSource rustle = Object.FindObjectsOfType<ObstacleLocalSFXController>().First(b => b.transform.localPosition.z == 8f).GetComponent<AudioSource>();
             RunUntil(() => rustle.volume > 0.5f);
+
+            // In the opponent's bush with it, the local player sees it; once it has left, the opponent hides again.
+            DisguisingObstacleController ravensBush = Object.FindObjectsOfType<DisguisingObstacleController>().First(b => b.transform.localPosition.z == 12f);
+            Hold("MovementGameInputControll", new Vector2(150f, 150f), () => ravensBush.IsDiscovered);
+            Assert.False(raven.isDisguised);
+            Hold("MovementGameInputControll", new Vector2(0f, -150f), () => !ravensBush.IsDiscovered);
+            Assert.True(raven.isDisguised);
         }
     }
 }

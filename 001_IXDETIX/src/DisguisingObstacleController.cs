@@ -4,11 +4,12 @@ using UnityEngine;
 /// <summary>
 /// An obstacle that hides the world objects inside it (a bush): each collider that enters or leaves its
 /// trigger is handed to its object. It is discovered while the local player is inside: then those who
-/// come in are seen.
+/// come in are seen. When it changes state, those already inside are handed over again.
 /// </summary>
 public class DisguisingObstacleController : GameWorldObjectController
 {
 	private readonly HashSet<Collider> localPlayerColliders = new HashSet<Collider>();
+	private readonly HashSet<Collider> otherColliders = new HashSet<Collider>();
 
 	public bool IsDiscovered
 	{
@@ -26,17 +27,53 @@ public class DisguisingObstacleController : GameWorldObjectController
 		PlayerController player = worldObject as PlayerController;
 		if (player != null && player.isMe)
 		{
+			bool changes = !IsDiscovered;
+			HandOthersOver(changes, false);
 			localPlayerColliders.Add(other);
+			HandOthersOver(changes, true);
+		}
+		else
+		{
+			otherColliders.Add(other);
 		}
 	}
 
 	private void OnTriggerExit(Collider other)
 	{
+		bool changes = localPlayerColliders.Count == 1 && localPlayerColliders.Contains(other);
+		otherColliders.Remove(other);
+		HandOthersOver(changes, false);
 		localPlayerColliders.Remove(other);
+		HandOthersOver(changes, true);
 		GameWorldObjectController worldObject = other.GetComponentInParent<GameWorldObjectController>();
 		if (worldObject != null)
 		{
 			worldObject.OnDisguisingExit(this, other);
+		}
+	}
+
+	/// <summary>
+	/// When the state changes, each other collider inside leaves under the old state and enters under the
+	/// new one, so that its object files and looks up its contact under the same state.
+	/// </summary>
+	private void HandOthersOver(bool changes, bool enter)
+	{
+		if (!changes)
+		{
+			return;
+		}
+		otherColliders.RemoveWhere(c => c == null);
+		foreach (Collider collider in otherColliders)
+		{
+			GameWorldObjectController worldObject = collider.GetComponentInParent<GameWorldObjectController>();
+			if (worldObject != null && enter)
+			{
+				worldObject.OnDisguisingEnter(this, collider);
+			}
+			else if (worldObject != null)
+			{
+				worldObject.OnDisguisingExit(this, collider);
+			}
 		}
 	}
 }

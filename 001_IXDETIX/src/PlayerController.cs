@@ -353,6 +353,9 @@ public class PlayerController : MovingObjectController
 
                 corpseController.DisappearFromWorld(0f, 2f);
 
+                // The live object stands up again: its ragdoll off, its Animator on.
+                playerAnimator.ragdoll.DisableRagdoll();
+
                 // Snap to the network target instead of interpolating from the spot where the
                 // player died.
                 CachedTransform.localPosition = desiredPosition;
