@@ -88,11 +88,18 @@ namespace Game.Tests
             Assert.False(Object.FindObjectOfType<JoystickTouchGameControlls>().MovementGameInputControll.IsActive);
             Camera camera = GameLogic.Instance.cameraController.mCamera;
             DestroyableObstacleController[] obstacles = Object.FindObjectsOfType<DestroyableObstacleController>().OrderBy(o => o.GoId).ToArray();
+            // The finger stands on the obstacle lowest on the screen (0.4 of the screen's height above it, on the overlay's camera,
+            // the main one).
+            Transform finger = ((UISprite)typeof(TutorialUIManager).GetField("fingerTouchSprite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(TutorialUIManager.Instance)).transform;
+            Vector2 fingerOn = (Vector2)Camera.main.WorldToScreenPoint(finger.position) - new Vector2(0f, 0.4f * UnityEngine.Screen.height);
+            Assert.True((fingerOn - obstacles.Select(o => (Vector2)camera.WorldToScreenPoint(o.transform.position)).OrderBy(p => p.y).First()).magnitude < 1f, fingerOn.ToString());
             Hold((Vector2)camera.WorldToScreenPoint(obstacles[0].transform.position), Vector2.zero, () => obstacles[0].IsDestroyed);
             RunUntil(() => !Mentor.Contains("\"Drag the right stick to aim\""));
             Hold((Vector2)camera.WorldToScreenPoint(obstacles[1].transform.position), Vector2.zero, () => obstacles[1].IsDestroyed);
             Assert.Equal(2, Task(12).currentValue);
             RunUntil(() => Mentor.Contains("\"Drag the left stick to move\""));
+            Run(1f);
+            Assert.Contains("\"Drag the left stick to move\"", Mentor);
             Assert.True(Object.FindObjectOfType<JoystickTouchGameControlls>().MovementGameInputControll.IsActive);
 
             Hold("MovementGameInputControll", new Vector2(0f, 100f), () => GameLogic.Instance.LocalPlayer.MapPosition.y > 11f && Fading(tutorial.MoveFingerTutorialTweenerObject));

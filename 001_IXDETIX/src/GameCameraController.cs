@@ -34,6 +34,8 @@ public class GameCameraController : CachedMonoBehaviour
 	private void OnCameraTargetSet(OnCameraTargetSetMessage message)
 	{
 		target = message.target != null ? message.target.transform : null;
+		// It stands over its target at once, so that what is in view is known in this frame.
+		LateUpdate();
 	}
 
 	private void LateUpdate()

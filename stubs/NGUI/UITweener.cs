@@ -26,10 +26,12 @@ public abstract class UITweener : MonoBehaviour
     // Applies the eased factor (0 is the start, 1 the end).
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    // Takes the tween of that type on the object (or adds one) and starts it forward, once, over the duration.
+    // Takes the tween of that type on the object (or adds one) and starts it afresh, forward, once, over the duration,
+    // with no finish delegates of an earlier run.
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+        tween.onFinished.Clear();
         tween.mStarted = false;
         tween.mFactor = 0f;
         tween.mDirection = 1;
