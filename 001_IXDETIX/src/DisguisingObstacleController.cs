@@ -28,9 +28,9 @@ public class DisguisingObstacleController : GameWorldObjectController
 		if (player != null && player.isMe)
 		{
 			bool changes = !IsDiscovered;
-			HandOthersOver(changes, false);
+			if (changes) HandOthersOver(false);
 			localPlayerColliders.Add(other);
-			HandOthersOver(changes, true);
+			if (changes) HandOthersOver(true);
 		}
 		else
 		{
@@ -42,9 +42,9 @@ public class DisguisingObstacleController : GameWorldObjectController
 	{
 		bool changes = localPlayerColliders.Count == 1 && localPlayerColliders.Contains(other);
 		otherColliders.Remove(other);
-		HandOthersOver(changes, false);
+		if (changes) HandOthersOver(false);
 		localPlayerColliders.Remove(other);
-		HandOthersOver(changes, true);
+		if (changes) HandOthersOver(true);
 		GameWorldObjectController worldObject = other.GetComponentInParent<GameWorldObjectController>();
 		if (worldObject != null)
 		{
@@ -56,21 +56,21 @@ public class DisguisingObstacleController : GameWorldObjectController
 	/// When the state changes, each other collider inside leaves under the old state and enters under the
 	/// new one, so that its object files and looks up its contact under the same state.
 	/// </summary>
-	private void HandOthersOver(bool changes, bool enter)
+	private void HandOthersOver(bool enter)
 	{
-		if (!changes)
-		{
-			return;
-		}
 		otherColliders.RemoveWhere(c => c == null);
 		foreach (Collider collider in otherColliders)
 		{
 			GameWorldObjectController worldObject = collider.GetComponentInParent<GameWorldObjectController>();
-			if (worldObject != null && enter)
+			if (worldObject == null)
+			{
+				continue;
+			}
+			if (enter)
 			{
 				worldObject.OnDisguisingEnter(this, collider);
 			}
-			else if (worldObject != null)
+			else
 			{
 				worldObject.OnDisguisingExit(this, collider);
 			}
