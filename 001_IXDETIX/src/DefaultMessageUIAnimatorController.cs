@@ -52,7 +52,7 @@ public class DefaultMessageUIAnimatorController : BaseAchievmentUIAnimatorContro
 			{
 				// Puts any leftover fade at full opacity, undoing the end state of a previous
 				// hide.
-				multiAlphaTween.Sample(1, false);
+				multiAlphaTween.Sample(0, false);
 			}
 			
 			TweenPosition multiScaleTweenPosition = UITweener.Begin<TweenPosition>(gameObject, MoveUpDuration);
