@@ -120,8 +120,8 @@ public class EndGameUIManager : ScreenUIManager
         lastMaxHealth = UserData.Instance.MaxHP;
 
         UILoadingIndicatorFactory.Show();
-        // SetupEndGame runs only when the account refresh succeeds. On an error the loading
-        // indicator stays up and no result content is built.
+        // SetupEndGame runs after the account refresh. On an error the error is logged and the
+        // result content is still built from the round statistics.
         UserAccountManager.Instance.UpdateAccountData("battle", this, (error) =>
         {
             if (error == ERestErrorCodes.None)
@@ -131,6 +131,7 @@ public class EndGameUIManager : ScreenUIManager
             else
             {
                 LogWraper.LogError($"ERROR: EndGameUIManager: DoOnEnable: error on update account - " + error);
+                SetupEndGame();
             }
         });
     }
