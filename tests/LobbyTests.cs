@@ -111,6 +111,14 @@ namespace Game.Tests
             Assert.Equal("FreeGiftUI", ScreensManager.Instance.CurrentScreenName);
             RunUntil(() => Show().Contains("\"1750\""));
             Assert.Contains("also: TopBar\n  [settingsButton]\n  \"1750\"\n  \"40\"", Show());
+
+            // Opened before the next gift after a restart, it offers to double a gift for an ad.
+            StartGame();
+            RunUntil(() => Show().Contains("[freeGiftButton]"));
+            Tap("freeGiftButton");
+            RunUntil(() => Show().Contains("[doubleButton] Double it"));
+            Tap("doubleButton");
+            Assert.Contains("\"Watch a video to double your gift?\"", Show());
         }
 
         [Fact]

@@ -167,7 +167,7 @@ public class FreeGiftUIManager : ScreenUIManager
         var alertFirstButtonTitle = GameStrings.GetLocalizedString(GameStrings.Common_Ok);
         // Soft-currency rewards get the soft x2 picture; every other reward type gets the hard x2
         // picture.
-        var alertTexturePath = currentReward.rewardEntityType == RewardEntityTypes.SoftCurrency
+        var alertTexturePath = currentReward != null && currentReward.rewardEntityType == RewardEntityTypes.SoftCurrency
             ? ResourcesStrings.AV_softX2_TexurePath
             : ResourcesStrings.AV_hardX2_TexurePath;
 
