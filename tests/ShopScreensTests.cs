@@ -111,6 +111,12 @@ namespace Game.Tests
             Shown(ScreensManager.SKIN_LEVEL_UP_UI_SCREEN_NAME);
             Assert.Equal(150, UserData.Instance.GetMoneyCount(EMoneyType.FestMoney));
             Assert.Equal(22, InventoryData.Instance.GetItemByTypeAndId(EEntityType.InventorySkinLevel, 1).GetEntityCount());
+
+            // A festival is over once its countdown has passed.
+            GameFestItem fest = JsonUtility.FromJson<GameFestItem>("{\"active\":true,\"countdown\":1}");
+            Assert.True(fest.Active);
+            System.Threading.Thread.Sleep(1100);
+            Assert.False(fest.Active);
         }
 
         [Fact]

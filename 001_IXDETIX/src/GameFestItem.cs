@@ -18,7 +18,7 @@ public class GameFestItem : ISerializationCallbackReceiver
     protected int countdown;
 
     /// <summary>
-    /// Local time when the data was deserialized; the countdown counts from it.
+    /// Local time when the countdown ends: the time the data was deserialized plus the countdown.
     /// </summary>
     DateTime requestCountdownTime;
 
@@ -39,7 +39,7 @@ public class GameFestItem : ISerializationCallbackReceiver
         get
         {
             // Active only while the flag is set and the countdown has not passed since loading.
-            return active && DateTime.Now < requestCountdownTime.AddSeconds(countdown);
+            return active && DateTime.Now < requestCountdownTime;
         }
     }
 
@@ -47,8 +47,6 @@ public class GameFestItem : ISerializationCallbackReceiver
     {
         get
         {
-            // This is the time since loading taken away, not the time left; it is negative after
-            // loading and does not add the countdown.
             return requestCountdownTime - DateTime.Now;
         }
     }
