@@ -60,6 +60,7 @@ public class InAppPurchasesManager : MonoBehaviour
             mInstance.PrepareForDestroy();
             Destroy(mInstance.gameObject);
             mInstance = null;
+            mInitDone = false;
         }
     }
 
@@ -249,7 +250,7 @@ public class InAppPurchasesManager : MonoBehaviour
                 .Where(r => r.RewardType != rewardType && r.RewardType != EEntityType.Skin).Count() == 0).ToList();
 
             products = products.Where(p => p.RewardsProfit.
-                Where(r => r.rewardEntityType == rewardId && r.RewardEntityCount >= rewardCount).Count() > 0).ToList();
+                Where(r => r.RewardType == rewardType && r.rewardEntityType == rewardId && r.RewardEntityCount >= rewardCount).Count() > 0).ToList();
 
             products = new List<InAppPurchaseProduct>(products.OrderBy(product => product.storePrice).ToList());
         }
