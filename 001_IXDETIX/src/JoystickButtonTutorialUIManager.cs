@@ -237,6 +237,7 @@ public class JoystickButtonTutorialUIManager : GameControllsTutorialUIManager
         // remove message handler
         MessageSystem.DetachListener<OnAimingStateChangedMessage>(OnAimingStateChanged);
         MessageSystem.DetachListener<OnMovingStateChangedMessage>(OnMovingStateChangedForFinger); 
+        MessageSystem.DetachListener<OnMovingStateChangedMessage>(OnMovingStateChanged);
  
         if( finishAimHintCoroutine != null )
         {
