@@ -201,7 +201,7 @@ public class JoystickTouchTutorialUIManager : GameControllsTutorialUIManager {
 
     private void ShowArrows3dOtherDestroyableObjects() {
         List<GameWorldObjectController> destroyableObjects = GetNoDestroyedDestroyableObjectsControllersForTutor();
-        if(destroyableObjects != null && destroyableObjects.Count > 0) {
+        if(destroyableObjects != null) {
             for(int i = 0; i < destroyableObjects.Count; i++) {
                 if (destroyableObjects[i]) {
                     if ((noDestroyedDestroyableObjectsControllersArrows3d == null || !noDestroyedDestroyableObjectsControllersArrows3d.ContainsKey(destroyableObjects[i]))) {
