@@ -190,6 +190,7 @@ public class LootboxSlotCellUIController : CachedMonoBehaviour,
 
                 lootboxIconUIImage.gameObject.SetActive(true);
                 lootboxOpenIconUIImage.gameObject.SetActive(false);
+                openWithTouchUILabel.gameObject.SetActive(true);
                 openWithTouchUILabel.InitializeLabelWithTextSafely(GameStrings.LootboxSlot_ReadyToOpen);
                 
                 // The lock is shown only while some slot is already being opened.
