@@ -111,8 +111,11 @@ public class MovePointUIController : CachedMonoBehaviour
         // material of every point.
         if (pointMeshRenderer.sharedMaterial != null)
         {
-            pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial) as Material;
-            pointMeshRenderer.sharedMaterial = pointMeshMaterial;
+            if (pointMeshMaterial == null)
+            {
+                pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial) as Material;
+                pointMeshRenderer.sharedMaterial = pointMeshMaterial;
+            }
             
             var duration = 0.5f;
             var minAlpha = 0.3f;
@@ -157,8 +160,11 @@ public class MovePointUIController : CachedMonoBehaviour
     {
         if (pointMeshRenderer.sharedMaterial != null)
         {
-            pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial) as Material;
-            pointMeshRenderer.sharedMaterial = pointMeshMaterial;
+            if (pointMeshMaterial == null)
+            {
+                pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial) as Material;
+                pointMeshRenderer.sharedMaterial = pointMeshMaterial;
+            }
             
             var duration = 0.8f;
             var minAlpha = 0.3f;
