@@ -49,7 +49,7 @@ public class OneKillMessageUIAnimatorController : BaseAchievmentUIAnimatorContro
 			if (multiAlphaTween)
 			{
 				// Forces full opacity, undoing the faded state left by the last hide.
-				multiAlphaTween.Sample(1, false);
+				multiAlphaTween.Sample(0, false);
 			}
 			
 			TweenPosition multiScaleTweenPosition = UITweener.Begin<TweenPosition>(gameObject, MoveUpDuration);
