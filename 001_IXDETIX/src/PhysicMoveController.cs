@@ -48,7 +48,7 @@ public class PhysicMoveController : MonoBehaviour
                 Vector3 closest = cols[i].ClosestPointOnBounds(position);
                 // Only the horizontal part of the push is used, so the sphere is never lifted or
                 // dropped.
-                closest.y = 0;
+                closest.y = position.y;
                 Vector3 correction = (position - closest);
                 // The push is at most the overlap depth; for example with radius 0.5 and the
                 // closest point 0.3 away, the push is 0.2.
