@@ -121,7 +121,10 @@ public class PlayerController : MovingObjectController
         lastIsEvacuated = false;
 
         // Stored on enable so the spectator layer can be undone later by going back to this layer.
-        defaultLayer = CachedGameObject.layer;
+        if (CachedGameObject.layer != LayerManager.LAYER_SPECTATOR_INDEX)
+        {
+            defaultLayer = CachedGameObject.layer;
+        }
 
         // Death turns the collider off, so a reused object has to turn it back on.
         CachedCollider.enabled = true;
