@@ -63,7 +63,7 @@ public class ScrollBarPool : CachedMonoBehaviour
                 if( ratingCells[ i ].IsCellInBound( rectCorners[ 0 ].y, rectCorners[ 1 ].y ) )
                 {
                     currentUpCell = i;
-                    currentDownCell = currentUpCell + cellsCounterStep;
+                    currentDownCell = Mathf.Min( currentUpCell + cellsCounterStep, ratingCells.Count - 1 );
                     break;
                 }
             }
