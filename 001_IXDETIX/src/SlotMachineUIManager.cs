@@ -371,9 +371,9 @@ public class SlotMachineUIManager : ScreenUIManager
 				InventoryItem chest = null;
 
 				entitySubtype = currentReward.GetEntitySubtype();
-				if (GameObjectSingletone<InventoryData>.Instance.HasItemByTypeAndId(EEntityType.NEW_WHEELS, entitySubtype))
+				if (GameObjectSingletone<InventoryData>.Instance.HasItemByTypeAndId(entityType, entitySubtype))
 				{
-					chest = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.NEW_WHEELS, entitySubtype);
+					chest = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(entityType, entitySubtype);
 				}
 
 			if(chest != null)
