@@ -95,8 +95,8 @@ public class SocialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts only calendar years, so someone born in December is reported a year older until their
-    /// birthday, e.g. born 2000-12-31 gives 24 all through 2024. Returns 0 when there is no
+    /// Counts whole years, so someone born in December is reported a year older only once their
+    /// birthday has passed, e.g. born 2000-12-31 gives 23 until 2024-12-31. Returns 0 when there is no
     /// Facebook login or no birthday.
     /// </summary>
     public int CurrentSocialUserAge
@@ -115,6 +115,8 @@ public class SocialManager : MonoBehaviour
                 // a string it cannot read.
                 DateTime birthdate = Convert.ToDateTime(userBirthday);
                 age = DateTime.Today.Year - birthdate.Year;
+                if (birthdate.Date > DateTime.Today.AddYears(-age))
+                    age--;
             }
 
             return age;
