@@ -74,9 +74,9 @@ public class TriggerZonesPointersUIWidget : CachedMonoBehaviour
 		// below.
 		if (triggerZones.Length > 0 && GameLogic.Instance)
 		{
-			// The list is created only on the first setup, so later updates keep the pointers
-			// already collected.
-			if (!pointersInited)
+			// The list is created on the first setup that builds pointers, so later updates keep the
+			// pointers already collected.
+			if (!pointersInited || pointers == null)
 			{
 				pointers = new List<UIPointer>();
 			}
