@@ -164,6 +164,11 @@ namespace Game.Tests
             Assert.Contains("\"00:02\"", shown);
             Run(3f);
             Assert.Null(Shown<UGUIAlertDailyQuest>());
+
+            // Whole minutes count down by the minute, then by the second.
+            Factory.ShowDailyQuestAlert(EQuestType.GamesCount, 1f, 120f);
+            Run(60.5f);
+            Assert.Contains("\"00:59\"", Do("show"));
         }
 
         [Fact]

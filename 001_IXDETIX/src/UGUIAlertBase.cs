@@ -230,7 +230,7 @@ public class UGUIAlertBase : CachedMonoBehaviour
 	/// <summary>
 	/// Above one minute the label shows days, hours and minutes, so it only needs updating on
 	/// minute steps. The first wait drops the leftover seconds to reach a whole minute. Example:
-	/// 150 s waits 30 s, subtracts 60 to reach 90 and waits 30 s. It then subtracts 30, leaving
+	/// 150 s waits 30 s, subtracts 30 to reach 120 and waits 60 s. It then subtracts 60, leaving
 	/// exactly 60, and counts down every frame.
 	/// </summary>
 	protected IEnumerator UpdateTimerCoroutine(float secondsLeft, Text labelText, Action callback = null)
@@ -238,15 +238,15 @@ public class UGUIAlertBase : CachedMonoBehaviour
 		this.UpdateTimerText(secondsLeft, labelText);
 		if (secondsLeft > 60f)
 		{
-			yield return new WaitForSeconds(secondsLeft % 60f);
+			yield return new WaitForSeconds((secondsLeft % 60f > 0f) ? (secondsLeft % 60f) : 60f);
 		}
 		while (secondsLeft > 0f)
 		{
 			if (secondsLeft > 60f)
 			{
-				// Above two minutes it steps a full minute. Between one and two minutes it removes
-				// the remainder, so the value lands exactly on 60.
-				secondsLeft -= ((secondsLeft > 120f) ? 60f : (secondsLeft % 60f));
+				// It removes the leftover seconds, or a full minute when there are none, matching the
+				// previous wait, so the value steps down whole minutes and lands exactly on 60.
+				secondsLeft -= ((secondsLeft % 60f > 0f) ? (secondsLeft % 60f) : 60f);
 			}
 			else
 			{
@@ -257,7 +257,7 @@ public class UGUIAlertBase : CachedMonoBehaviour
 			this.UpdateTimerText(secondsLeft, labelText);
 			if (secondsLeft > 60f)
 			{
-				yield return new WaitForSeconds((secondsLeft > 120f) ? 60f : (secondsLeft % 60f));
+				yield return new WaitForSeconds((secondsLeft % 60f > 0f) ? (secondsLeft % 60f) : 60f);
 			}
 			else
 			{
