@@ -107,6 +107,14 @@ namespace Game.Tests
             Run(0.6f);
             Assert.Equal("Bob", name);
             Assert.Empty(calls);
+
+            // After its tutorial, closing runs the discard callback and keeps the old name.
+            TutorialData.Instance.CompleteTutorial(ETutorialType.NickNameInput);
+            Factory.ShowInputFieldAlert(EAlertMessageType.InputField, n => name = n, Call("discard"), "Nickname", "Choose a name", "Ann");
+            Do("tap closeButton");
+            Run(0.6f);
+            Assert.Equal("Bob", name);
+            Assert.Equal(new[] { "discard" }, calls);
         }
 
         [Fact]

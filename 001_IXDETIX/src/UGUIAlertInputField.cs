@@ -16,6 +16,8 @@ public class UGUIAlertInputField : UGUIAlertBase
 	[SerializeField]
 	private Button confirmButton;
 
+	private bool isDiscarded;
+
 	protected Action<string> ConfirmInputField { get; set; }
 
 	public void SetupInputField(Camera targetCamera, Action<string> confirmCallback, Action discardCallback, string title, string message, string fieldText)
@@ -53,18 +55,26 @@ public class UGUIAlertInputField : UGUIAlertBase
 	{
 		if (GameObjectSingletone<TutorialData>.Instance.GetTutorialState(ETutorialType.NickNameInput) == ETutorialState.Finished)
 		{
+			this.isDiscarded = true;
 			base.OnDiscardButton();
 		}
 	}
 
 	/// <summary>
-	/// Always passes the field text to the confirm callback. Discard goes through this path as
-	/// well, so any hide delivers the name, and DiscardAction is never invoked here.
+	/// Passes the field text to the confirm callback, or invokes DiscardAction when the alert
+	/// was discarded. Discard goes through this path as well.
 	/// </summary>
 	protected override IEnumerator HideAlertCoroutine()
 	{
 		yield return new WaitForSeconds(this.hideAlertTime);
-		DelegateExtensions.SafeInvoke<string>(this.ConfirmInputField, this.inputField.text);
+		if (this.isDiscarded)
+		{
+			DelegateExtensions.SafeInvoke(this.DiscardAction);
+		}
+		else
+		{
+			DelegateExtensions.SafeInvoke<string>(this.ConfirmInputField, this.inputField.text);
+		}
 		yield return new WaitForSeconds(this.destroyAlertTime);
 		UGUIAlertsFactory.Instance.DisableAlert(this);
 	}
