@@ -273,8 +273,9 @@ IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		// A null event comes from IsActive or an inactive drag and always passes the pointer
 		// check.
-		if (!ShowRadius || !enabled || (eventData != null && eventData != pointerEventData))
+		if (!ShowRadius || !enabled || (eventData != null && eventData != pointerEventData && !(mDragging && pointerEventData == null)))
 			return;
+		mDragging = false;
 		if (onAbilityAreaStateChanged != null)
 		{
 			onAbilityAreaStateChanged(this, EAbilityState.END_DRAG, Vector3.zero);
