@@ -275,7 +275,10 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		NGUITools.SetActive(noactiveGroupTransform.gameObject, false);
 		NGUITools.SetActive(activeGroupTransform.gameObject, false);
 		NGUITools.SetActive(cooldownGroupTransform.gameObject, false);
-		NGUITools.SetActive(lockGroupTransform.gameObject, false);
+		if ((bool)lockGroupTransform)
+		{
+			NGUITools.SetActive(lockGroupTransform.gameObject, false);
+		}
 		energyAnimationUISprite.fillAmount = 0f;
 		energyNoanimationUISprite.fillAmount = 0f;
 	}
@@ -316,6 +319,10 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 	private void Update()
 	{
 		if (GameLogic.Instance.State != EGameLogicState.InGame)
+		{
+			return;
+		}
+		if (CurrentAbilityWidgetState == EAbilityWidgetState.locked && NeedLockWidget)
 		{
 			return;
 		}
