@@ -67,7 +67,7 @@ public class UIButtonControll : GameInputControll, IPointerDownHandler, IPointer
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (IsActive || !isPressed )
+        if (IsActive)
         {
             SetIsPressed(true);
         }
