@@ -225,10 +225,10 @@ public class UIGiftBox : CachedMonoBehaviour
 	{
 		this.isIdleAnimationPlaying = false;
 		this.isRewardAnimationPlaying = false;
-		// Both box and reward are reactivated and scale reset to 1, so an interrupted explosion
-		// leaves neither hidden.
+		// The box is reactivated and scale reset to 1, so an interrupted explosion leaves it
+		// visible; the reward stays hidden until the explosion reveals it.
 		NGUITools.SetActive(this.boxTransform.gameObject, true);
-		NGUITools.SetActive(this.rewardTransform.gameObject, true);
+		NGUITools.SetActive(this.rewardTransform.gameObject, false);
 		if (this.tsRewardIdle1 != null)
 		{
 			this.tsRewardIdle1.enabled = false;
