@@ -58,6 +58,7 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
         }
 
         HideLastSeconds();
+        resultRoundUILabel.text = string.Empty;
         NGUITools.SetActive(crownUIAnchor2D.gameObject, false);
 
         // TDM shows both team counters and parents the position counter to this widget; FFA and
