@@ -93,7 +93,7 @@ public class UILevelCounterWidget : MonoBehaviour
 						this.positionOffsetCurve.Evaluate(
 							Mathf.Approximately(totalBounds.size.y, 0.0f) ?
 							0.0f :
-							cellBounds.center.y / totalBounds.size.y
+							(cellBounds.center.y + totalBounds.extents.y) / totalBounds.size.y
 							)
 						),
 					child[i].localPosition.y, 
