@@ -93,6 +93,7 @@ public class UIPerkTableCellController : CachedMonoBehaviour
 					NGUITools.SetActive (requiredLevelUILabel.cachedGameObject, false);
 
 					NGUITools.SetActive(plusUIButtonExt.gameObject, true);
+					NGUITools.SetActive(perkCountUILabel.cachedGameObject, true);
 					perkCountUILabel.InitializeLabelWithTextSafely(string.Format("x{0}", count));
 
 					// The unlock group shows only when at least one perk is owned. The plus button
