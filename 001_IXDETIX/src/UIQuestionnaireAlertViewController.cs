@@ -55,7 +55,7 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
 				cloneObject.transform.SetParent(parentTransform, false);
 			}
 			parentTransform.GetComponent<UIGridExt>().Reposition();
-			for (int i = 0; i < parentTransform.childCount; i++) {
+			for (int i = 0; i < fields_.Length; i++) {
 				UIQuestionnaireToggleItem item = parentTransform.GetChild(i).GetComponent<UIQuestionnaireToggleItem>();
 				NGUITools.SetActive(item.gameObject,true);
 				// The item variable is declared inside the loop, so each callback captures its own
