@@ -28,9 +28,8 @@ public class UISkinShopCell : UIGameFestShopCell {
         InventoryItem inventorySkinItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkinLevel, (int)skinItem.Id);
         int stack = inventorySkinItem != null ? inventorySkinItem.GetEntityCount() : 0;
 
-        // The next level's data must exist; a skin at max level gives null here and the cell setup
-        // throws.
-        SkinItem nextLevelSkinItem = GameObjectSingletone<SkinData>.Instance.GetSkinItem(skinItem.HeroType, (int)skinItem.Id, (int)skinItem.SkinLevel + 1);
+        // A skin at max level has no next level data; the current level is shown instead.
+        SkinItem nextLevelSkinItem = GameObjectSingletone<SkinData>.Instance.GetSkinItem(skinItem.HeroType, (int)skinItem.Id, (int)skinItem.SkinLevel + 1) ?? skinItem;
         this.skinAvatarImage.sprite = SpritesData.Instance.GetHeroAvatarSprite(nextLevelSkinItem.HeroType, (int) nextLevelSkinItem.Id);
 		// Only cards past the previous level count; e.g. 30 owned, 40 total and 15 for the level
 		// give 5/15, clamped so it never drops below zero.
