@@ -57,7 +57,10 @@ public class UITasksWidget : CachedMonoBehaviour
         int tasksCount = 0;
         for(int i = 0; i < groupsIds.Count; i++)
         {
-            tasksCount += tasksGroupsData[groupsIds[i]].tasks.Count;
+            if (tasksGroupsData[groupsIds[i]].tasks != null)
+            {
+                tasksCount += tasksGroupsData[groupsIds[i]].tasks.Count;
+            }
         }
 
         // An empty grid gets one cell first, so there is a child to clone from.
