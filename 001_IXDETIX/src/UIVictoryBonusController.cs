@@ -56,6 +56,7 @@ public class UIVictoryBonusController : CachedMonoBehaviour
 					timer = new Timer(data.secondsTillNewVictoryBonus, Timer.ETimerState.Runned, null, 1);
 				}
 				timer.Reset(data.secondsTillNewVictoryBonus, Timer.ETimerState.Runned);
+				NGUITools.SetActive(timerLabel.gameObject, true);
 			}
 			else if (data.rewardId == 0 || GameStatisticsData.Instance.RoundResult != EGameResultType.EGRT_Win)
 			{
