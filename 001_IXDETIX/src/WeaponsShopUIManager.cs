@@ -717,8 +717,11 @@ public class WeaponsShopUIManager : ScreenUIManager
         }
 
         MoneyModalWindowUIManager.Instance.UpdateMoneyCount(true);
-        // This dereferences lastSelected outside the null check above.
-        WeaponData.Instance.CurrentWeapon = lastSelected.WeaponInfo.WeaponType;
+        // The current weapon changes only when a selected weapon was actually granted.
+        if (lastSelected != null && lastSelected.IsUnlocked)
+        {
+            WeaponData.Instance.CurrentWeapon = lastSelected.WeaponInfo.WeaponType;
+        }
         UpdateButtons();
 
         AudioManager.PlaySfx2dClip(ResourcesStrings.sfx_buySkin);
