@@ -212,3 +212,27 @@ public struct OnWeaponReloadChanger
 {
 	public bool isWeaponReload;
 }
+
+public struct AbilityStateSnapshot
+{
+    public EAbilityControlState state;
+    public long serverTime;
+}
+
+/// <summary>
+/// Each snapshot pairs an ability state with the server time it applies to.
+/// </summary>
+public struct OnAbilitiesControlsStatesUpdatedMessage
+{
+   public AbilityStateSnapshot[] states;
+
+   public bool blockShoot;
+   public bool blockMove;
+   public bool blockAbilities;
+}
+
+public struct OnPlayerStunedMessage
+{
+    public IStats statsObject;
+    public bool isStun;
+}
