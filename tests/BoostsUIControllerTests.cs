@@ -1,4 +1,4 @@
-// The boosts list (E11): a shop item cell for each boost, cloned from the grid's template (kept when the list is emptied), and the tapped cell's item passed on.
+// The boosts list: a shop item cell for each boost, cloned from the grid's template (kept when the list is emptied), and the tapped cell's item passed on.
 using System.Collections.Generic;
 using System.IO;
 using Host;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The map editor's export: each map object's export data gives its JSON (H12).
+    // The map editor's export: each map object's export data gives its JSON.
     public class MapExportTests : EngineTest
     {
         private readonly List<string> errors = new List<string>();

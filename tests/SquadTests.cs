@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Squad invites and fights over the message broker (H11), Debian's rabbitmq-server at 127.0.0.1 and the port in
+    // Squad invites and fights over the message broker, Debian's rabbitmq-server at 127.0.0.1 and the port in
     // RABBITMQ_NODE_PORT (.ci/run starts one; the broker's own default, 5672, when unset): the game's SquadManager for
     // one account, and a friend's own RabbitMQClient on the same broker for the other. Messages reach the callbacks on
     // the main thread, in the frames run while waiting for them.

@@ -1,4 +1,4 @@
-// The uGUI alerts shown through UGUIAlertsFactory (F1, F2, E9, E10): their prefabs and settings from Resources/AlertsFactory,
+// The uGUI alerts shown through UGUIAlertsFactory: their prefabs and settings from Resources/AlertsFactory,
 // their texts and buttons as the host shows and taps them, and the callbacks that run once an alert has hidden.
 using System.Collections.Generic;
 using System.IO;
