@@ -49,20 +49,20 @@ public class AchievementsUIManager : ScreenUIManager
 	{
 		NGUITools.SetActive(achievementsUIGridExt.gameObject, true);
 		// Cells are cloned before sorting; the loop stops at the shorter of cells and states.
-		List<GameObject> list = UIManager.CloneChildrens(achievementsUIGridExt.transform, states.Count);
-		if (list != null)
+		List<GameObject> cells = UIManager.CloneChildrens(achievementsUIGridExt.transform, states.Count);
+		if (cells != null)
 		{
 			// States are ordered by each achievement's sortingOrder, so GetAchievementById has to
 			// resolve every state id.
 			states = (from state in states
 				orderby GameObjectSingletone<AchievementsData>.Instance.GetAchievementById(state.id).sortingOrder
 				select state).ToList();
-			for (int i = 0; i < list.Count && i < states.Count; i++)
+			for (int i = 0; i < cells.Count && i < states.Count; i++)
 			{
-				AchievementCellUIController component = list[i].GetComponent<AchievementCellUIController>();
-				if ((bool)component)
+				AchievementCellUIController cell = cells[i].GetComponent<AchievementCellUIController>();
+				if ((bool)cell)
 				{
-					component.Setup(states[i]);
+					cell.Setup(states[i]);
 				}
 			}
 			achievementsUIGridExt.Reposition();

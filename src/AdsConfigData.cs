@@ -46,11 +46,11 @@ public class AdsConfigData : StaticData<AdsConfigData, AdsConfigDataResponse>
     
     public override void GetStaticData(object target, System.Action<StaticDataResponse, ErrorResponse> callback)
     {
-        RestAPICore.GetStaticData<AdsConfigDataResponse>(target, ERestMethodType.GetAdsData, (arg1, arg2) =>
+        RestAPICore.GetStaticData<AdsConfigDataResponse>(target, ERestMethodType.GetAdsData, (response, error) =>
         {
             // Stored before the callback, so the callback can already read the chances.
-            adsConfig = arg1.adsConfig;
-            callback?.Invoke(arg1, arg2);
+            adsConfig = response.adsConfig;
+            callback?.Invoke(response, error);
         }, EHttpMethod.GET);
     }
 }

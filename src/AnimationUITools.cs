@@ -129,18 +129,18 @@ public class AnimationUITools
                 Vector4 currentBounds = new Vector4(targetBounds.x, targetBounds.y, currentBoundsSize.x, currentBoundsSize.y);
 
                 float showCounterDuration = 0.5f;
-                float leftShowCounterDuration = 0f;
+                float elapsedShowCounterDuration = 0f;
                 
-                while (leftShowCounterDuration < showCounterDuration)
+                while (elapsedShowCounterDuration < showCounterDuration)
                 {
                     shadowImage.material.SetVector("_HoleBounds", currentBounds);
                     yield return null;
                     // Lerp from the current value with a rising factor eases out; the last frame
                     // may not reach exactly zero.
-                    currentBoundsSize = Vector2.Lerp(currentBoundsSize, targetBoundsSize, leftShowCounterDuration / showCounterDuration);
+                    currentBoundsSize = Vector2.Lerp(currentBoundsSize, targetBoundsSize, elapsedShowCounterDuration / showCounterDuration);
                     currentBounds.z = currentBoundsSize.x;
                     currentBounds.w = currentBoundsSize.y;
-                    leftShowCounterDuration += Time.deltaTime;
+                    elapsedShowCounterDuration += Time.deltaTime;
                 }
             }
         }
@@ -167,16 +167,16 @@ public class AnimationUITools
         Vector4 currentBounds = new Vector4(targetBounds.x, targetBounds.y, currentBoundsSize.x, currentBoundsSize.y);
 
         float showCounterDuration = 0.5f;
-        float leftShowCounterDuration = 0f;
+        float elapsedShowCounterDuration = 0f;
                 
-        while (leftShowCounterDuration < showCounterDuration)
+        while (elapsedShowCounterDuration < showCounterDuration)
         {
             shadowImage.material.SetVector("_HoleBounds", currentBounds);
             yield return null;
-            currentBoundsSize = Vector2.Lerp(currentBoundsSize, targetBoundsSize, leftShowCounterDuration / showCounterDuration);
+            currentBoundsSize = Vector2.Lerp(currentBoundsSize, targetBoundsSize, elapsedShowCounterDuration / showCounterDuration);
             currentBounds.z = currentBoundsSize.x;
             currentBounds.w = currentBoundsSize.y;
-            leftShowCounterDuration += Time.deltaTime;
+            elapsedShowCounterDuration += Time.deltaTime;
         }
     }
 }

@@ -11,8 +11,8 @@ public class BaseGamePopupMessageUIController : CachedMonoBehaviour
 	/// </summary>
 	public virtual void Show(BaseGamePopupMessageData messageData, EventDelegate onFinished = null)
 	{
-		UITweener tweenWithLeastTime = null;
-		float leastTimeForSuchTween = 0;
+		UITweener longestTween = null;
+		float longestTweenTime = 0;
 
 		//Еще раз настраем трансформы, поигравшись с ними в редакторе мы могли их сбить.
 		foreach(var tweener in tweeners)
@@ -21,10 +21,10 @@ public class BaseGamePopupMessageUIController : CachedMonoBehaviour
 			float timeForThisTween = tweener.delay + tweener.duration;
 			// Strict greater-than: on a tie the first such tweener in the list wins. If every sum
 			// is zero, none is picked and onFinished is never attached.
-			if(timeForThisTween > leastTimeForSuchTween)
+			if(timeForThisTween > longestTweenTime)
 			{
-				leastTimeForSuchTween = timeForThisTween;
-				tweenWithLeastTime = tweener;
+				longestTweenTime = timeForThisTween;
+				longestTween = tweener;
 			}
 
 			//Удаляем делегаты окончания проигрывания
@@ -37,11 +37,11 @@ public class BaseGamePopupMessageUIController : CachedMonoBehaviour
 
 		//Если убрали все делегаты с твинеров, то скорее всего в прошлом уже был достигнут конец проигрывания и стоял делегат,
 		//который здесь очищается, поэтому вернем делегат, если нужно
-		if(onFinished != null && tweenWithLeastTime != null)
+		if(onFinished != null && longestTween != null)
 		{
 			// Set replaces the list contents, so a reused pooled object never keeps the previous
 			// show's callback.
-			EventDelegate.Set(tweenWithLeastTime.onFinished, onFinished);
+			EventDelegate.Set(longestTween.onFinished, onFinished);
 		}
 	}
 }

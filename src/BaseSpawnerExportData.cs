@@ -21,20 +21,20 @@ public class BaseSpawnerExportData : BaseExportData
 
         var groupArr = new JSONObject(JSONObject.Type.ARRAY);
 
-        foreach (var item in spawnProbabilityGroups)
+        foreach (var group in spawnProbabilityGroups)
         {
             var groupJSON = new JSONObject(JSONObject.Type.OBJECT);
 
             // A probability is stored as a rounded whole-number percentage, for example 0.255
             // becomes 26. Values above 1 are not clamped.
-            var probabilityCount = Mathf.RoundToInt(item.probability * 100);
+            var probabilityPercent = Mathf.RoundToInt(group.probability * 100);
 
-            groupJSON.AddField("probability", probabilityCount);
+            groupJSON.AddField("probability", probabilityPercent);
 
             var itemIdJSON = new JSONObject(JSONObject.Type.ARRAY);
             var itemCountJSON = new JSONObject(JSONObject.Type.ARRAY);
 
-            foreach (var groupItem in item.items)
+            foreach (var groupItem in group.items)
             {
                 // Null entries are logged and skipped, which keeps the values and counts arrays
                 // the same length and aligned.

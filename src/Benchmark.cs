@@ -63,9 +63,9 @@ public class Benchmark : MonoBehaviour
         }
 
         // Destroys every child of this object before the result is stored.
-        foreach (Transform obj in transform)
+        foreach (Transform child in transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
         // The int cast truncates the average, so 59.7 is stored as 59. benchmarkTime starts above

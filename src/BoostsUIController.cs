@@ -22,9 +22,9 @@ public class BoostsUIController : MonoBehaviour
     /// <summary>
     /// Null input leaves the grid and cell list untouched; an empty list hides the title.
     /// </summary>
-    public void UpdateWithData(List<ShopItem> weaponsShopData)
+    public void UpdateWithData(List<ShopItem> boostsShopData)
     {
-        if (weaponsShopData == null)
+        if (boostsShopData == null)
         {
             return;
         }
@@ -36,13 +36,13 @@ public class BoostsUIController : MonoBehaviour
         grid.hideInactive = false;
 
         titleUILabel.InitializeLabelWithTextSafely(GameStrings.GetLocalizedString(GameStrings.Death_BoostsTitle));
-        NGUITools.SetActive(titleUILabel.cachedGameObject, weaponsShopData.Count > 0); 
+        NGUITools.SetActive(titleUILabel.cachedGameObject, boostsShopData.Count > 0); 
         
         // Cells are matched to items by index, so the clone count must equal the item count.
-        var clonedGameObjects = UIManager.CloneChildrens(grid.transform, weaponsShopData.Count);
+        var clonedGameObjects = UIManager.CloneChildrens(grid.transform, boostsShopData.Count);
         for (var i = 0; i < clonedGameObjects.Count; i++)
         {
-            var shopItem = weaponsShopData[i];
+            var shopItem = boostsShopData[i];
             
             var gameObjectRef = clonedGameObjects[i];
             var cell = gameObjectRef.GetComponent<UIShopItemCell>();

@@ -528,7 +528,7 @@ public class EndGameUIManager : ScreenUIManager
         // clears it. That branch is reached only outside the tutorial, with positive soft money or
         // experience and with no active notAd subscription. If the subscription data or its
         // dictionary is null, the flag also stays true, so the offer is skipped.
-        bool isDoubleRewardActive = true;
+        bool leaveWithoutAdOffer = true;
         if (GameStatisticsData.Instance != null &&
             GameStatisticsData.Instance.LastGameMode != EGameModeType.TutorialGame &&
             GameObjectSingletone<AdsData>.Instance != null &&
@@ -544,7 +544,7 @@ public class EndGameUIManager : ScreenUIManager
                 {
                     // From here on, leaving the screen is driven only by the GetAdState callback,
                     // so the code below must not also call LoadMainLobby.
-                    isDoubleRewardActive = false;
+                    leaveWithoutAdOffer = false;
                     GameObjectSingletone<AdsData>.Instance.GetAdState(EAdType.RewardedVideo, adsState =>
                     {
                         // The callback can arrive after this component has been destroyed. The
@@ -569,7 +569,7 @@ public class EndGameUIManager : ScreenUIManager
                 }
             } 
         }
-        if (isDoubleRewardActive)
+        if (leaveWithoutAdOffer)
         {
             if (!CheckLevelUp())
                 LoadMainLobby();        

@@ -77,10 +77,10 @@ public class ExpBarController
         expUICounter.stringFormat = "{0}/" + (nextLvlExp - currentLvlExp);
         // A running value tween would overwrite the value set below, so it is stopped before the
         // bar is set directly.
-        var component = expUIProgressBar.gameObject.GetComponent<UIProgressBarValueTween>();
-        if (component != null)
+        var valueTween = expUIProgressBar.gameObject.GetComponent<UIProgressBarValueTween>();
+        if (valueTween != null)
         {
-            component.enabled = false;
+            valueTween.enabled = false;
         }
         expUIProgressBar.Start();
         expUIProgressBar.value = barFillAmount;

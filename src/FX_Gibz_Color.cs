@@ -6,9 +6,9 @@ public class FX_Gibz_Color : MonoBehaviour, ILateUpdated, IMonobehaviour
     [SerializeField] protected ParticleSystem _ps;
     [SerializeField] protected Texture2D _tex;
 
-    private ParticleSystem.Particle[] array;
+    private ParticleSystem.Particle[] particles;
     private int size;
-    private Color[] col;
+    private Color[] particleColors;
 
     private Mesh mesh;
     private bool isParent;
@@ -48,13 +48,13 @@ public class FX_Gibz_Color : MonoBehaviour, ILateUpdated, IMonobehaviour
         this.isParent = isParent;
         // One colour is stored per possible particle slot, sized from maxParticles.
         size = _ps.main.maxParticles;
-        array = new ParticleSystem.Particle[size];
+        particles = new ParticleSystem.Particle[size];
         mesh = _rend.sharedMesh;
-        col = new Color[size];
+        particleColors = new Color[size];
         for (int i = 0; i < size; i++)
         {
             float h, s, v;
-            float max = 0;
+            float brightestValue = 0;
 
             Color particleColor;
             // Takes five random UV samples and keeps the brightest one by HSV value. This biases
@@ -63,15 +63,15 @@ public class FX_Gibz_Color : MonoBehaviour, ILateUpdated, IMonobehaviour
             {
                 // The integer Random.Range excludes the maximum, so the index is always a valid UV
                 // index.
-                int ind = Mathf.FloorToInt(Random.Range(0, mesh.uv.Length));
+                int uvIndex = Mathf.FloorToInt(Random.Range(0, mesh.uv.Length));
                 // The texture must be readable, or GetPixel fails.
-                particleColor = _tex.GetPixel((int)(_tex.width * mesh.uv[ind].x), (int)(_tex.height * mesh.uv[ind].y));
+                particleColor = _tex.GetPixel((int)(_tex.width * mesh.uv[uvIndex].x), (int)(_tex.height * mesh.uv[uvIndex].y));
                 Color.RGBToHSV(particleColor, out h, out s, out v);
-                if (v > max)
+                if (v > brightestValue)
                 {
-                    max = v;
+                    brightestValue = v;
 
-                    col[i] = particleColor;
+                    particleColors[i] = particleColor;
                 }
             }
         }
@@ -108,14 +108,14 @@ public class FX_Gibz_Color : MonoBehaviour, ILateUpdated, IMonobehaviour
     #region ILateUpdate
     public void LateUpdateObject()
     {
-        int count = _ps.GetParticles(array);
+        int count = _ps.GetParticles(particles);
         for (int i = 0; i < count; i++)
         {
             // A colour is assigned by particle index, so each slot always keeps the same colour.
-            array[i].startColor = col[i];
+            particles[i].startColor = particleColors[i];
         }
 
-        _ps.SetParticles(array, count);
+        _ps.SetParticles(particles, count);
     }
     #endregion
 }

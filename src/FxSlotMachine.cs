@@ -31,10 +31,10 @@ public class FxSlotMachine : MonoBehaviour
         for (int i = 1; i < 10; i++)
         {
             cloneEulerRot.z = i * 36;
-            GameObject k1 = Instantiate(_BaseShell, transform.position, Quaternion.identity, transform);
-            k1.transform.localEulerAngles = cloneEulerRot;
-            _Transforms.Add(k1.transform);
-            k1.SetActive(false);
+            GameObject shellClone = Instantiate(_BaseShell, transform.position, Quaternion.identity, transform);
+            shellClone.transform.localEulerAngles = cloneEulerRot;
+            _Transforms.Add(shellClone.transform);
+            shellClone.SetActive(false);
         }
     }
 
