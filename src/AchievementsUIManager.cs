@@ -60,7 +60,7 @@ public class AchievementsUIManager : ScreenUIManager
 			for (int i = 0; i < cells.Count && i < states.Count; i++)
 			{
 				AchievementCellUIController cell = cells[i].GetComponent<AchievementCellUIController>();
-				if ((bool)cell)
+				if (cell)
 				{
 					cell.Setup(states[i]);
 				}
@@ -79,7 +79,7 @@ public class AchievementsUIManager : ScreenUIManager
 	/// </summary>
 	protected void SetupDragScrollViewBoxCollider(Transform contentGroupTransform)
 	{
-		if ((bool)contentGroupTransform && (bool)contentGroupTransform.parent)
+		if (contentGroupTransform && contentGroupTransform.parent)
 		{
 			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(contentGroupTransform.parent, contentGroupTransform, false, true);
 			dragScrollViewBoxCollider.center = new Vector3(bounds.center.x, bounds.center.y, 1f);

@@ -64,7 +64,7 @@ public class AdjustStatisticsManagerCore : CachedMonoBehaviour
 	public void TrackInAppPurchase(string eventToken, float price, string currency)
 	{		
 		com.adjust.sdk.AdjustEvent adjustEvent = new com.adjust.sdk.AdjustEvent(eventToken);
-		adjustEvent.setRevenue((double)price, currency);
+		adjustEvent.setRevenue(price, currency);
 		com.adjust.sdk.Adjust.trackEvent (adjustEvent);
 	}
 }

@@ -48,8 +48,7 @@ public class BaseExportData : MonoBehaviour, IJsonExportable
                 var worldPoints = collider.GetWorldCorners();
                 foreach (var point in worldPoints)
                 {
-                    var localPoint = transform.InverseTransformPoint(point);
-                    points.Add(localPoint);
+                    points.Add(transform.InverseTransformPoint(point));
                 }
                 result.Add(points);
             }

@@ -44,8 +44,7 @@ public class BoostsUIController : MonoBehaviour
         {
             var shopItem = boostsShopData[i];
             
-            var gameObjectRef = clonedGameObjects[i];
-            var cell = gameObjectRef.GetComponent<UIShopItemCell>();
+            var cell = clonedGameObjects[i].GetComponent<UIShopItemCell>();
             cell.Setup(shopItem);
             cell.onCellClickDelegates = OnCellClick;
             

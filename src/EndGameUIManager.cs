@@ -392,21 +392,18 @@ public class EndGameUIManager : ScreenUIManager
 
         if (boardsCount == 1)
         {
-            string text = GameStrings.Game_LeaderboardTitle;
-            singleLeaderboardGridUIController.UpdateWithData(text, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData());
+            singleLeaderboardGridUIController.UpdateWithData(GameStrings.Game_LeaderboardTitle, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardData());
         }
         if (boardsCount == 2)
         {
             int userTeamId = GameLogic.Instance.LeaderBoardManager.GetUserTeamId(GameLogic.Instance.LocalPlayerUserId);
-            string userTeamText = GameStrings.Game_LeaderboardUserTeamTitle;
-            userTeamLeaderboardGridUIController.UpdateWithData(userTeamText, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardTeamData(userTeamId));
+            userTeamLeaderboardGridUIController.UpdateWithData(GameStrings.Game_LeaderboardUserTeamTitle, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardTeamData(userTeamId));
             userTeamLeaderboardGridUIController.UpdateTeamRoundScore(GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(userTeamId));
 
             List<int> opponentsTeamsIds = GameLogic.Instance.LeaderBoardManager.GetOpponentsTeamsIds(userTeamId);
             // When there is no opponent team, -1 is passed on to the leaderboard manager.
             var opponentsTeamId = opponentsTeamsIds != null && opponentsTeamsIds.Count > 0 ? opponentsTeamsIds[0] : -1;
-            string opponentsTeamText = GameStrings.Game_LeaderboardOpponentsTeamTitle;
-            opponentsTeamLeaderboardGridUIController.UpdateWithData(opponentsTeamText, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardTeamData(opponentsTeamId), false);
+            opponentsTeamLeaderboardGridUIController.UpdateWithData(GameStrings.Game_LeaderboardOpponentsTeamTitle, GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardTeamData(opponentsTeamId), false);
             opponentsTeamLeaderboardGridUIController.UpdateTeamRoundScore(GameLogic.Instance.LeaderBoardManager.GetTeamRoundScore(opponentsTeamId));
         }
     }
@@ -468,7 +465,7 @@ public class EndGameUIManager : ScreenUIManager
 
         // -1 marks a level with no experience item. The lobby then loads directly, without opening
         // a box.
-        var boxId = item != null ? (int)item.BoxId : -1;
+        var boxId = item != null ? item.BoxId : -1;
 
         if (boxId != -1)
         {

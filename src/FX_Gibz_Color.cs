@@ -90,7 +90,7 @@ public class FX_Gibz_Color : MonoBehaviour, ILateUpdated, IMonobehaviour
     #region IMonobehaviour
     void OnEnable()
     {
-        if ((bool)MonobehaviourManager.Instance)
+        if (MonobehaviourManager.Instance)
         {
             MonobehaviourManager.Instance.RegisterLateUpdateObject(this);
         }
@@ -98,7 +98,7 @@ public class FX_Gibz_Color : MonoBehaviour, ILateUpdated, IMonobehaviour
 
     void OnDisable()
     {
-        if ((bool)MonobehaviourManager.Instance)
+        if (MonobehaviourManager.Instance)
         {
             MonobehaviourManager.Instance.UnregisterLateUpdateObject(this);
         }

@@ -28,12 +28,11 @@ public class FreeGiftUIManager : ScreenUIManager
         {
             // The localized day, hour, minute and second unit strings are passed in, so the
             // countdown text follows the current language.
-            var giftTimerString = StringTools.FloatTimeTo24hTextFormat(GameObjectSingletone<FreeGiftData>.Instance.FreeGiftCountdownSeconds,
+            return StringTools.FloatTimeTo24hTextFormat(GameObjectSingletone<FreeGiftData>.Instance.FreeGiftCountdownSeconds,
                                                                        GameStrings.GetLocalizedString(GameStrings.TimeDays),
                                                                        GameStrings.GetLocalizedString(GameStrings.TimeHour),
                                                                        GameStrings.GetLocalizedString(GameStrings.TimeMinutes),
                                                                        GameStrings.GetLocalizedString(GameStrings.TimeSeconds));
-            return giftTimerString;
         }
     }
 
@@ -115,8 +114,7 @@ public class FreeGiftUIManager : ScreenUIManager
     private void UpdateGiftTimerLabel()
     {
         // The localized format string wraps the countdown text, which fills its first placeholder.
-        var formatedString = string.Format(GameStrings.GetLocalizedString(GameStrings.FreeGift_TimerFormat), GiftTimerString);
-        giftTimerLabel.InitializeLabelWithTextSafely(formatedString);
+        giftTimerLabel.InitializeLabelWithTextSafely(string.Format(GameStrings.GetLocalizedString(GameStrings.FreeGift_TimerFormat), GiftTimerString));
     }
 
     protected void Update()
@@ -135,7 +133,7 @@ public class FreeGiftUIManager : ScreenUIManager
 
         // After the box animations end, the timer and continue button come back, but only while a
         // countdown is still running. With a countdown of zero the label stays hidden, which keeps
-        // the check at line 115 from showing and hiding it every frame.
+        // the zero-countdown check above from showing and hiding it every frame.
         if (!giftBox.IsIdleAnimationPlaying && !giftBox.IsRewardAnimationPlaying &&
             !NGUITools.GetActive(giftTimerLabel.gameObject) &&
             GameObjectSingletone<FreeGiftData>.Instance.FreeGiftCountdownSeconds > 0)
