@@ -45,8 +45,8 @@ public static class ConnectionManager
 
         // Both values are restored from PlayerPrefs so a previously chosen server type and
         // detected host survive a restart.
-        _serverInstanceType = (EServerInstanceType)PlayerPrefsManager.GetInt("srv", (int)GameConstants.DEFAULT_SERVER_INSTANCE_TYPE, true);
-        _autoDetectedHostURL = PlayerPrefsManager.GetString("host", string.Empty, true);
+        _serverInstanceType = (EServerInstanceType)PlayerPrefsManager.GetInt(ConnectionManagerPrefsKeys.Server, (int)GameConstants.DEFAULT_SERVER_INSTANCE_TYPE, true);
+        _autoDetectedHostURL = PlayerPrefsManager.GetString(ConnectionManagerPrefsKeys.AutoDetectedHostURL, string.Empty, true);
     }
 
     public static ConnectionConfig Config { get { return _config; } }
@@ -60,7 +60,7 @@ public static class ConnectionManager
         set
         {
             _serverInstanceType = value;
-            PlayerPrefsManager.SetInt("srv", (int)_serverInstanceType, true, true);
+            PlayerPrefsManager.SetInt(ConnectionManagerPrefsKeys.Server, (int)_serverInstanceType, true, true);
         }
     }
 
@@ -71,7 +71,7 @@ public static class ConnectionManager
         set
         {
             _autoDetectedHostURL = value;
-            PlayerPrefsManager.SetString("host", _autoDetectedHostURL, true, true);
+            PlayerPrefsManager.SetString(ConnectionManagerPrefsKeys.AutoDetectedHostURL, _autoDetectedHostURL, true, true);
         }
     }
 

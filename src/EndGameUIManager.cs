@@ -341,7 +341,7 @@ public class EndGameUIManager : ScreenUIManager
             continueButton.gameObject.SetActive(true);
         else
         {
-            StatisticsManager.Instance.TrackTutorialStep(12);
+            StatisticsManager.Instance.TrackTutorialStep(StatisticsEventsNames.Tutorial_OpenLootbox);
             // Continue stays hidden in the tutorial: the lobby loads once the cards window is closed.
             CardsModalWindowUIManager.Instance.onCardsClosed += LoadMainLobby;
         }
@@ -435,7 +435,7 @@ public class EndGameUIManager : ScreenUIManager
 
         // The result sound plays only when the screen is not entered from GameUI. Results outside
         // Lose, Draw and Win pass an empty name.
-        if (ScreensManager.Instance.PreviousScreenName != "GameUI")
+        if (ScreensManager.Instance.PreviousScreenName != ScreensManager.GAME_UI_SCREEN_NAME)
         {
             string sfxName = string.Empty;
 
@@ -665,7 +665,7 @@ public class EndGameUIManager : ScreenUIManager
                 AdditionalProfitValues[EGameRoundStatisticType.ScoreMoneySoft] = DefaultProfitValues[EGameRoundStatisticType.ScoreMoneySoft]*2;
                 AdditionalProfitValues[EGameRoundStatisticType.ScoreExpPoints] = DefaultProfitValues[EGameRoundStatisticType.ScoreExpPoints] * 2;
                 UpdateProfitGroup();
-                StatisticsManager.Instance.TrackEvent("ADS_WATCH_AFTER_BATTLE", null, StatisticFlags.DEVTODEV);
+                StatisticsManager.Instance.TrackEvent(StatisticsEventsNames.ADS_WATCH_AFTER_BATTLE, null, StatisticFlags.DEVTODEV);
 
                 // Level-up is checked after the ad bonus is applied. Either branch leaves the
                 // screen, because LoadMainLobby reloads the scene and OnLevelUpClaim ends in

@@ -42,7 +42,7 @@ public class ExpBarController
         
         NGUITools.SetActive(newAchievementsIndicator, false);
         // check if user is on AchievementsUI. If true, do nothing      
-        if (ScreensManager.Instance.CurrentScreenName != "AchievementsUI")
+        if (ScreensManager.Instance.CurrentScreenName != ScreensManager.ACHIEVEMENTS_UI_SCREEN_NAME)
         {
             // The indicator stays hidden unless the callback fires, and it is never raised while
             // the achievements screen is open.
