@@ -242,9 +242,9 @@ public class GameFestShopUIManager : ShopUIManager {
 		// Every tab is restyled each call; only the active one gets the white background and stops
 		// taking raycasts, so clicking the selected tab does nothing.
 		for (int abi = 0, abiend = allButtonsElements.Length; abi < abiend; abi++) {
-			ShopTabData abe = allButtonsElements[abi];
+			ShopTabData tab = allButtonsElements[abi];
 			string newButtonText = string.Empty;
-			switch (abe.ShopType) {
+			switch (tab.ShopType) {
 				case EShopType.GameFestWeaponUpgrade:
 					newButtonText = GameStrings.Shop_Tab_Title_Weapons;
 					break;
@@ -252,19 +252,19 @@ public class GameFestShopUIManager : ShopUIManager {
 					newButtonText = GameStrings.Shop_Tab_Title_Skins;
 					break;
 			}
-			abe.LabelText.InitializeLabelWithTextSafely(newButtonText);
+			tab.LabelText.InitializeLabelWithTextSafely(newButtonText);
 
-			bool newVisibleStatus = activeTab == abe;
+			bool newVisibleStatus = activeTab == tab;
 
-			abe.LabelText.color = newVisibleStatus ? activeTabTextColor : noactiveTabTextColor;
-			abe.Button.image.color = newVisibleStatus ? Color.white : Color.clear;
-			abe.Button.image.raycastTarget = !newVisibleStatus;
+			tab.LabelText.color = newVisibleStatus ? activeTabTextColor : noactiveTabTextColor;
+			tab.Button.image.color = newVisibleStatus ? Color.white : Color.clear;
+			tab.Button.image.raycastTarget = !newVisibleStatus;
 
-			if (abe.Cells == null || abe.Cells.Count == 0) {
+			if (tab.Cells == null || tab.Cells.Count == 0) {
 				continue;
 			}
-			for (int aci = 0, aciend = abe.Cells.Count; aci < aciend; aci++) {
-				abe.Cells[aci].CachedGameObject.SetActive(newVisibleStatus);
+			for (int aci = 0, aciend = tab.Cells.Count; aci < aciend; aci++) {
+				tab.Cells[aci].CachedGameObject.SetActive(newVisibleStatus);
 			}
 		}
 		// With no cells there is nothing to lay out, so grid size and content height stay as they
@@ -404,11 +404,11 @@ public class GameFestShopUIManager : ShopUIManager {
 					go.transform.SetParent(tabData.BaseCell.CachedGameObject.transform.parent);
 				}
 				go.transform.localScale = VectorExtensions.vector3one;
-				UIBaseShopCell uibsc = go.GetComponent<UIBaseShopCell>();
-				if (uibsc) {
-					tabData.Cells.Add(uibsc);
-					uibsc.ShopItem = shopItems[i];
-					uibsc.onCellClicked = OnCellClicked;
+				UIBaseShopCell cell = go.GetComponent<UIBaseShopCell>();
+				if (cell) {
+					tabData.Cells.Add(cell);
+					cell.ShopItem = shopItems[i];
+					cell.onCellClicked = OnCellClicked;
 				}
 
 				go.SetActive(true);

@@ -167,8 +167,8 @@ public class GameWorldController : CachedMonoBehaviour
 		foreach (IMMOItem item in addedItems)
 		{
 			List<IMMOItemVariable> variables = item.GetVariables();
-			IMMOItemVariable userId = variables.Find(v => v.Name == "uid");
-			GameUserRecord user = userId != null ? GameLogic.Instance.UsersManager.GetUser(userId.GetIntValue()) : null;
+			IMMOItemVariable userIdVariable = variables.Find(v => v.Name == "uid");
+			GameUserRecord user = userIdVariable != null ? GameLogic.Instance.UsersManager.GetUser(userIdVariable.GetIntValue()) : null;
 			PlayerSFSMapObjectStaticData data = user != null ? GetSFSStaticData<PlayerSFSMapObjectStaticData>(EObjectType.Characters, user.heroId) : null;
 			if (data == null || MMOItemGameWorldObjects.ContainsKey(item.Id))
 			{

@@ -92,8 +92,8 @@ public class InAppPurchaseProduct : ISerializationCallbackReceiver, IProductItem
             for (int i = 0; i < rewardProfitIds.Count; i++)
             {
                 int id = rewardProfitIds[i];
-                RewardItem customize = RewardsData.Instance.GetReward(id);
-                RewardsProfit.Add(customize);
+                RewardItem reward = RewardsData.Instance.GetReward(id);
+                RewardsProfit.Add(reward);
             }
         }
     }

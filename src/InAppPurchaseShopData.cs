@@ -18,14 +18,14 @@ public class InAppPurchaseShopData : StaticData<InAppPurchaseShopData, IXDETIX.N
         get { return this.inAppPurchaseProducts; }
     }
 
-    protected override EParsingDataErrorCodes InitWithDataResponse(IXDETIX.Network.InAppPurchaseShopDataResponse idr)
+    protected override EParsingDataErrorCodes InitWithDataResponse(IXDETIX.Network.InAppPurchaseShopDataResponse response)
     {
         // A null response or product list is reported as a parsing error and the previous list is
         // kept.
-        if (idr != null && idr.inAppPurchaseProducts != null)
+        if (response != null && response.inAppPurchaseProducts != null)
         {
             // Copies the list so later changes to the response do not affect this catalogue.
-            this.inAppPurchaseProducts = new List<InAppPurchaseProduct>(idr.inAppPurchaseProducts);
+            this.inAppPurchaseProducts = new List<InAppPurchaseProduct>(response.inAppPurchaseProducts);
         }
         else
         {
@@ -33,7 +33,7 @@ public class InAppPurchaseShopData : StaticData<InAppPurchaseShopData, IXDETIX.N
         }
 
         // The base initialisation runs only after the products were stored.
-        return base.InitWithDataResponse(idr);
+        return base.InitWithDataResponse(response);
     }
 
     public override void GetStaticData(object target, Action<IXDETIX.Network.StaticDataResponse, IXDETIX.Network.ErrorResponse> callback)

@@ -181,16 +181,16 @@ public class JoystickButtonGameControlls : GameControlls {
 
                         // The player's forward vector is brought into map space and flattened to
                         // x/z, so the aim follows the player's facing.
-                        Vector3 normalize = GameLogic.Instance.worldController.mapObjectsGroupTransform.InverseTransformVector(GameLogic.Instance.LocalPlayer.GetForwardTransform().forward).normalized;
-                        dir = new Vector2(normalize.x
-                , normalize.z);
+                        Vector3 mapForward = GameLogic.Instance.worldController.mapObjectsGroupTransform.InverseTransformVector(GameLogic.Instance.LocalPlayer.GetForwardTransform().forward).normalized;
+                        dir = new Vector2(mapForward.x
+                , mapForward.z);
                         AimDirection = CalculateShootDirection(GameLogic.Instance.LocalPlayer.MapPosition, GameLogic.Instance.LocalPlayer.MapPosition + dir * 10, GameLogic.Instance.LocalPlayer.CurrentWeaponController.ShellSpawnRelativePoint);
                         // Aim point is the player's local x/z plus the direction times the
                         // weapon's MaxDistanceWithOffset, or 1 when that is not positive; facing
                         // (1,0) from (2,3) with distance 5 gives (7,3).
-                        Vector2 vector = new Vector2(GameLogic.Instance.LocalPlayer.CachedTransform.localPosition.x, GameLogic.Instance.LocalPlayer.CachedTransform.localPosition.z) + dir * (GameLogic.Instance.LocalPlayer.CurrentWeaponController && GameLogic.Instance.LocalPlayer.CurrentWeaponController.MaxDistanceWithOffset > 0 ? GameLogic.Instance.LocalPlayer.CurrentWeaponController.MaxDistanceWithOffset : 1);
-                        bool invokeFlag = this.AimPosition != new Vector3(vector.x, 0, vector.y) || !hasAimPosition;
-                        this.AimPosition = new Vector3(vector.x, 0, vector.y);
+                        Vector2 aimPoint = new Vector2(GameLogic.Instance.LocalPlayer.CachedTransform.localPosition.x, GameLogic.Instance.LocalPlayer.CachedTransform.localPosition.z) + dir * (GameLogic.Instance.LocalPlayer.CurrentWeaponController && GameLogic.Instance.LocalPlayer.CurrentWeaponController.MaxDistanceWithOffset > 0 ? GameLogic.Instance.LocalPlayer.CurrentWeaponController.MaxDistanceWithOffset : 1);
+                        bool invokeFlag = this.AimPosition != new Vector3(aimPoint.x, 0, aimPoint.y) || !hasAimPosition;
+                        this.AimPosition = new Vector3(aimPoint.x, 0, aimPoint.y);
 
                         if (!holdFlag) {
                             holdFlag = true;

@@ -422,7 +422,7 @@ public class JoystickButtonTutorialUIManager : GameControllsTutorialUIManager
     /// </summary>
     private List<GameWorldObjectController> GetNoDestroyedDestroyableObjectsControllersForTutor()
     {
-        List<GameWorldObjectController> noDestroyableObjectsControllersArr = new List<GameWorldObjectController>();
+        List<GameWorldObjectController> notDestroyedObjects = new List<GameWorldObjectController>();
 
         List<GameWorldObjectController> destroyableObjectsControllersArr = GetDestroyableObjectsControllersForTutor();
         if (destroyableObjectsControllersArr != null && destroyableObjectsControllersArr.Count > 0)
@@ -435,12 +435,12 @@ public class JoystickButtonTutorialUIManager : GameControllsTutorialUIManager
                     DestroyableObstacleController destroyableObject = (DestroyableObstacleController)destroyableObjectsControllersArr[i];
                     if (!destroyableObject.IsDestroyed)
                     {
-                        noDestroyableObjectsControllersArr.Add( destroyableObject);
+                        notDestroyedObjects.Add( destroyableObject);
                     }
                 }
             }
         }
-        return noDestroyableObjectsControllersArr;
+        return notDestroyedObjects;
     }
     
     /// <summary>

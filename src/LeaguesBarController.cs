@@ -78,9 +78,9 @@ public class LeaguesBarController
 		var barFillAmount = pointsHighLimit > 0 ? (float)cupsProgress / (pointsHighLimit - pointsLowLimit) : (rankpoints > 0 ? 1 : 0);
 		cupsUICounter.stringFormat = "{0}/" + (pointsHighLimit - pointsLowLimit);
 
-		var component = cupsUIProgressBar.gameObject.GetComponent<UIProgressBarValueTween>();
-		if (component != null)
-			component.enabled = false;
+		var valueTween = cupsUIProgressBar.gameObject.GetComponent<UIProgressBarValueTween>();
+		if (valueTween != null)
+			valueTween.enabled = false;
 		
 		cupsUIProgressBar.Start();
 		if (rank > 0)
@@ -109,16 +109,16 @@ public class LeaguesBarController
 			return;
 		}
 		
-		var levelTransformRef = rankUICounter.transform;
+		var rankCounterTransform = rankUICounter.transform;
 		var originalScaleValue = Vector3.one;
 
-		var tweenScale = levelTransformRef.gameObject.GetComponent<TweenScale>();
+		var tweenScale = rankCounterTransform.gameObject.GetComponent<TweenScale>();
 		if (tweenScale != null)
 		{
 			tweenScale.enabled = false;			
 		}
 
-		levelTransformRef.localScale = originalScaleValue;
+		rankCounterTransform.localScale = originalScaleValue;
 		
 		rankUICounter.SetCount(rank);
 	}

@@ -48,8 +48,8 @@ public class LoadingPoolData : MonoBehaviour
         };
 
         // The coroutine needs a MonoBehaviour to run on, so a temporary host object is created.
-        GameObject obj = new GameObject("Resources Loading");
-        LoadingPoolData loadingProcessing = obj.AddComponent<LoadingPoolData>();
+        GameObject host = new GameObject("Resources Loading");
+        LoadingPoolData loadingProcessing = host.AddComponent<LoadingPoolData>();
         loadingProcess = loadingProcessing;
         loadingProcessing.LoadWorldResources(pathToLoad, callback);
     }
@@ -65,12 +65,12 @@ public class LoadingPoolData : MonoBehaviour
         for (int counter = 0; counter < maxCount; counter++)
         {
             var loadObjects = Resources.LoadAll(allPathToLoad[counter], typeof(GameObject));
-            foreach (GameObject obj in loadObjects)
+            foreach (GameObject prefab in loadObjects)
             {
                 // The key is the folder path plus the prefab name, e.g. "Prefabs/Weapons/" +
                 // "Rifle" gives "Prefabs/Weapons/Rifle". A later duplicate key overwrites the
                 // earlier entry.
-                LoadedWorldResources[allPathToLoad[counter] + obj.name] = obj;
+                LoadedWorldResources[allPathToLoad[counter] + prefab.name] = prefab;
             }
             // Progress runs from 0 at the first folder to 1 at the last. With 9 folders, folder 4
             // reports 4/8 = 0.5.

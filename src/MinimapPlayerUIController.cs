@@ -40,8 +40,8 @@ public class MinimapPlayerUIController : CachedMonoBehaviour
 
         // The local player's team is looked up once and compared against the marked player's team
         // for the friend or enemy sprite.
-        int teamId = GameLogic.Instance.UsersManager.GetUserTeamId(GameLogic.Instance.LocalPlayer.UserId);
-        int playerIdTeamId = GameLogic.Instance.UsersManager.GetUserTeamId(playerMinimapData.userId);
+        int localTeamId = GameLogic.Instance.UsersManager.GetUserTeamId(GameLogic.Instance.LocalPlayer.UserId);
+        int playerTeamId = GameLogic.Instance.UsersManager.GetUserTeamId(playerMinimapData.userId);
 
         // The local player's own marker is checked first, so it never gets the teammate sprite
         // even though its team matches.
@@ -51,7 +51,7 @@ public class MinimapPlayerUIController : CachedMonoBehaviour
         }
         else
         {
-            if (playerIdTeamId == teamId)
+            if (playerTeamId == localTeamId)
             {
                 bgImage.sprite = friendPointSprite;
             }
