@@ -96,7 +96,7 @@ public class GameFestShopUIManager : ShopUIManager {
 					levelRequired = weaponItem.RequiredLevel,
 					MoneyType = currentGameFestItem.FestCurrency,
 					name = weaponItem.Id.ToString(),
-					Price = (float)weaponItem.Price,
+					Price = weaponItem.Price,
 					rewards = new ShopRewardItem[] { new ShopRewardItem(EEntityType.Weapon, weaponItem.Id, 1) },
 					ShopType = EShopType.GameFestWeaponUpgrade,
 					sortOrder = weaponItem.Id
@@ -118,7 +118,7 @@ public class GameFestShopUIManager : ShopUIManager {
 				IEntityItem rewardItem = currentGameFestShopItems[fi].GetRewardsProfit().FirstOrDefault(r => r.GetEntityType() == EEntityType.InventorySkinLevel);
 				int skinId = rewardItem.GetEntitySubtype();
 				InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.Skin, skinId);
-				int skinCount = skinInventoryItem != null ? (int)skinInventoryItem.GetEntityCount() : 0;
+				int skinCount = skinInventoryItem != null ? skinInventoryItem.GetEntityCount() : 0;
 				SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetNodefaultSkinItem(skinId, 1);
 				// The highest SkinLevel defined for this skin is the cap; owning that many or more
 				// means the offer is dropped from the tab.
@@ -293,7 +293,7 @@ public class GameFestShopUIManager : ShopUIManager {
 			SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetNodefaultSkinItem(skinReward.GetEntitySubtype(), skinCount);
 			InventoryItem skinCardInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkinLevel, skinReward.GetEntitySubtype());
 			int skinCardCount = skinCardInventoryItem != null ? Mathf.Clamp(skinCardInventoryItem.GetEntityCount(), 0, int.MaxValue) : 0;
-			int curSkinLevel = GameObjectSingletone<SkinData>.Instance.GetSkinLevel(skinItem.HeroType, (int)skinItem.Id, skinCardCount);
+			int curSkinLevel = GameObjectSingletone<SkinData>.Instance.GetSkinLevel(skinItem.HeroType, skinItem.Id, skinCardCount);
 			SkinItem nextSkinItem = GameObjectSingletone<SkinData>.Instance.GetNodefaultSkinItem(skinReward.GetEntitySubtype(), curSkinLevel);
 			if (skinCount < curSkinLevel) {
 				Dictionary<string, object> skinUpgradeScreenParams = new Dictionary<string, object>();
@@ -436,7 +436,7 @@ public class GameFestShopUIManager : ShopUIManager {
 	/// the start of the callback whatever the result.
 	/// </summary>
 	protected virtual void TryPurchaseWeapon(ShopItem shopItem, UIWeaponShopCell cell) {
-		WeaponItem weaponItem = GameObjectSingletone<WeaponData>.Instance.GetWeapon((int)shopItem.Id);
+		WeaponItem weaponItem = GameObjectSingletone<WeaponData>.Instance.GetWeapon(shopItem.Id);
 		if (weaponItem != null) {
 			if (UserData.Instance.HasEnoughMoneyFor(weaponItem.Price, weaponItem.MoneyType)) {
 				Action<MeResponse, ErrorResponse> purchaseCompleteAction = (MeResponse meResponse, ErrorResponse errorResponse) => {
@@ -444,7 +444,7 @@ public class GameFestShopUIManager : ShopUIManager {
 					if(errorResponse == null) {
 						UserData.Instance.UpdateAllWithMeResponse("upgradeWeapon", meResponse);
 						InventoryItem weaponInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.Weapon, weaponItem.Id);
-						int curWeaponCount = weaponInventoryItem == null ? 0 : (int)weaponInventoryItem.GetEntityCount();
+						int curWeaponCount = weaponInventoryItem == null ? 0 : weaponInventoryItem.GetEntityCount();
 						// Equips the new weapon only if the player already meets its level
 						// requirement.
 						if (weaponItem.RequiredLevel <= UserData.Instance.Level) {
@@ -452,8 +452,8 @@ public class GameFestShopUIManager : ShopUIManager {
 						}
 						AudioManager.PlaySfx2dClip(ResourcesStrings.sfx_WeaponBuy);
 						UpdateMoneyCount(true);
-						InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkin, (int)GameObjectSingletone<SkinData>.Instance.GetCurrentSkinId(weaponItem.HeroType));
-						int skinCount = skinInventoryItem == null ? 0 : (int)skinInventoryItem.GetEntityCount();
+						InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.InventorySkin, GameObjectSingletone<SkinData>.Instance.GetCurrentSkinId(weaponItem.HeroType));
+						int skinCount = skinInventoryItem == null ? 0 : skinInventoryItem.GetEntityCount();
 						SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetCurrentSkin(weaponItem.HeroType, skinCount);
 						Dictionary<string, object> weaponLevelUpScreenParams = new Dictionary<string, object>();
 						weaponLevelUpScreenParams["gamefest_item"] = currentGameFestItem;

@@ -369,8 +369,7 @@ public class GameModesUIManager : ScreenUIManager
             for (int i = 0; i < slostToBeFeeded.Count; i++)
             {
                 var slotItem = slots[i];
-                var gameObject = slostToBeFeeded[i];
-                var gameModeCell = gameObject.GetComponent<UIGameModeCell>();
+                var gameModeCell = slostToBeFeeded[i].GetComponent<UIGameModeCell>();
 
                 bool isSelected = LastSelectedSlotId == slotItem.slotId;
                 gameModeCell.Setup(isSelected, slotItem);

@@ -273,8 +273,7 @@ public class HumanPlayerController : PlayerController, IShootable2
         // may get it twice.
         if ((isShooting == false && prevIsShootingState) || (GameLogic.Instance.InputControllsManager.InputControllsController.WasShoot) || (wasChangedWeapon && AbilitiesData.AbilitiesWeapons.Contains(currentWeaponType)))
         {
-            OnShootingFinished needMsg = new OnShootingFinished();
-            SyvaNix.Common.MessageSystem.SendValueMessage(needMsg);
+            SyvaNix.Common.MessageSystem.SendValueMessage(new OnShootingFinished());
         }
 
         if (prevIsShootingState != isShooting)
@@ -283,8 +282,7 @@ public class HumanPlayerController : PlayerController, IShootable2
 
             if (isShooting == false)
             {
-                OnShootingFinished needMsg = new OnShootingFinished();
-                SyvaNix.Common.MessageSystem.SendValueMessage(needMsg);
+                SyvaNix.Common.MessageSystem.SendValueMessage(new OnShootingFinished());
             }
         }
 
@@ -376,8 +374,7 @@ public class HumanPlayerController : PlayerController, IShootable2
 
         // Assumes the variable named "t" is always present; it holds the object id being targeted,
         // 0 for none.
-        var targetVariable = (MMOItemVariable)dataVariables.Find(v => v.Name == "t");
-        target = targetVariable.GetIntValue();
+        target = dataVariables.Find(v => v.Name == "t").GetIntValue();
 
         // The effects of the player's abilities (a bit each), for their controllers.
         if (changedVariables.Contains(PlayerGameMMOItemVariables.Effects))

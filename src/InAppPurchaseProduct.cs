@@ -75,9 +75,7 @@ public class InAppPurchaseProduct : ISerializationCallbackReceiver, IProductItem
         rewardProfitIds.Clear();
         for (int i = 0; i < RewardsProfit.Count; i++)
         {
-            RewardItem reward = RewardsProfit[i];
-            int id = reward.id;
-            rewardProfitIds.Add(id);
+            rewardProfitIds.Add(RewardsProfit[i].id);
         }
     }
 

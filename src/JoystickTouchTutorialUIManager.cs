@@ -63,7 +63,7 @@ public class JoystickTouchTutorialUIManager : GameControllsTutorialUIManager {
             // The mentor bubble is placed at the anchor projected through the aim control's
             // camera, not the gameplay camera.
             Vector3 targetScreenPosition = GameControlls.AimGameInputControll.ParentCamera.WorldToScreenPoint(mentorAnchor.position);
-            TutorialUIManager.Instance.ShowMentor(GameStrings.GetLocalizedString(GameStrings.Tutor_MentorMesage_AimHint), UIWidget.Pivot.Left, (Vector2)targetScreenPosition, true);
+            TutorialUIManager.Instance.ShowMentor(GameStrings.GetLocalizedString(GameStrings.Tutor_MentorMesage_AimHint), UIWidget.Pivot.Left, targetScreenPosition, true);
             TutorialUIManager.Instance.SetActiveCollider(false);
         }
     }
@@ -72,7 +72,7 @@ public class JoystickTouchTutorialUIManager : GameControllsTutorialUIManager {
         if (mentorAnchor) {
             TutorialUIManager.Instance.Setup();
             Vector3 targetScreenPosition = GameControlls.AimGameInputControll.ParentCamera.WorldToScreenPoint(mentorAnchor.position);
-            TutorialUIManager.Instance.ShowMentor(GameStrings.GetLocalizedString(GameStrings.Tutor_MentorMesage_MoveHint), UIWidget.Pivot.Left, (Vector2)targetScreenPosition, true);
+            TutorialUIManager.Instance.ShowMentor(GameStrings.GetLocalizedString(GameStrings.Tutor_MentorMesage_MoveHint), UIWidget.Pivot.Left, targetScreenPosition, true);
             TutorialUIManager.Instance.SetActiveCollider(false);
         }
     }
@@ -81,7 +81,7 @@ public class JoystickTouchTutorialUIManager : GameControllsTutorialUIManager {
         if (mentorAnchor) {
             TutorialUIManager.Instance.Setup();
             Vector3 targetScreenPosition = GameControlls.AimGameInputControll.ParentCamera.WorldToScreenPoint(mentorAnchor.position);
-            TutorialUIManager.Instance.ShowMentor(GameStrings.GetLocalizedString(GameStrings.Tutor_MentorMesage_KillZombiesHint), UIWidget.Pivot.Left, (Vector2)targetScreenPosition, true);
+            TutorialUIManager.Instance.ShowMentor(GameStrings.GetLocalizedString(GameStrings.Tutor_MentorMesage_KillZombiesHint), UIWidget.Pivot.Left, targetScreenPosition, true);
             TutorialUIManager.Instance.SetActiveCollider(false);
         }
     }

@@ -110,7 +110,6 @@ public class LeaguesBarController
 		}
 		
 		var rankCounterTransform = rankUICounter.transform;
-		var originalScaleValue = Vector3.one;
 
 		var tweenScale = rankCounterTransform.gameObject.GetComponent<TweenScale>();
 		if (tweenScale != null)
@@ -118,7 +117,7 @@ public class LeaguesBarController
 			tweenScale.enabled = false;			
 		}
 
-		rankCounterTransform.localScale = originalScaleValue;
+		rankCounterTransform.localScale = Vector3.one;
 		
 		rankUICounter.SetCount(rank);
 	}

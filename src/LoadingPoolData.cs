@@ -49,9 +49,8 @@ public class LoadingPoolData : MonoBehaviour
 
         // The coroutine needs a MonoBehaviour to run on, so a temporary host object is created.
         GameObject host = new GameObject("Resources Loading");
-        LoadingPoolData loadingProcessing = host.AddComponent<LoadingPoolData>();
-        loadingProcess = loadingProcessing;
-        loadingProcessing.LoadWorldResources(pathToLoad, callback);
+        loadingProcess = host.AddComponent<LoadingPoolData>();
+        loadingProcess.LoadWorldResources(pathToLoad, callback);
     }
 
     public void LoadWorldResources(string[] allPathToLoad, Action<float> progressCallback)

@@ -24,7 +24,7 @@ public class MineAbilityController : AbilityController
 			if (Data.isBlock)
 				MessageSystem.SendValueMessage<OnBlockMessage>(new OnBlockMessage() { isBlock = false, ability = (EAbility)Data.id });
 
-			StatisticsManager.Instance.TrackEvent("CJ_MINE_LAID", (Dictionary<string, object>)null, StatisticFlags.DEVTODEV);
+			StatisticsManager.Instance.TrackEvent("CJ_MINE_LAID", null, StatisticFlags.DEVTODEV);
 
 			if (GameLogic.Instance && GameLogic.Instance.InputControllsManager &&
 				GameLogic.Instance.InputControllsManager.InputControllsController && playerController.IsMe)

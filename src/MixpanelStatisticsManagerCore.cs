@@ -25,7 +25,7 @@ public class MixpanelStatisticsManagerCore : StatisticsManagerCoreBase
                 mInstance = newHolder.AddComponent(typeof(MixpanelStatisticsManagerCore)) as MixpanelStatisticsManagerCore;
 
                 // Instantiate fails if no "Mixpanel" prefab exists in Resources.
-                GameObject mixpanelInstance = GameObject.Instantiate(Resources.Load("Mixpanel") as GameObject) as GameObject;
+                GameObject mixpanelInstance = GameObject.Instantiate(Resources.Load("Mixpanel") as GameObject);
                 mixpanelInstance.transform.parent = newHolder.transform;
 
                 DontDestroyOnLoad(mInstance);
