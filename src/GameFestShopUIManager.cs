@@ -156,9 +156,9 @@ public class GameFestShopUIManager : ShopUIManager {
 		// the screen is enabled.
 		string[] paramsKeys = new string[ScreensManager.Instance.CurrentScreenDescription.PassedParams.Count];
 		ScreensManager.Instance.CurrentScreenDescription.PassedParams.Keys.CopyTo(paramsKeys, 0);
-		currentGameFestItem = (GameFestItem)ScreensManager.Instance.CurrentScreenDescription.PassedParams["gamefest_item"];
+		currentGameFestItem = (GameFestItem)ScreensManager.Instance.CurrentScreenDescription.PassedParams[ScreensManager.PASSEDPARAM_GAMEFEST_ITEM];
 
-		EShopType shopType = (EShopType)ScreensManager.Instance.CurrentScreenDescription.PassedParams["shopType"];
+		EShopType shopType = (EShopType)ScreensManager.Instance.CurrentScreenDescription.PassedParams[ScreensManager.PASSEDPARAM_SHOP_TYPE];
 		backButtonLabel.InitializeLabelWithTextSafely(GameStrings.Common_Back);
 		titleText.InitializeLabelWithTextSafely(GameStrings.MainLobby_ShopGameFestChests);
 		timerTitleText.InitializeLabelWithTextSafely(GameStrings.GameFestTimertitle);
@@ -233,7 +233,7 @@ public class GameFestShopUIManager : ShopUIManager {
 
 	protected void OnBackButtonClicked() {
 		AudioManager.PlaySfx2dClip(ResourcesStrings.sfx_buttonClick);
-		ScreensManager.Instance.PopToScreen("MainLobbyUI");
+		ScreensManager.Instance.PopToScreen(ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME);
 	}
 
 	protected void SetupButtons(ShopTabData activeTab) {
@@ -298,8 +298,8 @@ public class GameFestShopUIManager : ShopUIManager {
 			if (skinCount < curSkinLevel) {
 				Dictionary<string, object> skinUpgradeScreenParams = new Dictionary<string, object>();
 				skinUpgradeScreenParams["shopItem"] = shopItem;
-				skinUpgradeScreenParams["gamefest_item"] = currentGameFestItem;
-				skinUpgradeScreenParams["shopType"] = EShopType.GameFestSkinUnlock;
+				skinUpgradeScreenParams[ScreensManager.PASSEDPARAM_GAMEFEST_ITEM] = currentGameFestItem;
+				skinUpgradeScreenParams[ScreensManager.PASSEDPARAM_SHOP_TYPE] = EShopType.GameFestSkinUnlock;
 				//go to skin upgrade screen
 				ScreensManager.Instance.PushSkinLevelUpScreen(skinItem, skinUpgradeScreenParams, () => { ScreensManager.Instance.PopScreen(); });
 				return true;
@@ -456,8 +456,8 @@ public class GameFestShopUIManager : ShopUIManager {
 						int skinCount = skinInventoryItem == null ? 0 : skinInventoryItem.GetEntityCount();
 						SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetCurrentSkin(weaponItem.HeroType, skinCount);
 						Dictionary<string, object> weaponLevelUpScreenParams = new Dictionary<string, object>();
-						weaponLevelUpScreenParams["gamefest_item"] = currentGameFestItem;
-						weaponLevelUpScreenParams["shopType"] = EShopType.GameFestWeaponUpgrade;
+						weaponLevelUpScreenParams[ScreensManager.PASSEDPARAM_GAMEFEST_ITEM] = currentGameFestItem;
+						weaponLevelUpScreenParams[ScreensManager.PASSEDPARAM_SHOP_TYPE] = EShopType.GameFestWeaponUpgrade;
 						ScreensManager.Instance.PushWeaponLevelUpScreen(skinItem, weaponItem, weaponLevelUpScreenParams, () => {
 							ScreensManager.Instance.PopScreen();
 						});

@@ -103,12 +103,12 @@ public class GameModesUIManager : ScreenUIManager
         {
             // The saved selection falls back to the tutorial's default mode when nothing has been
             // stored.
-            return PlayerPrefsManager.GetInt("GameModes_selectedSlotId",
+            return PlayerPrefsManager.GetInt(GameModesUIPrefsKeys.SELECTED_SLOT_ID,
                                              (int)GameObjectSingletone<TutorialData>.Instance.DefaultSelectGameMode,
                                              true);
         }
 
-        set { PlayerPrefsManager.SetInt("GameModes_selectedSlotId", value, true, true); }
+        set { PlayerPrefsManager.SetInt(GameModesUIPrefsKeys.SELECTED_SLOT_ID, value, true, true); }
     }
 
     protected override void DoOnEnable()

@@ -102,7 +102,7 @@ public class JoysticksTutorialUIManager : GameControllsTutorialUIManager {
 			// the lesson done.
 			MessageSystem.DetachListener<OnMovingStateChangedMessage>(OnMovingStateChanged);
             GameObjectSingletone<TutorialData>.Instance.CompleteTutorial(ETutorialType.MOVIING);
-            StatisticsManager.Instance.TrackTutorialStep(4, StatisticFlags.ALL);
+            StatisticsManager.Instance.TrackTutorialStep((int)ETutorialStatisticsStep.ETS_TUTORIAL_MOVEMENT_END, StatisticFlags.ALL);
 
             StartCoroutine(RemoveTutorialCoroutine(GameObjectSingletone<TutorialData>.Instance.TutorialSettings.delayRemoveMovementTutorial,GameControlls.MovementGameInputControll, MoveFingerTutorialTweenerObject));
 		}
