@@ -164,10 +164,10 @@ public class MoveUIController : CachedMonoBehaviour
 			var touchControlls = (TouchTouchGameControlls)GameLogic.Instance.InputControllsManager.InputControllsController;
 			prevUserTargetPosition = touchControlls.CurrentTargetMovingPosition;
 
-			var list = new List<Vector3>();
+			var pathPoints = new List<Vector3>();
 			// The player's position is added first so markers start from where the player stands.
-			list.Add(GameLogic.Instance.CachedUserPlayerController.CachedTransform.localPosition);
-			list.AddRange(movingPath);
+			pathPoints.Add(GameLogic.Instance.CachedUserPlayerController.CachedTransform.localPosition);
+			pathPoints.AddRange(movingPath);
 			
 			var currentPoint = Vector3.up;
 			
@@ -179,9 +179,9 @@ public class MoveUIController : CachedMonoBehaviour
             // 0.5, 0.75, 1 and then repeat.
             var delayOffsetStep = 1.0f / (animationsCount - 1);
 			
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < pathPoints.Count; i++)
 			{
-				var isFinish = i + 1 == list.Count;
+				var isFinish = i + 1 == pathPoints.Count;
 
 				if (isFinish)
 				{
@@ -189,15 +189,15 @@ public class MoveUIController : CachedMonoBehaviour
 					movePointController.CachedTransform.parent = GameLogic.Instance.worldController.mapObjectsGroupTransform;
 					// Later points get shorter delays: with 10 nodes and delayTime 4, the delay is
 					// (10 - 4) × 0.002 = 0.012 s.
-					movePointController.Setup(list[i], Vector3.zero, gameUICamera, list[i], isFinish, true, (list.Count - delayTime) * delayStep, delayOffsetStep * (delayTime % animationsCount));
+					movePointController.Setup(pathPoints[i], Vector3.zero, gameUICamera, pathPoints[i], isFinish, true, (pathPoints.Count - delayTime) * delayStep, delayOffsetStep * (delayTime % animationsCount));
 					MovingPoints.Add(movePointController);
 				}
 				else
 				{
-                    var direction = (list[i + 1] - list[i]).normalized * movePointStepDistance;
+                    var direction = (pathPoints[i + 1] - pathPoints[i]).normalized * movePointStepDistance;
 					
-					var startPoint = list[i];
-					var finishPoint = list[i + 1];
+					var startPoint = pathPoints[i];
+					var finishPoint = pathPoints[i + 1];
 					
 					// The first segment starts at its start node; later ones carry over the
 					// distance left over from the previous segment so spacing stays even across
@@ -218,7 +218,7 @@ public class MoveUIController : CachedMonoBehaviour
 							if (movePointController)
 							{
 								movePointController.CachedTransform.parent = GameLogic.Instance.worldController.mapObjectsGroupTransform;
-								movePointController.Setup(currentPoint, direction, gameUICamera, list[i + 1], isFinish, true, (list.Count - delayTime) * delayStep, delayOffsetStep * (delayTime % animationsCount));
+								movePointController.Setup(currentPoint, direction, gameUICamera, pathPoints[i + 1], isFinish, true, (pathPoints.Count - delayTime) * delayStep, delayOffsetStep * (delayTime % animationsCount));
 								delayTime++;
 								MovingPoints.Add(movePointController);
 							}

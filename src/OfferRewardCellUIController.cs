@@ -91,14 +91,14 @@ public class OfferRewardCellUIController : MonoBehaviour
 
         // Text fades in half the delay later than the icon, and its duration shrinks by the same
         // amount so both finish together; the clamp keeps the duration from going negative.
-        var textUITextCountdown = delay * 0.5f;
-        var textIconUITweenAlpha = UITweener.Begin<TweenAlpha>(textUILabel.cachedGameObject, Mathf.Clamp(duration - textUITextCountdown, 0, duration));
-        textIconUITweenAlpha.delay = delay + textUITextCountdown;
-        textIconUITweenAlpha.from = 0.0f;
-        textIconUITweenAlpha.to = 1.0f;
-        textIconUITweenAlpha.method = UITweener.Method.EaseIn;
-        textIconUITweenAlpha.style = UITweener.Style.Once;
-        textIconUITweenAlpha.Sample(0.0f, false);
+        var textDelayOffset = delay * 0.5f;
+        var textTweenAlpha = UITweener.Begin<TweenAlpha>(textUILabel.cachedGameObject, Mathf.Clamp(duration - textDelayOffset, 0, duration));
+        textTweenAlpha.delay = delay + textDelayOffset;
+        textTweenAlpha.from = 0.0f;
+        textTweenAlpha.to = 1.0f;
+        textTweenAlpha.method = UITweener.Method.EaseIn;
+        textTweenAlpha.style = UITweener.Style.Once;
+        textTweenAlpha.Sample(0.0f, false);
     }
     
     #endregion

@@ -18,7 +18,7 @@ public class ParticlesTarget : MonoBehaviour, IUpdated, IMonobehaviour
     /// <summary>
     /// At most 200 particles are read each update; any beyond that are neither read nor moved.
     /// </summary>
-    private ParticleSystem.Particle[] array = new ParticleSystem.Particle[200];
+    private ParticleSystem.Particle[] particles = new ParticleSystem.Particle[200];
 
 
     public bool IsActive
@@ -75,19 +75,19 @@ public class ParticlesTarget : MonoBehaviour, IUpdated, IMonobehaviour
 
     public void UpdateObject()
     {
-        int particlesCount = particleSystem.GetParticles(array);
+        int particlesCount = particleSystem.GetParticles(particles);
         for (int i = 0; i < particlesCount; i++)
         {
             // Fraction of life used: 0 at birth, 1 at death.
-            float percent = 1f - array[i].remainingLifetime / array[i].startLifetime;
+            float percent = 1f - particles[i].remainingLifetime / particles[i].startLifetime;
             if (percent > 0.3f)
             {
                 // The pull grows steeply with age, for example 0.5 gives about 0.016 and 0.9 gives
                 // about 0.53 of the way per update.
-                array[i].position = Vector3.Lerp(array[i].position, targetPosition, Mathf.Pow(percent, 6));
+                particles[i].position = Vector3.Lerp(particles[i].position, targetPosition, Mathf.Pow(percent, 6));
             }
         }
 
-        particleSystem.SetParticles(array, particlesCount);
+        particleSystem.SetParticles(particles, particlesCount);
     }
 }

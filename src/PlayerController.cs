@@ -175,8 +175,8 @@ public class PlayerController : MovingObjectController
         }
         if (changedVariables.Contains("f"))
         {
-            Sfs2X.Entities.Variables.MMOItemVariable fVariable = (Sfs2X.Entities.Variables.MMOItemVariable)(dataVariables.Find((v) => { return v.Name == "f"; }));
-            newFVariable = fVariable.GetIntValue(); 
+            Sfs2X.Entities.Variables.MMOItemVariable fItemVariable = (Sfs2X.Entities.Variables.MMOItemVariable)(dataVariables.Find((v) => { return v.Name == "f"; }));
+            newFVariable = fItemVariable.GetIntValue(); 
         }
         
         UpdateWithPlayerVariables(newUserIdVariable, newDVariable, newFVariable);
@@ -420,21 +420,21 @@ public class PlayerController : MovingObjectController
                 {
                     // The 2D velocity's y is used as world z, because movement is on the XZ plane.
                     Vector3 vel3D = new Vector3(Velocity.x, 0, Velocity.y);
-                    Vector3 none = Vector3.Cross(CachedTransform.forward, vel3D);
+                    Vector3 cross = Vector3.Cross(CachedTransform.forward, vel3D);
                     float angle = Vector3.Angle(CachedTransform.forward, vel3D);
                     
                     // Turns the angle between facing and movement into a signed blend-space angle,
                     // where 90 means forward. The sign of the cross product's y tells left from
                     // right.
-                    if (none.y > 0f && angle <= 90)
+                    if (cross.y > 0f && angle <= 90)
                     {
                         angle = 90 - angle;
                     }
-                    else  if (none.y > 0f && angle > 90)
+                    else  if (cross.y > 0f && angle > 90)
                     {
                         angle = -1 * (angle - 90);
                     }
-                    else if (none.y <= 0f)
+                    else if (cross.y <= 0f)
                     {
                         angle += 90;
                     }

@@ -39,8 +39,8 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 			// Viewport coordinates run 0..1 from the bottom-left; scaling by the root size and
 			// subtracting half re-centres them on the UI root origin, e.g. x 0.75 on a 1280-wide
 			// root gives 960 - 640 = 320.
-			Vector3 vector = GameLogic.Instance.cameraController.mCamera.WorldToViewportPoint(playerController.CachedTransform.position);
-			Vector3 localPosition = new Vector3(mRoot.ActiveWidth * vector.x, mRoot.activeHeight * vector.y, 0f);
+			Vector3 viewportPosition = GameLogic.Instance.cameraController.mCamera.WorldToViewportPoint(playerController.CachedTransform.position);
+			Vector3 localPosition = new Vector3(mRoot.ActiveWidth * viewportPosition.x, mRoot.activeHeight * viewportPosition.y, 0f);
 			localPosition.x -= mRoot.ActiveWidth * 0.5f;
 			localPosition.y -= mRoot.activeHeight * 0.5f;
 			CachedTransform.localPosition = localPosition;
@@ -100,8 +100,8 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 	public virtual void UpdateHealthBar()
 	{
 		// Points are read as a percentage of 100, so 100 or more fills the bar.
-		float num = (float)playerController.healthPoints / 100f;
-		if (num >= 1f && hideHealthBarIfFit)
+		float healthFraction = (float)playerController.healthPoints / 100f;
+		if (healthFraction >= 1f && hideHealthBarIfFit)
 		{
 			if (NGUITools.GetActive(healthBar.gameObject))
 			{
@@ -109,16 +109,16 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 			}
 			return;
 		}
-		if (num > 0f)
+		if (healthFraction > 0f)
 		{
 			if (!NGUITools.GetActive(healthBar.gameObject))
 			{
 				NGUITools.SetActive(healthBar.gameObject, true);
 			}
-			healthBar.Set(num);
+			healthBar.Set(healthFraction);
 			// Colour switches at 40%; alpha is kept from the widget so the fade tween is not
 			// overwritten.
-			Color color = ((!(num > 0.4f)) ? lowHealthColor : fullHealthColor);
+			Color color = ((!(healthFraction > 0.4f)) ? lowHealthColor : fullHealthColor);
 			healthBar.foregroundWidget.color = new Color(color.r, color.g, color.b, healthBar.foregroundWidget.color.a);
 		}
 		else
@@ -129,14 +129,14 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 
 	public void UpdateArmorBar()
 	{
-		float num = (float)playerController.armorPoints / 100f;
-		if (num > 0f)
+		float armorFraction = (float)playerController.armorPoints / 100f;
+		if (armorFraction > 0f)
 		{
 			if (!NGUITools.GetActive(armorBar.gameObject))
 			{
 				NGUITools.SetActive(armorBar.gameObject, true);
 			}
-			armorBar.Set(num);
+			armorBar.Set(armorFraction);
 		}
 		else
 		{
@@ -152,15 +152,15 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 	{
 		// A zero duration is passed here because the real duration is assigned below once the
 		// current alpha is known.
-		UIMultiAlphaTween uIMultiAlphaTween = UITweener.Begin<UIMultiAlphaTween>(CachedGameObject, 0f);
-		float num = Mathf.Abs(uIMultiAlphaTween.alpha - targetAlpha);
-		float num2 = num * maxDuration;
-		uIMultiAlphaTween.ignoreTimeScale = false;
-		uIMultiAlphaTween.duration = num2;
-		uIMultiAlphaTween.from = uIMultiAlphaTween.alpha;
-		uIMultiAlphaTween.to = targetAlpha;
-		uIMultiAlphaTween.ResetToBeginning();
-		uIMultiAlphaTween.PlayForward();
-		return uIMultiAlphaTween;
+		UIMultiAlphaTween alphaTween = UITweener.Begin<UIMultiAlphaTween>(CachedGameObject, 0f);
+		float alphaDistance = Mathf.Abs(alphaTween.alpha - targetAlpha);
+		float num2 = alphaDistance * maxDuration;
+		alphaTween.ignoreTimeScale = false;
+		alphaTween.duration = num2;
+		alphaTween.from = alphaTween.alpha;
+		alphaTween.to = targetAlpha;
+		alphaTween.ResetToBeginning();
+		alphaTween.PlayForward();
+		return alphaTween;
 	}
 }

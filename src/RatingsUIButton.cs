@@ -144,9 +144,9 @@ public class RatingsUIButton : CachedMonoBehaviour
 		if (!Application.isPlaying)
 		{
 			SetupPositionGroup(1);
-			float num = 100f;
-			timer = new Timer(num);
-			UpdateTimer(num);
+			float mockSecondsLeft = 100f;
+			timer = new Timer(mockSecondsLeft);
+			UpdateTimer(mockSecondsLeft);
 		}
 	}
 

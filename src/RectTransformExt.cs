@@ -13,23 +13,23 @@ public static class RectTransformExt
     /// </summary>
     public static Bounds GetBounds( this RectTransform rectTransform, RectTransform parent = null )
     {
-        Vector3[] vectors = new Vector3[4];
-        rectTransform.GetWorldCorners(vectors );
+        Vector3[] corners = new Vector3[4];
+        rectTransform.GetWorldCorners(corners );
 
-        for( int i = 0, l = vectors.Length; i < l; i++ )
+        for( int i = 0, l = corners.Length; i < l; i++ )
         {
             // Corners are converted one by one, so a rotated rect yields the box enclosing all
             // four converted corners, not its own size.
-            vectors[i] = parent ? parent.InverseTransformPoint(vectors[i]) : rectTransform.parent.InverseTransformPoint(vectors[i]);
+            corners[i] = parent ? parent.InverseTransformPoint(corners[i]) : rectTransform.parent.InverseTransformPoint(corners[i]);
         }
 
-        Vector3 min = new Vector3( Mathf.Min( vectors.Select( gc => gc.x ).ToArray() ),
-                                   Mathf.Min( vectors.Select( gc => gc.y ).ToArray() ),
-                                   Mathf.Min( vectors.Select( gc => gc.z ).ToArray() ) );
+        Vector3 min = new Vector3( Mathf.Min( corners.Select( gc => gc.x ).ToArray() ),
+                                   Mathf.Min( corners.Select( gc => gc.y ).ToArray() ),
+                                   Mathf.Min( corners.Select( gc => gc.z ).ToArray() ) );
 			
-        Vector3 max = new Vector3( Mathf.Max( vectors.Select( gc => gc.x ).ToArray() ),
-                                   Mathf.Max( vectors.Select( gc => gc.y ).ToArray() ),
-                                   Mathf.Max( vectors.Select( gc => gc.z ).ToArray() ) );
+        Vector3 max = new Vector3( Mathf.Max( corners.Select( gc => gc.x ).ToArray() ),
+                                   Mathf.Max( corners.Select( gc => gc.y ).ToArray() ),
+                                   Mathf.Max( corners.Select( gc => gc.z ).ToArray() ) );
 
         // Example: corners spanning x from -50 to 150 give center 50 and size 200.
         Vector3 center = (min + max) * 0.5f;
@@ -45,16 +45,16 @@ public static class RectTransformExt
     /// </summary>
     public static Bounds GetGlobalBounds( this RectTransform rectTransform, RectTransform parent = null )
     {
-        Vector3[] vectors = new Vector3[4];
-        rectTransform.GetWorldCorners(vectors);
+        Vector3[] corners = new Vector3[4];
+        rectTransform.GetWorldCorners(corners);
 
-        Vector3 min = new Vector3(Mathf.Min(vectors.Select(gc => gc.x).ToArray()),
-                                    Mathf.Min(vectors.Select(gc => gc.y).ToArray()),
-                                    Mathf.Min(vectors.Select(gc => gc.z).ToArray()));
+        Vector3 min = new Vector3(Mathf.Min(corners.Select(gc => gc.x).ToArray()),
+                                    Mathf.Min(corners.Select(gc => gc.y).ToArray()),
+                                    Mathf.Min(corners.Select(gc => gc.z).ToArray()));
 		
-        Vector3 max = new Vector3(Mathf.Max(vectors.Select(gc => gc.x).ToArray()),
-                                    Mathf.Max(vectors.Select(gc => gc.y).ToArray()),
-                                    Mathf.Max(vectors.Select(gc => gc.z).ToArray()));
+        Vector3 max = new Vector3(Mathf.Max(corners.Select(gc => gc.x).ToArray()),
+                                    Mathf.Max(corners.Select(gc => gc.y).ToArray()),
+                                    Mathf.Max(corners.Select(gc => gc.z).ToArray()));
 
         Vector3 center = (min + max) * 0.5f;
         Vector3 size = max - min;

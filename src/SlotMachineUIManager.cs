@@ -195,9 +195,9 @@ public class SlotMachineUIManager : ScreenUIManager
 		rotateButton.gameObject.SetActive(true);
 		breakButton.gameObject.SetActive(false);
 
-		foreach (Transform transform in wheelTransforms)
+		foreach (Transform wheelTransform in wheelTransforms)
 		{
-			transform.localEulerAngles = VectorExtensions.vector3zero;
+			wheelTransform.localEulerAngles = VectorExtensions.vector3zero;
 		}
 
 		rotationStep = 360f / cellsCount;

@@ -212,12 +212,12 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey("d")) //trinkets
+		if(data.ContainsKey("d")) //destroyed objects
 		{
-			var trinkets = data.GetByteArray("d").Bytes;
-			if (trinkets != null)
+			var destroyedObjectsData = data.GetByteArray("d").Bytes;
+			if (destroyedObjectsData != null)
 			{
-				bufferReader.ResetReader(trinkets);
+				bufferReader.ResetReader(destroyedObjectsData);
 				int i = 0;
 				byte count = bufferReader.getByte();
 				for (int size = DestroyedObjecs.Count; i < count && i < size; i++)
@@ -247,10 +247,10 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 
 	    if (data.ContainsKey("i")) //GODamage
 	    {
-	        var abilities = data.GetByteArray("i").Bytes;
-	        if (abilities != null)
+	        var damageData = data.GetByteArray("i").Bytes;
+	        if (damageData != null)
 	        {
-	            bufferReader.ResetReader(abilities);
+	            bufferReader.ResetReader(damageData);
 	            int i = 0;
 	            byte count = bufferReader.getByte();
 	            for (int size = GODamageObjecs.Count; i < count && i < size; i++)

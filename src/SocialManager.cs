@@ -68,16 +68,16 @@ public class SocialManager : MonoBehaviour
     {
         get
         {
-            string name = string.Empty;
+            string secondName = string.Empty;
 
             if (IsLoggedIn(ESocialTarget.Facebook))
-                name = GetUserSecondName(ESocialTarget.Facebook);
+                secondName = GetUserSecondName(ESocialTarget.Facebook);
             else if (IsLoggedIn(ESocialTarget.Vkontakte))
-                name = GetUserSecondName(ESocialTarget.Vkontakte);
+                secondName = GetUserSecondName(ESocialTarget.Vkontakte);
             else if (IsLoggedIn(ESocialTarget.Odnoklassniki))
-                name = GetUserSecondName(ESocialTarget.Odnoklassniki);            
+                secondName = GetUserSecondName(ESocialTarget.Odnoklassniki);            
 
-            return string.Format("{0} {1}", CurrentSocialUserFirstName, name);
+            return string.Format("{0} {1}", CurrentSocialUserFirstName, secondName);
         }
     }
 

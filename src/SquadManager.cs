@@ -140,35 +140,35 @@ public sealed class SquadManager
         return ESquadMemberState.None;
     }
 
-    void OnGotInvitedCallback(JSONObject obj)
+    void OnGotInvitedCallback(JSONObject inviteMessage)
     {
         // Invites are ignored unless this player is online.
         if (Me.Status == EFriendStatus.ONLINE)
         {
-            OnGotInvited.SafeInvoke(obj["response"]["nickname"].str,(int)obj["response"]["id"].n);
-            invitedFriendId = (int)obj["response"]["id"].n;
+            OnGotInvited.SafeInvoke(inviteMessage["response"]["nickname"].str,(int)inviteMessage["response"]["id"].n);
+            invitedFriendId = (int)inviteMessage["response"]["id"].n;
             // Binding to the inviter's id lets this player see that party's refreshes before
             // answering.
             RabbitMQClient.Instance.BindSquadRefreshQueue(invitedFriendId);
         }
     }
 
-    void OnGotResponseCallback(JSONObject obj)
+    void OnGotResponseCallback(JSONObject responseMessage)
     {
 
 
-        AccoutShortData sdata = UnityEngine.JsonUtility.FromJson<AccoutShortData>(obj["response"]["account"].ToString());
-        if (obj["response"]["answer"].b)
+        AccoutShortData responderAccount = UnityEngine.JsonUtility.FromJson<AccoutShortData>(responseMessage["response"]["account"].ToString());
+        if (responseMessage["response"]["answer"].b)
         {
-            squadData.InsertAccountInSquad(sdata, ESquadMemberState.Joined);
+            squadData.InsertAccountInSquad(responderAccount, ESquadMemberState.Joined);
 
-            OnSquadMemberStateChanged.Invoke(sdata.id, ESquadMemberState.Joined);
+            OnSquadMemberStateChanged.Invoke(responderAccount.id, ESquadMemberState.Joined);
         }
         else
         {
-            squadData.RemoveFromSquad(sdata.id);
+            squadData.RemoveFromSquad(responderAccount.id);
 
-            OnSquadMemberStateChanged.Invoke(sdata.id, ESquadMemberState.None);
+            OnSquadMemberStateChanged.Invoke(responderAccount.id, ESquadMemberState.None);
         }
 
         UpdateSquad();
@@ -188,10 +188,10 @@ public sealed class SquadManager
         }
     }
 
-    void OnGotFight(JSONObject obj)
+    void OnGotFight(JSONObject fightMessage)
     {
         // True means the leader cancelled the battle, false that it started.
-        OnSquadFight.SafeInvoke(obj["cancel"].b);
+        OnSquadFight.SafeInvoke(fightMessage["cancel"].b);
     }
 
 
@@ -221,11 +221,11 @@ public sealed class SquadManager
 
         if (squadData.HasFreeSlot())
         {
-            JSONObject objInvite = new JSONObject();
-            objInvite.AddField("response", new JSONObject(UnityEngine.JsonUtility.ToJson(Me),-2,false,false));
+            JSONObject inviteMessage = new JSONObject();
+            inviteMessage.AddField("response", new JSONObject(UnityEngine.JsonUtility.ToJson(Me),-2,false,false));
 
 
-            RabbitMQClient.Instance.SendSquadInvite(objInvite.ToString(), friendAccount.id);
+            RabbitMQClient.Instance.SendSquadInvite(inviteMessage.ToString(), friendAccount.id);
             // The invite time is kept in game seconds to compare with Time.time in the expiry
             // loop.
             squadData.InsertAccountInSquad(friendAccount, ESquadMemberState.Invited, UnityEngine.Time.time);
@@ -237,12 +237,12 @@ public sealed class SquadManager
     public void ReturnInviteResponse(bool accept)
     {
        
-        JSONObject json= new JSONObject();
+        JSONObject responseMessage= new JSONObject();
         JSONObject objResponse = new JSONObject();
         objResponse.AddField("account", new JSONObject(UnityEngine.JsonUtility.ToJson(Me),-2,false,false));
         objResponse.AddField("answer", accept);
-        json.AddField("response", objResponse);
-        RabbitMQClient.Instance.SendSquadResponse(json.ToString(),invitedFriendId);
+        responseMessage.AddField("response", objResponse);
+        RabbitMQClient.Instance.SendSquadResponse(responseMessage.ToString(),invitedFriendId);
 
         if (!accept)
         {
@@ -272,10 +272,10 @@ public sealed class SquadManager
     }
     public void Fight(bool cancel = false)
     {
-        JSONObject obj = new JSONObject();
-        obj.AddField("id", Me.id);
-        obj.AddField("cancel",cancel);
-        RabbitMQClient.Instance.SendSquadFight(obj.ToString(), Me.id);
+        JSONObject fightMessage = new JSONObject();
+        fightMessage.AddField("id", Me.id);
+        fightMessage.AddField("cancel",cancel);
+        RabbitMQClient.Instance.SendSquadFight(fightMessage.ToString(), Me.id);
 
     }
 
