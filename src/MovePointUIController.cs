@@ -113,7 +113,7 @@ public class MovePointUIController : CachedMonoBehaviour
         {
             if (pointMeshMaterial == null)
             {
-                pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial) as Material;
+                pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial);
                 pointMeshRenderer.sharedMaterial = pointMeshMaterial;
             }
             
@@ -162,7 +162,7 @@ public class MovePointUIController : CachedMonoBehaviour
         {
             if (pointMeshMaterial == null)
             {
-                pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial) as Material;
+                pointMeshMaterial = Instantiate(pointMeshRenderer.sharedMaterial);
                 pointMeshRenderer.sharedMaterial = pointMeshMaterial;
             }
             

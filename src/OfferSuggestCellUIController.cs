@@ -68,7 +68,7 @@ public class OfferSuggestCellUIController : CachedMonoBehaviour, IUpdated
         
         if (realOfferShopItem != null)
         {
-            var offerSpriteName = ResourcesStrings.GetShopItemSpriteName((int)realOfferShopItem.Id);
+            var offerSpriteName = ResourcesStrings.GetShopItemSpriteName(realOfferShopItem.Id);
             offerIconImage.sprite = SpritesData.Instance.GetShopSprite(offerSpriteName);
             offerPriceTextLabel.InitializeLabelWithTextSafely(realOfferShopItem.StoreData.storePriceLabel);
             if (PackOfferData.Instance.ActiveOffersTimers != null && PackOfferData.Instance.ActiveOffersTimers.ContainsKey(offerData.id))

@@ -330,7 +330,7 @@ public class PlayerController : MovingObjectController
             {
                 // On revive, a clone of this object stays behind as the corpse and then fades out,
                 // while the live object moves to its new position.
-                GameObject corpse = Instantiate(gameObject) as GameObject;
+                GameObject corpse = Instantiate(gameObject);
 
                 corpse.name = name + " (Corpse)";
                 corpse.transform.parent = GameLogic.Instance.worldController.mapObjectsGroupTransform;
@@ -549,9 +549,7 @@ public class PlayerController : MovingObjectController
         {
             for (int i = 0; i < playerAnimator.ragdoll.rigidbodies.Length; i++)
             {
-                Rigidbody rb = playerAnimator.ragdoll.rigidbodies[i];
-
-                rb.isKinematic = true;
+                playerAnimator.ragdoll.rigidbodies[i].isKinematic = true;
             }
         }
     }

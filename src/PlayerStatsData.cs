@@ -134,7 +134,7 @@ public class PlayerStatsData
 
         string perkSpeedKey = string.Format("PLAYER.{0}", "SPEED");
 
-        PerkSpeedUpgrade = (float)PerksData.Instance.GetPerkUpgrade(heroType, perkSpeedKey);
+        PerkSpeedUpgrade = PerksData.Instance.GetPerkUpgrade(heroType, perkSpeedKey);
         Speed = BaseSpeed + PerkSpeedUpgrade;
         MaxSpeed = heroDataItem.uiMaxSpeed;
     }

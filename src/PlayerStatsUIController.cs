@@ -100,7 +100,7 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 	public virtual void UpdateHealthBar()
 	{
 		// Points are read as a percentage of 100, so 100 or more fills the bar.
-		float healthFraction = (float)playerController.healthPoints / 100f;
+		float healthFraction = playerController.healthPoints / 100f;
 		if (healthFraction >= 1f && hideHealthBarIfFit)
 		{
 			if (NGUITools.GetActive(healthBar.gameObject))
@@ -129,7 +129,7 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 
 	public void UpdateArmorBar()
 	{
-		float armorFraction = (float)playerController.armorPoints / 100f;
+		float armorFraction = playerController.armorPoints / 100f;
 		if (armorFraction > 0f)
 		{
 			if (!NGUITools.GetActive(armorBar.gameObject))
@@ -154,9 +154,8 @@ public class PlayerStatsUIController : CachedMonoBehaviour
 		// current alpha is known.
 		UIMultiAlphaTween alphaTween = UITweener.Begin<UIMultiAlphaTween>(CachedGameObject, 0f);
 		float alphaDistance = Mathf.Abs(alphaTween.alpha - targetAlpha);
-		float num2 = alphaDistance * maxDuration;
 		alphaTween.ignoreTimeScale = false;
-		alphaTween.duration = num2;
+		alphaTween.duration = alphaDistance * maxDuration;
 		alphaTween.from = alphaTween.alpha;
 		alphaTween.to = targetAlpha;
 		alphaTween.ResetToBeginning();

@@ -41,10 +41,9 @@ public class RagdollController : CachedMonoBehaviour
 		
 		for (int i = 0; i < rigidbodies.Length; i++)
 		{
-			Rigidbody rb = rigidbodies[i];
 			// Zero stops bodies from being pushed out of overlaps, so bones that start overlapping
 			// do not jump apart when the ragdoll turns on.
-			rb.maxDepenetrationVelocity = 0;
+			rigidbodies[i].maxDepenetrationVelocity = 0;
 		}
 	}
 
@@ -59,16 +58,12 @@ public class RagdollController : CachedMonoBehaviour
 
             for (int i = 0; i < rigidbodies.Length; i++)
             {
-                Rigidbody rb = rigidbodies[i];
-
-                rb.isKinematic = false;
+                rigidbodies[i].isKinematic = false;
             }
 
             for (int i = 0; i < colliders.Length; i++)
             {
-                Collider c = colliders[i];
-
-                c.enabled = true;
+                colliders[i].enabled = true;
             }
 
             // The root collider is turned off so it does not collide with the bone colliders.
@@ -84,16 +79,12 @@ public class RagdollController : CachedMonoBehaviour
         {
             for (int i = 0; i < rigidbodies.Length; i++)
             {
-                Rigidbody rb = rigidbodies[i];
-
-                rb.isKinematic = true;
+                rigidbodies[i].isKinematic = true;
             }
 
             for (int i = 0; i < colliders.Length; i++)
             {
-                Collider c = colliders[i];
-
-                c.enabled = false;
+                colliders[i].enabled = false;
             }
 
             CachedAnimator.enabled = true;

@@ -218,15 +218,15 @@ public class RatingsUIButton : CachedMonoBehaviour
 	/// </summary>
 	private void HideUnstableElements()
 	{
-		if ((bool)positionGroupTransform)
+		if (positionGroupTransform)
 		{
 			NGUITools.SetActive(positionGroupTransform.gameObject, false);
 		}
-		if ((bool)noPositionGroupTransform)
+		if (noPositionGroupTransform)
 		{
 			NGUITools.SetActive(noPositionGroupTransform.gameObject, false);
 		}
-		if ((bool)statusUILabel)
+		if (statusUILabel)
 		{
 			NGUITools.SetActive(statusUILabel.gameObject, false);
 		}
@@ -235,11 +235,11 @@ public class RatingsUIButton : CachedMonoBehaviour
 
 	private void SetupPositionGroup(int position)
 	{
-		if ((bool)positionGroupTransform)
+		if (positionGroupTransform)
 		{
 			NGUITools.SetActive(positionGroupTransform.gameObject, true);
 		}
-		if ((bool)userPositionUILabel)
+		if (userPositionUILabel)
 		{
 			userPositionUILabel.InitializeLabelWithTextSafely(position.ToString());
 		}
@@ -247,7 +247,7 @@ public class RatingsUIButton : CachedMonoBehaviour
 
 	private void SetupNoPositionGroup()
 	{
-		if ((bool)noPositionGroupTransform)
+		if (noPositionGroupTransform)
 		{
 			NGUITools.SetActive(noPositionGroupTransform.gameObject, true);
 		}

@@ -35,9 +35,7 @@ public static class RectTransformExt
         Vector3 center = (min + max) * 0.5f;
         Vector3 size = max - min;
 
-        Bounds bounds = new Bounds( center, size );
-
-        return bounds;
+        return new Bounds( center, size );
     }
 
     /// <summary>
@@ -59,8 +57,6 @@ public static class RectTransformExt
         Vector3 center = (min + max) * 0.5f;
         Vector3 size = max - min;
 
-        Bounds bounds = new Bounds( center, size );
-
-        return bounds;
+        return new Bounds( center, size );
     }
 }

@@ -848,7 +848,7 @@ public class ScreensManager : MonoBehaviour
 	public void PushSkinLevelUpScreen(SkinItem skinItem, Dictionary<string, object> screenParams, System.Action callbackAction)
 	{
 		Dictionary<string, object> passedParams = new Dictionary<string, object>(screenParams ?? new Dictionary<string, object>());
-		passedParams[PASSEDPARAM_SKIN_LEVELUP_PREV] = GameObjectSingletone<SkinData>.Instance.GetSkinItem(skinItem.HeroType, (int)skinItem.Id, (int)skinItem.SkinLevel - 1);
+		passedParams[PASSEDPARAM_SKIN_LEVELUP_PREV] = GameObjectSingletone<SkinData>.Instance.GetSkinItem(skinItem.HeroType, skinItem.Id, (int)skinItem.SkinLevel - 1);
 		passedParams[PASSEDPARAM_SKIN_LEVELUP_CURRENT] = skinItem;
 		passedParams[PASSEDPARAM_SKIN_LEVELUP_ACTION] = callbackAction;
 

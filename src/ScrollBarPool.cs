@@ -79,7 +79,7 @@ public class ScrollBarPool : CachedMonoBehaviour
     {
         // Upper edge moves down the list when its cell leaves the view, lower edge moves up; when
         // the cell is still visible the edge grows outward by one and that neighbour is enabled.
-        int offset = isUpCell ? Mathf.RoundToInt( 1 ) : Mathf.RoundToInt( -1 );
+        int offset = isUpCell ? 1 : -1;
         if( !mainCell.IsCellInBound( rectCorners[ 0 ].y, rectCorners[ 1 ].y ) )
         {
             mainCell.EnableCell( false );
@@ -88,8 +88,7 @@ public class ScrollBarPool : CachedMonoBehaviour
         else
         {
             counter -= offset;
-            ScrollableCell nextCell = GetNextCell( counter, offset );
-            nextCell.EnableCell( true );
+            GetNextCell( counter, offset ).EnableCell( true );
         }
     }
 

@@ -147,7 +147,7 @@ public class SkinLevelUpUIManager : UIManager
 	/// </summary>
 	private IEnumerator SetupSkinModel()
 	{
-		skinPrefabInstance.PrefabPath = ResourcesStrings.GetHeroModelForUIPrefabPath(currentSkinItem.HeroType, (int)currentSkinItem.Id);
+		skinPrefabInstance.PrefabPath = ResourcesStrings.GetHeroModelForUIPrefabPath(currentSkinItem.HeroType, currentSkinItem.Id);
 		yield return null;
 
 		ChangeWeaponOnModel(GameObjectSingletone<WeaponData>.Instance.GetCurrentWeapon(currentSkinItem.HeroType));
@@ -214,8 +214,8 @@ public class SkinLevelUpUIManager : UIManager
 	}
 
 	/// <summary>
-	/// A missing or empty SkinParams hides the bonus. Otherwise the first value is parsed as an
-	/// int, so a value that is not a number throws. A NULL skin level shows 0.
+	/// A missing or empty SkinParams hides the bonus. Otherwise the first value is shown as the
+	/// bonus. A NULL skin level shows 0.
 	/// </summary>
 	private void SetupBonus(SkinItem skinItem, bool isAnimate)
 	{
@@ -225,7 +225,7 @@ public class SkinLevelUpUIManager : UIManager
 		} 
 		else
 		{
-			int bonus = skinItem.SkinLevel == SkinLevel.NULL ? 0 : int.Parse(skinItem.SkinParams.Values.FirstOrDefault().ToString());
+			int bonus = skinItem.SkinLevel == SkinLevel.NULL ? 0 : skinItem.SkinParams.Values.FirstOrDefault();
 
 			bonusGroupRectTransform.gameObject.SetActive(true);
 			bonusValueUnityUICounter.StringFormat = GameStrings.GetLocalizedString(GameStrings.Bonus_Health);
@@ -257,7 +257,7 @@ public class SkinLevelUpUIManager : UIManager
 		System.Action targetAction =  (System.Action)ScreensManager.Instance.CurrentScreenDescription.PassedParams["OnSkinLevelUpClaim"];
 		if(currentSkinItem != null)
 		{
-			GameObjectSingletone<SkinData>.Instance.UpgradeSkin((int)currentSkinItem.Id, delegate {
+			GameObjectSingletone<SkinData>.Instance.UpgradeSkin(currentSkinItem.Id, delegate {
 
 				AudioManager.PlaySfx2dClip(ResourcesStrings.sfx_LootboxOpen);
 				targetAction.SafeInvoke();

@@ -196,8 +196,7 @@ public class SkinsShopUIManager : ScreenUIManager
                 errorMessage = GameStrings.GetLocalizedString(GameStrings.InAppPurchase_InitError_Message);
             }
 
-            var screenManager = ScreensManager.Instance.ActiveScreenManager;
-            screenManager.ShowInAppPurchasesNotAvailableAlertView(errorMessage);
+            ScreensManager.Instance.ActiveScreenManager.ShowInAppPurchasesNotAvailableAlertView(errorMessage);
         }
 
         // The grid is built even after a load error, so skins priced in game currency stay usable.

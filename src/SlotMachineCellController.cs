@@ -40,7 +40,7 @@ public class SlotMachineCellController : MonoBehaviour
 				}
 			case EEntityType.LOOTBOX:
 				{
-					this.rewardImage.sprite = SpritesData.Instance.GetLootboxSprite(ResourcesStrings.GetLootboxSpriteName((int) entity.GetEntitySubtype()));
+					this.rewardImage.sprite = SpritesData.Instance.GetLootboxSprite(ResourcesStrings.GetLootboxSpriteName(entity.GetEntitySubtype()));
 					break;
 				}
 			default:

@@ -213,7 +213,7 @@ public class SlotMachineUIManager : ScreenUIManager
 
 			newCell.transform.localEulerAngles = new Vector3(0f, 0f, i * rotationStep * (clockWiseRotation ? 1 : -1));
 
-			newCell.gameObject.SetActive(true);
+			newCell.SetActive(true);
 		}
 
 		baseWheelCell.gameObject.SetActive(false);
@@ -247,14 +247,14 @@ public class SlotMachineUIManager : ScreenUIManager
 			// not-enough-money flow runs and the spin is retried after a purchase.
 			if (!coinSpin
 			    && respinPrice.EntityType == EEntityType.CURRENCY
-			    && !UserData.Instance.HasEnoughMoneyFor((int)respinPrice.GetEntityCount(), (EMoneyType)respinPrice.GetEntitySubtype()))
+			    && !UserData.Instance.HasEnoughMoneyFor(respinPrice.GetEntityCount(), (EMoneyType)respinPrice.GetEntitySubtype()))
 			{
 				ScreensManager.Instance.ActiveScreenManager.OnInAppPurchasedAction = delegate
 				{
 					RotateButton(false, false);
 				};
 
-				ScreensManager.Instance.ActiveScreenManager.ResolveNotEnoughMoney((int)respinPrice.GetEntityCount(), (EMoneyType)respinPrice.GetEntitySubtype());
+				ScreensManager.Instance.ActiveScreenManager.ResolveNotEnoughMoney(respinPrice.GetEntityCount(), (EMoneyType)respinPrice.GetEntitySubtype());
 			}
 			else
 			{
@@ -410,10 +410,10 @@ public class SlotMachineUIManager : ScreenUIManager
 		SkinItem newSkinItem = GameObjectSingletone<SkinData>.Instance.SearchIsNewSkinLevelAvailable();
 		if (newSkinItem != null)
 		{
-			InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.SKIN, (int)newSkinItem.Id);
+			InventoryItem skinInventoryItem = GameObjectSingletone<InventoryData>.Instance.GetItemByTypeAndId(EEntityType.SKIN, newSkinItem.Id);
 			int skinCount = skinInventoryItem != null ? skinInventoryItem.GetEntityCount() : 0;
 
-			SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetSkinItem(newSkinItem.HeroType, (int)newSkinItem.Id, skinCount);
+			SkinItem skinItem = GameObjectSingletone<SkinData>.Instance.GetSkinItem(newSkinItem.HeroType, newSkinItem.Id, skinCount);
 			if (skinItem != null)
 			{
 				ScreensManager.Instance.PushSkinLevelUpScreen(skinItem, null, delegate
@@ -652,10 +652,7 @@ public class SlotMachineUIManager : ScreenUIManager
 
 	protected void ShowRewardAdNotAvailableAlert()
 	{
-		string title = GameStrings.OopsAV_Title;
-		string message = GameStrings.AdVideoNotAvailableAV_Message;
-
-		UGUIAlertsFactory.Instance.ShowMessageBoxAlert(EAlertMessageType.ALERT, title, message, null);
+		UGUIAlertsFactory.Instance.ShowMessageBoxAlert(EAlertMessageType.ALERT, GameStrings.OopsAV_Title, GameStrings.AdVideoNotAvailableAV_Message, null);
 	}
 
 	#endregion

@@ -51,7 +51,7 @@ public class StatisticsManager : GameObjectSingletone<StatisticsManager>
 
 	public void TrackTutorialStep(int step, StatisticFlags flags = StatisticFlags.ALL)
 	{
-		Send(flags, core => core.TrackEvent(TUTORIAL_STEP_EVENT, (object)step));
+		Send(flags, core => core.TrackEvent(TUTORIAL_STEP_EVENT, step));
 	}
 
 	/// <summary>

@@ -24,9 +24,7 @@ namespace TELBEVEX.Network
             }
 
             // The token is inserted without URL escaping.
-            string urlParams = string.Format("access_token={0}", access_token);
-
-            return urlParams;
+            return string.Format("access_token={0}", access_token);
         }
     }
 }

@@ -41,9 +41,7 @@ namespace TELBEVEX.Network
                 access_token = GetAccessToken();
             }
 
-             string urlParams = string.Format("access_token={0}&platform={1}", access_token, platform);
-
-            return urlParams;
+            return string.Format("access_token={0}&platform={1}", access_token, platform);
         }
     }
 }
