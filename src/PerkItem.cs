@@ -72,7 +72,7 @@ public class PerkItem : IUserData, ISerializationCallbackReceiver
         // when nothing is stored.
         return new InventoryItem(EEntityType.Perk, (int)this.PerkType, 1)
         {
-            EntityCount = PlayerPrefsManager.GetInt(string.Format("p_{0}_c", (int)this.PerkType), this.defaultCount, true)
+            EntityCount = PlayerPrefsManager.GetInt(string.Format(PerkItemPrefsKeys.perkCountKeyFormat, (int)this.PerkType), this.defaultCount, true)
         };
     }
 

@@ -66,7 +66,7 @@ public class RatingsUIButton : CachedMonoBehaviour
 
 	public void OnBtnClicked()
 	{
-		if (ScreensManager.Instance.CurrentScreenName != "AchievementsUI")
+		if (ScreensManager.Instance.CurrentScreenName != ScreensManager.ACHIEVEMENTS_UI_SCREEN_NAME)
 		{
 			ScreensManager.Instance.PushAchievementsScreen();
 		}

@@ -66,8 +66,8 @@ public class SkinLevelUpUIManager : UIManager
 		continueButton.onClick.RemoveAllListeners();
 		continueButton.onClick.AddListener(OnContinuePressed);
 
-		prevSkinItem = (SkinItem)ScreensManager.Instance.CurrentScreenDescription.PassedParams["skinLevelupItemPrev"];
-		currentSkinItem = (SkinItem)ScreensManager.Instance.CurrentScreenDescription.PassedParams["skinLevelupItemCurrent"];
+		prevSkinItem = (SkinItem)ScreensManager.Instance.CurrentScreenDescription.PassedParams[ScreensManager.PASSEDPARAM_SKIN_LEVELUP_PREV];
+		currentSkinItem = (SkinItem)ScreensManager.Instance.CurrentScreenDescription.PassedParams[ScreensManager.PASSEDPARAM_SKIN_LEVELUP_CURRENT];
 
 		FriendsManager.Instance.ChangeMyStatus(EFriendStatus.Online);
 
@@ -254,7 +254,7 @@ public class SkinLevelUpUIManager : UIManager
 
 		// The claim callback runs only after UpgradeSkin finishes. With no current skin it runs at
 		// once.
-		System.Action targetAction =  (System.Action)ScreensManager.Instance.CurrentScreenDescription.PassedParams["OnSkinLevelUpClaim"];
+		System.Action targetAction =  (System.Action)ScreensManager.Instance.CurrentScreenDescription.PassedParams[ScreensManager.PASSEDPARAM_SKIN_LEVELUP_ACTION];
 		if(currentSkinItem != null)
 		{
 			GameObjectSingletone<SkinData>.Instance.UpgradeSkin(currentSkinItem.Id, delegate {

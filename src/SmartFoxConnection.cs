@@ -166,7 +166,7 @@ public static class SmartFoxConnection
 	{
 		Action<string> callback = onConnected;
 		onConnected = null;
-		callback.SafeInvoke((bool)e.Params["success"] ? null : SFSErrorMessages.CONNECTION_FAILED);
+		callback.SafeInvoke((bool)e.Params[BaseEventVariables.success] ? null : SFSErrorMessages.CONNECTION_FAILED);
 	}
 
 	private static void FinishLogin(string error)

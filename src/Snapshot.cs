@@ -106,7 +106,7 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 	{
 		this.data = data;
 
-		BitBufferReader snapshotReader = new BitBufferReader(data.GetByteArray("h").Bytes);
+		BitBufferReader snapshotReader = new BitBufferReader(data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.header).Bytes);
 
 		TimeMillis = snapshotReader.getLong();
 		ServerSeq = snapshotReader.getInt();
@@ -126,9 +126,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 		// section sets Active again.
 		ResetCollections();
 
-		if(data.ContainsKey("p"))
+		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.players))
 		{
-			byte[] playersData = data.GetByteArray("p").Bytes;
+			byte[] playersData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.players).Bytes;
 			if(playersData != null)
 			{
 				bufferReader.ResetReader(playersData);
@@ -155,9 +155,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 		}
 
 
-		if(data.ContainsKey("s"))
+		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.shot))
 		{
-			var shotData = data.GetByteArray("s").Bytes;
+			var shotData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.shot).Bytes;
 			if (shotData != null)
 			{
 				bufferReader.ResetReader(shotData);
@@ -171,9 +171,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey("e"))
+		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.explosions))
 		{
-			var explosionData = data.GetByteArray("e").Bytes;
+			var explosionData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.explosions).Bytes;
 			if (explosionData != null)
 			{
 				// Uses its own reader rather than the shared one; the result is the same as a
@@ -189,10 +189,10 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey("o"))
+		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.gameObjects))
 		{
 
-			var dynamicObjects = data.GetByteArray("o").Bytes;
+			var dynamicObjects = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.gameObjects).Bytes;
 			if (dynamicObjects != null)
 			{
 				bufferReader.ResetReader(dynamicObjects);
@@ -212,9 +212,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey("d")) //destroyed objects
+		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.destroyedGameObjects)) //destroyed objects
 		{
-			var destroyedObjectsData = data.GetByteArray("d").Bytes;
+			var destroyedObjectsData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.destroyedGameObjects).Bytes;
 			if (destroyedObjectsData != null)
 			{
 				bufferReader.ResetReader(destroyedObjectsData);
@@ -228,9 +228,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-        if (data.ContainsKey("a")) //abilities
+        if (data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.gameObjectAbilities)) //abilities
         {
-            var abilities = data.GetByteArray("a").Bytes;
+            var abilities = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.gameObjectAbilities).Bytes;
             if (abilities != null)
             {
                 bufferReader.ResetReader(abilities);
@@ -245,9 +245,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
             }
         }
 
-	    if (data.ContainsKey("i")) //GODamage
+	    if (data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.gameObjectDamage)) //GODamage
 	    {
-	        var damageData = data.GetByteArray("i").Bytes;
+	        var damageData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.gameObjectDamage).Bytes;
 	        if (damageData != null)
 	        {
 	            bufferReader.ResetReader(damageData);
@@ -261,9 +261,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 	        }
 	    }
 
-		if(data.ContainsKey("x"))
+		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.attributesChanged))
 		{
-			byte[] attributes = data.GetByteArray("x").Bytes;
+			byte[] attributes = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.attributesChanged).Bytes;
 			if(attributes != null)
 			{
 				bufferReader.ResetReader(attributes);
