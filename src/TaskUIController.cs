@@ -134,15 +134,15 @@ public class TaskUIController : CachedMonoBehaviour
 	{
 		// Remaining count, except at completion where it shows the full target. Example: max 10,
 		// current 3 gives 7; current 10 gives 10, so a finished row still reads as the whole goal.
-		int num = ((currentVal != progressMaxValue) ? (progressMaxValue - currentVal) : progressMaxValue);
+		int shownCount = ((currentVal != progressMaxValue) ? (progressMaxValue - currentVal) : progressMaxValue);
 		switch (taskType)
 		{
 		case ETaskType.KillZombies:
 			// Singular text only when exactly one remains.
-			descriptionUILabel.InitializeLabelWithTextSafely(string.Format((num == 1) ? GameStrings.GetLocalizedString(GameStrings.Game_TaskKillZombie) : GameStrings.GetLocalizedString(GameStrings.Game_TaskKillZombies), num));
+			descriptionUILabel.InitializeLabelWithTextSafely(string.Format((shownCount == 1) ? GameStrings.GetLocalizedString(GameStrings.Game_TaskKillZombie) : GameStrings.GetLocalizedString(GameStrings.Game_TaskKillZombies), shownCount));
 			break;
 		case ETaskType.KillPlayers:
-			descriptionUILabel.InitializeLabelWithTextSafely(string.Format((num == 1) ? GameStrings.GetLocalizedString(GameStrings.Game_TaskKillPlayer) : GameStrings.GetLocalizedString(GameStrings.Game_TaskKillPlayers), num));
+			descriptionUILabel.InitializeLabelWithTextSafely(string.Format((shownCount == 1) ? GameStrings.GetLocalizedString(GameStrings.Game_TaskKillPlayer) : GameStrings.GetLocalizedString(GameStrings.Game_TaskKillPlayers), shownCount));
 			break;
 		case ETaskType.FindNewWeapon:
 			descriptionUILabel.InitializeLabelWithTextSafely(GameStrings.GetLocalizedString(GameStrings.Game_TaskFindNewWeapon));
@@ -169,13 +169,13 @@ public class TaskUIController : CachedMonoBehaviour
 			return;
 		}
 		// Fraction filled; a zero max gives an empty bar instead of dividing by zero.
-		float num = ((progressMaxValue != 0) ? ((float)currentValue / (float)progressMaxValue) : 0f);
+		float fillFraction = ((progressMaxValue != 0) ? ((float)currentValue / (float)progressMaxValue) : 0f);
 		if (isAnimate)
 		{
 			UIProgressBarValueTween uIProgressBarValueTween = UITweener.Begin<UIProgressBarValueTween>(taskStateProgressBar.gameObject, 0.5f);
 			uIProgressBarValueTween.delay = 0f;
 			uIProgressBarValueTween.from = taskStateProgressBar.value;
-			uIProgressBarValueTween.to = num;
+			uIProgressBarValueTween.to = fillFraction;
 			uIProgressBarValueTween.style = UITweener.Style.Once;
 			uIProgressBarValueTween.method = UITweener.Method.Linear;
 			if ((bool)contentGroupTransform)
@@ -203,7 +203,7 @@ public class TaskUIController : CachedMonoBehaviour
 		}
 		else
 		{
-			taskStateProgressBar.value = num;
+			taskStateProgressBar.value = fillFraction;
 		}
 	}
 

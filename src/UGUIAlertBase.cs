@@ -120,10 +120,10 @@ public class UGUIAlertBase : CachedMonoBehaviour
 		{
 			this.animatedElements = base.GetComponents<UGUIAlertAnimatedElements>();
 		}
-		UGUIAlertAnimatedElements[] array = this.animatedElements;
-		for (int i = 0; i < array.Length; i++)
+		UGUIAlertAnimatedElements[] elements = this.animatedElements;
+		for (int i = 0; i < elements.Length; i++)
 		{
-			array[i].ShowElements();
+			elements[i].ShowElements();
 		}
 		// The object is activated before the trigger is set, because an inactive animator ignores
 		// triggers.
@@ -144,10 +144,10 @@ public class UGUIAlertBase : CachedMonoBehaviour
 		{
 			this.animatedElements = base.GetComponents<UGUIAlertAnimatedElements>();
 		}
-		UGUIAlertAnimatedElements[] array = this.animatedElements;
-		for (int i = 0; i < array.Length; i++)
+		UGUIAlertAnimatedElements[] elements = this.animatedElements;
+		for (int i = 0; i < elements.Length; i++)
 		{
-			array[i].HideElements();
+			elements[i].HideElements();
 		}
 		this.mainAnimator.SetTrigger("Hide");
 		// The coroutine starts before the button handlers assign currentAction. That still works,
@@ -194,10 +194,10 @@ public class UGUIAlertBase : CachedMonoBehaviour
 
 	protected void SetupButtonLayoutToTextOnly(GameObject targetParent)
 	{
-		HorizontalLayoutGroup component = targetParent.GetComponent<HorizontalLayoutGroup>();
-		if ((bool)component)
+		HorizontalLayoutGroup layoutGroup = targetParent.GetComponent<HorizontalLayoutGroup>();
+		if ((bool)layoutGroup)
 		{
-			component.childControlWidth = true;
+			layoutGroup.childControlWidth = true;
 		}
 	}
 

@@ -69,12 +69,12 @@ public class UGUIAlertDailyQuest : UGUIAlertBase
 	/// </summary>
 	private void SetupMarkers()
 	{
-		Vector3[] array = new Vector3[4];
-		this.markersParent.GetWorldCorners(array);
+		Vector3[] corners = new Vector3[4];
+		this.markersParent.GetWorldCorners(corners);
 		// Corners 0 and 1 are the bottom-left and top-left, so this is the vertical middle of the
 		// rect.
-		float num = (array[0].y + array[1].y) * 0.5f;
-		float[] array2 = new float[]
+		float middleY = (corners[0].y + corners[1].y) * 0.5f;
+		float[] markerFractions = new float[]
 		{
 			0.06f,
 			0.2f,
@@ -83,19 +83,19 @@ public class UGUIAlertDailyQuest : UGUIAlertBase
 		};
 		for (int i = 0; i < 4; i++)
 		{
-			Transform transform = this.marker.transform;
+			Transform markerTransform = this.marker.transform;
 			if (i != 0)
 			{
 				// Clones are never removed, so calling setup again on a reused alert adds three
 				// more.
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.marker, this.markersParent.transform);
-				transform = gameObject.transform;
+				markerTransform = gameObject.transform;
 			}
 			// Corner 3 is the bottom-right, so the lerp runs along the bottom edge. The y value is
 			// then replaced with the centre.
-			Vector3 position = Vector3.Lerp(array[0], array[3], array2[i]);
-			position.y = num;
-			transform.position = position;
+			Vector3 position = Vector3.Lerp(corners[0], corners[3], markerFractions[i]);
+			position.y = middleY;
+			markerTransform.position = position;
 		}
 	}
 }

@@ -30,9 +30,9 @@ public class UGUIAlertRateUs : UGUIAlertBase
 		{
 			return;
 		}
-		bool flag = type == EAlertMessageType.AlertRateUsLike;
-		string titleKey = (!flag) ? GameStrings.RateUs_Sad_Title : GameStrings.RateUs_Happy_Title;
-		string messageKey = (!flag) ? GameStrings.RateUs_Sad_Message : GameStrings.RateUs_Happy_Message;
+		bool isLike = type == EAlertMessageType.AlertRateUsLike;
+		string titleKey = (!isLike) ? GameStrings.RateUs_Sad_Title : GameStrings.RateUs_Happy_Title;
+		string messageKey = (!isLike) ? GameStrings.RateUs_Sad_Message : GameStrings.RateUs_Happy_Message;
 		string labelKey = GameStrings.Common_Yes;
 		string discardButtonKey = GameStrings.Common_No;
 		string backButtonKey = GameStrings.Common_Back;

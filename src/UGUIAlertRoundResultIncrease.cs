@@ -36,33 +36,31 @@ public class UGUIAlertRoundResultIncrease : UGUIAlertBase
 		// on, but the layout stays text-only.
 		this.confirmButtonImage.gameObject.SetActive(true);
 		this.currentProfitTitleText.InitializeLabelWithTextSafely(GameStrings.EndGame_IncreaseRewardsAlert_CurrentProfit_Title);
-		bool flag = moneyProfit > 0;
-		this.currentMoneyProfitUICounter.gameObject.SetActive(flag);
-		if (flag)
+		bool hasMoneyProfit = moneyProfit > 0;
+		this.currentMoneyProfitUICounter.gameObject.SetActive(hasMoneyProfit);
+		if (hasMoneyProfit)
 		{
 			this.currentMoneyProfitUICounter.SetCount(0, 0f, 0f, null);
 			this.currentMoneyProfitUICounter.SetCount(moneyProfit, 0.75f, 0f, null);
 		}
-		flag = (expProfit > 0);
-		this.currentExpProfitUICounter.gameObject.SetActive(flag);
-		if (flag)
+		bool hasExpProfit = expProfit > 0;
+		this.currentExpProfitUICounter.gameObject.SetActive(hasExpProfit);
+		if (hasExpProfit)
 		{
 			this.currentExpProfitUICounter.SetCount(0, 0f, 0f, null);
 			this.currentExpProfitUICounter.SetCount(expProfit, 0.75f, 0f, null);
 		}
 		this.potencialProfitTitleText.InitializeLabelWithTextSafely(GameStrings.EndGame_IncreaseRewardsAlert_PotencialProfit_Title);
-		flag = (moneyProfit > 0);
-		this.potencialMoneyProfitUICounter.gameObject.SetActive(flag);
-		if (flag)
+		this.potencialMoneyProfitUICounter.gameObject.SetActive(hasMoneyProfit);
+		if (hasMoneyProfit)
 		{
 			this.potencialMoneyProfitUICounter.SetCount(0, 0f, 0f, null);
 			// The potential profit is the current one times increaseCoeff. With 40 money and 3,
 			// 120 is shown.
 			this.potencialMoneyProfitUICounter.SetCount(moneyProfit * increaseCoeff, 0.75f, 0f, null);
 		}
-		flag = (expProfit > 0);
-		this.potencialExpProfitUICounter.gameObject.SetActive(flag);
-		if (flag)
+		this.potencialExpProfitUICounter.gameObject.SetActive(hasExpProfit);
+		if (hasExpProfit)
 		{
 			this.potencialExpProfitUICounter.SetCount(0, 0f, 0f, null);
 			this.potencialExpProfitUICounter.SetCount(expProfit * increaseCoeff, 0.75f, 0f, null);

@@ -364,9 +364,9 @@ public class UGUIAlertShopPurchase : UGUIAlertBase
 			i++;
 		}
 
-		for (int i2 = i; i2 < pairs.Length; i2++)
+		for (int hiddenIndex = i; hiddenIndex < pairs.Length; hiddenIndex++)
 		{
-			pairs[i2].RootObject.SetActive(false);			
+			pairs[hiddenIndex].RootObject.SetActive(false);			
 		}
 	}
 

@@ -22,15 +22,15 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 		// looking up a, b and c as the third dot-separated part of PerksParams keys; for example
 		// a=10, b=5, c=3 gives 6.
 		if (description.Contains("(")) {
-			var swap = description.Split(new[] { '*' });
-			if (swap.Length >= 2) {
-				description = swap[0];
-				string value = swap[1];
+			var factors = description.Split(new[] { '*' });
+			if (factors.Length >= 2) {
+				description = factors[0];
+				string value = factors[1];
 				value = value.Trim();
 				value = value.Replace("(", string.Empty);
 				value = value.Replace(")", string.Empty);
-				var valueSwap = value.Split(new[] { '/' });
-				if (valueSwap.Length == 2) {
+				var ratioParts = value.Split(new[] { '/' });
+				if (ratioParts.Length == 2) {
 					var firstValue = 1f;
 					var secondValue = 1f;
 					foreach (var child in perkItem.PerksParams) {
@@ -38,10 +38,10 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 						if (childKey.Length != 3) {
 							continue;
 						}
-						if (childKey[2] == valueSwap[0]) {
+						if (childKey[2] == ratioParts[0]) {
 							firstValue = (float)child.Value;
 						}
-						if (childKey[2] == valueSwap[1]) {
+						if (childKey[2] == ratioParts[1]) {
 							secondValue = (float)child.Value;
 						}
 					}
@@ -52,14 +52,14 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 					secondConvertValue = firstValue / secondValue;
 				}
 			}
-			if (swap.Length > 2) {
-				for (var i = 2; i < swap.Length; i++) {
+			if (factors.Length > 2) {
+				for (var i = 2; i < factors.Length; i++) {
 					foreach (var child in perkItem.PerksParams) {
 						var childKey = child.Key.Split(new[] { '.' });
 						if (childKey.Length != 3) {
 							continue;
 						}
-						if (childKey[2] == swap[i]) {
+						if (childKey[2] == factors[i]) {
 							secondConvertValue *= (float)child.Value;
 						}
 					}
@@ -68,10 +68,10 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 		} else if (description.Contains("/")) { //тут простые перки типа 600/3600, что бы двигалась линия
 			// A form such as "KEY/3600" divides the value by the number after the slash; if that
 			// fails to parse, convertValue ends up 0 and the division gives infinity or NaN.
-			var swap = description.Split(new[] { '/' });
-			if (swap.Length == 2) {
-				description = swap[0];
-				float.TryParse(swap[1], out convertValue);
+			var parts = description.Split(new[] { '/' });
+			if (parts.Length == 2) {
+				description = parts[0];
+				float.TryParse(parts[1], out convertValue);
 			}
 		}
 		
@@ -87,33 +87,33 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 
 			var upgradeDif = (upgradeval - currentval) * secondConvertValue / convertValue;
 
-			var needLevelParams = new StringParam[2];
+			var descriptionParams = new StringParam[2];
 			// An upgrade that changes nothing falls back to the _NOUPGRADE string, which takes
 			// only the current value.
 			if (Mathf.Approximately(upgradeDif, 0f)) {
-				needLevelParams = new[] {
+				descriptionParams = new[] {
 					new StringParam("0", val.ToString(CultureInfo.InvariantCulture))
 				};
-				titleLabel.InitializeLabelWithTextSafely(string.Format("{0}_NOUPGRADE", description), needLevelParams);
+				titleLabel.InitializeLabelWithTextSafely(string.Format("{0}_NOUPGRADE", description), descriptionParams);
 				return;
 			}
 			
-			needLevelParams[0] = new StringParam("0", val.ToString(CultureInfo.InvariantCulture));
-			needLevelParams[1] = new StringParam("1", upgradeDif.ToString(CultureInfo.InvariantCulture));
-			titleLabel.InitializeLabelWithTextSafely(description, needLevelParams);
+			descriptionParams[0] = new StringParam("0", val.ToString(CultureInfo.InvariantCulture));
+			descriptionParams[1] = new StringParam("1", upgradeDif.ToString(CultureInfo.InvariantCulture));
+			titleLabel.InitializeLabelWithTextSafely(description, descriptionParams);
 		} else {
-			var needLevelParams = new[] {
+			var descriptionParams = new[] {
 				new StringParam("0", val.ToString(CultureInfo.InvariantCulture))
 			};
-			titleLabel.InitializeLabelWithTextSafely(string.Format("{0}_NOUPGRADE", description), needLevelParams);
+			titleLabel.InitializeLabelWithTextSafely(string.Format("{0}_NOUPGRADE", description), descriptionParams);
 		}
 	}
 
 	private static string[] GetPerkValues(string description) {
 		description = description.Trim();
 		description = description.Replace(" ", string.Empty);
-		var swapDescription = description.Split(new[] {'='});
-		return swapDescription.Length == 2 ? swapDescription : null;
+		var parts = description.Split(new[] {'='});
+		return parts.Length == 2 ? parts : null;
 	}
 
 	private static string ParseValue(string upgradeStringValue, string currentStringValue) {
@@ -126,9 +126,9 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 		var difValue = (upValue - value).ToString("0.00");
 		// Trims trailing zeros of the two-decimal text, then a bare dot, so "1.50" becomes "1.5"
 		// and "2.00" becomes "2".
-		for (var i = difValue[difValue.Length - 1]; i == '0';) {
+		for (var lastChar = difValue[difValue.Length - 1]; lastChar == '0';) {
 			difValue = difValue.Remove(difValue.Length - 1);
-			i = difValue[difValue.Length - 1];
+			lastChar = difValue[difValue.Length - 1];
 		}
 		if (difValue[difValue.Length - 1] == '.') {
 			difValue = difValue.Remove(difValue.Length - 1);

@@ -106,10 +106,10 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 	public void Setup(EAbilityType abilityType)
 	{
 		// Energy is treated as a 0 to 1 fraction; a missing player counts as empty.
-		float num = (prevEnergyAmount = (GameLogic.Instance.CachedUserPlayerController ? GameLogic.Instance.CachedUserPlayerController.energyPoints : 0f));
-		if (num < 1f)
+		float energyAmount = (prevEnergyAmount = (GameLogic.Instance.CachedUserPlayerController ? GameLogic.Instance.CachedUserPlayerController.energyPoints : 0f));
+		if (energyAmount < 1f)
 		{
-			ShowNoActiveState(num);
+			ShowNoActiveState(energyAmount);
 		}
 		else if ((bool)GameLogic.Instance.CachedUserPlayerController && GameLogic.Instance.CachedUserPlayerController.IsAbilityBoosted)
 		{
@@ -206,10 +206,10 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 			}
 			if (activeStateTweeners[i] is TweenAlpha)
 			{
-				UIWidget component = activeStateTweeners[i].GetComponent<UIWidget>();
-				if ((bool)component)
+				UIWidget widget = activeStateTweeners[i].GetComponent<UIWidget>();
+				if ((bool)widget)
 				{
-					component.alpha = 0f;
+					widget.alpha = 0f;
 				}
 			}
 		}

@@ -19,14 +19,14 @@ public class UIBonusMoney : CachedMonoBehaviour
 	{
 		// A copy of the scene template is placed under the same parent, with the same position,
 		// scale and rotation, so it appears in the template's spot.
-		UIBonusMoney tmpUIBonusMoney = Instantiate(basePrefab.gameObject).GetComponent<UIBonusMoney>();
-        NGUITools.SetActive(tmpUIBonusMoney.gameObject, true);
-		tmpUIBonusMoney.CachedTransform.parent = basePrefab.CachedTransform.parent;
-		tmpUIBonusMoney.CachedTransform.localPosition = basePrefab.CachedTransform.localPosition;
-		tmpUIBonusMoney.CachedTransform.localScale = basePrefab.CachedTransform.localScale;
-		tmpUIBonusMoney.CachedTransform.localEulerAngles = basePrefab.CachedTransform.localEulerAngles;
+		UIBonusMoney bonusMoney = Instantiate(basePrefab.gameObject).GetComponent<UIBonusMoney>();
+        NGUITools.SetActive(bonusMoney.gameObject, true);
+		bonusMoney.CachedTransform.parent = basePrefab.CachedTransform.parent;
+		bonusMoney.CachedTransform.localPosition = basePrefab.CachedTransform.localPosition;
+		bonusMoney.CachedTransform.localScale = basePrefab.CachedTransform.localScale;
+		bonusMoney.CachedTransform.localEulerAngles = basePrefab.CachedTransform.localEulerAngles;
 		
-		return tmpUIBonusMoney;
+		return bonusMoney;
 	}
 
     public void ShowBonusMoney(EMoneyType moneyType, int amount)

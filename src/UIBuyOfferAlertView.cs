@@ -93,9 +93,9 @@ public class UIBuyOfferAlertView : UIAlertViewControllerBase
         string alertTitleString = GameStrings.GetLocalizedString(GameStrings.Offers_OfferAlertTitle);
 		
 		// Order must match Show(string, List<RewardItem>, PackOfferItem, InAppPurchaseProduct).
-		object[] objs = new object[] {alertTitleString, rewards, offerItem, product};
+		object[] parameters = new object[] {alertTitleString, rewards, offerItem, product};
 
-        UIAlertViewFactory.Instance.ShowAlertGeneric<UIBuyOfferAlertView>(objs, alertEventsTarget_, alertCallbackMethod_, null, "Prefabs/UI/AlertViews/UIBuyOfferAlertView", false, false, "buyoffer");		
+        UIAlertViewFactory.Instance.ShowAlertGeneric<UIBuyOfferAlertView>(parameters, alertEventsTarget_, alertCallbackMethod_, null, "Prefabs/UI/AlertViews/UIBuyOfferAlertView", false, false, "buyoffer");		
     }
 
     /// <summary>

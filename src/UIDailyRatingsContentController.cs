@@ -100,39 +100,39 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		NGUITools.SetActive(startedStateDailyRatingsContentData.groupTransform.gameObject, true);
 		// Each prize tier's reward list is mapped to the players currently in that tier's position
 		// range.
-		Dictionary<List<RewardItem>, List<RatingItem>> dictionary = new Dictionary<List<RewardItem>, List<RatingItem>>();
+		Dictionary<List<RewardItem>, List<RatingItem>> tierRowsByRewards = new Dictionary<List<RewardItem>, List<RatingItem>>();
 		List<RatingItem> ratingItems = GameObjectSingletone<RatingsData>.Instance.GetRatingItems(RatingType);
 		// Indexed by position so each tier can look up its range directly; a duplicate position
 		// keeps the last item.
-		Dictionary<int, RatingItem> dictionary2 = new Dictionary<int, RatingItem>();
+		Dictionary<int, RatingItem> ratingItemsByPosition = new Dictionary<int, RatingItem>();
 		for (int i = 0; i < ratingItems.Count; i++)
 		{
-			dictionary2[ratingItems[i].position] = ratingItems[i];
+			ratingItemsByPosition[ratingItems[i].position] = ratingItems[i];
 		}
 		List<RatingRewardData> ratingRewardsData = GameObjectSingletone<RatingsData>.Instance.GetRatingRewardsData(RatingType);
-		List<RatingRewardData> list = new List<RatingRewardData>(ratingRewardsData);
+		List<RatingRewardData> sortedRatingRewardsData = new List<RatingRewardData>(ratingRewardsData);
 		// Sorting by top position orders the tiers from best to worst, and the parts are cloned in
 		// that order.
-		list.Sort((RatingRewardData x, RatingRewardData y) => x.topPosition.CompareTo(y.topPosition));
-		for (int j = 0; j < list.Count; j++)
+		sortedRatingRewardsData.Sort((RatingRewardData x, RatingRewardData y) => x.topPosition.CompareTo(y.topPosition));
+		for (int j = 0; j < sortedRatingRewardsData.Count; j++)
 		{
-			List<RewardItem> list2 = new List<RewardItem>();
-			for (int k = 0; k < list[j].rewardsIds.Count; k++)
+			List<RewardItem> tierRewards = new List<RewardItem>();
+			for (int k = 0; k < sortedRatingRewardsData[j].rewardsIds.Count; k++)
 			{
-				list2.Add(GameObjectSingletone<RewardsData>.Instance.GetReward(list[j].rewardsIds[k]));
+				tierRewards.Add(GameObjectSingletone<RewardsData>.Instance.GetReward(sortedRatingRewardsData[j].rewardsIds[k]));
 			}
-			List<RatingItem> list3 = new List<RatingItem>();
+			List<RatingItem> tierRows = new List<RatingItem>();
 			// Positions with no rating item are skipped, so a tier may end up with no rows.
-			for (int l = list[j].topPosition; l <= list[j].bottomPosition; l++)
+			for (int l = sortedRatingRewardsData[j].topPosition; l <= sortedRatingRewardsData[j].bottomPosition; l++)
 			{
-				if (dictionary2.ContainsKey(l))
+				if (ratingItemsByPosition.ContainsKey(l))
 				{
-					list3.Add(dictionary2[l]);
+					tierRows.Add(ratingItemsByPosition[l]);
 				}
 			}
 			// List keys compare by reference, so every tier gets its own entry even when rewards
 			// are equal.
-			dictionary[list2] = list3;
+			tierRowsByRewards[tierRewards] = tierRows;
 		}
 		RatingItem userRatingItem = GameObjectSingletone<RatingsData>.Instance.GetUserRatingItem(RatingType);
 		float countSecondsLeft = GameObjectSingletone<RatingsData>.Instance.GetCountSecondsLeft(RatingType);
@@ -155,45 +155,45 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		UpdateStartedStateTimer(countSecondsLeft);
 		// The label is set from the snapshot first, then the shared timer takes over in Update.
 		startedStateDailyRatingsContentData.timer = GameObjectSingletone<RatingsData>.Instance.GetRatingTimer(ERatingType.daily);
-		UIRatingsLeaderboardRowController uIRatingsLeaderboardRowController = null;
-		if (dictionary.Count > 0)
+		UIRatingsLeaderboardRowController scrollTargetRow = null;
+		if (tierRowsByRewards.Count > 0)
 		{
 			NGUITools.SetActive(leaderboardUIScrollView.gameObject, true);
 			// Key order is taken to match tier insertion order, so part m pairs with tier m.
-			List<List<RewardItem>> list4 = dictionary.Keys.ToList();
-			List<GameObject> list5 = UIManager.CloneChildrens(startedStateDailyRatingsContentData.leaderboardPartsGroupTransform, list4.Count);
-			if (list5 != null && list5.Count > 0)
+			List<List<RewardItem>> tiersRewards = tierRowsByRewards.Keys.ToList();
+			List<GameObject> partObjects = UIManager.CloneChildrens(startedStateDailyRatingsContentData.leaderboardPartsGroupTransform, tiersRewards.Count);
+			if (partObjects != null && partObjects.Count > 0)
 			{
-				UIRatingsDailyLeaderboardPartController uIRatingsDailyLeaderboardPartController = null;
-				for (int m = 0; m < list5.Count; m++)
+				UIRatingsDailyLeaderboardPartController previousPart = null;
+				for (int m = 0; m < partObjects.Count; m++)
 				{
-					UIRatingsDailyLeaderboardPartController component = list5[m].GetComponent<UIRatingsDailyLeaderboardPartController>();
-					if ((bool)component)
+					UIRatingsDailyLeaderboardPartController part = partObjects[m].GetComponent<UIRatingsDailyLeaderboardPartController>();
+					if ((bool)part)
 					{
-						if (dictionary[list4[m]].Count > 0)
+						if (tierRowsByRewards[tiersRewards[m]].Count > 0)
 						{
-							NGUITools.SetActive(component.gameObject, true);
+							NGUITools.SetActive(part.gameObject, true);
 							// Each visible part attaches to the previous visible part so they
 							// stack; the first visible part is detached.
-							if ((bool)uIRatingsDailyLeaderboardPartController)
+							if ((bool)previousPart)
 							{
-								component.Attach(uIRatingsDailyLeaderboardPartController);
+								part.Attach(previousPart);
 							}
 							else
 							{
-								component.RemoveAttach();
+								part.RemoveAttach();
 							}
-							UIRatingsLeaderboardRowController uIRatingsLeaderboardRowController2 = component.Setup(list4[m], dictionary[list4[m]]);
+							UIRatingsLeaderboardRowController partFirstRow = part.Setup(tiersRewards[m], tierRowsByRewards[tiersRewards[m]]);
 							// The first row the part setup returns is kept as the scroll target.
-							if (!uIRatingsLeaderboardRowController && (bool)uIRatingsLeaderboardRowController2)
+							if (!scrollTargetRow && (bool)partFirstRow)
 							{
-								uIRatingsLeaderboardRowController = uIRatingsLeaderboardRowController2;
+								scrollTargetRow = partFirstRow;
 							}
-							uIRatingsDailyLeaderboardPartController = component;
+							previousPart = part;
 						}
 						else
 						{
-							NGUITools.SetActive(component.gameObject, false);
+							NGUITools.SetActive(part.gameObject, false);
 						}
 					}
 				}
@@ -209,9 +209,9 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		{
 			NGUITools.SetActive(leaderboardUIScrollView.gameObject, false);
 		}
-		if ((bool)uIRatingsLeaderboardRowController)
+		if ((bool)scrollTargetRow)
 		{
-			ScrollingToCell(uIRatingsLeaderboardRowController);
+			ScrollingToCell(scrollTargetRow);
 		}
 	}
 
@@ -225,13 +225,13 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		finishedStateDailyRatingsContentData.getRewardUIButtonExt.InitializeWidgetWithTitleSafely(GameStrings.GetLocalizedString(GameStrings.Ratings_getReward));
 		RatingItem userRatingItem = GameObjectSingletone<RatingsData>.Instance.GetUserRatingItem(RatingType);
 		// With no user item the position is -1, which is also the value shown in the place label.
-		int num = -1;
+		int userPosition = -1;
 		if (userRatingItem != null)
 		{
-			num = userRatingItem.position;
+			userPosition = userRatingItem.position;
 		}
-		RatingRewardData ratingRewardData = GameObjectSingletone<RatingsData>.Instance.GetRatingRewardData(RatingType, num);
-		List<RewardItem> list = new List<RewardItem>();
+		RatingRewardData ratingRewardData = GameObjectSingletone<RatingsData>.Instance.GetRatingRewardData(RatingType, userPosition);
+		List<RewardItem> rewards = new List<RewardItem>();
 		if (ratingRewardData != null && ratingRewardData.rewardsIds != null)
 		{
 			for (int i = 0; i < ratingRewardData.rewardsIds.Count; i++)
@@ -239,23 +239,23 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 				RewardItem reward = GameObjectSingletone<RewardsData>.Instance.GetReward(ratingRewardData.rewardsIds[i]);
 				if (reward != null)
 				{
-					list.Add(reward);
+					rewards.Add(reward);
 				}
 			}
 		}
 		// Rewards are ordered by type, then entity type, then count, so the grid layout stays
 		// stable.
-		list.Sort((RewardItem x, RewardItem y) => (x.RewardType != y.RewardType) ? x.RewardType.CompareTo(y.RewardType) : ((x.rewardEntityType != y.rewardEntityType) ? x.rewardEntityType.CompareTo(y.rewardEntityType) : ((int)x.RewardEntityCount).CompareTo(y.RewardEntityCount)));
-		finishedStateDailyRatingsContentData.userPositionUILabel.InitializeLabelWithTextSafely(num.ToString());
-		List<GameObject> list2 = UIManager.CloneChildrens(finishedStateDailyRatingsContentData.receivedRewardsUIGridExt.transform, list.Count);
+		rewards.Sort((RewardItem x, RewardItem y) => (x.RewardType != y.RewardType) ? x.RewardType.CompareTo(y.RewardType) : ((x.rewardEntityType != y.rewardEntityType) ? x.rewardEntityType.CompareTo(y.rewardEntityType) : ((int)x.RewardEntityCount).CompareTo(y.RewardEntityCount)));
+		finishedStateDailyRatingsContentData.userPositionUILabel.InitializeLabelWithTextSafely(userPosition.ToString());
+		List<GameObject> rewardCellObjects = UIManager.CloneChildrens(finishedStateDailyRatingsContentData.receivedRewardsUIGridExt.transform, rewards.Count);
 		// Both bounds are checked because the clone count may differ from the reward count.
-		for (int j = 0; j < list.Count && j < list2.Count; j++)
+		for (int j = 0; j < rewards.Count && j < rewardCellObjects.Count; j++)
 		{
-			GameObject gameObject = list2[j];
-			RatingsDailyResultRewardCellUIController component = gameObject.GetComponent<RatingsDailyResultRewardCellUIController>();
-			if ((bool)component)
+			GameObject gameObject = rewardCellObjects[j];
+			RatingsDailyResultRewardCellUIController rewardCell = gameObject.GetComponent<RatingsDailyResultRewardCellUIController>();
+			if ((bool)rewardCell)
 			{
-				component.Setup(list[j]);
+				rewardCell.Setup(rewards[j]);
 			}
 		}
 		finishedStateDailyRatingsContentData.receivedRewardsUIGridExt.Reposition();

@@ -24,32 +24,32 @@ public class UIDividingProgressBar : CachedMonoBehaviour
 		cellsUIGridExt.transform.localPosition = new Vector3((0f - (float)cellsCount) * 0.5f * cellsUIGridExt.cellWidth + cellsUIGridExt.cellWidth * 0.5f, cellsUIGridExt.transform.localPosition.y, cellsUIGridExt.transform.localPosition.z);
 		// Cell width adds back the gaps between cells. Example: width 300, 3 cells, gap 3 gives
 		// round(306/3) = 102.
-		Vector2 vector = new Vector2((float)Mathf.RoundToInt((barSize.x + (float)(cellsCount - 1) * separateWidth) / (float)cellsCount), barSize.y);
-		Vector2 fgSize = new Vector2(vector.x - separateWidth * 2f, vector.y - separateWidth * 2f);
-		float num = 1f / (float)cellsCount;
+		Vector2 cellSize = new Vector2((float)Mathf.RoundToInt((barSize.x + (float)(cellsCount - 1) * separateWidth) / (float)cellsCount), barSize.y);
+		Vector2 fgSize = new Vector2(cellSize.x - separateWidth * 2f, cellSize.y - separateWidth * 2f);
+		float cellShare = 1f / (float)cellsCount;
 		// Cells before this index are full. Example: value 0.5 with 3 cells gives 1 full cell, the
 		// next at 0.5 and the last at 0.
-		int num2 = Mathf.FloorToInt(value / num);
+		int fullCellCount = Mathf.FloorToInt(value / cellShare);
 		// The first child is the template to clone; with none the bar is left unchanged.
 		if (!(cellsUIGridExt.transform.childCount > 0))
 		{
 			return;
 		}
-		List<GameObject> list = UIManager.CloneChildrens(cellsUIGridExt.transform, cellsCount);
-		if (list != null && list.Count > 0)
+		List<GameObject> cellObjects = UIManager.CloneChildrens(cellsUIGridExt.transform, cellsCount);
+		if (cellObjects != null && cellObjects.Count > 0)
 		{
 			// The controllers are rebuilt only if cloning returned objects, so an empty result
 			// keeps the old cells.
 			cellsControllers.Clear();
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < cellObjects.Count; i++)
 			{
-				GameObject gameObject = list[i];
-				UIDividingProgressBarCell component = gameObject.GetComponent<UIDividingProgressBarCell>();
-				if ((bool)component)
+				GameObject gameObject = cellObjects[i];
+				UIDividingProgressBarCell cell = gameObject.GetComponent<UIDividingProgressBarCell>();
+				if ((bool)cell)
 				{
-					component.SetupCell(vector, fgSize);
-					component.SetValue(Mathf.Clamp01((i < num2) ? 1f : ((value - (float)i * num) / num)));
-					cellsControllers[i] = component;
+					cell.SetupCell(cellSize, fgSize);
+					cell.SetValue(Mathf.Clamp01((i < fullCellCount) ? 1f : ((value - (float)i * cellShare) / cellShare)));
+					cellsControllers[i] = cell;
 				}
 			}
 		}
@@ -62,17 +62,17 @@ public class UIDividingProgressBar : CachedMonoBehaviour
 		{
 			return;
 		}
-		float num = 1f / (float)cellsControllers.Count;
-		int num2 = Mathf.FloorToInt(value / num);
+		float cellShare = 1f / (float)cellsControllers.Count;
+		int fullCellCount = Mathf.FloorToInt(value / cellShare);
 		// Keys are sorted so fill order follows cell index, not dictionary order.
-		List<int> list = cellsControllers.Keys.ToList();
-		list.Sort();
-		for (int i = 0; i < list.Count; i++)
+		List<int> cellIndices = cellsControllers.Keys.ToList();
+		cellIndices.Sort();
+		for (int i = 0; i < cellIndices.Count; i++)
 		{
-			UIDividingProgressBarCell uIDividingProgressBarCell = cellsControllers[list[i]];
-			if ((bool)uIDividingProgressBarCell)
+			UIDividingProgressBarCell cell = cellsControllers[cellIndices[i]];
+			if ((bool)cell)
 			{
-				uIDividingProgressBarCell.SetValue(Mathf.Clamp01((i < num2) ? 1f : ((value - (float)i * num) / num)));
+				cell.SetValue(Mathf.Clamp01((i < fullCellCount) ? 1f : ((value - (float)i * cellShare) / cellShare)));
 			}
 		}
 	}

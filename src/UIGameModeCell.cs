@@ -298,11 +298,11 @@ public class UIGameModeCell : CachedMonoBehaviour
 				NGUITools.SetActive(this.gameBonusUIGrid.gameObject, true);
 				// Cloned count equals gamesTotal; the first ReceivedGameBonusesCount cells are
 				// marked received.
-				List<GameObject> list = UIManager.CloneChildrens(this.gameBonusUIGrid.transform, this.GameModeSlotItem.gamesTotal);
-				for (int i = 0; i < list.Count; i++)
+				List<GameObject> bonusCellObjects = UIManager.CloneChildrens(this.gameBonusUIGrid.transform, this.GameModeSlotItem.gamesTotal);
+				for (int i = 0; i < bonusCellObjects.Count; i++)
 				{
-					UIGameModeBonusCell component = list[i].GetComponent<UIGameModeBonusCell>();
-					component.Setup(i < this.ReceivedGameBonusesCount);
+					UIGameModeBonusCell bonusCell = bonusCellObjects[i].GetComponent<UIGameModeBonusCell>();
+					bonusCell.Setup(i < this.ReceivedGameBonusesCount);
 				}
 				this.gameBonusUIGrid.Reposition();
 			}

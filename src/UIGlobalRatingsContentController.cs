@@ -63,27 +63,27 @@ public class UIGlobalRatingsContentController : UIRatingsContentController
 		{
 			return;
 		}
-		UIRatingsLeaderboardRowController uIRatingsLeaderboardRowController = null;
+		UIRatingsLeaderboardRowController userRow = null;
 		NGUITools.SetActive(leaderboardGroupTransform.gameObject, true);
 		leaderboardTitleUILabel.InitializeLabelWithTextSafely(GameStrings.GetLocalizedString(GameStrings.Ratings_top100Players));
-		List<GameObject> list = UIManager.CloneChildrens(leaderboardUIGridExt.transform, ratingItems.Count);
-		if (list != null)
+		List<GameObject> rowObjects = UIManager.CloneChildrens(leaderboardUIGridExt.transform, ratingItems.Count);
+		if (rowObjects != null)
 		{
-			List<RatingItem> list2 = new List<RatingItem>(ratingItems);
+			List<RatingItem> sortedRatingItems = new List<RatingItem>(ratingItems);
 			// Sorting a copy leaves the shared ratings data in its original order.
-			list2.Sort((RatingItem x, RatingItem y) => x.position.CompareTo(y.position));
-			for (int i = 0; i < list.Count && i < list2.Count; i++)
+			sortedRatingItems.Sort((RatingItem x, RatingItem y) => x.position.CompareTo(y.position));
+			for (int i = 0; i < rowObjects.Count && i < sortedRatingItems.Count; i++)
 			{
-				UIRatingsLeaderboardRowController component = list[i].GetComponent<UIRatingsLeaderboardRowController>();
-				if ((bool)component)
+				UIRatingsLeaderboardRowController row = rowObjects[i].GetComponent<UIRatingsLeaderboardRowController>();
+				if ((bool)row)
 				{
 					// The row index i + 1 is passed separately from the server position, which may
 					// have gaps.
-					component.Setup(list2[i].me, list2[i].position, list2[i].nickname, list2[i].score, i + 1);
+					row.Setup(sortedRatingItems[i].me, sortedRatingItems[i].position, sortedRatingItems[i].nickname, sortedRatingItems[i].score, i + 1);
 					// The first row flagged as the user's becomes the scroll target.
-					if (list2[i].me && !uIRatingsLeaderboardRowController)
+					if (sortedRatingItems[i].me && !userRow)
 					{
-						uIRatingsLeaderboardRowController = component;
+						userRow = row;
 					}
 				}
 			}
@@ -91,9 +91,9 @@ public class UIGlobalRatingsContentController : UIRatingsContentController
 			SetupDragScrollViewBoxCollider(leaderboardUIGridExt.transform);
 		}
 		leaderboardUIScrollView.ResetPosition();
-		if ((bool)uIRatingsLeaderboardRowController)
+		if ((bool)userRow)
 		{
-			ScrollingToCell(uIRatingsLeaderboardRowController);
+			ScrollingToCell(userRow);
 		}
 	}
 

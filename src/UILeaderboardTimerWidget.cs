@@ -41,7 +41,7 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
         // Clearing the handle lets a new countdown start; OnRoundTimerUpdated only starts one
         // while this is null.
         showLastSecondsAnimationCoroutine = null;
-        HideWaitingForОpponent();
+        HideWaitingForOpponent();
         // Infinity rounds have no timer, so neither the timer nor the waiting notice tied to it is
         // shown.
         if (!GameLogic.Instance.IsInfinityRound)
@@ -49,7 +49,7 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
             uiRoundTimerWidget.Show();
             if (!GameLogic.Instance.RoundTimerStarted)
             {
-                ShowWaitingForОpponent();
+                ShowWaitingForOpponent();
             }
         }
         else
@@ -186,7 +186,7 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
                 StopCoroutine(showLastSecondsAnimationCoroutine);
             }
             HideLastSeconds();
-            HideWaitingForОpponent();
+            HideWaitingForOpponent();
 
             // The result title is shown only when UserData exists; other result values in TDM show
             // nothing.
@@ -269,9 +269,8 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
         if (GameStatisticsData.Instance.LastGameMode == EGameModeType.GAME_MODE_TDM)
         {
             var userTeamId = GameLogic.Instance.LeaderBoardManager.GetUserTeamId(GameLogic.Instance.UserId);
-            // Despite its name, this flag is true when no opponent was found; it stays true for a
-            // null or empty team list, which shows the waiting notice.
-            var isOpponentTeamExist = true;
+            // Stays true for a null or empty team list, which shows the waiting notice.
+            var isWaitingForOpponent = true;
             if (GameLogic.Instance.LeaderBoardManager.TeamsIds != null && GameLogic.Instance.LeaderBoardManager.TeamsIds.Count > 0)
             {
                 for (int i = 0; i < GameLogic.Instance.LeaderBoardManager.TeamsIds.Count; i++)
@@ -282,19 +281,19 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
                         var usersLeaderboardTeamData = GameLogic.Instance.LeaderBoardManager.GetUsersLeaderboardTeamData(teamId);
                         if (usersLeaderboardTeamData != null && usersLeaderboardTeamData.Count > 0)
                         {
-                            isOpponentTeamExist = false;
+                            isWaitingForOpponent = false;
                             break;
                         }
                     }
                 }
             }
-            if (isOpponentTeamExist)
+            if (isWaitingForOpponent)
             {
-                ShowWaitingForОpponent();
+                ShowWaitingForOpponent();
             }
             else
             {
-                HideWaitingForОpponent();
+                HideWaitingForOpponent();
             }
         }
     }
@@ -303,10 +302,10 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
     #region Round logic
     void OnRoundStarted(OnRoundStartedMessage message)
     {
-        HideWaitingForОpponent();
+        HideWaitingForOpponent();
     }
 
-    void ShowWaitingForОpponent()
+    void ShowWaitingForOpponent()
     {
         if (waitingForОpponentUILabel)
         {
@@ -317,7 +316,7 @@ public class UILeaderboardTimerWidget : CachedMonoBehaviour
         }
     }
 
-    void HideWaitingForОpponent()
+    void HideWaitingForOpponent()
     {
         if (waitingForОpponentUILabel)
         {

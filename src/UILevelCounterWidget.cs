@@ -24,12 +24,12 @@ public class UILevelCounterWidget : MonoBehaviour
 
 		//Setup icons.
 		UIManager.CloneChildrens(this.levelIconsLayoutGroup.transform, maxLevel);
-		RectTransform[] child = this.levelIconsLayoutGroup.GetCellsTransform().ToArray();
+		RectTransform[] cells = this.levelIconsLayoutGroup.GetCellsTransform().ToArray();
 		
 		this.grayIconsControllersQueue.Clear();
 		
-		for(int i = 0,childLength = child.Length; i < childLength; i++) {
-			UILevelImageController iconsController = child[i].GetComponent<UILevelImageController>();
+		for(int i = 0,childLength = cells.Length; i < childLength; i++) {
+			UILevelImageController iconsController = cells[i].GetComponent<UILevelImageController>();
 			// Stars above the current level are grey and queued in order, so ColoredNextStar
 			// lights them lowest first.
 			if(i + 1 > currentLevel) {
@@ -57,19 +57,19 @@ public class UILevelCounterWidget : MonoBehaviour
 	
 	private void RepositionLevelIcons() {
 		// Collect all children Transform (buttons).
-		RectTransform[] child = this.levelIconsLayoutGroup.GetCellsTransform().ToArray();
+		RectTransform[] cells = this.levelIconsLayoutGroup.GetCellsTransform().ToArray();
 		
 		// Default positions are saved on the first pass and restored on later ones, so the curve
 		// offset is never applied on top of itself; a change in star count rebuilds the saved set.
-		if(this.cellsDefaultPositions.Count == child.Length) {
-			for(int i = 0, childLength = child.Length; i < childLength; i++) {
-				child[i].localPosition = this.cellsDefaultPositions[i];
+		if(this.cellsDefaultPositions.Count == cells.Length) {
+			for(int i = 0, childLength = cells.Length; i < childLength; i++) {
+				cells[i].localPosition = this.cellsDefaultPositions[i];
 			}
 		} else {
 			this.cellsDefaultPositions.Clear();
 			
-			for(int i = 0, childLength = child.Length; i < childLength; i++) {
-				this.cellsDefaultPositions[i] = child[i].localPosition;
+			for(int i = 0, childLength = cells.Length; i < childLength; i++) {
+				this.cellsDefaultPositions[i] = cells[i].localPosition;
 			}
 		}
 		
@@ -81,12 +81,12 @@ public class UILevelCounterWidget : MonoBehaviour
 		this.levelIconsLayoutGroup.enabled = false;
 		
 		Bounds totalBounds = holderRectTransform.GetBounds();
-		for(int i = 0, childLength = child.Length; i < childLength; i++) {
-			RectTransform childRectTransform = child[i].GetComponent<RectTransform>();
+		for(int i = 0, childLength = cells.Length; i < childLength; i++) {
+			RectTransform childRectTransform = cells[i].GetComponent<RectTransform>();
 			Bounds cellBounds = childRectTransform.GetBounds();
 			
 			if(this.levelIconsLayoutGroup is VerticalLayoutGroup) {
-				child[i].localPosition = new Vector3(
+				cells[i].localPosition = new Vector3(
 					Mathf.Lerp(
 						this.positionOffset.x,
 						this.positionOffset.y,
@@ -96,8 +96,8 @@ public class UILevelCounterWidget : MonoBehaviour
 							(cellBounds.center.y + totalBounds.extents.y) / totalBounds.size.y
 							)
 						),
-					child[i].localPosition.y, 
-					child[i].localPosition.z
+					cells[i].localPosition.y, 
+					cells[i].localPosition.z
 					);
 			} else if(this.levelIconsLayoutGroup is HorizontalLayoutGroup) {
 				// Maps the cell centre into 0..1 across the row width; e.g. a centre at -50 in a
@@ -107,14 +107,14 @@ public class UILevelCounterWidget : MonoBehaviour
 					                              (cellBounds.center.x + totalBounds.extents.x) / totalBounds.size.x;
 				normalizedValue = Mathf.Clamp01(normalizedValue);
 				float t = Mathf.Clamp01(this.positionOffsetCurve.Evaluate(normalizedValue));
-				child[i].localPosition = new Vector3(
-					child[i].localPosition.x, 
+				cells[i].localPosition = new Vector3(
+					cells[i].localPosition.x, 
 					Mathf.Lerp(
 						this.positionOffset.x,
 						this.positionOffset.y,
 						t
 					),
-					child[i].localPosition.z
+					cells[i].localPosition.z
 				);
 			}
 		}

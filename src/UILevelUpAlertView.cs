@@ -90,9 +90,9 @@ public class UILevelUpAlertView : UIAlertViewControllerBase
         string alertTitleString =  GameStrings.GetLocalizedString(GameStrings.LevelUp_TitleAV);
 		// Order must match Show(string, int, List<RewardItem>, KeyValuePair); the button has a
 		// title and no icon.
-		object[] objs = new object[] {alertTitleString, newLevel, rewards, new KeyValuePair<string, string>(GameStrings.GetLocalizedString(GameStrings.LevelUp_BtnTitleAV), string.Empty)};
+		object[] parameters = new object[] {alertTitleString, newLevel, rewards, new KeyValuePair<string, string>(GameStrings.GetLocalizedString(GameStrings.LevelUp_BtnTitleAV), string.Empty)};
 
-        UIAlertViewFactory.Instance.ShowAlertGeneric<UILevelUpAlertView>(objs, alertEventsTarget_, alertCallbackMethod_, alertUpdateMethod_, "Prefabs/UI/AlertViews/UILevelUpAlertView", false, false, null);		
+        UIAlertViewFactory.Instance.ShowAlertGeneric<UILevelUpAlertView>(parameters, alertEventsTarget_, alertCallbackMethod_, alertUpdateMethod_, "Prefabs/UI/AlertViews/UILevelUpAlertView", false, false, null);		
     }
 
     protected override void Present()

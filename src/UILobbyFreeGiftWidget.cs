@@ -75,10 +75,10 @@ public class UILobbyFreeGiftWidget : CachedMonoBehaviour
 			tweenScale.Sample(0f, false);
 			// A hop tween left from the ready state is removed and the icon returned to rest,
 			// otherwise it would keep bouncing during the countdown.
-			TweenPosition component = this.iconGroupTransform.gameObject.GetComponent<TweenPosition>();
-			if (component)
+			TweenPosition hopTween = this.iconGroupTransform.gameObject.GetComponent<TweenPosition>();
+			if (hopTween)
 			{
-				Object.DestroyImmediate(component);
+				Object.DestroyImmediate(hopTween);
 				this.iconGroupTransform.localPosition = this.defaultIconGroupLocalPosition;
 			}
 			NGUITools.SetActive(this.raysGroupTransform.gameObject, false);
@@ -87,25 +87,25 @@ public class UILobbyFreeGiftWidget : CachedMonoBehaviour
 		{
 			NGUITools.SetActive(this.widgetTimerLabel.gameObject, false);
 			NGUITools.SetActive(this.claimButton.gameObject, true);
-			TweenScale tweenScale2 = UITweener.Begin<TweenScale>(this.iconGroupTransform.gameObject, 0.7f);
-			tweenScale2.delay = 0f;
-			tweenScale2.from = Vector3.right * 1.05f + Vector3.up * 0.95f;
-			tweenScale2.to = Vector3.right * 0.95f + Vector3.up * 1.05f;
-			tweenScale2.method = UITweener.Method.EaseOut;
-			tweenScale2.style = UITweener.Style.PingPong;
-			tweenScale2.animationCurve = this.readyFreeGiftScaleAnimationCurve;
-			tweenScale2.Sample(0f, false);
+			TweenScale readyScaleTween = UITweener.Begin<TweenScale>(this.iconGroupTransform.gameObject, 0.7f);
+			readyScaleTween.delay = 0f;
+			readyScaleTween.from = Vector3.right * 1.05f + Vector3.up * 0.95f;
+			readyScaleTween.to = Vector3.right * 0.95f + Vector3.up * 1.05f;
+			readyScaleTween.method = UITweener.Method.EaseOut;
+			readyScaleTween.style = UITweener.Style.PingPong;
+			readyScaleTween.animationCurve = this.readyFreeGiftScaleAnimationCurve;
+			readyScaleTween.Sample(0f, false);
 			// Position is reset before the hop starts so repeated calls do not creep upward by 50
 			// units each time.
 			this.iconGroupTransform.localPosition = this.defaultIconGroupLocalPosition;
 			// The hop copies the scale tween's duration, delay, easing and ping-pong style to stay
 			// in step with it.
-			TweenPosition tweenPosition = UITweener.Begin<TweenPosition>(this.iconGroupTransform.gameObject, tweenScale2.duration);
-			tweenPosition.delay = tweenScale2.delay;
+			TweenPosition tweenPosition = UITweener.Begin<TweenPosition>(this.iconGroupTransform.gameObject, readyScaleTween.duration);
+			tweenPosition.delay = readyScaleTween.delay;
 			tweenPosition.from = tweenPosition.value;
 			tweenPosition.to = tweenPosition.from + Vector3.up * 50f;
-			tweenPosition.method = tweenScale2.method;
-			tweenPosition.style = tweenScale2.style;
+			tweenPosition.method = readyScaleTween.method;
+			tweenPosition.style = readyScaleTween.style;
 			tweenPosition.Sample(0f, false);
 			NGUITools.SetActive(this.raysGroupTransform.gameObject, true);
 		}

@@ -58,8 +58,8 @@ public class UIPerkBuyAlertView : UIAlertViewControllerBase
 			bool isPremium = item.IsPremium;
 			
 			// Order must match Show(string, string, ShopItem, string, bool).
-			object[] objs = new object[] {alertTitleString, alertMessageString, shopItem, iconSpriteName, isPremium}; 
-			UIAlertViewFactory.Instance.ShowAlertGeneric<UIPerkBuyAlertView>(objs, alertEventsTarget, alertCallbackMethod, null, "Prefabs/UI/AlertViews/UIPerkBuyAlertView", true, false, "buyperk");
+			object[] parameters = new object[] {alertTitleString, alertMessageString, shopItem, iconSpriteName, isPremium}; 
+			UIAlertViewFactory.Instance.ShowAlertGeneric<UIPerkBuyAlertView>(parameters, alertEventsTarget, alertCallbackMethod, null, "Prefabs/UI/AlertViews/UIPerkBuyAlertView", true, false, "buyperk");
 		}
 	}
 }

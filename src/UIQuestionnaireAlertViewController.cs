@@ -11,17 +11,17 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
 	public UIQuestionnaireToggleItem questionnaireItem;
 	private UIQuestionnaireToggleItem lastSelectedItem;
 	GameObject eventsTarget;
-	string alertGotAnswerIndex;
+	string alertGotAnswerMethod;
 	/// <summary>
 	/// -1 means nothing is picked yet.
 	/// </summary>
-	int currentSelectedItem = -1;
+	int currentSelectedIndex = -1;
 
 	public static void ShowAlert(string title_, string message_, string[] fields_, KeyValuePair<string, string> confirmationBtnTitleIconPair_,GameObject alertEventsTarget_, string alertCallbackMethod_, string alertGotAnswerMethod_ = null)
 	{
 		UIAlertViewFactory.Instance.PrepareToShow();
-		object[] objs = new object[] {title_, message_, fields_, confirmationBtnTitleIconPair_, alertEventsTarget_, alertGotAnswerMethod_};
-		UIAlertViewFactory.Instance.ShowAlertGeneric<UIQuestionnaireAlertViewController>(objs, alertEventsTarget_, alertCallbackMethod_, null, "Prefabs/UI/AlertViews/UIQuestionnaireAlertView", false, false, "agequestionary");
+		object[] parameters = new object[] {title_, message_, fields_, confirmationBtnTitleIconPair_, alertEventsTarget_, alertGotAnswerMethod_};
+		UIAlertViewFactory.Instance.ShowAlertGeneric<UIQuestionnaireAlertViewController>(parameters, alertEventsTarget_, alertCallbackMethod_, null, "Prefabs/UI/AlertViews/UIQuestionnaireAlertView", false, false, "agequestionary");
 	}
 
     public void Show(string title_, string message_, string[] fields_, KeyValuePair<string, string> confirmationBtnTitleIconPair_, GameObject alertEventsTarget_, string alertGotAnswerMethod_ = null)
@@ -34,7 +34,7 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
             return;
         }
 		eventsTarget = alertEventsTarget_;
-		alertGotAnswerIndex = alertGotAnswerMethod_;
+		alertGotAnswerMethod = alertGotAnswerMethod_;
 		if (fields_ != null && questionnaireItem != null)
         {
 			GameObject itemObject = questionnaireItem.gameObject;
@@ -49,8 +49,8 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
 			}
 			// Clones the template until there is one row per answer; for example 2 children and 5
 			// answers give 3 clones.
-			int num = fields_.Length - parentTransform.childCount;
-			for (int i = 0; i < num; i++) {
+			int missingRowCount = fields_.Length - parentTransform.childCount;
+			for (int i = 0; i < missingRowCount; i++) {
 				GameObject cloneObject = GameObject.Instantiate(itemObject) as GameObject;
 				cloneObject.transform.SetParent(parentTransform, false);
 			}
@@ -75,7 +75,7 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
 	private void OnToggleClick(UIQuestionnaireToggleItem item)
 	{
 		// The sibling index is the answer index, so children must stay in answer order.
-		currentSelectedItem = item.transform.GetSiblingIndex();
+		currentSelectedIndex = item.transform.GetSiblingIndex();
 		if (!confirmationButton.isEnabled)
 		{
 			confirmationButton.isEnabled = true;
@@ -97,11 +97,11 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
 	public override void OnButton(GameObject sender)
 	{
 		base.OnButton(sender);
-		if (activeButtons.IndexOf(sender.GetComponent<UIButton>()) == 0 && !string.IsNullOrEmpty(alertGotAnswerIndex) && eventsTarget != null)
+		if (activeButtons.IndexOf(sender.GetComponent<UIButton>()) == 0 && !string.IsNullOrEmpty(alertGotAnswerMethod) && eventsTarget != null)
 		{
 			// Only the first button reports an answer, sent as a 1-based index, e.g. the third
 			// toggle sends 3.
-			eventsTarget.SendMessage(alertGotAnswerIndex,currentSelectedItem+1);
+			eventsTarget.SendMessage(alertGotAnswerMethod,currentSelectedIndex+1);
 		}
 	}
 

@@ -101,23 +101,23 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 		}
 		// One grid child is cloned per reward; a cell stays hidden when it has no controller or is
 		// a title reward with a zero count.
-		List<GameObject> list = UIManager.CloneChildrens(rewardsUIGridExt.transform, rewards.Count);
-		for (int i = 0; i < list.Count; i++)
+		List<GameObject> rewardCellObjects = UIManager.CloneChildrens(rewardsUIGridExt.transform, rewards.Count);
+		for (int i = 0; i < rewardCellObjects.Count; i++)
 		{
-			GameObject gameObject = list[i];
-			if ((bool)gameObject)
+			GameObject cellObject = rewardCellObjects[i];
+			if ((bool)cellObject)
 			{
-				RewardCellUIController component = gameObject.GetComponent<RewardCellUIController>();
+				RewardCellUIController rewardCell = cellObject.GetComponent<RewardCellUIController>();
 				// A title reward with a zero count is never set up, so it is hidden and also left
 				// out of the cells animated later.
-				if ((bool)component && rewards.Count > i && (rewards[i].RewardEntityCount > 0 || rewards[i].RewardType != EEntityType.EET_Title))
+				if ((bool)rewardCell && rewards.Count > i && (rewards[i].RewardEntityCount > 0 || rewards[i].RewardType != EEntityType.EET_Title))
 				{
-					component.Setup(rewards[i]);
-					rewardCellUIControllers.Add(component);
+					rewardCell.Setup(rewards[i]);
+					rewardCellUIControllers.Add(rewardCell);
 				}
 				else
 				{
-					NGUITools.SetActive(gameObject.gameObject, false);
+					NGUITools.SetActive(cellObject.gameObject, false);
 				}
 			}
 		}
@@ -143,7 +143,7 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 		rewards.Sort((RewardItem x, RewardItem y) => (x.RewardType != y.RewardType) ? x.RewardType.CompareTo(y.RewardType) : x.rewardEntityType.CompareTo(y.rewardEntityType));
 		// The order and count here must match the parameters of Show(int, int, int, List,
 		// KeyValuePair).
-		object[] param = new object[5]
+		object[] parameters = new object[5]
 		{
 			rank,
 			league,
@@ -151,7 +151,7 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 			rewards,
 			new KeyValuePair<string, string>(GameStrings.GetLocalizedString(GameStrings.LevelUp_BtnTitleAV), string.Empty)
 		};
-		UIAlertViewFactory.Instance.ShowAlertGeneric<UIRankRewardsAlertView>(param, alertEventsTarget_, alertCallbackMethod_, alertUpdateMethod_, "Prefabs/UI/AlertViews/UIRankRewardsAlertView", false, false, null);
+		UIAlertViewFactory.Instance.ShowAlertGeneric<UIRankRewardsAlertView>(parameters, alertEventsTarget_, alertCallbackMethod_, alertUpdateMethod_, "Prefabs/UI/AlertViews/UIRankRewardsAlertView", false, false, null);
 	}
 
 	/// <summary>
@@ -178,10 +178,10 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 		GameObject rankObject = (leagueId == 6) ? leagueSmallIconSprite.gameObject : rankUILabel.gameObject;
 		// The rank starts fully transparent by sampling an alpha tween at its end with to = 0, so
 		// it stays invisible until the chain has landed.
-		TweenAlpha levelTweenAlpha = UITweener.Begin<TweenAlpha>(rankObject, 0f);
-		levelTweenAlpha.delay = 0f;
-		levelTweenAlpha.to = 0f;
-		levelTweenAlpha.Sample(1f, false);
+		TweenAlpha rankTweenAlpha = UITweener.Begin<TweenAlpha>(rankObject, 0f);
+		rankTweenAlpha.delay = 0f;
+		rankTweenAlpha.to = 0f;
+		rankTweenAlpha.Sample(1f, false);
 		NGUITools.SetActive(cupTransform.gameObject, false);
 		NGUITools.SetActive(titleLabel.gameObject, false);
 		NGUITools.SetActive(chainTransform.gameObject, false);
@@ -235,13 +235,13 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 				glareTweenScale.style = UITweener.Style.Once;
 				glareTweenScale.Sample(0f, false);
 				// After the first grow the delay is cleared, so the reverse shrink starts at once.
-				EventDelegate eventDelegate = new EventDelegate(delegate
+				EventDelegate glareGrownDelegate = new EventDelegate(delegate
 				{
 					glareTweenScale.delay = 0f;
 					glareTweenScale.PlayReverse();
 				});
-				eventDelegate.oneShot = true;
-				glareTweenScale.SetOnFinished(eventDelegate);
+				glareGrownDelegate.oneShot = true;
+				glareTweenScale.SetOnFinished(glareGrownDelegate);
 			});
 			// One-shot callbacks fire once per play, so reversing a tween does not rerun the
 			// sequence step.
@@ -290,29 +290,29 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 				chainTweenPosition.to = Vector3.zero;
 				chainTweenPosition.method = UITweener.Method.EaseIn;
 				chainTweenPosition.style = UITweener.Style.Once;
-				EventDelegate eventDelegate2 = new EventDelegate(delegate
+				EventDelegate chainLandedDelegate = new EventDelegate(delegate
 				{
 					// The rank position and scale tweens reuse the alpha tween's delay, which
 					// Present set to 0, so the three move together.
-					levelTweenAlpha.delay = levelTweenAlpha.delay;
-					levelTweenAlpha.to = 1f;
-					levelTweenAlpha.PlayForward();
-					TweenPosition tweenPosition2 = UITweener.Begin<TweenPosition>(rankObject, 0.333f);
-					tweenPosition2.delay = levelTweenAlpha.delay;
-					tweenPosition2.from = rankDefaultPosition;
-					tweenPosition2.to = Vector3.zero;
-					tweenPosition2.method = UITweener.Method.Linear;
-					tweenPosition2.style = UITweener.Style.Once;
-					tweenPosition2.Sample(0f, false);
-					TweenScale tween = UITweener.Begin<TweenScale>(rankObject, 0.333f);
-					tween.delay = levelTweenAlpha.delay;
+					rankTweenAlpha.delay = rankTweenAlpha.delay;
+					rankTweenAlpha.to = 1f;
+					rankTweenAlpha.PlayForward();
+					TweenPosition rankTweenPosition = UITweener.Begin<TweenPosition>(rankObject, 0.333f);
+					rankTweenPosition.delay = rankTweenAlpha.delay;
+					rankTweenPosition.from = rankDefaultPosition;
+					rankTweenPosition.to = Vector3.zero;
+					rankTweenPosition.method = UITweener.Method.Linear;
+					rankTweenPosition.style = UITweener.Style.Once;
+					rankTweenPosition.Sample(0f, false);
+					TweenScale rankTweenScale = UITweener.Begin<TweenScale>(rankObject, 0.333f);
+					rankTweenScale.delay = rankTweenAlpha.delay;
 					// The rank starts at five times its size and shrinks into place while fading
 					// in.
-					tween.from = Vector3.one * 5f;
-					tween.to = Vector3.one;
-					tween.method = UITweener.Method.Linear;
-					tween.style = UITweener.Style.Once;
-					EventDelegate eventDelegate3 = new EventDelegate(delegate
+					rankTweenScale.from = Vector3.one * 5f;
+					rankTweenScale.to = Vector3.one;
+					rankTweenScale.method = UITweener.Method.Linear;
+					rankTweenScale.style = UITweener.Style.Once;
+					EventDelegate rankScaledDelegate = new EventDelegate(delegate
 					{
 						NGUITools.SetActive(contentGroupTransform.gameObject, true);
 						TweenPosition tweenContent = UITweener.Begin<TweenPosition>(contentGroupTransform.gameObject, 0.666f);
@@ -321,7 +321,7 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 						tweenContent.to = contentLastPosition;
 						tweenContent.method = UITweener.Method.BounceIn;
 						tweenContent.style = UITweener.Style.Once;
-						EventDelegate eventDelegate4 = new EventDelegate(delegate
+						EventDelegate contentLandedDelegate = new EventDelegate(delegate
 						{
 							// The grid stays hidden when no cell was set up, even if the rewards
 							// group is visible.
@@ -343,16 +343,16 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 							float delay = 0.1f;
 							confirmationButton.Invoke("Show", timeToShowCell + delayIncreasementBetweenCells + delay);
 						});
-						eventDelegate4.oneShot = true;
-						tweenContent.SetOnFinished(eventDelegate4);
+						contentLandedDelegate.oneShot = true;
+						tweenContent.SetOnFinished(contentLandedDelegate);
 						tweenContent.Sample(0f, false);
 					});
-					eventDelegate3.oneShot = true;
-					tween.SetOnFinished(eventDelegate3);
-					tween.Sample(0f, false);
+					rankScaledDelegate.oneShot = true;
+					rankTweenScale.SetOnFinished(rankScaledDelegate);
+					rankTweenScale.Sample(0f, false);
 				});
-				eventDelegate2.oneShot = true;
-				chainTweenPosition.SetOnFinished(eventDelegate2);
+				chainLandedDelegate.oneShot = true;
+				chainTweenPosition.SetOnFinished(chainLandedDelegate);
 				chainTweenPosition.Sample(0f, false);
 			});
 			titleScaledDelegate.oneShot = true;

@@ -105,14 +105,14 @@ public class UIRatingsDailyLeaderboardPartController : CachedMonoBehaviour
 			if (currentLeaderboardRowGameObjects != null)
 			{
 				// A copy is sorted so the caller's ranking list keeps its order.
-				List<RatingItem> ratingsItemsTemp = new List<RatingItem>(ratingsItems);
+				List<RatingItem> sortedRatingItems = new List<RatingItem>(ratingsItems);
 				
-				ratingsItemsTemp.Sort((x, y) =>
+				sortedRatingItems.Sort((x, y) =>
 				{
 					return x.position.CompareTo(y.position);
 				});
 
-				for (int i = 0; i < currentLeaderboardRowGameObjects.Count && i < ratingsItemsTemp.Count; ++i)
+				for (int i = 0; i < currentLeaderboardRowGameObjects.Count && i < sortedRatingItems.Count; ++i)
 				{
 					UIRatingsLeaderboardRowController ratingsLeaderboardRowController = currentLeaderboardRowGameObjects[i].GetComponent<UIRatingsLeaderboardRowController>();
 					
@@ -120,10 +120,10 @@ public class UIRatingsDailyLeaderboardPartController : CachedMonoBehaviour
 					{
 						// i + 1 makes the first row index 1, so odd-row striping starts on the
 						// first row.
-						ratingsLeaderboardRowController.Setup(ratingsItemsTemp[i].me, ratingsItemsTemp[i].position, ratingsItemsTemp[i].nickname, ratingsItemsTemp[i].score, i + 1);
+						ratingsLeaderboardRowController.Setup(sortedRatingItems[i].me, sortedRatingItems[i].position, sortedRatingItems[i].nickname, sortedRatingItems[i].score, i + 1);
 						
 						// Only the first row flagged as the user is returned, for scrolling to it.
-						if (!userUIRatingsLeaderboardRowController && ratingsItemsTemp[i].me)
+						if (!userUIRatingsLeaderboardRowController && sortedRatingItems[i].me)
 						{
 							userUIRatingsLeaderboardRowController = ratingsLeaderboardRowController;
 						}

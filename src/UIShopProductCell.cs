@@ -64,9 +64,9 @@ public class UIShopProductCell : CachedMonoBehaviour
 		
 		set
 		{
-			// needReplay is true when the value does not change. The fade only runs on a real
-			// change, while the scale pop runs every time the cell is selected.
-			bool needReplay = selectedFrameSprite.enabled == value;
+			// The fade only runs on a real change, while the scale pop runs every time the cell is
+			// selected.
+			bool isUnchanged = selectedFrameSprite.enabled == value;
 			selectedFrameSprite.enabled = value;
 			
 			if(selectedFrameSprite.enabled)
@@ -82,7 +82,7 @@ public class UIShopProductCell : CachedMonoBehaviour
                 backgroundSprite.spriteName = IsPremium ? ShopUIManager.PremiumCellBgSpriteName : ShopUIManager.DefaultCellBgSpriteName;
             }
 			
-			if(needReplay == false)
+			if(isUnchanged == false)
 			{
 				TweenAlpha tweenAlpha = UITweener.Begin<TweenAlpha>(selectedFrameSprite.gameObject, 0.14f);
 				tweenAlpha.from = value ? 0 : 1;

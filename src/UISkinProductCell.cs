@@ -30,7 +30,7 @@ public class UISkinProductCell : UIShopProductCell
 
 		if(GameObjectSingletone<SkinData>.Instance.CurrentUnlockedSkins.Contains((int) skinType) == false)
 		{
-			ShopItem shopItem = GameObjectSingletone<SkinShopData>.Instance.ShopItems.Find((ShopItem item0) => {return item0.Reward.rewardEntityType == (int) skinType;});
+			ShopItem shopItem = GameObjectSingletone<SkinShopData>.Instance.ShopItems.Find((ShopItem item) => {return item.Reward.rewardEntityType == (int) skinType;});
 			
 			if(shopItem != null)
 			{

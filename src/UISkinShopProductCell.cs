@@ -47,14 +47,14 @@ public class UISkinShopProductCell : MonoBehaviour
 			float newZ = isSelected ? cell3dSelectedZ : 0;
 			cell3dTransform.localPosition = new Vector3( cell3dTransform.localPosition.x, cell3dTransform.localPosition.y, newZ );
 
-			Vector3 sample = isSelected ? cell3dSelectedScale : cell3dUnselectedScale;
+			Vector3 targetScale = isSelected ? cell3dSelectedScale : cell3dUnselectedScale;
 			// Compares against the running tween's target, or the current scale before any tween
 			// exists, so setting the same state twice does not restart the animation.
 			Vector3 to = cell3dTweenScale != null ? CachedCell3dTweenScale.to : cell3dTransform.localScale;
-			if (sample != to) 
+			if (targetScale != to) 
 			{
 				CachedCell3dTweenScale.from = cell3dTransform.localScale;
-				CachedCell3dTweenScale.to = sample;
+				CachedCell3dTweenScale.to = targetScale;
 				CachedCell3dTweenScale.ResetToBeginning();
 				CachedCell3dTweenScale.PlayForward();
 			}

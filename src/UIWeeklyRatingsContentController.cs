@@ -85,26 +85,26 @@ public class UIWeeklyRatingsContentController : UIRatingsContentController
 		
 		List<RatingItem> leaderboardsRatingItemsTemp = GameObjectSingletone<RatingsData>.Instance.GetRatingItems(RatingType);
 
-		List<RatingItem> leaderboardsRatingItemsTemp2 = new List<RatingItem>(leaderboardsRatingItemsTemp);
+		List<RatingItem> sortedRatingItems = new List<RatingItem>(leaderboardsRatingItemsTemp);
 
-		leaderboardsRatingItemsTemp2.Sort((x, y) =>
+		sortedRatingItems.Sort((x, y) =>
 		{
 			return x.position.CompareTo(y.position);
 		});
 
-		int beginLeaderboardRatingPlace = 0;
+		int previousPosition = 0;
 		
 		List<RatingItem> partRatingItems = new List<RatingItem>();
 		
 		// Items are cut into runs of consecutive positions; e.g. 1,2,3,10,11 gives [1,2,3] and
 		// [10,11].
-		for (int i = 0; i < leaderboardsRatingItemsTemp2.Count; ++i)
+		for (int i = 0; i < sortedRatingItems.Count; ++i)
 		{
 			// A first position other than 1 adds an empty run at the start, which still counts one
 			// separator.
-			if (leaderboardsRatingItemsTemp2[i].position == beginLeaderboardRatingPlace + 1)
+			if (sortedRatingItems[i].position == previousPosition + 1)
 			{
-				partRatingItems.Add(leaderboardsRatingItemsTemp2[i]);
+				partRatingItems.Add(sortedRatingItems[i]);
 			}
 			else
 			{
@@ -112,10 +112,10 @@ public class UIWeeklyRatingsContentController : UIRatingsContentController
 
 				partRatingItems.Clear();
 
-				partRatingItems.Add(leaderboardsRatingItemsTemp2[i]);
+				partRatingItems.Add(sortedRatingItems[i]);
 			}
 			
-			beginLeaderboardRatingPlace = leaderboardsRatingItemsTemp2[i].position;
+			previousPosition = sortedRatingItems[i].position;
 		}
 		
 		// The loop never adds the last run, so it is added here.

@@ -749,8 +749,8 @@ public class WeaponsShopUIManager : ScreenUIManager
                 errorText = GameStrings.GetLocalizedString(GameStrings.InAppPurchase_InitError_Message);
             }
 
-            ScreenUIManager SkinsShopScreenUIManager = ScreensManager.Instance.ActiveScreen.GetComponent<ScreenUIManager>();
-            SkinsShopScreenUIManager.ShowInAppPurchasesNotAvailableAlertView(errorText);
+            ScreenUIManager activeScreenUIManager = ScreensManager.Instance.ActiveScreen.GetComponent<ScreenUIManager>();
+            activeScreenUIManager.ShowInAppPurchasesNotAvailableAlertView(errorText);
         }
 
         UpdateWeaponsGrids(true);
