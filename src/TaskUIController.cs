@@ -70,7 +70,7 @@ public class TaskUIController : CachedMonoBehaviour
 
 	public void LockCell()
 	{
-		if ((bool)blockGroupTransform)
+		if (blockGroupTransform)
 		{
 			NGUITools.SetActive(blockGroupTransform.gameObject, true);
 		}
@@ -178,7 +178,7 @@ public class TaskUIController : CachedMonoBehaviour
 			uIProgressBarValueTween.to = fillFraction;
 			uIProgressBarValueTween.style = UITweener.Style.Once;
 			uIProgressBarValueTween.method = UITweener.Method.Linear;
-			if ((bool)contentGroupTransform)
+			if (contentGroupTransform)
 			{
 				TweenScale tweenScale = UITweener.Begin<TweenScale>(contentGroupTransform.gameObject, 0.25f);
 				tweenScale.delay = 0f;

@@ -65,12 +65,12 @@ public class UGUIAlertBase : CachedMonoBehaviour
 			this.messageTextLabel.gameObject.AddComponent<CopyAlphaToInnerColorText>();
 		}
 		this.confirmButtonLabel.InitializeLabelWithTextSafely(confirmLabel);
-		if ((bool)this.alertImage)
+		if (this.alertImage)
 		{
 			this.alertImage.gameObject.SetActive(alertData.Sprite != null);
 			this.alertImage.sprite = alertData.Sprite;
 		}
-		if ((bool)this.confirmButtonImage)
+		if (this.confirmButtonImage)
 		{
 			this.SetupButtonObjects(confirmSprite, this.confirmButtonImage);
 		}
@@ -89,13 +89,13 @@ public class UGUIAlertBase : CachedMonoBehaviour
 			this.messageTextLabel.gameObject.AddComponent<CopyAlphaToInnerColorText>();
 		}
 		this.confirmButtonLabel.InitializeLabelWithTextSafely(confirmLabel, confirmButtonTitleIsLocalizeKey, null);
-		if ((bool)this.confirmButtonImage)
+		if (this.confirmButtonImage)
 		{
 			// This overload never shows a confirm icon, so the button is always switched to
 			// text-only layout.
 			this.SetupButtonObjects((Sprite)null, this.confirmButtonImage);
 		}
-		if ((bool)this.alertImage)
+		if (this.alertImage)
 		{
 			this.alertImage.gameObject.SetActive(sprite != null);
 			this.alertImage.sprite = sprite;
@@ -195,7 +195,7 @@ public class UGUIAlertBase : CachedMonoBehaviour
 	protected void SetupButtonLayoutToTextOnly(GameObject targetParent)
 	{
 		HorizontalLayoutGroup layoutGroup = targetParent.GetComponent<HorizontalLayoutGroup>();
-		if ((bool)layoutGroup)
+		if (layoutGroup)
 		{
 			layoutGroup.childControlWidth = true;
 		}

@@ -88,8 +88,7 @@ public class UGUIAlertDailyQuest : UGUIAlertBase
 			{
 				// Clones are never removed, so calling setup again on a reused alert adds three
 				// more.
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.marker, this.markersParent.transform);
-				markerTransform = gameObject.transform;
+				markerTransform = UnityEngine.Object.Instantiate<GameObject>(this.marker, this.markersParent.transform).transform;
 			}
 			// Corner 3 is the bottom-right, so the lerp runs along the bottom edge. The y value is
 			// then replaced with the centre.

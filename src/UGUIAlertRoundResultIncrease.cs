@@ -26,10 +26,9 @@ public class UGUIAlertRoundResultIncrease : UGUIAlertBase
 	public void SetupResultIncreaseAlert(Camera targetCamera, int moneyProfit, int expProfit, int increaseCoeff, Action confirmAction, Action discardAction)
 	{
 		base.SetupAlert(targetCamera, null, GameStrings.EndGame_IncreaseRewardsAlert_Title, null, GameStrings.EndGame_IncreaseRewardsAlert_BtnTitle, true);
-		UnityEngine.UI.Text confirmButtonLabel = this.confirmButtonLabel;
 		// Appends the multiplier to the localized button text, for example "Get x" followed by "
 		// 3".
-		confirmButtonLabel.text = confirmButtonLabel.text + " " + increaseCoeff.ToString();
+		this.confirmButtonLabel.text += " " + increaseCoeff.ToString();
 		this.ConfirmAction = confirmAction;
 		this.DiscardAction = discardAction;
 		// The base overload hid the icon and made the layout text-only; this turns the icon back

@@ -91,10 +91,10 @@ public class UGUIAlertShopPurchase : UGUIAlertBase
 
 		ConfirmAction = confirmCallback;
 
-		titleTextLabel.InitializeLabelWithTextSafely(GameStrings.GetShopItemTitleKey((int)shopItem.Id));
+		titleTextLabel.InitializeLabelWithTextSafely(GameStrings.GetShopItemTitleKey(shopItem.Id));
 		containsTextLabel.InitializeLabelWithTextSafely(GameStrings.Offer_ContainsTitle);
-		alertImage.sprite = SpritesData.Instance.GetShopSprite(ResourcesStrings.GetShopItemSpriteName((int)shopItem.Id));
-		offerText.InitializeLabelWithTextSafely(GameStrings.GetOfferDescriptionContainsKey((int)shopItem.Id));
+		alertImage.sprite = SpritesData.Instance.GetShopSprite(ResourcesStrings.GetShopItemSpriteName(shopItem.Id));
+		offerText.InitializeLabelWithTextSafely(GameStrings.GetOfferDescriptionContainsKey(shopItem.Id));
 
 		// Only soft and hard currency prices get a coin icon; other money types hide the image and
 		// show just the store price label.
@@ -264,15 +264,15 @@ public class UGUIAlertShopPurchase : UGUIAlertBase
 			Dictionary<EPerkRare, int> perkRareAndCounts = new Dictionary<EPerkRare, int>();
 			if (lootboxItem.CommonDropPercent == 100)
 			{
-				perkRareAndCounts[EPerkRare.COMMON] = (int)lootboxItem.CommonPerksCount;
+				perkRareAndCounts[EPerkRare.COMMON] = lootboxItem.CommonPerksCount;
 			}
 			if (lootboxItem.RareDropPercent == 100)
 			{
-				perkRareAndCounts[EPerkRare.RARE] = (int)lootboxItem.RarePerksCount;
+				perkRareAndCounts[EPerkRare.RARE] = lootboxItem.RarePerksCount;
 			}
 			if (lootboxItem.LegendDropPercent == 100)
 			{
-				perkRareAndCounts[EPerkRare.LEGEND] = (int)lootboxItem.LegendPerksCount;
+				perkRareAndCounts[EPerkRare.LEGEND] = lootboxItem.LegendPerksCount;
 			}
 			SetupPerkCardsRarityColors(perkRareAndCounts, containsRarityGroup);
             
@@ -280,15 +280,15 @@ public class UGUIAlertShopPurchase : UGUIAlertBase
             perkRareAndCounts.Clear();
 			if (0 < lootboxItem.CommonDropPercent && lootboxItem.CommonDropPercent < 100)
 			{
-				perkRareAndCounts[EPerkRare.COMMON] = (int)lootboxItem.CommonPerksCount;
+				perkRareAndCounts[EPerkRare.COMMON] = lootboxItem.CommonPerksCount;
 			}
 			if (0 < lootboxItem.RareDropPercent && lootboxItem.RareDropPercent < 100)
 			{
-				perkRareAndCounts[EPerkRare.RARE] = (int)lootboxItem.RarePerksCount;
+				perkRareAndCounts[EPerkRare.RARE] = lootboxItem.RarePerksCount;
 			}
 			if (0 < lootboxItem.LegendDropPercent && lootboxItem.LegendDropPercent < 100)
 			{
-				perkRareAndCounts[EPerkRare.LEGEND] = (int)lootboxItem.LegendPerksCount;
+				perkRareAndCounts[EPerkRare.LEGEND] = lootboxItem.LegendPerksCount;
 			}
 			SetupPerkCardsRarityColors(perkRareAndCounts, probabilityRarityGroup);
 		}

@@ -28,7 +28,7 @@ public class UGUIAlertSpecialOffer : UGUIAlertBase
 
 	public void SetupSpecialOfferData(Camera targetCamera, ShopItem shopItem, Action confirmCallback)
 	{
-		SetupAlert(targetCamera, null, GameStrings.GetShopItemTitleKey((int)shopItem.Id), null, shopItem.StoreData.storePriceLabel);
+		SetupAlert(targetCamera, null, GameStrings.GetShopItemTitleKey(shopItem.Id), null, shopItem.StoreData.storePriceLabel);
 
 		ConfirmAction = confirmCallback;
 

@@ -39,10 +39,10 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 							continue;
 						}
 						if (childKey[2] == ratioParts[0]) {
-							firstValue = (float)child.Value;
+							firstValue = child.Value;
 						}
 						if (childKey[2] == ratioParts[1]) {
-							secondValue = (float)child.Value;
+							secondValue = child.Value;
 						}
 					}
 					// A zero divisor is treated as 1 so the ratio never becomes infinite.
@@ -60,7 +60,7 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 							continue;
 						}
 						if (childKey[2] == factors[i]) {
-							secondConvertValue *= (float)child.Value;
+							secondConvertValue *= child.Value;
 						}
 					}
 				}
@@ -82,8 +82,8 @@ public class UGUIAlertUpgradePerkDescription : MonoBehaviour {
 		if (isUpgrade) {
 			// Assumes the next level exists; without it, perkItemUpgrade is null and this throws.
 			var perkItemUpgrade = GameObjectSingletone<PerksData>.Instance.GetPerk(perkItem.id, perkItem.lvlPerk + 1);
-			var currentval = (float) perkItem.PerksParams.Values.ElementAt(paramNm);
-			var upgradeval = (float) perkItemUpgrade.PerksParams.Values.ElementAt(paramNm);
+			var currentval = perkItem.PerksParams.Values.ElementAt(paramNm);
+			var upgradeval = perkItemUpgrade.PerksParams.Values.ElementAt(paramNm);
 
 			var upgradeDif = (upgradeval - currentval) * secondConvertValue / convertValue;
 

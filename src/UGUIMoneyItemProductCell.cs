@@ -54,7 +54,7 @@ public class UGUIMoneyItemProductCell : MonoBehaviour
 	{
 		// The cast throws if the product is not a ShopItem.
 		shopItem = (ShopItem)product;
-		shopItemId = (int)shopItem.Id;
+		shopItemId = shopItem.Id;
 
 		if (!string.IsNullOrEmpty(bgSpriteName))
 		{
@@ -152,8 +152,7 @@ public class UGUIMoneyItemProductCell : MonoBehaviour
 		while (true)
 		{
 			glareAnimator.SetTriggerSafe("show");
-			float seconds = 10;
-			yield return new WaitForSeconds(seconds);
+			yield return new WaitForSeconds(10f);
 		}
 	}
 }

@@ -80,7 +80,6 @@ public class UGUIScreenSafePanelCorrector : MonoBehaviour
 
     private Rect GetScreenSafeArea()
     {
-        Rect safeAreaRect = Screen.safeArea;
-        return safeAreaRect;
+        return Screen.safeArea;
     }
 }

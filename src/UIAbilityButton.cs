@@ -188,15 +188,14 @@ IBeginDragHandler, IDragHandler, IEndDragHandler
 			// The delta is not used. The handle follows the pointer's absolute screen position,
 			// taken through the parent camera into the handle parent's space.
 			var ray = ParentCamera.ScreenPointToRay(pointerEventData.position);
-			Vector3 originalPoint = ray.origin;
-			var newPoint = castHandlerTransform.parent.InverseTransformPoint(originalPoint);
+			var newPoint = castHandlerTransform.parent.InverseTransformPoint(ray.origin);
 			newPoint.z = 0f;
 			// The handle is clamped to the radius, so the reported offset never has a magnitude
 			// above 1.
 			castHandlerTransform.localPosition = Vector3.ClampMagnitude(newPoint, handlerRadius);
 			if (onAbilityAreaStateChanged != null)
 			{
-				onAbilityAreaStateChanged(this, EAbilityState.DRAG, (Vector2)(castHandlerTransform.localPosition / handlerRadius));
+				onAbilityAreaStateChanged(this, EAbilityState.DRAG, castHandlerTransform.localPosition / handlerRadius);
 			}
 		}
 	}

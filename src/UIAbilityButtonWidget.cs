@@ -93,7 +93,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		{
 			if (prevEnergyAmount != 1f)
 			{
-				if ((bool)GameLogic.Instance && (bool)GameLogic.Instance.CachedUserPlayerController)
+				if (GameLogic.Instance && GameLogic.Instance.CachedUserPlayerController)
 				{
 					return GameLogic.Instance.CachedUserPlayerController.IsAbilityBoosted;
 				}
@@ -111,7 +111,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		{
 			ShowNoActiveState(energyAmount);
 		}
-		else if ((bool)GameLogic.Instance.CachedUserPlayerController && GameLogic.Instance.CachedUserPlayerController.IsAbilityBoosted)
+		else if (GameLogic.Instance.CachedUserPlayerController && GameLogic.Instance.CachedUserPlayerController.IsAbilityBoosted)
 		{
 			ShowCooldownState();
 		}
@@ -148,8 +148,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		{
 			// Starting then destroying the tween stops any fill animation still running, so the
 			// direct value set below is not overwritten.
-			TweenFill tweenFill2 = UITweener.Begin<TweenFill>(energyAnimationUISprite.cachedGameObject, 0.4f);
-			Object.Destroy(tweenFill2);
+			Object.Destroy(UITweener.Begin<TweenFill>(energyAnimationUISprite.cachedGameObject, 0.4f));
 			energyAnimationUISprite.fillAmount = energyAmount;
 		}
 	}
@@ -207,7 +206,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 			if (activeStateTweeners[i] is TweenAlpha)
 			{
 				UIWidget widget = activeStateTweeners[i].GetComponent<UIWidget>();
-				if ((bool)widget)
+				if (widget)
 				{
 					widget.alpha = 0f;
 				}
@@ -220,13 +219,13 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		CurrentAbilityWidgetState = EAbilityWidgetState.cooldown;
 		HideUnstableElements();
 		NGUITools.SetActive(cooldownGroupTransform.gameObject, true);
-		cooldownActiveUISprite.fillAmount = ((bool)GameLogic.Instance.CachedUserPlayerController ? (1f - GameLogic.Instance.CachedUserPlayerController.BoostCountdownProgress) : 0f);
+		cooldownActiveUISprite.fillAmount = (GameLogic.Instance.CachedUserPlayerController ? (1f - GameLogic.Instance.CachedUserPlayerController.BoostCountdownProgress) : 0f);
 	}
 
 	private void ShowLockGroup()
 	{
 		DeactivateActiveAnimation();
-		if ((bool)lockGroupTransform)
+		if (lockGroupTransform)
 		{
 			NGUITools.SetActive(lockGroupTransform.gameObject, true);
 			NGUITools.SetActive(lockAcitionTransform.gameObject, false);
@@ -256,7 +255,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 
 	private void HideLockGroup()
 	{
-		if ((bool)lockGroupTransform)
+		if (lockGroupTransform)
 		{
 			NGUITools.SetActive(lockGroupTransform.gameObject, false);
 		}
@@ -264,7 +263,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 
 	private void UpdateCooldownState()
 	{
-		cooldownActiveUISprite.fillAmount = ((bool)GameLogic.Instance.CachedUserPlayerController ? (1f - GameLogic.Instance.CachedUserPlayerController.BoostCountdownProgress) : 0f);
+		cooldownActiveUISprite.fillAmount = (GameLogic.Instance.CachedUserPlayerController ? (1f - GameLogic.Instance.CachedUserPlayerController.BoostCountdownProgress) : 0f);
 	}
 
 	/// <summary>
@@ -275,7 +274,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		NGUITools.SetActive(noactiveGroupTransform.gameObject, false);
 		NGUITools.SetActive(activeGroupTransform.gameObject, false);
 		NGUITools.SetActive(cooldownGroupTransform.gameObject, false);
-		if ((bool)lockGroupTransform)
+		if (lockGroupTransform)
 		{
 			NGUITools.SetActive(lockGroupTransform.gameObject, false);
 		}
@@ -285,7 +284,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 
 	private void OnPlayerEnergyChanged(OnPlayerEnergyChangedMessage message)
 	{
-		if ((bool)GameLogic.Instance.CachedUserPlayerController && message.controller == GameLogic.Instance.CachedUserPlayerController)
+		if (GameLogic.Instance.CachedUserPlayerController && message.controller == GameLogic.Instance.CachedUserPlayerController)
 		{
 			if (message.energyAmount < 1f)
 			{
@@ -328,7 +327,7 @@ public class UIAbilityButtonWidget : CachedMonoBehaviour
 		}
 		if (IsActiveState)
 		{
-			if ((bool)GameLogic.Instance.CachedUserPlayerController && GameLogic.Instance.CachedUserPlayerController.IsAbilityBoosted)
+			if (GameLogic.Instance.CachedUserPlayerController && GameLogic.Instance.CachedUserPlayerController.IsAbilityBoosted)
 			{
 				if (CurrentAbilityWidgetState != EAbilityWidgetState.cooldown)
 				{

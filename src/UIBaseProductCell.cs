@@ -56,8 +56,7 @@ public abstract class UIBaseProductCell : CachedMonoBehaviour
 		// begins.
 		while (true)
 		{
-			float seconds = 10;
-			yield return new WaitForSeconds(seconds); // animation duration
+			yield return new WaitForSeconds(10f); // animation duration
 
 			glareUITweener.ResetToBeginning();
 			glareUITweener.PlayForward();

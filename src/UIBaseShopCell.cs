@@ -63,7 +63,7 @@ public class UIBaseShopCell : CachedMonoBehaviour
         hardMoneyImage.SetActive(CurrentShopItem.MoneyType == EMoneyType.Hard);
 		softMoneyImage.SetActive(CurrentShopItem.MoneyType == EMoneyType.Soft);
 
-		string spriteName = ResourcesStrings.GetShopItemSpriteName((int)CurrentShopItem.Id);
+		string spriteName = ResourcesStrings.GetShopItemSpriteName(CurrentShopItem.Id);
 		cellImageLabel.sprite = SpritesData.Instance.GetSpriteByName(spriteName);
 
         UpdateRedPoint();
@@ -77,7 +77,7 @@ public class UIBaseShopCell : CachedMonoBehaviour
 	public void UpdateRedPoint()
 	{
 		// The marker is shown while the item's id is among RedPointManager.NewShopItemsIds.
-		redpointTransform.gameObject.SetActive(RedPointManager.NewShopItemsIds.Contains((int)CurrentShopItem.Id));
+		redpointTransform.gameObject.SetActive(RedPointManager.NewShopItemsIds.Contains(CurrentShopItem.Id));
 	}
 
 	protected virtual void OnCellClick()

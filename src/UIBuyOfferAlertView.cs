@@ -71,7 +71,7 @@ public class UIBuyOfferAlertView : UIAlertViewControllerBase
 		// view. E.g. 4 cells of width 150 give 600 + margins + 50 of padding.
 		int count = rewards.Count <= 6 ? rewards.Count : 6;
 		int newWidth = (int)((rewardsUIGridExt.cellWidth*count)+LeftMargin+RightMargin) + 50;
-		backgroundSprite.width = (int)(newWidth);
+		backgroundSprite.width = newWidth;
 		rewardsUIGridExt.Reposition();
         rewardsUIScrollView.ResetPosition();
 		

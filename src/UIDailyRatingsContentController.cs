@@ -168,14 +168,14 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 				for (int m = 0; m < partObjects.Count; m++)
 				{
 					UIRatingsDailyLeaderboardPartController part = partObjects[m].GetComponent<UIRatingsDailyLeaderboardPartController>();
-					if ((bool)part)
+					if (part)
 					{
 						if (tierRowsByRewards[tiersRewards[m]].Count > 0)
 						{
 							NGUITools.SetActive(part.gameObject, true);
 							// Each visible part attaches to the previous visible part so they
 							// stack; the first visible part is detached.
-							if ((bool)previousPart)
+							if (previousPart)
 							{
 								part.Attach(previousPart);
 							}
@@ -185,7 +185,7 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 							}
 							UIRatingsLeaderboardRowController partFirstRow = part.Setup(tiersRewards[m], tierRowsByRewards[tiersRewards[m]]);
 							// The first row the part setup returns is kept as the scroll target.
-							if (!scrollTargetRow && (bool)partFirstRow)
+							if (!scrollTargetRow && partFirstRow)
 							{
 								scrollTargetRow = partFirstRow;
 							}
@@ -209,7 +209,7 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		{
 			NGUITools.SetActive(leaderboardUIScrollView.gameObject, false);
 		}
-		if ((bool)scrollTargetRow)
+		if (scrollTargetRow)
 		{
 			ScrollingToCell(scrollTargetRow);
 		}
@@ -251,9 +251,8 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		// Both bounds are checked because the clone count may differ from the reward count.
 		for (int j = 0; j < rewards.Count && j < rewardCellObjects.Count; j++)
 		{
-			GameObject gameObject = rewardCellObjects[j];
-			RatingsDailyResultRewardCellUIController rewardCell = gameObject.GetComponent<RatingsDailyResultRewardCellUIController>();
-			if ((bool)rewardCell)
+			RatingsDailyResultRewardCellUIController rewardCell = rewardCellObjects[j].GetComponent<RatingsDailyResultRewardCellUIController>();
+			if (rewardCell)
 			{
 				rewardCell.Setup(rewards[j]);
 			}
@@ -296,7 +295,7 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 
 	public void UpdateStartedStateTimer(float countSeconds)
 	{
-		if ((bool)startedStateDailyRatingsContentData.timerUILabel)
+		if (startedStateDailyRatingsContentData.timerUILabel)
 		{
 			startedStateDailyRatingsContentData.timerUILabel.InitializeLabelWithTextSafely(StringTools.FloatTimeTo24hTextFormat(countSeconds, GameStrings.GetLocalizedString(GameStrings.TimeDays), GameStrings.GetLocalizedString(GameStrings.TimeHour), GameStrings.GetLocalizedString(GameStrings.TimeMinutes), GameStrings.GetLocalizedString(GameStrings.TimeSeconds)));
 		}

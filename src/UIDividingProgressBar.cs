@@ -18,15 +18,15 @@ public class UIDividingProgressBar : CachedMonoBehaviour
 	public void SetupBar(Vector2 barSize, int cellsCount, float value)
 	{
 		// Each grid slot gets an equal share of the width; cellsCount must be above zero.
-		cellsUIGridExt.cellWidth = barSize.x / (float)cellsCount;
+		cellsUIGridExt.cellWidth = barSize.x / cellsCount;
 		// Shifts the grid left by half the bar minus half a cell so the row is centred. Example:
 		// width 300, 3 cells gives 100 each and an offset of -100.
-		cellsUIGridExt.transform.localPosition = new Vector3((0f - (float)cellsCount) * 0.5f * cellsUIGridExt.cellWidth + cellsUIGridExt.cellWidth * 0.5f, cellsUIGridExt.transform.localPosition.y, cellsUIGridExt.transform.localPosition.z);
+		cellsUIGridExt.transform.localPosition = new Vector3((0f - cellsCount) * 0.5f * cellsUIGridExt.cellWidth + cellsUIGridExt.cellWidth * 0.5f, cellsUIGridExt.transform.localPosition.y, cellsUIGridExt.transform.localPosition.z);
 		// Cell width adds back the gaps between cells. Example: width 300, 3 cells, gap 3 gives
 		// round(306/3) = 102.
-		Vector2 cellSize = new Vector2((float)Mathf.RoundToInt((barSize.x + (float)(cellsCount - 1) * separateWidth) / (float)cellsCount), barSize.y);
+		Vector2 cellSize = new Vector2(Mathf.RoundToInt((barSize.x + (cellsCount - 1) * separateWidth) / cellsCount), barSize.y);
 		Vector2 fgSize = new Vector2(cellSize.x - separateWidth * 2f, cellSize.y - separateWidth * 2f);
-		float cellShare = 1f / (float)cellsCount;
+		float cellShare = 1f / cellsCount;
 		// Cells before this index are full. Example: value 0.5 with 3 cells gives 1 full cell, the
 		// next at 0.5 and the last at 0.
 		int fullCellCount = Mathf.FloorToInt(value / cellShare);
@@ -43,12 +43,11 @@ public class UIDividingProgressBar : CachedMonoBehaviour
 			cellsControllers.Clear();
 			for (int i = 0; i < cellObjects.Count; i++)
 			{
-				GameObject gameObject = cellObjects[i];
-				UIDividingProgressBarCell cell = gameObject.GetComponent<UIDividingProgressBarCell>();
-				if ((bool)cell)
+				UIDividingProgressBarCell cell = cellObjects[i].GetComponent<UIDividingProgressBarCell>();
+				if (cell)
 				{
 					cell.SetupCell(cellSize, fgSize);
-					cell.SetValue(Mathf.Clamp01((i < fullCellCount) ? 1f : ((value - (float)i * cellShare) / cellShare)));
+					cell.SetValue(Mathf.Clamp01((i < fullCellCount) ? 1f : ((value - i * cellShare) / cellShare)));
 					cellsControllers[i] = cell;
 				}
 			}
@@ -62,7 +61,7 @@ public class UIDividingProgressBar : CachedMonoBehaviour
 		{
 			return;
 		}
-		float cellShare = 1f / (float)cellsControllers.Count;
+		float cellShare = 1f / cellsControllers.Count;
 		int fullCellCount = Mathf.FloorToInt(value / cellShare);
 		// Keys are sorted so fill order follows cell index, not dictionary order.
 		List<int> cellIndices = cellsControllers.Keys.ToList();
@@ -70,9 +69,9 @@ public class UIDividingProgressBar : CachedMonoBehaviour
 		for (int i = 0; i < cellIndices.Count; i++)
 		{
 			UIDividingProgressBarCell cell = cellsControllers[cellIndices[i]];
-			if ((bool)cell)
+			if (cell)
 			{
-				cell.SetValue(Mathf.Clamp01((i < fullCellCount) ? 1f : ((value - (float)i * cellShare) / cellShare)));
+				cell.SetValue(Mathf.Clamp01((i < fullCellCount) ? 1f : ((value - i * cellShare) / cellShare)));
 			}
 		}
 	}

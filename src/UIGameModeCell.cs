@@ -200,7 +200,7 @@ public class UIGameModeCell : CachedMonoBehaviour
 		this.titleBgSprite.color = this.titleBgColorDefault;
 		this.IsSelected = isSelected;
 		// Must be set before IsAvailableByRequredLevel is read below.
-		this.requredLevel = (int)gameModeSlotItem.RequiredLevel;
+		this.requredLevel = gameModeSlotItem.RequiredLevel;
 		// Map picture, mode icon and notification start hidden and are shown only on the unlocked
 		// branch, so a reused cell does not keep a stale state.
 		NGUITools.SetActive(this.mapPicSprite.cachedGameObject, false);

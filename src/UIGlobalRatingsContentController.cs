@@ -75,7 +75,7 @@ public class UIGlobalRatingsContentController : UIRatingsContentController
 			for (int i = 0; i < rowObjects.Count && i < sortedRatingItems.Count; i++)
 			{
 				UIRatingsLeaderboardRowController row = rowObjects[i].GetComponent<UIRatingsLeaderboardRowController>();
-				if ((bool)row)
+				if (row)
 				{
 					// The row index i + 1 is passed separately from the server position, which may
 					// have gaps.
@@ -91,7 +91,7 @@ public class UIGlobalRatingsContentController : UIRatingsContentController
 			SetupDragScrollViewBoxCollider(leaderboardUIGridExt.transform);
 		}
 		leaderboardUIScrollView.ResetPosition();
-		if ((bool)userRow)
+		if (userRow)
 		{
 			ScrollingToCell(userRow);
 		}

@@ -38,7 +38,7 @@ public class UIImageListAlertViewController : UIAlertViewControllerBase
             int diffItemCount = itemsSpriteNames.Length - ContainerGrid.childCount;
             for (int i = 0; i < diffItemCount; i++)
             {
-                GameObject newObj = GameObject.Instantiate(cloneTemplate) as GameObject;
+                GameObject newObj = Instantiate(cloneTemplate);
                 newObj.transform.SetParent(ContainerGrid, false);
             }
 

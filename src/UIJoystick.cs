@@ -207,7 +207,7 @@ public class UIJoystick : GameInputControll
                 // The knob target is the touch offset clamped to the radius; Slerp at
                 // deltaTime·Sensitivity smooths it rather than snapping.
                 guiTouchPos = (Vector2)contentGroupTransform.InverseTransformPoint(touchWorldPosition) - guiCenter;
-                Vector3 controllGuiPosition = (Vector3)guiCenter + Vector3.ClampMagnitude((Vector3)guiTouchPos, guiTchOffset.magnitude);
+                Vector3 controllGuiPosition = (Vector3)guiCenter + Vector3.ClampMagnitude(guiTouchPos, guiTchOffset.magnitude);
                 fgUITransform.localPosition = Vector3.Slerp(fgUITransform.localPosition, controllGuiPosition, Time.deltaTime * Sensitivity);
 
                 // The values are normalized by the radius, so each axis falls within about -1 to

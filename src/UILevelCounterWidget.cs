@@ -20,7 +20,7 @@ public class UILevelCounterWidget : MonoBehaviour
 	//------------------------------------------------------------------------
 	public void Setup(SkinItem skinItem) {
 		int currentLevel = (int) skinItem.SkinLevel;
-		int maxLevel = GameObjectSingletone<SkinData>.Instance.SortedSkinItems[skinItem.HeroType][(int) skinItem.Id].Length;
+		int maxLevel = GameObjectSingletone<SkinData>.Instance.SortedSkinItems[skinItem.HeroType][skinItem.Id].Length;
 
 		//Setup icons.
 		UIManager.CloneChildrens(this.levelIconsLayoutGroup.transform, maxLevel);

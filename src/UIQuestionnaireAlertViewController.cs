@@ -51,7 +51,7 @@ public class UIQuestionnaireAlertViewController: UIMessageAlertViewController
 			// answers give 3 clones.
 			int missingRowCount = fields_.Length - parentTransform.childCount;
 			for (int i = 0; i < missingRowCount; i++) {
-				GameObject cloneObject = GameObject.Instantiate(itemObject) as GameObject;
+				GameObject cloneObject = Instantiate(itemObject);
 				cloneObject.transform.SetParent(parentTransform, false);
 			}
 			parentTransform.GetComponent<UIGridExt>().Reposition();

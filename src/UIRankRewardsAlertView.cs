@@ -105,12 +105,12 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 		for (int i = 0; i < rewardCellObjects.Count; i++)
 		{
 			GameObject cellObject = rewardCellObjects[i];
-			if ((bool)cellObject)
+			if (cellObject)
 			{
 				RewardCellUIController rewardCell = cellObject.GetComponent<RewardCellUIController>();
 				// A title reward with a zero count is never set up, so it is hidden and also left
 				// out of the cells animated later.
-				if ((bool)rewardCell && rewards.Count > i && (rewards[i].RewardEntityCount > 0 || rewards[i].RewardType != EEntityType.EET_Title))
+				if (rewardCell && rewards.Count > i && (rewards[i].RewardEntityCount > 0 || rewards[i].RewardType != EEntityType.EET_Title))
 				{
 					rewardCell.Setup(rewards[i]);
 					rewardCellUIControllers.Add(rewardCell);
@@ -335,7 +335,7 @@ public class UIRankRewardsAlertView : UIAlertViewControllerBase
 							for (int m = 0; m < rewardCellUIControllers.Count; m++)
 							{
 								RewardCellUIController rewardCellUIController = rewardCellUIControllers[m];
-								if ((bool)rewardCellUIController)
+								if (rewardCellUIController)
 								{
 									rewardCellUIController.ShowAppearanceAnimation(timeToShowCell, delayIncreasementBetweenCells);
 								}

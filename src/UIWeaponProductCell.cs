@@ -53,7 +53,7 @@ public class UIWeaponProductCell : UIShopProductCell
 		
 		EWeaponType weaponType = weaponItem.WeaponType;
 		this.weaponItem = weaponItem;
-        requredLevel = (int)weaponItem.RequiredLevel;
+        requredLevel = weaponItem.RequiredLevel;
         IsPremium = weaponItem.IsPremium;
 
         productIconSprite.spriteName = ResourcesStrings.GetRenderedWeaponSpriteName(weaponType);

@@ -10,16 +10,16 @@ public class UIWeaponShopCell : UIGameFestShopCell {
     [SerializeField] protected Text paramsValueText;
 
     /// <summary>
-    /// Fills the cell from the shop item's Id, cast to int for both the icon lookup and the weapon
+    /// Fills the cell from the shop item's Id, used for both the icon lookup and the weapon
     /// data lookup, so both must share the same numbering.
     /// </summary>
     protected override void Setup()
     {
         base.Setup();
 
-        cellImageLabel.sprite = SpritesData.Instance.GetWeaponIconSprite((int)CurrentShopItem.Id);
+        cellImageLabel.sprite = SpritesData.Instance.GetWeaponIconSprite(CurrentShopItem.Id);
 
-        WeaponItem weaponData = GameObjectSingletone<WeaponData>.Instance.GetWeapon((int) CurrentShopItem.Id); 
+        WeaponItem weaponData = GameObjectSingletone<WeaponData>.Instance.GetWeapon(CurrentShopItem.Id); 
 
         paramsTitleText.InitializeLabelWithTextSafely(GameStrings.Heroes_Parameter_Power);
         paramsValueText.InitializeLabelWithTextSafely("" + weaponData.Power);

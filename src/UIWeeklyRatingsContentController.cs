@@ -83,9 +83,7 @@ public class UIWeeklyRatingsContentController : UIRatingsContentController
 		
 		List<List<RatingItem>> leaderboardsRatingItems = new List<List<RatingItem>>();
 		
-		List<RatingItem> leaderboardsRatingItemsTemp = GameObjectSingletone<RatingsData>.Instance.GetRatingItems(RatingType);
-
-		List<RatingItem> sortedRatingItems = new List<RatingItem>(leaderboardsRatingItemsTemp);
+		List<RatingItem> sortedRatingItems = new List<RatingItem>(GameObjectSingletone<RatingsData>.Instance.GetRatingItems(RatingType));
 
 		sortedRatingItems.Sort((x, y) =>
 		{

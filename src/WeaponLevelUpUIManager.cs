@@ -113,7 +113,7 @@ public class WeaponLevelUpUIManager : UIManager {
 	private void SetupSkinModel() {
 		// Setting PrefabPath is expected to spawn the model, since instanceGameObject is read
 		// right after.
-		this.skinPrefabInstance.PrefabPath = ResourcesStrings.GetHeroModelForUIPrefabPath(this.skinItem.HeroType, (int) this.skinItem.Id);
+		this.skinPrefabInstance.PrefabPath = ResourcesStrings.GetHeroModelForUIPrefabPath(this.skinItem.HeroType, this.skinItem.Id);
 
 		// Setup primary weapon.
 		this.ChangeWeaponOnModel(this.weaponItem.Id);

@@ -835,8 +835,8 @@ public class WeaponsShopUIManager : ScreenUIManager
         var targetValues = new List<float>
         {
             info.Damage / (float)WeaponData.Instance.MaxDamage,
-            info.Rate / (float)WeaponData.Instance.MaxRate,
-            info.ReloadRate / (float)WeaponData.Instance.MaxReloadRate
+            info.Rate / WeaponData.Instance.MaxRate,
+            info.ReloadRate / WeaponData.Instance.MaxReloadRate
         };
 
         float t = 0;
