@@ -211,7 +211,7 @@ public class TaskUIController : CachedMonoBehaviour
 	{
 		UpdateTaskProgress(progressMaxValue, isAnimate);
 		// Skips the description refresh for the type whose enum value is zero.
-		if (taskType != 0)
+		if (taskType != ETaskType.FindNewWeapon)
 		{
 			SetupTaskDescription(progressMaxValue);
 		}

@@ -79,15 +79,15 @@ public class TouchTouchGameControlls : GameControlls {
                                     var movingBounds = GetGameInputControllTapBounds(MovementGameInputControll);
                                     MovementGameInputControll.UpdateControll(phase, position, MovementGameInputControll.Sensitivity, movingBounds.tapFieldUIWidgetBounds);
                                     NavMeshPath movingNavMeshPath = new NavMeshPath();
-                                    if (NavMesh.CalculatePath(GameLogic.Instance.CachedUserPlayerController.CachedTransform.position, GameLogic.Instance.worldController.mapObjectsGroupTransform.TransformPoint(MovementGameInputControll.Position), -1, movingNavMeshPath)) {
+                                    if (NavMesh.CalculatePath(GameLogic.Instance.CachedUserPlayerController.CachedTransform.position, GameLogic.Instance.worldController.mapObjectsGroupTransform.TransformPoint(MovementGameInputControll.Position), NavMesh.AllAreas, movingNavMeshPath)) {
                                         SetupMoveNavMeshPath(movingNavMeshPath);
                                         LockedFingers[fingerId] = MovementGameInputControll;
                                         // Reported as Began so the control treats the finished tap
                                         // as the start of a move.
                                         phase = TouchPhase.Began;
                                     }
-                                    else if (NavMesh.FindClosestEdge(GameLogic.Instance.worldController.mapObjectsGroupTransform.TransformPoint(MovementGameInputControll.Position), out hit, -1)) {
-                                        if (NavMesh.CalculatePath(GameLogic.Instance.CachedUserPlayerController.CachedTransform.position, hit.position, -1, movingNavMeshPath)) {
+                                    else if (NavMesh.FindClosestEdge(GameLogic.Instance.worldController.mapObjectsGroupTransform.TransformPoint(MovementGameInputControll.Position), out hit, NavMesh.AllAreas)) {
+                                        if (NavMesh.CalculatePath(GameLogic.Instance.CachedUserPlayerController.CachedTransform.position, hit.position, NavMesh.AllAreas, movingNavMeshPath)) {
                                             SetupMoveNavMeshPath(movingNavMeshPath);
                                             LockedFingers[fingerId] = MovementGameInputControll;
                                             phase = TouchPhase.Began;
