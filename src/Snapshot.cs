@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using SFSAPI;
 using UnityEngine;
 
 /// <summary>
@@ -106,7 +107,7 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 	{
 		this.data = data;
 
-		BitBufferReader snapshotReader = new BitBufferReader(data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.header).Bytes);
+		BitBufferReader snapshotReader = new BitBufferReader(data.GetByteArray(GetSnapshotResponseVariables.header).Bytes);
 
 		TimeMillis = snapshotReader.getLong();
 		ServerSeq = snapshotReader.getInt();
@@ -126,9 +127,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 		// section sets Active again.
 		ResetCollections();
 
-		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.players))
+		if(data.ContainsKey(GetSnapshotResponseVariables.players))
 		{
-			byte[] playersData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.players).Bytes;
+			byte[] playersData = data.GetByteArray(GetSnapshotResponseVariables.players).Bytes;
 			if(playersData != null)
 			{
 				bufferReader.ResetReader(playersData);
@@ -155,9 +156,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 		}
 
 
-		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.shot))
+		if(data.ContainsKey(GetSnapshotResponseVariables.shot))
 		{
-			var shotData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.shot).Bytes;
+			var shotData = data.GetByteArray(GetSnapshotResponseVariables.shot).Bytes;
 			if (shotData != null)
 			{
 				bufferReader.ResetReader(shotData);
@@ -171,9 +172,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.explosions))
+		if(data.ContainsKey(GetSnapshotResponseVariables.explosions))
 		{
-			var explosionData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.explosions).Bytes;
+			var explosionData = data.GetByteArray(GetSnapshotResponseVariables.explosions).Bytes;
 			if (explosionData != null)
 			{
 				// Uses its own reader rather than the shared one; the result is the same as a
@@ -189,10 +190,10 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.gameObjects))
+		if(data.ContainsKey(GetSnapshotResponseVariables.gameObjects))
 		{
 
-			var dynamicObjects = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.gameObjects).Bytes;
+			var dynamicObjects = data.GetByteArray(GetSnapshotResponseVariables.gameObjects).Bytes;
 			if (dynamicObjects != null)
 			{
 				bufferReader.ResetReader(dynamicObjects);
@@ -212,9 +213,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.destroyedGameObjects)) //destroyed objects
+		if(data.ContainsKey(GetSnapshotResponseVariables.destroyedGameObjects)) //destroyed objects
 		{
-			var destroyedObjectsData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.destroyedGameObjects).Bytes;
+			var destroyedObjectsData = data.GetByteArray(GetSnapshotResponseVariables.destroyedGameObjects).Bytes;
 			if (destroyedObjectsData != null)
 			{
 				bufferReader.ResetReader(destroyedObjectsData);
@@ -228,9 +229,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 			}
 		}
 
-        if (data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.gameObjectAbilities)) //abilities
+        if (data.ContainsKey(GetSnapshotResponseVariables.gameObjectAbilities)) //abilities
         {
-            var abilities = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.gameObjectAbilities).Bytes;
+            var abilities = data.GetByteArray(GetSnapshotResponseVariables.gameObjectAbilities).Bytes;
             if (abilities != null)
             {
                 bufferReader.ResetReader(abilities);
@@ -245,9 +246,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
             }
         }
 
-	    if (data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.gameObjectDamage)) //GODamage
+	    if (data.ContainsKey(GetSnapshotResponseVariables.gameObjectDamage)) //GODamage
 	    {
-	        var damageData = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.gameObjectDamage).Bytes;
+	        var damageData = data.GetByteArray(GetSnapshotResponseVariables.gameObjectDamage).Bytes;
 	        if (damageData != null)
 	        {
 	            bufferReader.ResetReader(damageData);
@@ -261,9 +262,9 @@ public class Snapshot : IEquatable<Snapshot>, IComparable<Snapshot>
 	        }
 	    }
 
-		if(data.ContainsKey(SFSAPI.GetSnapshotResponseVariables.attributesChanged))
+		if(data.ContainsKey(GetSnapshotResponseVariables.attributesChanged))
 		{
-			byte[] attributes = data.GetByteArray(SFSAPI.GetSnapshotResponseVariables.attributesChanged).Bytes;
+			byte[] attributes = data.GetByteArray(GetSnapshotResponseVariables.attributesChanged).Bytes;
 			if(attributes != null)
 			{
 				bufferReader.ResetReader(attributes);
