@@ -20,8 +20,8 @@ public class ArmorAbilityController : AbilityController
 	}
 
 	/// <summary>
-	/// Detaches only when the object is garbage collected, so the handler may still fire after the
-	/// player is gone until then.
+	/// The handler detaches itself at the first effects message after its player is gone, as the
+	/// attached handler keeps the object from being collected.
 	/// </summary>
 	~ArmorAbilityController()
 	{
@@ -30,6 +30,12 @@ public class ArmorAbilityController : AbilityController
 
 	private void OnEffectsChanged(OnEffectsChangedMessage message)
 	{
+		if (!this.playerController)
+		{
+			MessageSystem.DetachListener<OnEffectsChangedMessage>(OnEffectsChanged);
+			return;
+		}
+
 		// Reacts only to effect changes on its own player.
 		if (this.playerController && message.goid == this.playerController.GoId)
 		{

@@ -386,8 +386,8 @@ public class HumanPlayerController : PlayerController, IShootable2
 
     public override void UpdateWithSFSObject(SFSObject sfsData)
     {
-        UpdateWithHumanVariables(dVariable, fVariable);
         base.UpdateWithSFSObject(sfsData);
+        UpdateWithHumanVariables(dVariable, fVariable);
 
         // Blood shows below 40 health, taking health as a 0..100 scale.
         float healthRatio = healthPoints / 100f;

@@ -306,9 +306,7 @@ public class UIDailyRatingsContentController : UIRatingsContentController
 		UILoadingIndicatorFactory.Show(true, true);
 		GameObjectSingletone<RatingsData>.Instance.FinishRating(ERatingType.daily, delegate(ERestErrorCodes error)
 		{
-			// The indicator is shown again here rather than hidden; GetRatingData's flow is
-			// expected to manage it.
-			UILoadingIndicatorFactory.Show(true, true);
+			UILoadingIndicatorFactory.Hide();
 			if (error == ERestErrorCodes.None)
 			{
 				GetRatingData();

@@ -164,8 +164,7 @@ public class UIRatingsContentController : UITabContentController
 	}
 	
 	/// <summary>
-	/// The loading indicator is hidden only on success; on error it stays up and the callback is
-	/// not run.
+	/// The loading indicator is hidden once the reply arrives; on error the callback is not run.
 	/// </summary>
 	private void GetRatingData(ERatingType ratingsType, System.Action callback)
 	{
@@ -173,10 +172,10 @@ public class UIRatingsContentController : UITabContentController
 		
 		GameObjectSingletone<RatingsData>.Instance.GetRating(ratingsType, false, (error) =>
 		{
+            UILoadingIndicatorFactory.Hide();
+
             if (error == ERestErrorCodes.None)
             {
-                UILoadingIndicatorFactory.Hide();
-
                 if (callback != null)
                     callback();
             }

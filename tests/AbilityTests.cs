@@ -2,6 +2,7 @@
 // controller, a bot's use from the server's snapshots, the blocks of a cast; the abilities' section of a snapshot.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using SyvaNix.Common;
 using UnityEngine;
@@ -72,6 +73,27 @@ namespace Game.Tests
             Assert.True(Played(me, animation));
             Assert.Equal(new[] { abilityId }, cooldowns.Select(c => c.abilityId));
             RunUntil(() => !me.AbilitiesController.IsBlockShooting && !me.AbilitiesController.IsBlockMoving);
+        }
+
+        [Fact]
+        public void TheArmorsControllerLetsGoOfTheEffectsMessagesOnceItsPlayerIsGone()
+        {
+            RangerWith(4);
+            GameServerSettings["roundSeconds"] = 4;
+            Play();
+            RunUntil(() => GameLogic.Instance != null && GameLogic.Instance.LocalPlayer != null, 20f);
+            HumanPlayerController me = GameLogic.Instance.LocalPlayer;
+            AbilityController armor = me.AbilitiesController.Abilities[0];
+            RunUntil(() => Show().Contains("[continueButton]"), 30f);
+            commands.Run("tap continueButton");
+            RunUntil(() => Show().Contains("Triple it"));
+            commands.Run("tap Button1");
+            RunUntil(() => Screen == ScreensManager.MAIN_LOBBY_UI_SCREEN_NAME, 20f);
+            Assert.False(me);
+
+            MessageSystem.SendValueMessage(new OnEffectsChangedMessage());
+            var listeners = (Dictionary<System.Type, List<System.Delegate>>)typeof(MessageSystem).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.DoesNotContain(listeners[typeof(OnEffectsChangedMessage)], l => l.Target == armor);
         }
 
         [Fact]

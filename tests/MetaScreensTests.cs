@@ -43,6 +43,12 @@ namespace Game.Tests
             commands.Run("tap Global");
             RunUntil(() => Show().Contains("\"Top 100 players\""));
             Assert.Contains("\"40210\"", Show());
+
+            // A refused request lets go of the loading indicator.
+            server.State.Data["ratings"].AsObject().Remove("weekly");
+            commands.Run("tap Weekly");
+            Assert.True(UILoadingIndicatorFactory.IsShown);
+            RunUntil(() => !UILoadingIndicatorFactory.IsShown);
         }
 
         [Fact]
@@ -65,6 +71,14 @@ namespace Game.Tests
             RunUntil(() => Show().Contains("[getRewardUIButtonExt] Get reward"));
             Assert.Contains("\"You reached\"", Show());
             Assert.Contains("\"x250\"", Show());
+
+            // A refused claim lets go of the loading indicator and keeps the reward to get.
+            server.State.Data["ratings"]["daily"]["countdownInSeconds"] = 100;
+            commands.Run("tap Get reward");
+            RunUntil(() => server.Calls.Contains("FinishRating"));
+            Run(1f);
+            Assert.False(UILoadingIndicatorFactory.IsShown);
+            server.State.Data["ratings"]["daily"]["countdownInSeconds"] = 0;
             commands.Run("tap Get reward");
             RunUntil(() => Show().Contains("\"Play a battle to join the rating\""));
             Assert.DoesNotContain("Get reward", Show());
